@@ -1,0 +1,13 @@
+using System.Windows;
+
+namespace NGPluginParagraphSplitSliderNS
+{
+	public partial class PluginResources : ResourceDictionary
+	{
+		public PluginResources()
+		{
+			InitializeComponent();
+		}
+
+	}
+}

@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using ZalvaRo;
+using ZalvaRo.Connectors;
+
+namespace NGPluginParagraphConsentNS
+{    
+    /// <summary>
+    /// Interaction logic for Preview.xaml
+    /// </summary>
+    public partial class Preview : UserControl
+    {     
+        /// <summary>
+        /// Placeholder preview with an empty grid; no logic beyond the generated initialisation.
+        /// </summary>
+        public Preview()
+        {
+            InitializeComponent();
+        }       
+    }
+}

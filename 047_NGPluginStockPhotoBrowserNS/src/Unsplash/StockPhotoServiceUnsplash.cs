@@ -1,0 +1,33 @@
+namespace NGPluginStockPhotoBrowserNS.Unsplash
+{
+    public class DownloadLocation
+    {
+        public string url { get; set; }
+    }
+
+    /// <summary>
+    /// Lower-case member names match the fields of the search response so the JSON maps onto them
+    /// by name.
+    /// </summary>
+    public class Response
+    {
+        public int total { get; set; }
+        public int total_pages { get; set; }
+        public Result[] results { get; set; }
+    }
+
+    public class Result
+    {
+        public string id { get; set; }
+        public string created_at { get; set; }
+        /// <summary>
+        /// Pixel size of the original photo as reported by the service.
+        /// </summary>
+        public int width { get; set; }
+        public int height { get; set; }
+        public string description { get; set; }
+        public User user { get; set; }
+        public Urls urls { get; set; }
+        public ResultLinks links { get; set; }
+    }
+}

@@ -1,0 +1,58 @@
+#region Using directives
+
+
+#endregion
+
+namespace ZalvaRo
+{
+    /// <summary>
+    /// Picture property holding a string value checked against the picture definition's default.
+    /// </summary>
+    public class NGAdvancedPropertyPicture : NGAdvancedProperty
+    {
+        private string value;
+        public string Value
+        {
+            get { return value; }
+            set
+            {
+                if (this.value != value)
+                {
+                    this.value = value;
+                    OnPropertyChanged("Value");
+                }
+            }
+        }
+
+        public NGAdvancedPropertyPicture(NGAdvancedPropertyDefinitionPicture definition, string category, string valueAsString)
+            : base(definition, category)
+        {
+            // Null falls back to the definition default; any other string, empty included, is
+            // stored as is.
+            if (valueAsString == null)
+                this.Value = definition.DefaultValue;
+            else
+                this.ValueAsString = valueAsString;
+        }
+
+        public override void ResetToDefault()
+        {
+            this.Value = ((NGAdvancedPropertyDefinitionPicture)base.Definition).DefaultValue;
+        }
+
+        public override string ValueAsString
+        {
+            get { return this.Value; }
+            set { this.Value = value; }
+        }
+
+        public override bool HasDefaultValue
+        {
+            get
+            {
+                // Ordinal string equality decides whether the value is the default.
+                return ((NGAdvancedPropertyDefinitionPicture)base.Definition).DefaultValue == this.Value;
+            }
+        }
+    }
+}

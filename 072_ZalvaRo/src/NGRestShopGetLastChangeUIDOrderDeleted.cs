@@ -1,0 +1,45 @@
+using System.Xml;
+
+namespace ZalvaRo
+{
+    /// <summary>
+    /// Asks for the newest change UID among deleted orders, used as the end point when walking
+    /// deletions.
+    /// </summary>
+    public class NGRestShopGetLastChangeUIDOrderDeleted : NGRestObjectBase
+    {
+        private const string ActionShopGetLastChangeUIDOrderDeleted = "shop.getlastchangeuidorderdeleted";
+
+        string lastObjectChangeUID;
+
+        protected override bool SaveRequest()
+        {
+            return true;
+        }
+
+        protected override void LoadResponse()
+        {
+            foreach (XmlElement xmlChild in this.ResponseDocument.DocumentElement.ChildNodes)
+            {
+                // If the element is missing, the field keeps its value from an earlier call on
+                // this instance.
+                if (xmlChild.Name == NodeChangeUID)
+                {
+                    this.lastObjectChangeUID = xmlChild.InnerText;
+                }
+
+            }
+        }
+
+        protected override string GetAction()
+        {
+            return ActionShopGetLastChangeUIDOrderDeleted;
+        }
+
+        public string GetLastObjectChangeUIDOrderDeleted()
+        {
+            RestCall();
+            return this.lastObjectChangeUID;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace LegacyImporter
+{
+	public partial class App
+	{
+	}
+}

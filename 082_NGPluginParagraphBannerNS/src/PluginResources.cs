@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace NGPluginParagraphBannerNS
+{
+    public partial class PluginResources : ResourceDictionary
+    {
+
+        /// <summary>
+        /// Loads the strings declared in PluginResources.xaml.
+        /// </summary>
+        public PluginResources()
+        {
+            InitializeComponent();
+        }
+    }
+}

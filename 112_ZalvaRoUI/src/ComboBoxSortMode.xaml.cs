@@ -1,0 +1,112 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ZalvaRo.UI
+{
+	public partial class ComboBoxSortMode : ComboBox
+	{
+		#region Fields
+
+		/// <summary>
+		/// The default is ServiceKey. The callback keeps SelectedIndex in step, and
+		/// SelectionChanged writes back; neither fires again for an unchanged value.
+		/// </summary>
+		public static readonly DependencyProperty SortModeProperty = DependencyProperty.Register("SortMode", typeof(NGBouquet.SortModes), typeof(ComboBoxSortMode), new UIPropertyMetadata(NGBouquet.SortModes.ServiceKey, (s, e) => { ((ComboBoxSortMode)s).OnSortModeChanged(); }));
+
+		#endregion
+		#region Methods
+
+		/// <summary>
+		/// The indexes must follow the order of the list items. An unmapped mode gives -1 and
+		/// clears the selection.
+		/// </summary>
+		private int SortModeToListIndex(NGBouquet.SortModes sortMode)
+		{
+			switch (sortMode)
+			{
+				case NGBouquet.SortModes.ServiceKey:       return 0;
+				case NGBouquet.SortModes.Ascending:        return 1;
+				case NGBouquet.SortModes.Descending:       return 2;
+				case NGBouquet.SortModes.Cyclic:           return 3;
+				case NGBouquet.SortModes.Random:           return 4;
+				case NGBouquet.SortModes.AscendingNatural: return 5;
+				default:                                   return -1;
+			}
+		}
+
+		/// <summary>
+		/// -1 and out-of-range indexes fall back to ServiceKey, so clearing the selection writes
+		/// ServiceKey to SortMode.
+		/// </summary>
+		private NGBouquet.SortModes ListIndexToSortMode(int index)
+		{
+			switch (index)
+			{
+				case 0:  return NGBouquet.SortModes.ServiceKey;
+				case 1:  return NGBouquet.SortModes.Ascending;
+				case 2:  return NGBouquet.SortModes.Descending;
+				case 3:  return NGBouquet.SortModes.Cyclic;
+				case 4:  return NGBouquet.SortModes.Random;
+				case 5:  return NGBouquet.SortModes.AscendingNatural;
+				default: return NGBouquet.SortModes.ServiceKey;
+			}
+		}
+
+		#endregion
+		#region Properties
+
+		[System.ComponentModel.Category("Common Properties")]
+		public NGBouquet.SortModes SortMode
+		{
+			get { return (NGBouquet.SortModes)GetValue(SortModeProperty); }
+			set { SetValue(SortModeProperty, (object)value); }
+		}
+
+		private void OnSortModeChanged()
+		{
+			this.SelectedIndex = SortModeToListIndex(SortMode);
+		}
+
+		#endregion
+		#region Constructor
+
+		public ComboBoxSortMode()
+		{
+			InitializeComponent();
+		}
+
+		#endregion
+
+		private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			SortMode = ListIndexToSortMode(((ComboBox)sender).SelectedIndex);
+		}
+
+		/// <summary>
+		/// The callback runs only on a change, so a SortMode left at its default would select
+		/// nothing. Loaded applies it once.
+		/// </summary>
+		private void ComboBox_Loaded(object sender, RoutedEventArgs e)
+		{
+			OnSortModeChanged();
+		}
+	}
+
+	class ComboBoxSortModeItem
+	{
+		#region Properties
+
+		public System.Windows.Media.ImageSource Image { get; set; }
+		public string                           Caption  { get; set; }
+
+		#endregion
+		#region Constructor
+
+		public ComboBoxSortModeItem()
+		{
+		}
+
+		#endregion
+	}
+}

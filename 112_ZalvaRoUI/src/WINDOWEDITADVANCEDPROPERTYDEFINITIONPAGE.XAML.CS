@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace ZalvaRo.UI
+{
+    /// <summary>
+    /// Interaktionslogik für WindowEditAdvancedPropertyDefinitionPage.xaml
+    /// </summary>
+    public partial class WindowEditAdvancedPropertyDefinitionPage : Window
+    {
+        public static readonly DependencyProperty SessionProperty = DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowEditAdvancedPropertyDefinitionPage), new UIPropertyMetadata(null));
+        [Category("Common Properties")]
+        public NGSession Session { get { return (NGSession)GetValue(SessionProperty); } set { SetValue(SessionProperty, value); } }
+        private NGAdvancedPropertyDefinitionPage item;
+        private IEnumerable<NGAdvancedPropertyDefinition> items;
+
+        public WindowEditAdvancedPropertyDefinitionPage(NGAdvancedPropertyDefinitionPage item, IEnumerable<NGAdvancedPropertyDefinition> items, NGSession session)
+        {
+            Session = session;
+            this.item = item;
+            this.items = items;
+            InitializeComponent();
+        }
+
+        public static bool Show(NGAdvancedPropertyDefinitionPage item, IEnumerable<NGAdvancedPropertyDefinition> items, NGSession session)
+        {
+            WindowEditAdvancedPropertyDefinitionPage Window = new WindowEditAdvancedPropertyDefinitionPage(item, items, session);
+            Window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            return Window.ShowDialog() == true;
+        }
+
+        public static bool Show(NGAdvancedPropertyDefinitionPage item, IEnumerable<NGAdvancedPropertyDefinition> items, NGSession session, Window owner)
+        {
+            WindowEditAdvancedPropertyDefinitionPage Window = new WindowEditAdvancedPropertyDefinitionPage(item, items, session);
+            Window.Owner = owner;
+            Window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            return Window.ShowDialog() == true;
+        }
+
+        public static bool Show(NGAdvancedPropertyDefinitionPage item, IEnumerable<NGAdvancedPropertyDefinition> items, NGSession session, Control owner)
+        {
+            return Show(item, items, session, NGUI.GetParentWindow(owner));
+        }
+
+        private bool Accept()
+        {
+            if (Validate())
+            {
+                ReadFromControls();
+                return true;
+            }
+            else return false;
+        }
+
+        private void WriteToControls()
+        {
+            textBoxCaption.Text = item.Caption;
+            pageSelector.SelectedUID = item.DefaultValue;
+        }
+
+        private void ReadFromControls()
+        {
+            item.Caption = textBoxCaption.Text;
+            item.DefaultValue = pageSelector.SelectedUID;
+        }
+
+        private bool Validate()
+        {
+            // Mindestanforderungen prüfen
+            if (textBoxCaption.Text == "")
+            {
+                MessageBox.Show((string)Resources["missingCaption"], this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                textBoxCaption.Focus();
+                return false;
+            }
+
+            // Eindeutigkeiten prüfen
+            foreach (NGAdvancedPropertyDefinition x in items)
+            {
+                if (x != item && x.Caption == textBoxCaption.Text)
+                {
+                    MessageBox.Show(string.Format((string)Resources["duplicateCaption"], x.Caption), this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    textBoxCaption.Focus();
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        private void buttonCancel_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void buttonOK_Click(object sender, RoutedEventArgs e)
+        {
+            if (Accept()) DialogResult = true;
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            WriteToControls();
+        }
+
+        private void CommandBindingHelp_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            NGUI.ShowHelpForWindow(this, false);
+        }
+    }
+}

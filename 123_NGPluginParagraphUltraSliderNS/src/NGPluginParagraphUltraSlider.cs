@@ -1,0 +1,179 @@
+using ZalvaRo;
+using ZalvaRo.UI;
+using System;
+using System.ComponentModel;
+using System.Windows;
+
+namespace NGPluginParagraphUltraSliderNS
+{
+    /// <summary>
+    /// Stored paragraph; every mapped property lives in the "paragraphultraslider" domain, so the
+    /// names and domain must stay stable for saved projects to load.
+    /// </summary>
+    [NGObjectMapped("NGPluginParagraph")]
+    public class NGPluginParagraphUltraSlider : NGPluginParagraph
+    {
+        public const string DomainParagraphUltraSlider = "paragraphultraslider";
+
+        /// <summary>
+        /// Persisted as text; an unknown stored string falls back to flags.
+        /// </summary>
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphultraslider")]
+        public string ItemsSourceVerbose
+        {
+            get
+            {
+                return NG.EnumToString((Enum)this.ItemsSource);
+            }
+            set
+            {
+                this.ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.flags);
+            }
+        }
+
+        /// <summary>
+        /// Persisted as text; an unknown stored string falls back to random, whereas a new
+        /// paragraph starts with name.
+        /// </summary>
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphultraslider")]
+        public string SortModeVerbose
+        {
+            get
+            {
+                return NG.EnumToString((Enum)this.SortMode);
+            }
+            set
+            {
+                this.SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.random);
+            }
+        }
+
+        public NGBouquet.ItemSources ItemsSource;
+        public NGBouquet.SortModes SortMode;
+
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.String, Domain = "paragraphultraslider")]
+        public string ItemsParentUID { get; set; }
+
+        /// <summary>
+        /// XML text of the picture set as produced by NGBouquet; empty until pictures are assigned.
+        /// </summary>
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XMLDocument, Domain = "paragraphultraslider")]
+        public string Items { get; set; }
+
+
+        [NGObjectMappedProperty("darkmode", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool Darkmode { get; set; }
+
+        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool ShowCaptions { get; set; }
+
+        [NGObjectMappedProperty("sticky", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool Sticky { get; set; }
+
+        [NGObjectMappedProperty("captionbold", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool CaptionBold { get; set; }
+
+        [NGObjectMappedProperty("captionitalic", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool CaptionItalic { get; set; }
+
+        [NGObjectMappedProperty("captionupper", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool CaptionUpper { get; set; }
+
+        [NGObjectMappedProperty("captionspaced", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        public bool CaptionSpaced { get; set; }
+
+        /// <summary>
+        /// Edited through a slider that snaps to whole values from 1 to 20.
+        /// </summary>
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Int, Domain = "paragraphultraslider")]
+        public int Delay { get; set; }
+
+        /// <summary>
+        /// Edited through a slider from 100 to 150 in steps of 5.
+        /// </summary>
+        [NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.Int, Domain = "paragraphultraslider")]
+        public int Zoom { get; set; }
+
+        /// <summary>
+        /// Holds one of the keys offered in the settings dialog's icon list, e.g. "arrow".
+        /// </summary>
+        [NGObjectMappedProperty("linkicon", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphultraslider")]
+        public string LinkIcon { get; set; }
+
+
+        public override NGObjectMapped Clone()
+        {
+            NGPluginParagraphUltraSlider paragraphCarousel = new NGPluginParagraphUltraSlider();
+            // CloneTo copies the mapped properties, so a property without the mapping attribute
+            // would be lost in the copy.
+            this.CloneTo((NGObjectMapped)paragraphCarousel);
+            return (NGObjectMapped)paragraphCarousel;
+        }
+
+        public override FrameworkElement CreatePreview()
+        {
+            return (FrameworkElement)new Preview();
+        }
+
+        /// <summary>
+        /// Exposes the pictures as an "NGPictureBouquet" entry, the same format HandleDragOver and
+        /// ApplyDraggedData accept, so the set can be dragged into another slider.
+        /// </summary>
+        public override IDataObject GetRelatedData()
+        {
+            DataObject dataObject = new DataObject();
+            NGBouquet ngBouquet = new NGBouquet();
+            ngBouquet.ItemsXML = this.Items;
+            ngBouquet.ItemSource = this.ItemsSource;
+            ngBouquet.SortMode = this.SortMode;
+            ngBouquet.ParentUID = this.ItemsParentUID;
+            dataObject.SetData("NGPictureBouquet", (object)ngBouquet);
+            return (IDataObject)dataObject;
+        }
+
+        /// <summary>
+        /// Both formats are checked; if a data object carries both, the bouquet entry is applied
+        /// last and wins.
+        /// </summary>
+        public override void ApplyDraggedData(IDataObject draggedObject)
+        {
+            if (draggedObject.GetData(typeof(DragDataMovableMulti)) is DragDataMovableMulti data)
+            {
+                NGBouquet ngBouquet = new NGBouquet(data.MovedObjects);
+                this.ItemsSource = ngBouquet.ItemSource;
+                this.SortMode = ngBouquet.SortMode;
+                this.ItemsParentUID = ngBouquet.ParentUID;
+                this.Items = ngBouquet.ItemsXML;
+            }
+            if (!(draggedObject.GetData("NGPictureBouquet") is NGBouquet bouquet))
+                return;
+            this.Items = bouquet.ItemsXML;
+            this.ItemsSource = bouquet.ItemSource;
+            this.SortMode = bouquet.SortMode;
+            this.ItemsParentUID = bouquet.ParentUID;
+        }
+
+        /// <summary>
+        /// Defaults for a new paragraph: both sources, sorted by name, dark scheme, captions on,
+        /// sticky, 5 delay, 110 zoom, arrow icon.
+        /// </summary>
+        public NGPluginParagraphUltraSlider()
+        {
+            this.PluginName = "NGPluginParagraphUltraSlider";
+            this.ItemsSource = NGBouquet.ItemSources.both;
+            this.SortMode = NGBouquet.SortModes.name;
+            this.ItemsParentUID = string.Empty;
+            this.Items = string.Empty;
+            this.Darkmode = true;
+            this.ShowCaptions = true;
+            this.CaptionBold = false;
+            this.CaptionItalic = false;
+            this.CaptionUpper = false;
+            this.CaptionSpaced = false;
+            this.Sticky = true;
+            this.Delay = 5;
+            this.Zoom = 110;
+            this.LinkIcon = "arrow";
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using ZalvaRo;
+using ZalvaRo.UI;
+using ZalvaRo.UI.XClasses;
+
+namespace NGPluginParagraphImageMapNS
+{
+    public partial class Preview : UserControl
+    {
+        /// <summary>
+        /// The layout is defined entirely in Preview.xaml.
+        /// </summary>
+        public Preview()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using ZalvaRo;
+using ZalvaRo.Interfaces;
+using ZalvaRo.UI.Dialog;
+
+namespace NGPluginParagraphSliderNS {
+    public partial class Preview : UserControl {
+
+        /// <summary>
+        /// A static panel with no logic of its own.
+        /// </summary>
+        public Preview() {
+            InitializeComponent();
+        }
+    }
+}
