@@ -101,12 +101,12 @@ namespace ZalvaRo
         }
 
 
-        public static string IntToString(int value)
+        public static string IntToString(this int value)
         {
             return value.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static int StringToInt(string value)
+        public static int StringToInt(this string value)
         {
             int parsedValue;
             if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out parsedValue))
@@ -132,7 +132,7 @@ namespace ZalvaRo
             return value.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static double StringToFloat(string value)
+        public static double StringToFloat(this string value)
         {
             return double.Parse(value, CultureInfo.InvariantCulture);
         }
@@ -368,7 +368,7 @@ namespace ZalvaRo
             }
         }
 
-        public static string LeftOfSeparator(string value, char separator)
+        public static string LeftOfSeparator(this string value, char separator)
         {
             int sep = value.IndexOf(separator);
             if (sep == -1)
@@ -442,7 +442,7 @@ namespace ZalvaRo
             return value.Replace(",", "&#44;");
         }
 
-        public static string UnEscapeComma(string value)
+        public static string UnEscapeComma(this string value)
         {
             return value.Replace("&#44;", ",");
         }

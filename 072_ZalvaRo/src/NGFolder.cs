@@ -92,21 +92,21 @@ namespace ZalvaRo
             }
 
         #region Sitemap
-        [NGObjectMappedProperty("sitemapinclude", NGProperty.PropertyTypes.TypeBool, Domain = DomainSEO)]
+        [NGObjectMappedProperty("sitemapinclude", NGProperty.PropertyTypes.TypeBool, Domain = NG.DomainSEO)]
         public bool SitemapInclude
             {
             get;
             set;
             }
 
-        [NGObjectMappedProperty("sitemappriority", NGProperty.PropertyTypes.TypeString, Domain = DomainSEO)]
+        [NGObjectMappedProperty("sitemappriority", NGProperty.PropertyTypes.TypeString, Domain = NG.DomainSEO)]
         public string SitemapPriority
             {
             get;
             set;
             }
 
-        [NGObjectMappedProperty("sitemapchangefreq", NGProperty.PropertyTypes.TypeString, Domain = DomainSEO)]
+        [NGObjectMappedProperty("sitemapchangefreq", NGProperty.PropertyTypes.TypeString, Domain = NG.DomainSEO)]
         public string SitemapChangeFreq
             {
             get;

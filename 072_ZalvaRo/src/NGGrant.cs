@@ -6,6 +6,9 @@ namespace ZalvaRo
   /// </summary>
   public class NGGrant
   {
+    /// <summary>App permission value of an id that has no grant of its own</summary>
+    public const int GrantInherited = 0;
+
     /// <summary>Defines which action this grant belongs to</summary>
     public NGObject.GrantAction Action { get; set; }
     /// <summary>Defines the access this grant grants</summary>

@@ -59,7 +59,7 @@ namespace ZalvaRo
             string webExtension = extensionJPEG;
             string thumbExtension = extensionJPEG;
 
-            if (inType == NGPicture.PictureTypes.Unknown)
+            if (inType == NGPicture.PictureTypes.Undefined)
             {
                 throw new NGFormatNotSupportedException(importData.Filename);
             }

@@ -83,21 +83,21 @@ namespace ZalvaRo
             set;
             }
 
-        [NGObjectMappedProperty("metatags", NGProperty.PropertyTypes.TypeText, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Domain = DomainSEO, Localized = true)]
+        [NGObjectMappedProperty("metatags", NGProperty.PropertyTypes.TypeText, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Domain = NG.DomainSEO, Localized = true)]
         public Dictionary<string, string> MetaTags
             {
             get;
             set;
             }
 
-        [NGObjectMappedProperty("htmlcode", NGProperty.PropertyTypes.TypeText, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Domain = DomainSEO)]
+        [NGObjectMappedProperty("htmlcode", NGProperty.PropertyTypes.TypeText, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Domain = NG.DomainSEO)]
         public Dictionary<string, string> HTMLCode
             {
             get;
             set;
             }
 
-        [NGObjectMappedProperty("title", NGProperty.PropertyTypes.TypeString, Domain = DomainSEO, Localized = true)]
+        [NGObjectMappedProperty("title", NGProperty.PropertyTypes.TypeString, Domain = NG.DomainSEO, Localized = true)]
         public string Title
             {
             get;
@@ -278,19 +278,19 @@ namespace ZalvaRo
         bool hasRevisions;
 
         #region Sitemap
-        [NGObjectMappedProperty("sitemapinclude", NGProperty.PropertyTypes.TypeBool, Domain = DomainSEO)]
+        [NGObjectMappedProperty("sitemapinclude", NGProperty.PropertyTypes.TypeBool, Domain = NG.DomainSEO)]
         public bool SitemapInclude
             {
             get;
             set;
             }
-        [NGObjectMappedProperty("sitemappriority", NGProperty.PropertyTypes.TypeString, Domain = DomainSEO)]
+        [NGObjectMappedProperty("sitemappriority", NGProperty.PropertyTypes.TypeString, Domain = NG.DomainSEO)]
         public string SitemapPriority
             {
             get;
             set;
             }
-        [NGObjectMappedProperty("sitemapchangefreq", NGProperty.PropertyTypes.TypeString, Domain = DomainSEO)]
+        [NGObjectMappedProperty("sitemapchangefreq", NGProperty.PropertyTypes.TypeString, Domain = NG.DomainSEO)]
         public string SitemapChangeFreq
             {
             get;

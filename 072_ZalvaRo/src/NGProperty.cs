@@ -25,6 +25,7 @@ namespace ZalvaRo
 
         public enum PropertyTypes : int
         {
+            TypeUndefined = 0,
             TypeString = 1,
             TypeInt  = 2,
             TypeFloat = 3,

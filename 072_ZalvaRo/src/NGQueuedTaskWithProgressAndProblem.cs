@@ -100,7 +100,7 @@ namespace ZalvaRo
             });
 
             // Runs on the UI scheduler so handlers may touch WPF controls directly.
-            task.Start(NGQueuedTask.uiScheduler);
+            task.Start(uiScheduler);
             // Blocks the worker until the UI has answered. If the UI callback throws, WaitAll
             // throws an AggregateException on the worker thread. It then leaves through
             // methodToCall into the catch in Callback, and cancel and isCancelled are not updated.
@@ -135,7 +135,7 @@ namespace ZalvaRo
 
             // The worker thread waits here while the UI asks the user. Calling this from the UI
             // thread itself would deadlock, because the task is queued to that same thread.
-            task.Start(NGQueuedTask.uiScheduler);
+            task.Start(uiScheduler);
             Task.WaitAll(task);
 
             cancel = newCancel;
@@ -238,7 +238,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {
@@ -325,7 +325,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {
@@ -417,7 +417,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {
@@ -513,7 +513,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {
@@ -611,7 +611,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {
@@ -720,7 +720,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {
@@ -833,7 +833,7 @@ namespace ZalvaRo
                             }
                         }
 
-                }, CancellationToken.None, TaskCreationOptions.None, NGQueuedTask.uiScheduler);
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
                 }
             catch (Exception ex)
                 {

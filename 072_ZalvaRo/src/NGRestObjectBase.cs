@@ -261,7 +261,7 @@ namespace ZalvaRo
 
         internal static string CompareToString(NGPropertyCriteria.CompareOperators compare)
         {
-            if (compare == NGPropertyCriteria.CompareOperators.Undefined)
+            if (compare == NGPropertyCriteria.CompareOperators.None)
                 return ValueNone;
 
             if (compare == NGPropertyCriteria.CompareOperators.Is)

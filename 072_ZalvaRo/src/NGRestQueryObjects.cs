@@ -8,7 +8,7 @@ namespace ZalvaRo
   {
     private string ObjectClass;
     private string ParentUID;
-    private NGPropertyCriteria.SortModes SortByDate = NGPropertyCriteria.SortModes.NoSort;
+    private NGPropertyCriteria.SortModes SortByDate = NGPropertyCriteria.SortModes.None;
     private List<NGPropertyCriteria> PropertyCriterias;
     private List<T> NGObjects;
 
@@ -30,7 +30,7 @@ namespace ZalvaRo
       {
         NGRest.AddElement(RequestDocument.DocumentElement, NodeParentUID, ParentUID);
       }
-      if (SortByDate != NGPropertyCriteria.SortModes.NoSort)
+      if (SortByDate != NGPropertyCriteria.SortModes.None)
       {
         NGRest.AddElement(RequestDocument.DocumentElement, NodeSortByDate, NGRestObjectBase.SortToString(SortByDate));
       }

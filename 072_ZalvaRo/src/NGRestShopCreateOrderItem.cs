@@ -22,7 +22,7 @@ namespace ZalvaRo
         {
             base.SaveRequest();
             // The object UID is always added, even when it is empty.
-            NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodeObjectUID, this.objectUID);
+            NGRest.AddElement(this.RequestDocument.DocumentElement, NodeObjectUID, this.objectUID);
             return true;
         }
 

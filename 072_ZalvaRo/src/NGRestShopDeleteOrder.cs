@@ -19,8 +19,8 @@ namespace ZalvaRo
         protected override bool SaveRequest()
         {
             base.SaveRequest();
-            NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodeObjectUID, this.objectUID);
-            NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodeChangeUID, this.changeUID);
+            NGRest.AddElement(this.RequestDocument.DocumentElement, NodeObjectUID, this.objectUID);
+            NGRest.AddElement(this.RequestDocument.DocumentElement, NodeChangeUID, this.changeUID);
             return true;
         }
 

@@ -27,7 +27,7 @@ namespace ZalvaRo
             // the request.
             if (this.previousChangeUID != "")
             {
-                NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodePreviousChangeUID, this.previousChangeUID);
+                NGRest.AddElement(this.RequestDocument.DocumentElement, NodePreviousChangeUID, this.previousChangeUID);
             }
             return true;
         }

@@ -17,7 +17,7 @@ namespace ZalvaRo
         {
             // The previous change UID is always sent, even when empty, and the base request
             // content is not added here.
-            NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodePreviousChangeUID, this.previousChangeUID);
+            NGRest.AddElement(this.RequestDocument.DocumentElement, NodePreviousChangeUID, this.previousChangeUID);
             return true;
         }
 

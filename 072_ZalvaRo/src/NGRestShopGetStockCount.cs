@@ -19,7 +19,7 @@ namespace ZalvaRo
         /// </summary>
         protected override bool SaveRequest()
         {
-            NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodePreviousChangeUID, this.previousChangeUID);
+            NGRest.AddElement(this.RequestDocument.DocumentElement, NodePreviousChangeUID, this.previousChangeUID);
             return true;
         }
 

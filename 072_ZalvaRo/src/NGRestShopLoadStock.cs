@@ -27,12 +27,12 @@ namespace ZalvaRo
             // previous change UID.
             if (this.objectUID != "")
             {
-                NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodeObjectUID, this.objectUID);
+                NGRest.AddElement(this.RequestDocument.DocumentElement, NodeObjectUID, this.objectUID);
             }
 
             if (this.previousChangeUID != "")
             {
-                NGRest.AddElement(this.RequestDocument.DocumentElement, this.NodePreviousChangeUID, this.previousChangeUID);
+                NGRest.AddElement(this.RequestDocument.DocumentElement, NodePreviousChangeUID, this.previousChangeUID);
             }
 
             return true;

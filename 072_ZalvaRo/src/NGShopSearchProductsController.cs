@@ -91,7 +91,7 @@ namespace ZalvaRo
                                     var productPropertyAttributes = (NGObjectMappedPropertyAttribute[])productPropertyInfo.GetCustomAttributes(typeof(NGObjectMappedPropertyAttribute), true);
                                     foreach (var productPropertyAttribute in productPropertyAttributes)
                                     {
-                                        if (productPropertyAttribute.Multiplicity == NGObjectMappedPropertyAttribute.PropertyMultiplicities.Once
+                                        if (productPropertyAttribute.Multiplicity == NGObjectMappedPropertyAttribute.PropertyMultiplicity.Scalar
                                             && productPatchProperty.Name == productPropertyAttribute.MapTo)
                                             switch (productPropertyAttribute.PropertyType)
                                             {
