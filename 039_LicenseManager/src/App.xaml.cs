@@ -9,7 +9,7 @@ namespace LicenseManager
     public partial class App : Application
     {
         private SingleInstance singleInstance;
-        private const string saltClient = @"SALT_PLACEHOLDER";
+        private const string saltClient = @"CLIENT_SALT_PLACEHOLDER";
         private const string storageFolder = @"RALTAVIK\Pro 8";
 
         private void Application_Startup(object sender, StartupEventArgs e)

@@ -12,7 +12,7 @@ namespace ProjectCentralNS {
 
         private const string saltClient = "CLIENT_SALT_PLACEHOLDER";
         private const string saltServer = "SERVER_SALT_PLACEHOLDER";
-        private const string storageFolder = @"ExampleVendor\Pro 8";
+        private const string storageFolder = @"RALTAVIK\Pro 8";
 
         private const string PermissionShop = "shop";
 
