@@ -166,38 +166,38 @@ namespace NGBackup.ConnectorFile
 
             switch (propertyToStore.Type)
             {
-                case NGProperty.PropertyTypes.typeBool:
+                case NGProperty.PropertyTypes.TypeBool:
                     command.Parameters[ColumnValueInt].Value = NG.BoolToInt(propertyToStore.ValueBool);
                     break;
-                case NGProperty.PropertyTypes.typeInt:
+                case NGProperty.PropertyTypes.TypeInt:
                     command.Parameters[ColumnValueInt].Value = propertyToStore.ValueInt;
                     break;
-                case NGProperty.PropertyTypes.typeFloat:
+                case NGProperty.PropertyTypes.TypeFloat:
                     command.Parameters[ColumnValueFloat].Value = propertyToStore.ValueFloat;
                     break;
-                case NGProperty.PropertyTypes.typeString:
+                case NGProperty.PropertyTypes.TypeString:
                     command.Parameters[ColumnValueString].Value = propertyToStore.ValueString;
                     break;
                 // For a file property only the ValueFile path goes into the database; the file
                 // content is copied into the backup folder by StoreFile.
-                case NGProperty.PropertyTypes.typeFile :
+                case NGProperty.PropertyTypes.TypeFile :
                     // Assume that other applications are able to find the file under the filePath, FileName combination.
                     // Store the file location as ValueString, not the file data.
                     command.Parameters[ColumnValueString].Value = propertyToStore.ValueFile;
                     StoreFile(propertyToStore.FileData, filePathMappings, objectToStore.ObjectUID);
                     break;
-                case NGProperty.PropertyTypes.typeDateTime:
+                case NGProperty.PropertyTypes.TypeDateTime:
                     // Dates are stored as text through NG.DateTimeToString with the same flag used
                     // for object dates in StoreObject.
                     command.Parameters[ColumnValueString].Value = NG.DateTimeToString(propertyToStore.ValueDateTime, true);
                     break;
-                case NGProperty.PropertyTypes.typeUID:
+                case NGProperty.PropertyTypes.TypeUID:
                     command.Parameters[ColumnValueString].Value = propertyToStore.ValueUID;
                     break;
-                case NGProperty.PropertyTypes.typeTextFileReference:
+                case NGProperty.PropertyTypes.TypeText:
                     command.Parameters[ColumnValueText].Value = propertyToStore.ValueText;
                     break;
-                case NGProperty.PropertyTypes.typeFullTextFileReference:
+                case NGProperty.PropertyTypes.TypeFullText:
                     command.Parameters[ColumnValueFullText].Value = propertyToStore.ValueFullText;
                     break;
             }

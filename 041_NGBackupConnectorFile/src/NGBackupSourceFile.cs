@@ -1,8 +1,9 @@
 using ZalvaRo;
-using ZalvaRoConnector;
 using System;
 using System.Data.SqlServerCe;
 using System.IO;
+// The base class's constants, named in this file after the base class's earlier name.
+using NGBackupBase = NGBackup.ConnectorFile.NGBackupBaseFile;
 
 namespace NGBackup.ConnectorFile
 {
@@ -540,36 +541,36 @@ namespace NGBackup.ConnectorFile
                 // A type not listed here still adds the property, with only its common fields set.
                 switch (property.Type)
                 {
-                    case NGProperty.PropertyTypes.Bool:
+                    case NGProperty.PropertyTypes.TypeBool:
                         property.ValueBool = NG.IntToBool((Int32)reader[NGBackupBase.ColumnValueInt]);
                         break;
-                    case NGProperty.PropertyTypes.DateTime:
+                    case NGProperty.PropertyTypes.TypeDateTime:
                         property.ValueDateTime = NG.StringToDateTime((String)reader[NGBackupBase.ColumnValueString]);
                         break;
                     // File properties keep only the name here. The path comes from the owning
                     // object's UID in Unix form, and GetFilePath later joins it to the connector's
                     // path in Windows form.
-                    case NGProperty.PropertyTypes.File:
+                    case NGProperty.PropertyTypes.TypeFile:
                         property.ValueFile = (String)reader[NGBackupBase.ColumnValueString];
                         property.FileData.Path = NG.PathForUIDUnix(loadedObject.ObjectUID);
                         property.FileData.Filename = property.ValueFile;
                         break;
-                    case NGProperty.PropertyTypes.Float:
+                    case NGProperty.PropertyTypes.TypeFloat:
                         property.ValueFloat = (Double)reader[NGBackupBase.ColumnValueFloat];
                         break;
-                    case NGProperty.PropertyTypes.FullText:
+                    case NGProperty.PropertyTypes.TypeFullText:
                         property.ValueFullText = (String)reader[NGBackupBase.ColumnValueFullText];
                         break;
-                    case NGProperty.PropertyTypes.Int:
+                    case NGProperty.PropertyTypes.TypeInt:
                         property.ValueInt = (Int32)reader[NGBackupBase.ColumnValueInt];
                         break;
-                    case NGProperty.PropertyTypes.String:
+                    case NGProperty.PropertyTypes.TypeString:
                         property.ValueString = (String)reader[NGBackupBase.ColumnValueString];
                         break;
-                    case NGProperty.PropertyTypes.Text:
+                    case NGProperty.PropertyTypes.TypeText:
                         property.ValueText = (String)reader[NGBackupBase.ColumnValueText];
                         break;
-                    case NGProperty.PropertyTypes.UID:
+                    case NGProperty.PropertyTypes.TypeUID:
                         property.ValueUID = (String)reader[NGBackupBase.ColumnValueString];
                         break;
                 }

@@ -418,6 +418,21 @@ namespace ZalvaRo
             // A light session skips everything in this block. The queues, controllers and
             // optimizer stay null, and later methods check for null before using them.
             if (fullSession)
+                CreateControllers();
+
+            // These debug defaults are set for light and full sessions alike. Callers may
+            // overwrite them through the public setters.
+            DebugHost = "127.0.0.1";
+            DebugPort = "10137";
+            DebugActive = false;
+
+            shuttingDown = false;
+
+            // The list starts empty, so IsLocked returns false until entries are added.
+            LockedObjects = new List<NGObjectNamed>();
+        }
+
+        private void CreateControllers()
             {
                 // Each of the three queues is created with the same argument 1. They are stopped
                 // together in StopQueues.
@@ -477,18 +492,6 @@ namespace ZalvaRo
                 optimizer = new NGOptimizer(this);
             }
 
-            // These debug defaults are set for light and full sessions alike. Callers may
-            // overwrite them through the public setters.
-            DebugHost = "127.0.0.1";
-            DebugPort = "10137";
-            DebugActive = false;
-
-            shuttingDown = false;
-
-            // The list starts empty, so IsLocked returns false until entries are added.
-            LockedObjects = new List<NGObjectNamed>();
-        }
-
         protected internal void SetSessionProperties(
             string sessionUID, string userUID, string mainGroupUID, DateTime expires, 
             Dictionary<string, int> appPermissions, string applicationFolder, 
@@ -513,6 +516,11 @@ namespace ZalvaRo
             this.customerId = customerId;
             this.isShop = isShop;
 
+            LoadSessionPlugins(pluginFolder);
+        }
+
+        private void LoadSessionPlugins(string pluginFolder)
+        {
             // In a light session the controllers are null, so each plugin load below is skipped.
             if (pageController != null)
             {

@@ -52,15 +52,7 @@ namespace ZalvaRo
           return null;
         s.SetSessionProperties(session, restLogin.UserUID, restLogin.MainGroupUID, restLogin.Expires, restLogin.AppPermissions, CreateApplicationFolder(), createProjectCacheFolder(serverURL), findPluginFolder(), restLogin.CustomerName, restLogin.CustomerEmail, restLogin.CustomerId, restLogin.IsShop);
         if (loadBaseObjects)
-        {
-          s.FolderController.LoadRoot();
-          s.FolderController.LoadChildObjects();
-          s.TrashController.LoadAll();
-          if (s.IsShop)
-          {
-            s.SettingsShopController.Load();
-          }
-        }
+          LoadBaseObjects(s);
         // This is the same object as s, because restLogin.Session was set to s above.
         return restLogin.Session;
       }
@@ -71,6 +63,18 @@ namespace ZalvaRo
         s.StopQueues();
         // "throw x" resets the stack trace to this line.
         throw x;
+      }
+    }
+
+    // Apart from the login, so that a light session (the backup) never compiles the WPF-bound controllers.
+    private static void LoadBaseObjects(NGSession s)
+    {
+      s.FolderController.LoadRoot();
+      s.FolderController.LoadChildObjects();
+      s.TrashController.LoadAll();
+      if (s.IsShop)
+      {
+        s.SettingsShopController.Load();
       }
     }
 

@@ -452,7 +452,7 @@ namespace NGBackup
 		private Dictionary<NGFileData, string> GetFilePathMapping(NGObject currentObject) {
 			var filePathMapping = new Dictionary<NGFileData, string>();
 			foreach (NGProperty p in currentObject.Properties) {
-				if (p.Type == NGProperty.PropertyTypes.filedata) {
+				if (p.Type == NGProperty.PropertyTypes.TypeFile) {
 					if (p.FileData.Filename != "") {
 						filePathMapping[p.FileData] = Source.GetFilePath(p);
 					}

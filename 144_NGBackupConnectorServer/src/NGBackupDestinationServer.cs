@@ -39,7 +39,7 @@ namespace NGBackup.ConnectorServer
         }
 
         /// <summary>
-        /// Clears the cache on the open session, then reinstalls system and shop levels with both
+        /// Clears the cache on the open session, then reinstalls at the root-only (system) level with both
         /// create-new flags false; Install uses the URL and password, not the session.
         /// </summary>
         public void CleanUp()
@@ -51,7 +51,7 @@ namespace NGBackup.ConnectorServer
             call1.ClearCache();
             var x = new NGRestInstall();
             // Runs after ClearCache because the cache call needs the session still valid.
-            NGRestInstall.Install(this.backupConnector.SystemPassword, NGRestInstall.InstallLevels.eSystem | NGRestInstall.InstallLevels.eShop, false, false, this.backupConnector.ServerURL);
+            NGRestInstall.Install(this.backupConnector.SystemPassword, NGRestInstall.InstallLevels.RootOnly, false, false, this.backupConnector.ServerURL);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace NGBackup.ConnectorServer
         {
             if (alwaysCreateNew)
             {
-                NGRestInstall.Install(this.backupConnector.SystemPassword, NGRestInstall.InstallLevels.eSystem, alwaysCreateNew, alwaysCreateNewShop, this.backupConnector.ServerURL);
+                NGRestInstall.Install(this.backupConnector.SystemPassword, NGRestInstall.InstallLevels.RootOnly, alwaysCreateNew, alwaysCreateNewShop, this.backupConnector.ServerURL);
             }
             // Login comes after any install so the session belongs to the freshly installed
             // system.
@@ -281,7 +281,7 @@ namespace NGBackup.ConnectorServer
             // can find their data on the server.
             foreach (var property in objectToStore.Properties)
             {
-                if (property.Type == NGProperty.PropertyTypes.eFile)
+                if (property.Type == NGProperty.PropertyTypes.TypeFile)
                 {
                     StoreFile(property.FileData, filePathMappings, objectToStore.ObjectUID);
                 }

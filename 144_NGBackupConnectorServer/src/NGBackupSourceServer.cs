@@ -38,7 +38,7 @@ namespace NGBackup.ConnectorServer
         /// </summary>
         public string GetFilePath(NGProperty change)
         {
-            if (change.Type == NGProperty.PropertyTypes.eFile)
+            if (change.Type == NGProperty.PropertyTypes.TypeFile)
             {
                 // The cache path is built from the session's project cache folder plus the file's
                 // Windows path and name, which is where DownloadFile is expected to place it.

@@ -1,0 +1,1 @@
+CREATE INDEX customer_object_uid ON customer (object_uid)

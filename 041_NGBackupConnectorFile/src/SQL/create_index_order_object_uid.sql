@@ -1,0 +1,1 @@
+CREATE INDEX order_object_uid ON "order" (object_uid)

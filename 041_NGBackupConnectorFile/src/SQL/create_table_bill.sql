@@ -1,0 +1,1 @@
+CREATE TABLE bill (id int NOT NULL, data ntext NOT NULL)

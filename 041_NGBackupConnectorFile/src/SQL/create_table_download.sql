@@ -1,0 +1,1 @@
+CREATE TABLE download (object_uid nvarchar(32) NOT NULL, change_uid nvarchar(32) NOT NULL, data ntext NOT NULL)

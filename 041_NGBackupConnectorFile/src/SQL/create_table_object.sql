@@ -1,0 +1,1 @@
+CREATE TABLE object (change_uid nvarchar(32) NOT NULL, object_uid nvarchar(32) NOT NULL, revision_uid nvarchar(32) NOT NULL, parent_uid nvarchar(32) NOT NULL, class nvarchar(250) NOT NULL, owner nvarchar(32) NOT NULL, owner_group nvarchar(32) NOT NULL, change_date nvarchar(30) NOT NULL, creation_date nvarchar(30) NOT NULL, PRIMARY KEY (object_uid, revision_uid))

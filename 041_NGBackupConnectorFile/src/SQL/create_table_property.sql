@@ -1,0 +1,1 @@
+CREATE TABLE property (object_uid nvarchar(32) NOT NULL, revision_uid nvarchar(32) NOT NULL, domain nvarchar(250) NOT NULL, lang nvarchar(250) NOT NULL, name nvarchar(250) NOT NULL, "index" nvarchar(250) NOT NULL, "unique" int NOT NULL, type int NOT NULL, value_int int, value_float float, value_string nvarchar(250), value_text ntext, value_fulltext ntext)

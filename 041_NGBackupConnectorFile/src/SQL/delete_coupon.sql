@@ -1,0 +1,1 @@
+DELETE FROM coupon WHERE object_uid = @object_uid

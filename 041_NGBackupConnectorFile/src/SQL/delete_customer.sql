@@ -1,0 +1,1 @@
+DELETE FROM customer WHERE object_uid = @object_uid

@@ -1,0 +1,1 @@
+DELETE FROM object WHERE object_uid = @object_uid AND revision_uid = @revision_uid

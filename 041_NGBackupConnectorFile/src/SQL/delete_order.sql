@@ -1,0 +1,1 @@
+DELETE FROM "order" WHERE object_uid = @object_uid

@@ -1,0 +1,1 @@
+INSERT INTO bill (id, data) VALUES (@id, @data)

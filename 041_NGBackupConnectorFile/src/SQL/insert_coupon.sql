@@ -1,0 +1,1 @@
+INSERT INTO coupon (object_uid, change_uid, data) VALUES (@object_uid, @change_uid, @data)

@@ -1,0 +1,1 @@
+INSERT INTO coupon_deleted (object_uid, change_uid) VALUES (@object_uid, @change_uid)

@@ -1,0 +1,1 @@
+INSERT INTO "grant" (object_uid, revision_uid, "action", owner, access) VALUES (@object_uid, @revision_uid, @action, @owner, @access)

@@ -1,0 +1,1 @@
+INSERT INTO meta (id, value) VALUES (@id, @value)

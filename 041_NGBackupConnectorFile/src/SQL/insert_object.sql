@@ -1,0 +1,1 @@
+INSERT INTO object (change_uid, object_uid, revision_uid, parent_uid, class, owner, owner_group, change_date, creation_date) VALUES (@change_uid, @object_uid, @revision_uid, @parent_uid, @class, @owner, @owner_group, @change_date, @creation_date)

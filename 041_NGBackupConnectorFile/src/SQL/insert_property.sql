@@ -1,0 +1,1 @@
+INSERT INTO property (object_uid, revision_uid, domain, lang, name, "index", "unique", type, value_int, value_float, value_string, value_text, value_fulltext) VALUES (@object_uid, @revision_uid, @domain, @lang, @name, @index, @unique, @type, @value_int, @value_float, @value_string, @value_text, @value_fulltext)

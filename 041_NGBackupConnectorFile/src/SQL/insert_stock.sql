@@ -1,0 +1,1 @@
+INSERT INTO stock (object_uid, change_uid, data) VALUES (@object_uid, @change_uid, @data)

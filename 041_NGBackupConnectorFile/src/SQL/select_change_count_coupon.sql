@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM coupon WHERE change_uid > @change_uid

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM customer WHERE change_uid > @change_uid

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM customer_deleted WHERE change_uid > @change_uid

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM download WHERE change_uid > @change_uid

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM "order" WHERE change_uid > @change_uid

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM stock WHERE change_uid > @change_uid

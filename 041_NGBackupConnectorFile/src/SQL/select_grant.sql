@@ -1,0 +1,1 @@
+SELECT "action", owner, access FROM "grant" WHERE object_uid = @object_uid AND revision_uid = @revision_uid

@@ -1,0 +1,1 @@
+SELECT MAX(change_uid) FROM customer

@@ -1,0 +1,1 @@
+SELECT data FROM bill WHERE id > @id ORDER BY id

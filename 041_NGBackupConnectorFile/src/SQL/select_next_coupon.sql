@@ -1,0 +1,1 @@
+SELECT data FROM coupon WHERE change_uid > @change_uid ORDER BY change_uid

@@ -1,0 +1,1 @@
+SELECT data FROM "order" WHERE change_uid > @change_uid ORDER BY change_uid

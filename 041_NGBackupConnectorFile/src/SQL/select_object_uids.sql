@@ -1,0 +1,1 @@
+SELECT object_uid, revision_uid, change_uid FROM object

@@ -1,0 +1,1 @@
+UPDATE coupon SET change_uid = @change_uid, data = @data WHERE object_uid = @object_uid

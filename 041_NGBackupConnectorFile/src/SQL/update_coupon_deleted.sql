@@ -1,0 +1,1 @@
+UPDATE coupon_deleted SET change_uid = @change_uid WHERE object_uid = @object_uid

@@ -1,0 +1,1 @@
+UPDATE "order" SET change_uid = @change_uid, data = @data WHERE object_uid = @object_uid

@@ -1,0 +1,1 @@
+UPDATE order_deleted SET change_uid = @change_uid WHERE object_uid = @object_uid

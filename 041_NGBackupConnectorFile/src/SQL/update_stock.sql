@@ -1,0 +1,1 @@
+UPDATE stock SET change_uid = @change_uid, data = @data WHERE object_uid = @object_uid
