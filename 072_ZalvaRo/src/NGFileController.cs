@@ -71,6 +71,14 @@ namespace ZalvaRo
             itemController.QueueDownloadFile(session.SecondaryQueue, relatedObject, fileData, success, error, cancelled, progress);
         }
 
+        /// <summary>
+        /// Queues the download of a file into the local cache without callbacks.
+        /// </summary>
+        public void QueueDownloadFile(T relatedObject, NGFileData fileData)
+        {
+            QueueDownloadFile(relatedObject, fileData, null, null, null, null);
+        }
+
         public virtual T CreateNewFile(NGFileImportData importData,string parentUID)
         {
             T newFile = new T();

@@ -199,7 +199,8 @@ namespace ZalvaRo {
             Modify = 1,
             Add = 2,
             Delete = 3,
-            Admin = 4
+            Admin = 4,
+            Undefined = -1
         }
 
         public enum LoadStates : int

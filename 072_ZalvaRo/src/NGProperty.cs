@@ -34,7 +34,9 @@ namespace ZalvaRo
             TypeText = 6,
             TypeFullText = 7,
             TypeUID = 8,
-            TypeFile = 9
+            TypeFile = 9,
+            // A structured value (a list or an XML block), e.g. bulk prices or advanced properties.
+            TypeArray = 10
         }
 
         public NGProperty()

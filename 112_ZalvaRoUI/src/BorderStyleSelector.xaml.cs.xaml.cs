@@ -64,7 +64,7 @@ namespace ZalvaRo.UI
         {
             splitButton.IsOpen = false;
             if (BorderSettings != null)
-                BorderSettings.BorderStyle = NGSettingsBorder.BorderStyles.Standard;
+                BorderSettings.BorderStyle = NGSettingsBorder.BorderStyles.GlobalStandard;
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace ZalvaRo.UI
                         imageStandard.Visibility = Visibility.Collapsed;
                         imageCustom.Visibility = Visibility.Collapsed;
                         break;
-                    case NGSettingsBorder.BorderStyles.Standard:
+                    case NGSettingsBorder.BorderStyles.GlobalStandard:
                         imageFace.Source = buttonStandard.ButtonImage;
                         imageNone.Visibility = Visibility.Collapsed;
                         imageStandard.Visibility = Visibility.Visible;

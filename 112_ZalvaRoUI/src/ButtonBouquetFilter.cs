@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using ZalvaRo.Controller;
-using ZalvaRo.Dialogs;
 using System.Windows;
 using ZalvaRo;
 

@@ -49,7 +49,7 @@ namespace ZalvaRo.UI {
 
         public ColorPalette() {
             InitializeComponent();
-            LoadState = NGObject.LoadStates.NotLoaded;
+            LoadState = NGObject.LoadStates.NotInitialized;
             CreateSwatches();
         }
 
@@ -129,12 +129,12 @@ namespace ZalvaRo.UI {
             set { 
                 loadState = value;
                 switch(value) {
-                    case NGObject.LoadStates.NotLoaded:
+                    case NGObject.LoadStates.NotInitialized:
                         waitLabel.Visibility = Visibility.Collapsed;
                         stackPanelMain.Visibility = Visibility.Collapsed;
                         swatchTransparent.Visibility = (AllowTransparent == true) ? Visibility.Hidden : Visibility.Collapsed;
                         break;
-                    case NGObject.LoadStates.Loaded:
+                    case NGObject.LoadStates.Normal:
                         waitLabel.Visibility = Visibility.Collapsed;
                         stackPanelMain.Visibility = Visibility.Visible;
                         swatchTransparent.Visibility = (AllowTransparent == true) ? Visibility.Visible : Visibility.Collapsed;
@@ -286,9 +286,9 @@ namespace ZalvaRo.UI {
                     // UpdateSelected does nothing in that state, so the selection is only marked
                     // after the next selection or palette change.
                     Palette = p;
-                    LoadState = NGObject.LoadStates.Loaded;
+                    LoadState = NGObject.LoadStates.Normal;
                 }, delegate (Exception x) {
-                    LoadState = NGObject.LoadStates.Loaded;
+                    LoadState = NGObject.LoadStates.Normal;
                 });
             }
         }
@@ -318,7 +318,7 @@ namespace ZalvaRo.UI {
         #endregion
 
         private void UpdateSelected() {
-            if (LoadState == NGObject.LoadStates.Loaded) {
+            if (LoadState == NGObject.LoadStates.Normal) {
                 if (SelectedColor.Equals(Colors.Transparent)) {
                     SelectedSwatch = null;
                     SetSwatchBorderTransparent(SwatchStates.Selected);

@@ -24,10 +24,10 @@ namespace ZalvaRo.UI
 		{
 			switch (access)
 			{
-				case NGObject.GrantAccess.Hidden:   return 0;
-				case NGObject.GrantAccess.Preview:  return 1;
-				case NGObject.GrantAccess.Readonly: return 2;
-				case NGObject.GrantAccess.Readwrite:return 3;
+				case NGObject.GrantAccess.Deny:   return 0;
+				case NGObject.GrantAccess.Owner:  return 1;
+				case NGObject.GrantAccess.OwnerGroup: return 2;
+				case NGObject.GrantAccess.Any:return 3;
 				default:                            return -1;
 			}
 		}
@@ -39,10 +39,10 @@ namespace ZalvaRo.UI
 		{
 			switch (listIndex)
 			{
-				case 0:  return NGObject.GrantAccess.Hidden;
-				case 1:  return NGObject.GrantAccess.Preview;
-				case 2:  return NGObject.GrantAccess.Readonly;
-				case 3:  return NGObject.GrantAccess.Readwrite;
+				case 0:  return NGObject.GrantAccess.Deny;
+				case 1:  return NGObject.GrantAccess.Owner;
+				case 2:  return NGObject.GrantAccess.OwnerGroup;
+				case 3:  return NGObject.GrantAccess.Any;
 				default: return default(NGObject.GrantAccess);
 			}
 		}

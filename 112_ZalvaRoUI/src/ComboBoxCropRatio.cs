@@ -25,7 +25,7 @@ namespace ZalvaRo.UI
             Items.Add((string)FindResource("langRatio1by2"));
             Items.Add((string)FindResource("langRatio1by3"));
 
-            SelectedRatio = NGPicture.CropSetting.CropRatios.None;
+            SelectedRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace ZalvaRo.UI
                         return NGPicture.CropSetting.CropRatios.Ratio1by3;
                     // Covers index 0 and -1 (no selection), both read as None.
                     default:
-                        return NGPicture.CropSetting.CropRatios.None;
+                        return NGPicture.CropSetting.CropRatios.RatioUnknown;
                 }
             }
             set

@@ -9,10 +9,10 @@ namespace ZalvaRo.UI
 		#region Fields
 
 		/// <summary>
-		/// The default is ServiceKey. The callback keeps SelectedIndex in step, and
+		/// The default is Natural. The callback keeps SelectedIndex in step, and
 		/// SelectionChanged writes back; neither fires again for an unchanged value.
 		/// </summary>
-		public static readonly DependencyProperty SortModeProperty = DependencyProperty.Register("SortMode", typeof(NGBouquet.SortModes), typeof(ComboBoxSortMode), new UIPropertyMetadata(NGBouquet.SortModes.ServiceKey, (s, e) => { ((ComboBoxSortMode)s).OnSortModeChanged(); }));
+		public static readonly DependencyProperty SortModeProperty = DependencyProperty.Register("SortMode", typeof(NGBouquet.SortModes), typeof(ComboBoxSortMode), new UIPropertyMetadata(NGBouquet.SortModes.Natural, (s, e) => { ((ComboBoxSortMode)s).OnSortModeChanged(); }));
 
 		#endregion
 		#region Methods
@@ -25,31 +25,31 @@ namespace ZalvaRo.UI
 		{
 			switch (sortMode)
 			{
-				case NGBouquet.SortModes.ServiceKey:       return 0;
-				case NGBouquet.SortModes.Ascending:        return 1;
-				case NGBouquet.SortModes.Descending:       return 2;
-				case NGBouquet.SortModes.Cyclic:           return 3;
-				case NGBouquet.SortModes.Random:           return 4;
-				case NGBouquet.SortModes.AscendingNatural: return 5;
+				case NGBouquet.SortModes.Natural:       return 0;
+				case NGBouquet.SortModes.NameAsc:        return 1;
+				case NGBouquet.SortModes.NameDesc:       return 2;
+				case NGBouquet.SortModes.CreationDateAsc:           return 3;
+				case NGBouquet.SortModes.Shuffle:           return 4;
+				case NGBouquet.SortModes.CreationDateDesc: return 5;
 				default:                                   return -1;
 			}
 		}
 
 		/// <summary>
-		/// -1 and out-of-range indexes fall back to ServiceKey, so clearing the selection writes
-		/// ServiceKey to SortMode.
+		/// -1 and out-of-range indexes fall back to Natural, so clearing the selection writes
+		/// Natural to SortMode.
 		/// </summary>
 		private NGBouquet.SortModes ListIndexToSortMode(int index)
 		{
 			switch (index)
 			{
-				case 0:  return NGBouquet.SortModes.ServiceKey;
-				case 1:  return NGBouquet.SortModes.Ascending;
-				case 2:  return NGBouquet.SortModes.Descending;
-				case 3:  return NGBouquet.SortModes.Cyclic;
-				case 4:  return NGBouquet.SortModes.Random;
-				case 5:  return NGBouquet.SortModes.AscendingNatural;
-				default: return NGBouquet.SortModes.ServiceKey;
+				case 0:  return NGBouquet.SortModes.Natural;
+				case 1:  return NGBouquet.SortModes.NameAsc;
+				case 2:  return NGBouquet.SortModes.NameDesc;
+				case 3:  return NGBouquet.SortModes.CreationDateAsc;
+				case 4:  return NGBouquet.SortModes.Shuffle;
+				case 5:  return NGBouquet.SortModes.CreationDateDesc;
+				default: return NGBouquet.SortModes.Natural;
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace ZalvaRo.UI
 		/// The default here is Ascending. The callback keeps SelectedIndex in step, and neither
 		/// side fires again for an unchanged value.
 		/// </summary>
-		public static readonly DependencyProperty SortModeProperty = DependencyProperty.Register("SortMode", typeof(NGBouquet.SortModes), typeof(ComboBoxSortModeWithoutNatural), new UIPropertyMetadata(NGBouquet.SortModes.Ascending, (s, e) => { ((ComboBoxSortModeWithoutNatural)s).OnSortModeChanged(); }));
+		public static readonly DependencyProperty SortModeProperty = DependencyProperty.Register("SortMode", typeof(NGBouquet.SortModes), typeof(ComboBoxSortModeWithoutNatural), new UIPropertyMetadata(NGBouquet.SortModes.NameAsc, (s, e) => { ((ComboBoxSortModeWithoutNatural)s).OnSortModeChanged(); }));
 
 		#endregion
 		#region Methods
@@ -24,11 +24,11 @@ namespace ZalvaRo.UI
 		{
 			switch (sortMode)
 			{
-				case NGBouquet.SortModes.Ascending:       return 0;
-				case NGBouquet.SortModes.Descending:      return 1;
-				case NGBouquet.SortModes.Cyclic:          return 2;
-				case NGBouquet.SortModes.Random:          return 3;
-				case NGBouquet.SortModes.AscendingNatural:return 4;
+				case NGBouquet.SortModes.NameAsc:       return 0;
+				case NGBouquet.SortModes.NameDesc:      return 1;
+				case NGBouquet.SortModes.CreationDateAsc:          return 2;
+				case NGBouquet.SortModes.Shuffle:          return 3;
+				case NGBouquet.SortModes.CreationDateDesc:return 4;
 				default:                                  return -1;
 			}
 		}
@@ -41,12 +41,12 @@ namespace ZalvaRo.UI
 		{
 			switch (index)
 			{
-				case 0:  return NGBouquet.SortModes.Ascending;
-				case 1:  return NGBouquet.SortModes.Descending;
-				case 2:  return NGBouquet.SortModes.Cyclic;
-				case 3:  return NGBouquet.SortModes.Random;
-				case 4:  return NGBouquet.SortModes.AscendingNatural;
-				default: return NGBouquet.SortModes.Ascending;
+				case 0:  return NGBouquet.SortModes.NameAsc;
+				case 1:  return NGBouquet.SortModes.NameDesc;
+				case 2:  return NGBouquet.SortModes.CreationDateAsc;
+				case 3:  return NGBouquet.SortModes.Shuffle;
+				case 4:  return NGBouquet.SortModes.CreationDateDesc;
+				default: return NGBouquet.SortModes.NameAsc;
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace ZalvaRo.UI
 			remove { RemoveHandler(ClickRoutedEvent, value); }
 		}
 		
-		public static readonly DependencyProperty SelectedCropRatioProperty = DependencyProperty.Register("SelectedCropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(CropRatioSelector), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.original, new PropertyChangedCallback((s, e) =>
+		public static readonly DependencyProperty SelectedCropRatioProperty = DependencyProperty.Register("SelectedCropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(CropRatioSelector), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.RatioUnknown, new PropertyChangedCallback((s, e) =>
         {
 			((CropRatioSelector)s).UpdateSelectedCropRatio();
 		})));
@@ -50,11 +50,11 @@ namespace ZalvaRo.UI
             {
                 // Each check image is matched by its Tag, and a tag that does not parse counts as
                 // original. Only the image for the selected ratio is shown.
-                image.Visibility = NGUI.BoolToVisibilty((NG.StringToEnum<NGPicture.CropSetting.CropRatios>((string)image.Tag, NGPicture.CropSetting.CropRatios.original)) == SelectedCropRatio);
+                image.Visibility = NGUI.BoolToVisibilty((NG.StringToEnum<NGPicture.CropSetting.CropRatios>((string)image.Tag, NGPicture.CropSetting.CropRatios.RatioUnknown)) == SelectedCropRatio);
             }
             // The edit button is shown only for an actual ratio, since original has no crop to
             // edit.
-            buttonEdit.Visibility = NGUI.BoolToVisibilty(SelectedCropRatio != NGPicture.CropSetting.CropRatios.original);
+            buttonEdit.Visibility = NGUI.BoolToVisibilty(SelectedCropRatio != NGPicture.CropSetting.CropRatios.RatioUnknown);
         }
         
         /// <summary>
@@ -92,7 +92,7 @@ namespace ZalvaRo.UI
         private void button_Click(object sender, RoutedEventArgs e)
         {
             // The property is set before the event is raised, so handlers read the new ratio.
-            SelectedCropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>((string)((Button)sender).Tag, NGPicture.CropSetting.CropRatios.original);
+            SelectedCropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>((string)((Button)sender).Tag, NGPicture.CropSetting.CropRatios.RatioUnknown);
             splitButton.IsOpen = false;
 			RaiseEvent(new RoutedEventArgs(CropRatioSelector.SelectedCropRatioChangedRoutedEvent, this));
 		}
@@ -103,7 +103,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void splitButton_Click(object sender, RoutedEventArgs e)
 		{
-			if (SelectedCropRatio != NGPicture.CropSetting.CropRatios.original)
+			if (SelectedCropRatio != NGPicture.CropSetting.CropRatios.RatioUnknown)
 			{
 				RaiseEvent(new RoutedEventArgs(CropRatioSelector.ClickRoutedEvent, this));
 			}
@@ -115,7 +115,7 @@ namespace ZalvaRo.UI
 
 		private void buttonEdit_Click(object sender, RoutedEventArgs e)
 		{
-			if (SelectedCropRatio != NGPicture.CropSetting.CropRatios.original)
+			if (SelectedCropRatio != NGPicture.CropSetting.CropRatios.RatioUnknown)
 			{
 				RaiseEvent(new RoutedEventArgs(CropRatioSelector.ClickRoutedEvent, this));
 				splitButton.IsOpen = false;

@@ -7,7 +7,7 @@ using System.Windows.Shapes;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using NGPicture;
+using static ZalvaRo.NGPicture;
 using System.Windows.Media.Effects;
 
 namespace ZalvaRo.UI
@@ -86,7 +86,7 @@ namespace ZalvaRo.UI
 
 
         public static readonly DependencyProperty CropRatioProperty =
-         DependencyProperty.Register("CropRatio", typeof(CropSetting.CropRatios), typeof(CropTool), new UIPropertyMetadata(CropSetting.CropRatios.four_three, (s, e) =>
+         DependencyProperty.Register("CropRatio", typeof(CropSetting.CropRatios), typeof(CropTool), new UIPropertyMetadata(CropSetting.CropRatios.Ratio4by3, (s, e) =>
          {
              ((CropTool)s).UpdateCrop();
          }));
@@ -143,7 +143,7 @@ namespace ZalvaRo.UI
             
 
             ImageMain.Cursor = new System.Windows.Input.Cursor(System.Windows.Application.GetResourceStream(
-                new Uri("pack://application:,,,/ObraNix;component/Images/Cursors/Crosshair.cur")).Stream, true);
+                new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images/Cursors/Crosshair.cur")).Stream, true);
 
         }
 

@@ -36,7 +36,7 @@ namespace ZalvaRo.UI
 			set { SetValue(PictureUIDProperty, value); }
 		}
 
-        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(CroppedPictureViewer), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.ratio3by1, (s, e) =>
+        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(CroppedPictureViewer), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio3by1, (s, e) =>
         {
             ((CroppedPictureViewer)s).UpdateBitmap();
         }));
@@ -141,7 +141,7 @@ namespace ZalvaRo.UI
         /// </summary>
         private void UpdateBitmap()
         {
-            if (CropRatio == NGPicture.CropSetting.CropRatios.original)
+            if (CropRatio == NGPicture.CropSetting.CropRatios.RatioUnknown)
             {
                 Source = BitmapImage;
 				return;

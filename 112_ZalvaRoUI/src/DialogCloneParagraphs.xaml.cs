@@ -54,7 +54,7 @@ namespace ZalvaRo.UI {
                         MinHeight = 300;
                         Height = 300;
                         break;
-                    case NGObject.LoadStates.Cancelling:
+                    case NGObject.LoadStates.Cancelled:
                         progressbarProgress.Visibility = System.Windows.Visibility.Visible;
                         textBlockProgress.Visibility = System.Windows.Visibility.Visible;
                         // Cancel is disabled once cancelling so a second press does nothing while
@@ -179,7 +179,7 @@ namespace ZalvaRo.UI {
             // Collision handling restarts from Abort without "always this way" on every run, so a
             // choice from an earlier run is not reused.
             resolveInfo.AlwaysThisWay = false;
-            resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Abort;
+            resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Keep;
             if (paragraphsToDuplicate.Count > 0) {
                 Session.ParagraphController.QueueCopyParagraphs(paragraphsToDuplicate, paragraphStream, HandleCopySuccess, HandleError, HandleCancel, HandleProgress);
             } else {
@@ -192,7 +192,7 @@ namespace ZalvaRo.UI {
         /// User cancelled the copy operation.
         /// </summary>
         private void HandleCancel() {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             DialogResult = false;
         }
 
@@ -204,7 +204,7 @@ namespace ZalvaRo.UI {
             progressbarProgress.Value = progressPercent;
             // Cancel is requested by setting the window state; the copy sees it only through this
             // ref flag on the next progress report.
-            if (this.LoadState == NGObject.LoadStates.Cancelling) cancel = true;
+            if (this.LoadState == NGObject.LoadStates.Cancelled) cancel = true;
         }
 
         /// <summary>
@@ -237,12 +237,12 @@ namespace ZalvaRo.UI {
         /// Target stream save operation is successful.
         /// </summary>
         private void HandleSaveCurrentParagraphStream(NGObjectChange result) {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
         private void OnMoveSuccess(List<NGObjectChange> result) {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
@@ -274,7 +274,7 @@ namespace ZalvaRo.UI {
                     break;
             }
             // Setting Loaded here applies the default control state once the window has loaded.
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
         }
 
         #region Control events
@@ -297,9 +297,9 @@ namespace ZalvaRo.UI {
                 // While loading, Cancel only marks the request; the copy callbacks then end the
                 // dialog.
                 case NGObject.LoadStates.Loading:
-                    this.LoadState = NGObject.LoadStates.Cancelling;
+                    this.LoadState = NGObject.LoadStates.Cancelled;
                     break;
-                case NGObject.LoadStates.Cancelling:
+                case NGObject.LoadStates.Cancelled:
                     break;
                 default:
                     DialogResult = false;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using ZalvaRoConnector;
 
 namespace ZalvaRo.UI
 {
@@ -53,7 +52,7 @@ namespace ZalvaRo.UI
                     treeViewFolderDownload.MarkItem(folder);
                     listViewDownloads.innerListBox.SelectedItem = r.Item;
                     listViewDownloads.innerListBox.ScrollIntoView(r.Item);
-                });
+                }, null);
         }
         #endregion
         public DownloadSelectorBig()

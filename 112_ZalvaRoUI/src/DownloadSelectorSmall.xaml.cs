@@ -64,14 +64,14 @@ namespace ZalvaRo.UI
                         labelNotFound.Visibility = System.Windows.Visibility.Collapsed;
                         labelError.Visibility = System.Windows.Visibility.Collapsed;
                         break;
-                    case NGObject.LoadStates.Loaded:
+                    case NGObject.LoadStates.Normal:
                         gridFile.Visibility = System.Windows.Visibility.Visible;
                         textBlockNotInitialized.Visibility = System.Windows.Visibility.Collapsed;
                         waitLabel.Visibility = System.Windows.Visibility.Collapsed;
                         labelNotFound.Visibility = System.Windows.Visibility.Collapsed;
                         labelError.Visibility = System.Windows.Visibility.Collapsed;
                         break;
-                    case NGObject.LoadStates.LoadingFromServer:
+                    case NGObject.LoadStates.Loading:
                         gridFile.Visibility = System.Windows.Visibility.Collapsed;
                         textBlockNotInitialized.Visibility = System.Windows.Visibility.Collapsed;
                         waitLabel.Visibility = System.Windows.Visibility.Visible;
@@ -85,7 +85,7 @@ namespace ZalvaRo.UI
                         labelNotFound.Visibility = System.Windows.Visibility.Visible;
                         labelError.Visibility = System.Windows.Visibility.Collapsed;
                         break;
-                    case NGObject.LoadStates.ConnectionError:
+                    case NGObject.LoadStates.Error:
                         gridFile.Visibility = System.Windows.Visibility.Collapsed;
                         textBlockNotInitialized.Visibility = System.Windows.Visibility.Collapsed;
                         waitLabel.Visibility = System.Windows.Visibility.Collapsed;
@@ -138,7 +138,7 @@ namespace ZalvaRo.UI
                 return;
             }
 
-            LoadState = NGObject.LoadStates.LoadingFromServer;
+            LoadState = NGObject.LoadStates.Loading;
 
             Session.DownloadController.QueueLoadAncestorsAndItem(
                 ObjectUID,
@@ -146,7 +146,7 @@ namespace ZalvaRo.UI
                 {
                     // The state is switched to Loaded before the item is assigned, so the filename
                     // grid is already visible when its binding updates.
-                    LoadState = NGObject.LoadStates.Loaded;
+                    LoadState = NGObject.LoadStates.Normal;
                     SelectedDownload = r.Item;
                 },
                 (x) =>
@@ -160,7 +160,7 @@ namespace ZalvaRo.UI
                     }
                     else
                     {
-                        LoadState = NGObject.LoadStates.ConnectionError;
+                        LoadState = NGObject.LoadStates.Error;
                     }
                 }
             );
@@ -204,8 +204,8 @@ namespace ZalvaRo.UI
             // The file opens directly only when both the local cache and the server report it as
             // available. The path is the project cache folder joined with the file's Windows path
             // and filename.
-            if ((SelectedDownload as NGFile).File.StateLocalCache == NGFileData.States.Available 
-                && (SelectedDownload as NGFile).File.StateServer == NGFileData.States.Available)
+            if ((SelectedDownload as NGFile).File.StateLocalCache == NGFileData.States.Complete 
+                && (SelectedDownload as NGFile).File.StateServer == NGFileData.States.Complete)
             {
                 NGUI.OpenFile(NG.CombinePathsWindows(Session.ProjectCacheFolder, (SelectedDownload as NGFile).File.PathWindows, (SelectedDownload as NGFile).File.Filename));
                 return;
@@ -214,8 +214,8 @@ namespace ZalvaRo.UI
             // The file exists on the server but not locally, so the user is offered a download.
             // Queuing the download does not open the file afterwards; the user has to press View
             // again.
-            if ((SelectedDownload as NGFile).File.StateLocalCache == NGFileData.States.NotAvailable 
-                && (SelectedDownload as NGFile).File.StateServer == NGFileData.States.Available)
+            if ((SelectedDownload as NGFile).File.StateLocalCache == NGFileData.States.Missing 
+                && (SelectedDownload as NGFile).File.StateServer == NGFileData.States.Complete)
             {
                 if (System.Windows.MessageBox.Show(
                     (string)FindResource("NotInLocalCache"), (string)FindResource("ViewFile"), System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Question

@@ -1,4 +1,3 @@
-using NG;
 using System.Windows.Controls;
 
 namespace ZalvaRo.UI

@@ -1,4 +1,3 @@
-using NG;
 
 namespace ZalvaRo.UI
 {

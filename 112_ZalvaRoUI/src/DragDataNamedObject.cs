@@ -8,8 +8,8 @@ namespace ZalvaRo.UI
     public class DragDataNamedObject
     {
         public Control InvokingControl;
-        public NG.NGObjectNamed DraggedObject;
-        public DragDataNamedObject(Control invokingControl, NG.NGObjectNamed draggedObject)
+        public NGObjectNamed DraggedObject;
+        public DragDataNamedObject(Control invokingControl, NGObjectNamed draggedObject)
         {
             this.InvokingControl = invokingControl;
             this.DraggedObject = draggedObject;

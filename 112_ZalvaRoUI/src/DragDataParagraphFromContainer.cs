@@ -1,4 +1,3 @@
-using NG;
 using System.Collections.Generic;
 
 namespace ZalvaRo.UI

@@ -1,4 +1,3 @@
-using NG;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using ZalvaRoConnector;
 
 namespace ZalvaRo.UI
 {
@@ -91,7 +90,7 @@ namespace ZalvaRo.UI
 
 				switch (loadState)
 				{
-					case NGObject.LoadStates.LOADING:
+					case NGObject.LoadStates.Loading:
 						// Cancel is disabled while saving, so the dialog cannot close before the
 						// success or error callback runs.
 						waitSpinnerSave.Visibility = Visibility.Visible;
@@ -169,7 +168,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void SaveAccount()
 		{
-			LoadState = NGObject.LoadStates.LOADING;
+			LoadState = NGObject.LoadStates.Loading;
 
             Session.AccountController.QueueSave(editedAccount, OnSaveAccountSucces, OnSaveError);
 		
@@ -180,7 +179,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void SavePassword()
 		{
-			LoadState = NGObject.LoadStates.LOADING;
+			LoadState = NGObject.LoadStates.Loading;
             passwordController.QueueSave(Session.PrimaryQueue, password, true, false, false, false, OnSavePasswordSuccess, OnSaveError);
 		}
 
@@ -192,7 +191,7 @@ namespace ZalvaRo.UI
 		{
 			// Any state other than LOADING hides the wait matte and enables the buttons again, so
 			// the user can correct input and retry.
-			LoadState = NGObject.LoadStates.ERROR;
+			LoadState = NGObject.LoadStates.Error;
 
 			NGRestDuplicateValueException exDup = ex as NGRestDuplicateValueException;
 
@@ -399,7 +398,7 @@ namespace ZalvaRo.UI
 
 		private void listBoxMemberGroups_LoadStateChanged(NGObject.LoadStates loadState)
 		{
-			buttonOK.IsEnabled = (loadState == NGObject.LoadStates.LOADED);
+			buttonOK.IsEnabled = (loadState == NGObject.LoadStates.Normal);
 		}
 
 		private void Window_Loaded(object sender, RoutedEventArgs e)

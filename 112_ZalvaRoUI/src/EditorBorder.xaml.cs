@@ -44,7 +44,7 @@ namespace ZalvaRo.UI
 			PropertyItemRoundedCorners = new PropertyItemRoundedCorners("roundedcorners", (string)FindResource("roundedcorners"), "", new NGRoundedCorners(0), OnValueChanged);
 			PropertyItemMargin = new PropertyItemMargin("margin", (string)FindResource("margin"), "", new NGMargin(10), OnValueChanged);
             this.PropertyItemPadding = new PropertyItemMargin("padding", (string)FindResource("padding"), "", new NGMargin(10), OnValueChanged);
-            this.PropertyItemShadow = new PropertyItemShadow("shadow", (string)FindResource("shadow"), "", new NGShadow(0, 3, 3, NGShadow.Directions.bottomRight), OnValueChanged);
+            this.PropertyItemShadow = new PropertyItemShadow("shadow", (string)FindResource("shadow"), "", new NGShadow(0, 3, 3, NGShadow.Directions.SE), OnValueChanged);
 
             // The order in which items are added is the order they appear in the grid.
             propertyGrid.Clear();

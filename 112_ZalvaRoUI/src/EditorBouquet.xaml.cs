@@ -126,7 +126,7 @@ namespace ZalvaRo.UI
         /// </summary>
         public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register ("CropRatio",
 			typeof(NGPicture.CropSetting.CropRatios),typeof(EditorBouquet),
-			new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Square));
+			new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio1by1));
 
 		/// <summary>
 		/// access to the property
@@ -399,7 +399,7 @@ namespace ZalvaRo.UI
 			// read from controls that still hold their default state.
 			if (TabItemPages.IsLoaded && TabItemPages.IsSelected)
 			{
-				bouquet.ItemSource=NGBouquet.ItemSources.Pages;
+				bouquet.ItemSource=NGBouquet.ItemSources.ChildPages;
 				// Hand-picked items belong only to the manual source, so they are cleared whenever
 				// an automatic source is saved.
 				bouquet.ItemsXML="";
@@ -412,7 +412,7 @@ namespace ZalvaRo.UI
 			}
 			else if (TabItemFolders.IsLoaded && TabItemFolders.IsSelected)
 			{
-				bouquet.ItemSource=NGBouquet.ItemSources.Folders;
+				bouquet.ItemSource=NGBouquet.ItemSources.ChildFolders;
 				bouquet.ItemsXML="";
 				if (RadioButtonFoldersCurrent.IsChecked==true) bouquet.ParentUID=""; else bouquet.ParentUID=FolderSelectorFoldersUser.ObjectUID;
 				bouquet.SortMode=ComboBoxSortModeFolders.SortMode;
@@ -421,7 +421,7 @@ namespace ZalvaRo.UI
 			}
 			else if (TabItemPictures.IsLoaded && TabItemPictures.IsSelected && folderSelectorPictureRoot.SelectedFolder!=null)
 			{
-				bouquet.ItemSource=NGBouquet.ItemSources.Pictures;
+				bouquet.ItemSource=NGBouquet.ItemSources.ChildPictures;
 				bouquet.ItemsXML="";
 				// Pictures always need an explicit root folder. Unlike pages and folders, there is
 				// no "current" option here.
@@ -436,7 +436,7 @@ namespace ZalvaRo.UI
 				bouquet.ItemSource=NGBouquet.ItemSources.Manual;
 				bouquet.ItemsXML=EditorManualBouquet.ItemsXML;
 				bouquet.ParentUID="";
-				bouquet.SortMode=NGBouquet.SortModes.Manual;
+				bouquet.SortMode=NGBouquet.SortModes.Natural;
 			}
     	}
 
@@ -454,7 +454,7 @@ namespace ZalvaRo.UI
 
 				switch (bouquet.ItemSource)
 				{
-					case NGBouquet.ItemSources.Pages:
+					case NGBouquet.ItemSources.ChildPages:
 						TabItemPages.IsSelected=true;
 						// An empty ParentUID maps back to the Current radio button, matching how
 						// ReadFromControls stores it. In that case the user folder selector keeps
@@ -471,7 +471,7 @@ namespace ZalvaRo.UI
 						buttonFilterPages.MaxItems=bouquet.MaxItems;
 						break;
 
-					case NGBouquet.ItemSources.Folders:
+					case NGBouquet.ItemSources.ChildFolders:
 						TabItemFolders.IsSelected=true;
 						if (bouquet.ParentUID=="")
 							RadioButtonFoldersCurrent.IsChecked=true;
@@ -487,7 +487,7 @@ namespace ZalvaRo.UI
 
 					// No radio choice exists for pictures. ParentUID goes straight into the root
 					// selector, even when it is empty.
-					case NGBouquet.ItemSources.Pictures:
+					case NGBouquet.ItemSources.ChildPictures:
 						TabItemPictures.IsSelected=true;
 						folderSelectorPictureRoot.ObjectUID=bouquet.ParentUID;
 						ComboBoxSortModePictures.SortMode=bouquet.SortMode;

@@ -31,7 +31,7 @@ namespace ZalvaRo.UI
         /// </summary>
         public static readonly DependencyProperty AllowAddPicturesProperty = DependencyProperty.Register("AllowAddPictures", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata((bool)false));
 
-        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(EditorManualBouquet), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.R2_1));
+        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(EditorManualBouquet), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio2by1));
         public static readonly DependencyProperty CropShowAllRatiosProperty = DependencyProperty.Register("CropShowAllRatios", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata(true));
 
         /// <summary>

@@ -142,8 +142,8 @@ namespace ZalvaRo.UI
         {
             if (newParagraph != null)
             {
-                labelWriteProtected.Visibility = newParagraph.Permissions[NGObject.GrantAction.Write] ? Visibility.Collapsed : Visibility.Visible;
-                LoadState = NGObject.LoadStates.Desire;
+                labelWriteProtected.Visibility = newParagraph.Permissions[NGObject.GrantAction.Modify] ? Visibility.Collapsed : Visibility.Visible;
+                LoadState = NGObject.LoadStates.Loading;
                 Session.ParagraphController.QueueLoadPlugin(newParagraph, false, (s) =>
                 {
                     currentEditControl = newParagraph.Factory.CreateEditorControl();
@@ -153,7 +153,7 @@ namespace ZalvaRo.UI
                     if (currentEditControl == null)
                     {
                         infoParagraphUnknown.Visibility = Visibility.Visible;
-                        LoadState = NGObject.LoadStates.Valid;
+                        LoadState = NGObject.LoadStates.Normal;
                         infoNoParagraph.Visibility = Visibility.Hidden;
                     }
                     else
@@ -169,7 +169,7 @@ namespace ZalvaRo.UI
                         // in mainGrid, draw on top of the editor.
                         mainGrid.Children.Insert(0, currentEditControl);
                         infoParagraphUnknown.Visibility = Visibility.Hidden;
-                        LoadState = NGObject.LoadStates.Valid;
+                        LoadState = NGObject.LoadStates.Normal;
                         infoNoParagraph.Visibility = Visibility.Hidden;
                         UpdateRelated();
 
@@ -301,7 +301,7 @@ namespace ZalvaRo.UI
             {
                 if (Session != null)
                 {
-                    LoadState = NGObject.LoadStates.Desire;
+                    LoadState = NGObject.LoadStates.Saving;
                     QueueSave(oldParagraph, () =>
                     {
                         if (currentEditControl != null)
@@ -313,7 +313,7 @@ namespace ZalvaRo.UI
                         }
                         WriteToControls(newParagraph, () =>
                         {
-                            LoadState = NGObject.LoadStates.Valid;
+                            LoadState = NGObject.LoadStates.Normal;
                         }, this.HandleException);
                     }, this.HandleException);
                 }
@@ -330,7 +330,7 @@ namespace ZalvaRo.UI
                 }
                 WriteToControls(newParagraph, () =>
                 {
-                    LoadState = NGObject.LoadStates.Valid;
+                    LoadState = NGObject.LoadStates.Normal;
                 }, this.HandleException);
             }
         }
@@ -352,10 +352,10 @@ namespace ZalvaRo.UI
         /// </summary>
         public void QueueSave(Action finished, NGQueuedTask.ErrorDelegate error)
         {
-            LoadState = NGObject.LoadStates.Desire;
+            LoadState = NGObject.LoadStates.Saving;
             QueueSave(Paragraph, () =>
             {
-                LoadState = NGObject.LoadStates.Valid;
+                LoadState = NGObject.LoadStates.Normal;
                 if (finished != null)
                     finished();
             },
@@ -379,7 +379,7 @@ namespace ZalvaRo.UI
             {
                 if (currentEditControl != null)
                 {
-                    if (paragraphToSave.Permissions[NGObject.GrantAction.Write])
+                    if (paragraphToSave.Permissions[NGObject.GrantAction.Modify])
                     {
                         NGPluginParagraph editedParagraph = (NGPluginParagraph)paragraphToSave.Clone();
                         ReadFromControls(editedParagraph);

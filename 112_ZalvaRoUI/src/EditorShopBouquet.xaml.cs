@@ -60,7 +60,7 @@ namespace ZalvaRo.UI
             {
                 switch (bouquet.ItemSource)
                 {
-                    case NGBouquet.ItemSources.Children:
+                    case NGBouquet.ItemSources.ChildPages:
                         {
                             TabItemPages.IsSelected = true;
                             // An empty ParentUID means the current page. Any other value names a
@@ -84,7 +84,7 @@ namespace ZalvaRo.UI
                             buttonFilterPages.MaxItems = bouquet.MaxItems;
                         }
                         break;
-                    case NGBouquet.ItemSources.Shop:
+                    case NGBouquet.ItemSources.ChildProducts:
                         {
                             TabItemProducts.IsSelected = true;
                             buttonFilterProducts.SkipItems = bouquet.SkipItems;
@@ -114,7 +114,7 @@ namespace ZalvaRo.UI
         {
             if (TabItemPages.IsLoaded && TabItemPages.IsSelected)
             {
-                bouquet.ItemSource = NGBouquet.ItemSources.Children;
+                bouquet.ItemSource = NGBouquet.ItemSources.ChildPages;
                 bouquet.ItemsXML = "";
                 if (RadioButtonPagesCurrent.IsChecked == true)
                 {
@@ -130,7 +130,7 @@ namespace ZalvaRo.UI
             }
             else if (TabItemProducts.IsLoaded && TabItemProducts.IsSelected && folderSelectorProductsRoot.SelectedFolder != null)
             {
-                bouquet.ItemSource = NGBouquet.ItemSources.Shop;
+                bouquet.ItemSource = NGBouquet.ItemSources.ChildProducts;
                 bouquet.ItemsXML = "";
                 bouquet.ParentUID = folderSelectorProductsRoot.SelectedFolder.ObjectUID;
                 bouquet.MaxItems = buttonFilterProducts.MaxItems;
@@ -144,7 +144,7 @@ namespace ZalvaRo.UI
                 bouquet.ParentUID = "";
                 // Manual lists keep their own order, so sorting is turned off. MaxItems and
                 // SkipItems are left unchanged.
-                bouquet.SortMode = NGBouquet.SortModes.None;
+                bouquet.SortMode = NGBouquet.SortModes.Natural;
             }
         }
     }

@@ -6,7 +6,7 @@ namespace ZalvaRo.UI
 	public class FixedRatioPanel : Panel
 	{
 		public static readonly DependencyProperty CropRatioProperty =
-			DependencyProperty.Register(nameof(CropRatio), typeof(NGPicture.CropSetting.CropRatios), typeof(FixedRatioPanel), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios._1_1, (s, e) => ((FixedRatioPanel)s).InvalidateMeasure()));
+			DependencyProperty.Register(nameof(CropRatio), typeof(NGPicture.CropSetting.CropRatios), typeof(FixedRatioPanel), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio1by1, (s, e) => ((FixedRatioPanel)s).InvalidateMeasure()));
 
 		[System.ComponentModel.Category("Common Properties")]
 		public NGPicture.CropSetting.CropRatios CropRatio

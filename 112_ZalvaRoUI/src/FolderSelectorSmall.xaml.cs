@@ -37,7 +37,7 @@ namespace ZalvaRo.UI {
             InitializeComponent();
             // Setting this through the property hides every panel except the "not initialized"
             // text until Session or SelectedUID triggers Load.
-            LoadState = NGObject.LoadStates.Unitialized;
+            LoadState = NGObject.LoadStates.NotInitialized;
             // Applies the default value false, because the change callback does not run for a
             // default that is never set. ShowDelete is not applied here, so its buttons keep their
             // XAML visibility until the property changes.
@@ -140,21 +140,21 @@ namespace ZalvaRo.UI {
             set {
                 loadState = value;
                 switch (loadState) {
-                    case NGObject.LoadStates.Unitialized:
+                    case NGObject.LoadStates.NotInitialized:
                         gridFolder.Visibility = Visibility.Hidden;
                         textBlockNotInitialized.Visibility = Visibility.Visible;
                         waitLabel.Visibility = Visibility.Hidden;
                         labelNotFound.Visibility = Visibility.Hidden;
                         labelError.Visibility = Visibility.Hidden;
                         break;
-                    case NGObject.LoadStates.Initialized:
+                    case NGObject.LoadStates.Normal:
                         gridFolder.Visibility = Visibility.Visible;
                         textBlockNotInitialized.Visibility = Visibility.Hidden;
                         waitLabel.Visibility = Visibility.Hidden;
                         labelNotFound.Visibility = Visibility.Hidden;
                         labelError.Visibility = Visibility.Hidden;
                         break;
-                    case NGObject.LoadStates.Working:
+                    case NGObject.LoadStates.Loading:
                         gridFolder.Visibility = Visibility.Hidden;
                         textBlockNotInitialized.Visibility = Visibility.Hidden;
                         waitLabel.Visibility = Visibility.Visible;
@@ -200,18 +200,18 @@ namespace ZalvaRo.UI {
                 // binding in OneWayToSource mode sees an empty caption, not the previous folder's
                 // name.
                 FolderCaption = "";
-                LoadState = NGObject.LoadStates.Working;
+                LoadState = NGObject.LoadStates.Loading;
                 // Both callbacks read SelectedUID when they run, not when the load is queued. If
                 // the selection changes in between, the caption may be taken from the newer UID
                 // while an earlier load completes.
                 Session.FolderController.QueueLoadAncestors(SelectedUID, (obj) => {
                     FolderCaption = Session.FolderController.GetFolder(SelectedUID).DisplayName;
-                    LoadState = NGObject.LoadStates.Initialized;
+                    LoadState = NGObject.LoadStates.Normal;
                 },
                 (loadException) => { HandleError(loadException); });
             }
             else {
-                LoadState = NGObject.LoadStates.Unitialized;
+                LoadState = NGObject.LoadStates.NotInitialized;
                 // In the Unitialized state only textBlockNotInitialized is visible. Its text tells
                 // the inherit marker apart from an empty selection.
                 if (SelectedUID == "w1111111111111111111111111111111") {

@@ -1,5 +1,3 @@
-using NGColor = ZalvaRo.Connector.NGColor;
-
 namespace ZalvaRo.UI;
 
 using System;

@@ -108,7 +108,7 @@ namespace ZalvaRo.UI
 
 		internal void OnUsersLoadAllSuccess()
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 			WriteToControls();
 		}
 
@@ -118,7 +118,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		internal void OnLoadAllError(Exception ex)
 		{
-			LoadState = NGObject.LoadStates.ErrorLoading;
+			LoadState = NGObject.LoadStates.Error;
 		}
 
 		/// <summary>
@@ -127,7 +127,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		public void OnObjectUIDChanged(string objectUID)
 		{
-			if (LoadState == NGObject.LoadStates.Loaded) {
+			if (LoadState == NGObject.LoadStates.Normal) {
 				WriteToControls();
 			}
 		}
@@ -196,13 +196,13 @@ namespace ZalvaRo.UI
 						labelError.Visibility = Visibility.Hidden;
 						labelSecurityPrincipal.Visibility = Visibility.Hidden;
 						break;
-					case NGObject.LoadStates.Loaded:
+					case NGObject.LoadStates.Normal:
 						waitLabel.Visibility = Visibility.Hidden;
 						labelAccessDenied.Visibility = Visibility.Hidden;
 						labelError.Visibility = Visibility.Hidden;
 						labelSecurityPrincipal.Visibility = Visibility.Visible;
 						break;
-					case NGObject.LoadStates.ErrorLoading:
+					case NGObject.LoadStates.Error:
 						waitLabel.Visibility = Visibility.Hidden;
 						labelAccessDenied.Visibility = Visibility.Hidden;
 						labelError.Visibility = Visibility.Visible;

@@ -23,8 +23,8 @@ namespace ZalvaRo.UI
 		
 		private LayoutStyleInfo inlineInfo = null;
 
-		private FilterLayoutResponsive showLayoutResponsive = FilterLayoutResponsive.DontCare;
-		private FilterLayoutType showLayoutType = FilterLayoutType.DontCare;
+		private FilterLayoutResponsive showLayoutResponsive = FilterLayoutResponsive.All;
+		private FilterLayoutType showLayoutType = FilterLayoutType.All;
 
 		Dictionary<string, NGLayoutStyle> styles = null;
 

@@ -61,7 +61,7 @@ namespace ZalvaRo.UI
       // Starts with an empty link, not null, so Delete is disabled and the "No link selected" text
       // shows until a target is chosen.
       SelectedLink = new NGLink();
-      LoadState = NGObject.LoadStates.NotLoaded;
+      LoadState = NGObject.LoadStates.NotInitialized;
     }
 
     NGObject.LoadStates loadState;
@@ -78,14 +78,14 @@ namespace ZalvaRo.UI
 
         switch (loadState)
         {
-          case NGObject.LoadStates.NotLoaded:
+          case NGObject.LoadStates.NotInitialized:
             gridLink.Visibility = Visibility.Hidden;
             textBlockNotInitialized.Visibility = Visibility.Visible;
             waitLabel.Visibility = Visibility.Hidden;
             labelNotFound.Visibility = Visibility.Hidden;
             labelError.Visibility = Visibility.Hidden;
             break;
-          case NGObject.LoadStates.Loaded:
+          case NGObject.LoadStates.Normal:
             gridLink.Visibility = Visibility.Visible;
             textBlockNotInitialized.Visibility = Visibility.Hidden;
             waitLabel.Visibility = Visibility.Hidden;
@@ -138,7 +138,7 @@ namespace ZalvaRo.UI
     /// <summary>
     /// E-mail, phone and web address links are shown straight from the link. Stored objects are
     /// looked up through the session's controllers, and the callback fills in the caption. A link
-    /// type not listed here, including NotSet, falls back to the "No link selected" view.
+    /// type not listed here, including Undefined, falls back to the "No link selected" view.
     /// </summary>
     void Load()
     {
@@ -146,20 +146,20 @@ namespace ZalvaRo.UI
       {
         switch (SelectedLink.LinkType)
         {
-          case NGLink.LinkTypes.EMailAddress:
+          case NGLink.LinkTypes.UriMailTo:
             LinkCaption= SelectedLink.EMailAdress;
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             break;
-          case NGLink.LinkTypes.Phone:
+          case NGLink.LinkTypes.UriTel:
             LinkCaption = SelectedLink.TelephoneNumber;
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             break;
-          case NGLink.LinkTypes.URL:
+          case NGLink.LinkTypes.UriWWW:
             LinkCaption = SelectedLink.Url.ToString();
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             break;
           case NGLink.LinkTypes.Page:
-          case NGLink.LinkTypes.PluginPage:
+          case NGLink.LinkTypes.PagePopup:
             // Cleared first so the previous target's name is never shown for the new link while it
             // loads.
             LinkCaption = "";
@@ -167,7 +167,7 @@ namespace ZalvaRo.UI
             Session.PageController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
             {
               LinkCaption = result.Item.DisplayName;
-              LoadState = NGObject.LoadStates.Loaded;
+              LoadState = NGObject.LoadStates.Normal;
             }, HandleError);
             break;
           case NGLink.LinkTypes.Paragraph:
@@ -177,11 +177,11 @@ namespace ZalvaRo.UI
             {
               // Paragraphs can have an empty name; the "unnamed" resource text is shown instead.
               LinkCaption = (result.Item.DisplayName == "") ? (string)this.Resources["unnamed"] : result.Item.DisplayName;
-              LoadState = NGObject.LoadStates.Loaded;
+              LoadState = NGObject.LoadStates.Normal;
             }, HandleError);
             break;
-          case NGLink.LinkTypes.Folder:
-          case NGLink.LinkTypes.FolderPage:
+          case NGLink.LinkTypes.Topic:
+          case NGLink.LinkTypes.TopicPopup:
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
             // Only the folder's ancestors are queued; the folder itself is then read from the
@@ -189,7 +189,7 @@ namespace ZalvaRo.UI
             Session.FolderController.QueueLoadAncestors(SelectedLink.ObjectUID, (result) =>
             {
               LinkCaption = Session.FolderController.GetFolder(SelectedLink.ObjectUID).DisplayName;
-              LoadState = NGObject.LoadStates.Loaded;
+              LoadState = NGObject.LoadStates.Normal;
             }, HandleError);
             break;
           case NGLink.LinkTypes.Download:
@@ -198,7 +198,7 @@ namespace ZalvaRo.UI
             Session.DownloadController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
             {
               LinkCaption = result.Item.DisplayName;
-              LoadState = NGObject.LoadStates.Loaded;
+              LoadState = NGObject.LoadStates.Normal;
             }, HandleError);
             break;
           case NGLink.LinkTypes.Picture:
@@ -206,7 +206,7 @@ namespace ZalvaRo.UI
             LoadState = NGObject.LoadStates.Loading;
             Session.PictureController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
             {
-              LoadState = NGObject.LoadStates.Loaded;
+              LoadState = NGObject.LoadStates.Normal;
               LinkCaption= result.Item.DisplayName;
             }, HandleError);
             break;
@@ -215,13 +215,13 @@ namespace ZalvaRo.UI
             LoadState = NGObject.LoadStates.Loading;
             Session.ProductController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
             {
-              LoadState = NGObject.LoadStates.Loaded;
+              LoadState = NGObject.LoadStates.Normal;
               LinkCaption = result.Item.DisplayName;
             }, HandleError);
             break;
           default:
             // A recognized link with an unsupported type is treated the same as no link.
-            LoadState = NGObject.LoadStates.NotLoaded;
+            LoadState = NGObject.LoadStates.NotInitialized;
             break;
         }
       }
@@ -319,8 +319,8 @@ namespace ZalvaRo.UI
         return;
       }
 
-      // Wenn der Linktype NotSet ist, wurde auch noch kein Element ausgewählt. Daher auch hier nicht löschen
-      if (SelectedLink.LinkType == NGLink.LinkTypes.NotSet)
+      // Wenn der Linktype Undefined ist, wurde auch noch kein Element ausgewählt. Daher auch hier nicht löschen
+      if (SelectedLink.LinkType == NGLink.LinkTypes.Undefined)
       {
         return;
       }

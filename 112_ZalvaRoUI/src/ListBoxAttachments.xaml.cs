@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using ZalvaRo.Components;
 
 namespace ZalvaRo.UI
 {
@@ -87,7 +86,7 @@ namespace ZalvaRo.UI
                     r =>
                     {
                         nextItem.DisplayName = r.Item.DisplayName;
-                        nextItem.LoadState = NGObject.LoadStates.LoadSuccessful;
+                        nextItem.LoadState = NGObject.LoadStates.Normal;
                         UpdateNextItemInQueue();
                     },
                     x =>
@@ -96,11 +95,11 @@ namespace ZalvaRo.UI
                         // error is a plain load failure.
                         if ((x is NGRestNotFoundException) || (x is NGRestInTrashException))
                         {
-                            nextItem.LoadState = NGObject.LoadStates.LoadFailureBeingDeleted;
+                            nextItem.LoadState = NGObject.LoadStates.NotFound;
                         }
                         else
                         {
-                            nextItem.LoadState = NGObject.LoadStates.LoadFailure;
+                            nextItem.LoadState = NGObject.LoadStates.Error;
                         }
                         // The chain goes on after a failure, so one bad attachment does not stall
                         // the rest of the queue.

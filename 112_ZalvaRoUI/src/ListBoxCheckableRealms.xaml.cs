@@ -51,7 +51,7 @@ namespace ZalvaRo.UI
             set
             {
                 this.waitChrome.LoadState = value;
-                this.waitChrome.Visibility = NGUI.BoolToVisibilty(this.waitChrome.LoadState != NGObject.LoadStates.Loaded);
+                this.waitChrome.Visibility = NGUI.BoolToVisibilty(this.waitChrome.LoadState != NGObject.LoadStates.Normal);
             }
         }
 
@@ -150,7 +150,7 @@ namespace ZalvaRo.UI
 
         private void HandleLoadSuccess(ObservableCollection<NGRealm> result)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             this.Realms = result;
             this.UpdateSelectedRealms();
         }
@@ -179,15 +179,15 @@ namespace ZalvaRo.UI
             NGRealm realm = this.innerListBox.SelectedItem as NGRealm;
             if (realm != null)
             {
-                if (realm.LoadState == NGObject.LoadStates.Loaded)
+                if (realm.LoadState == NGObject.LoadStates.Normal)
                 {
-                    if (realm.Permissions[NGObject.GrantAction.Read] && realm.Permissions[NGObject.GrantAction.Write])
+                    if (realm.Permissions[NGObject.GrantAction.View] && realm.Permissions[NGObject.GrantAction.Modify])
                     {
                         WindowEditRealm.EditRealm(realm, this.Session, this);
                     }
                     else
                     {
-                        NGUI.HandleAccessDenied(NGObject.GrantAction.Write, this);
+                        NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                     }
                 }
                 else

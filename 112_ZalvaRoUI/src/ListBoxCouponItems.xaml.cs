@@ -115,7 +115,7 @@ namespace ZalvaRo.UI {
                 // folder.
                 if (nextItem.ObjectClass == "NGFolder") {
                     this.Session.FolderController.QueueLoadAncestors(nextItem.ObjectUID, delegate (List<NGObject> ancestors) {
-                        nextItem.LoadState = NGObject.LoadStates.Loaded;
+                        nextItem.LoadState = NGObject.LoadStates.Normal;
                         ancestors.Last();
                         nextItem.Item = this.Session.FolderController.GetFolder(ancestors.Last().ObjectUID);
                         
@@ -126,7 +126,7 @@ namespace ZalvaRo.UI {
                         if (x is NGRestNotFoundException || x is NGRestInTrashException) {
                             nextItem.LoadState = NGObject.LoadStates.NotFound;
                         } else {
-                            nextItem.LoadState = NGObject.LoadStates.LoadFailed;
+                            nextItem.LoadState = NGObject.LoadStates.Error;
                         }
 
                         UpdateNextItemInQueue();
@@ -136,14 +136,14 @@ namespace ZalvaRo.UI {
                 } else if (nextItem.ObjectClass == "NGProduct") {
                     this.Session.ProductController.QueueLoadAncestorsAndItem(nextItem.ObjectUID, delegate (NGItemListController<NGProduct>.LoadAncestorsAndItemResult result) {
                         nextItem.Item = result.Item;
-                        nextItem.LoadState = NGObject.LoadStates.Loaded;
+                        nextItem.LoadState = NGObject.LoadStates.Normal;
 
                         UpdateNextItemInQueue();
                     }, delegate (Exception x) {
                         if (x is NGRestNotFoundException || x is NGRestInTrashException) {
                             nextItem.LoadState = NGObject.LoadStates.NotFound;
                         } else {
-                            nextItem.LoadState = NGObject.LoadStates.LoadFailed;
+                            nextItem.LoadState = NGObject.LoadStates.Error;
                         }
 
                         UpdateNextItemInQueue();

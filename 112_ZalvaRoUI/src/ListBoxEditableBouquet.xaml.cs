@@ -94,7 +94,7 @@ namespace ZalvaRo.UI
         }
 
         public static readonly DependencyProperty CropRatioProperty =
-            DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(ListBoxEditableBouquet), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.square));
+            DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(ListBoxEditableBouquet), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio1by1));
 
         [System.ComponentModel.Category("Common Properties")]
         public NGPicture.CropSetting.CropRatios CropRatio
@@ -701,7 +701,7 @@ namespace ZalvaRo.UI
             {
                 // Marked as Processing before the request is queued, so UpdateItems, which only
                 // enqueues NotLoaded items, does not queue it a second time while it loads.
-                bouquetItem.LoadState = NGObject.LoadStates.Processing;
+                bouquetItem.LoadState = NGObject.LoadStates.Loading;
                 // The callbacks use this local, so each one updates the item it was queued for.
                 NGBouquetItem currentItem = bouquetItem;
 
@@ -710,7 +710,7 @@ namespace ZalvaRo.UI
                     Session.PageController.QueueLoadAncestorsAndItem(currentItem.ObjectUID, delegate (NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult r)
                     {
                         currentItem.Item = r.Item;
-                        currentItem.LoadState = NGObject.LoadStates.Full;
+                        currentItem.LoadState = NGObject.LoadStates.Normal;
                         UpdateDisplayPicture(currentItem);
                         // The handler is attached only after loading succeeds, so later changes to
                         // the attached picture refresh the displayed picture. Picture entries get
@@ -728,7 +728,7 @@ namespace ZalvaRo.UI
                         }
                         else
                         {
-                            currentItem.LoadState = NGObject.LoadStates.ProcessingError;
+                            currentItem.LoadState = NGObject.LoadStates.Error;
                         }
                         RunQueue();
                     });
@@ -741,7 +741,7 @@ namespace ZalvaRo.UI
                         // controller. This assumes a non-empty chain.
                         Session.FolderController.QueueLoadAncestors(currentItem.ObjectUID, delegate (List<NGObject> r)
                         {
-                            currentItem.LoadState = NGObject.LoadStates.Full;
+                            currentItem.LoadState = NGObject.LoadStates.Normal;
                             r.Last();
                             currentItem.Item = Session.FolderController.GetFolder(r.Last().ObjectUID);
                             UpdateDisplayPicture(currentItem);
@@ -755,7 +755,7 @@ namespace ZalvaRo.UI
                             }
                             else
                             {
-                                currentItem.LoadState = NGObject.LoadStates.ProcessingError;
+                                currentItem.LoadState = NGObject.LoadStates.Error;
                             }
                             RunQueue();
                         });
@@ -766,7 +766,7 @@ namespace ZalvaRo.UI
                             Session.PictureController.QueueLoadAncestorsAndItem(currentItem.ObjectUID, delegate (NGItemListController<NGPicture>.LoadAncestorsAndItemResult r)
                             {
                                 currentItem.Item = r.Item; ;
-                                currentItem.LoadState = NGObject.LoadStates.Full;
+                                currentItem.LoadState = NGObject.LoadStates.Normal;
                                 UpdateDisplayPicture(currentItem);
                                 RunQueue();
                             }, delegate (Exception x)
@@ -777,7 +777,7 @@ namespace ZalvaRo.UI
                                 }
                                 else
                                 {
-                                    currentItem.LoadState = NGObject.LoadStates.ProcessingError;
+                                    currentItem.LoadState = NGObject.LoadStates.Error;
                                 }
                                 RunQueue();
                             });
@@ -802,7 +802,7 @@ namespace ZalvaRo.UI
         {
             foreach (NGBouquetItem item in this.Bouquet.Items)
             {
-                if (item.LoadState == NGObject.LoadStates.NotLoaded)
+                if (item.LoadState == NGObject.LoadStates.NotInitialized)
                 {
                     itemsToUpdate.Enqueue(item);
                 }

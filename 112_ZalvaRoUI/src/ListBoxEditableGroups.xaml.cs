@@ -40,8 +40,8 @@ namespace ZalvaRo.UI
 			set {
 				loadStateChrome.LoadState = value;
 				switch (value) {
-					case NGObject.LoadStates.Loaded: {
-														loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+					case NGObject.LoadStates.Normal: {
+														loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 														buttonAdd.IsEnabled = true;
 														buttonDelete.IsEnabled = true;
 														buttonEdit.IsEnabled = true;
@@ -55,7 +55,7 @@ namespace ZalvaRo.UI
 						ContextMenuService.SetIsEnabled(innerListBox, false);
 						break;
 					case NGObject.LoadStates.AccessDenied:
-					case NGObject.LoadStates.ErrorLoading:
+					case NGObject.LoadStates.Error:
 						buttonAdd.IsEnabled = false;
 						buttonDelete.IsEnabled = false;
 						buttonEdit.IsEnabled = false;
@@ -105,12 +105,12 @@ namespace ZalvaRo.UI
 
 		public void OnLoadSuccess()
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 		}
 
 		public void OnLoadError(Exception e)
 		{
-			LoadState = NGObject.LoadStates.ErrorLoading;
+			LoadState = NGObject.LoadStates.Error;
 			loadStateChrome.LoadExpection = e;
 		}
 
@@ -153,12 +153,12 @@ namespace ZalvaRo.UI
 		{
 			NGGroup group = innerListBox.SelectedItem as NGGroup;
 			if (group != null) {
-				if (group.LoadState == NGObject.LoadStates.Loaded) {
-					if (group.Permissions[NGObject.GrantAction.Read] && group.Permissions[NGObject.GrantAction.Write]) {
+				if (group.LoadState == NGObject.LoadStates.Normal) {
+					if (group.Permissions[NGObject.GrantAction.View] && group.Permissions[NGObject.GrantAction.Modify]) {
 						WindowEditGroup.EditGroup(group, Session, this);
 					}
 					else {
-						NGUI.HandleAccessDenied(NGObject.GrantAction.Write, this);
+						NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 					}
 				}
 				else {
@@ -186,7 +186,7 @@ namespace ZalvaRo.UI
 
 		private void DeleteItem(NGGroup selectedGroup, bool trashOnly)
 		{
-			if (selectedGroup.LoadState == NGObject.LoadStates.Loaded) {
+			if (selectedGroup.LoadState == NGObject.LoadStates.Normal) {
 				if (selectedGroup.Permissions[NGObject.GrantAction.Delete]) {
 					WindowDeleteGroup.DeleteGroup(Session, selectedGroup, trashOnly);
 				}

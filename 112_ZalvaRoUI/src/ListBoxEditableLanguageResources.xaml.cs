@@ -111,7 +111,7 @@ namespace ZalvaRo.UI
                 loadStateChrome.LoadState = value;
                 // The buttons and the search box are disabled while a load or save is running, so
                 // the list cannot be regrouped or filtered halfway through.
-                panelButtons.IsEnabled = ((value != NGObject.LoadStates.SAVING) && (value != NGObject.LoadStates.LOADING));
+                panelButtons.IsEnabled = ((value != NGObject.LoadStates.Saving) && (value != NGObject.LoadStates.Loading));
 
                 OnPropertyChanged("LoadState");
             }
@@ -412,12 +412,12 @@ namespace ZalvaRo.UI
         /// <param name="error">Error delegate is called when one language of several has been not loaded.</param>
         public void Load(NGQueuedTask.SuccessDelegate<List<NGLanguageResourceDictionary>> success, NGQueuedTask.ErrorDelegate error)
         {
-            LoadState = NGObject.LoadStates.LOADING;
+            LoadState = NGObject.LoadStates.Loading;
             // Items is only appended to and never cleared here, so loading twice without calling
             // Clear shows every entry twice.
             Session.LanguageRessourceController.QueueLoad((List<NGLanguageResourceDictionary> r) =>
             {
-                LoadState = NGObject.LoadStates.LOADED;
+                LoadState = NGObject.LoadStates.Normal;
                 foreach (NGLanguageResourceDictionary dic in r)
                 {
                     foreach (NGLanguageResource item in dic.Items)
@@ -438,7 +438,7 @@ namespace ZalvaRo.UI
                 {
                     error(x);
                 }
-                LoadState = NGObject.LoadStates.ERROR;
+                LoadState = NGObject.LoadStates.Error;
             });
 
         }
@@ -451,10 +451,10 @@ namespace ZalvaRo.UI
         /// <param name="error">Error delegate is called when one language of several has been not loaded.</param>
         public void Load(string urlToLoad, NGQueuedTask.SuccessDelegate<NGLanguageResourceDictionary> success, NGQueuedTask.ErrorDelegate error)
         {
-            LoadState = NGObject.LoadStates.LOADING;
+            LoadState = NGObject.LoadStates.Loading;
             Session.LanguageRessourceController.QueueLoad(urlToLoad, (NGLanguageResourceDictionary r) =>
             {
-                LoadState = NGObject.LoadStates.LOADED;
+                LoadState = NGObject.LoadStates.Normal;
                 foreach (NGLanguageResource item in r.Items)
                 {
                     Items.Add(new LanguageResourceHelper(item, r));
@@ -470,7 +470,7 @@ namespace ZalvaRo.UI
                 {
                     error(x);
                 }
-                LoadState = NGObject.LoadStates.ERROR;
+                LoadState = NGObject.LoadStates.Error;
             });
         }
 
@@ -485,10 +485,10 @@ namespace ZalvaRo.UI
             // resources, before the save is queued. If the save then fails, the resources still
             // hold the new values and the entries no longer count as changed.
             var savedLanguageResources = GetDirtyDictionaries();
-            LoadState = NGObject.LoadStates.SAVING;
+            LoadState = NGObject.LoadStates.Saving;
             Session.LanguageRessourceController.QueueSave(savedLanguageResources, (List<NGLanguageResourceDictionary> r) =>
             {
-                LoadState = NGObject.LoadStates.LOADED;
+                LoadState = NGObject.LoadStates.Normal;
                 if (success != null)
                 {
                     success(r);
@@ -496,7 +496,7 @@ namespace ZalvaRo.UI
             }, (Exception x) => {
                 // After a failed save the state goes back to LOADED rather than ERROR, so the list
                 // stays usable for another try.
-                LoadState = NGObject.LoadStates.LOADED;
+                LoadState = NGObject.LoadStates.Normal;
                 if (error != null)
                 {
                     error(x);

@@ -116,8 +116,8 @@ namespace ZalvaRo.UI
 
 				switch (value)
 				{
-					case NGObject.LoadStates.Loaded:
-						this.loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+					case NGObject.LoadStates.Normal:
+						this.loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 
 						this.buttonAdd.IsEnabled = true;
 						this.buttonDelete.IsEnabled = true;
@@ -125,11 +125,11 @@ namespace ZalvaRo.UI
 						ContextMenuService.SetIsEnabled(innerListBox, true);
 						break;
 
-					case NGObject.LoadStates.Failed:
+					case NGObject.LoadStates.AccessDenied:
 					case NGObject.LoadStates.Error:
-					case NGObject.LoadStates.Preloaded:
+					case NGObject.LoadStates.NotFound:
 					case NGObject.LoadStates.Loading:
-					case NGObject.LoadStates.PreLoading:
+					case NGObject.LoadStates.NotInitialized:
 						this.buttonAdd.IsEnabled = false;
 						this.buttonDelete.IsEnabled = false;
 						this.buttonProperties.IsEnabled = false;
@@ -353,7 +353,7 @@ namespace ZalvaRo.UI
 
 		void DeletePages(List<NGObjectNamed> pages, bool trashOnly)
 		{
-			WindowTrash.Delete(Session, pages, trashOnly ? WindowTrash.DeleteModes.Windows : WindowTrash.DeleteModes.Force, false, (string)this.FindResource("pages"));
+			WindowTrash.Delete(Session, pages, trashOnly ? WindowTrash.DeleteModes.Trash : WindowTrash.DeleteModes.Delete, false, (string)this.FindResource("pages"));
 		}
 
 		void Refresh()
@@ -389,9 +389,9 @@ namespace ZalvaRo.UI
 
 			if (selectedPage != null)
 			{
-				if (selectedPage.LoadState == NGObject.LoadStates.Loaded)
+				if (selectedPage.LoadState == NGObject.LoadStates.Normal)
 				{
-					if (selectedPage.Permissions[NGObject.GrantAction.Edit])
+					if (selectedPage.Permissions[NGObject.GrantAction.Modify])
 					{
 						if (selectedPage.Factory is NGPluginPageFactoryUnknown)
 							if (MessageBox.Show(string.Format((string)FindResource("pageUnknown"), selectedPage.DisplayName), (string)FindResource("editPage"), MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) == MessageBoxResult.Cancel)
@@ -400,7 +400,7 @@ namespace ZalvaRo.UI
 						WindowEditPage.EditPage(selectedPage, this.Session, this);
 					}
 					else
-						NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+						NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 				}
 				else
 					SystemSounds.Beep.Play();
@@ -410,9 +410,9 @@ namespace ZalvaRo.UI
 		void AddPage()
 		{
 
-			if (this.ParentFolder.Permissions[NGObject.GrantAction.Create] == false)
+			if (this.ParentFolder.Permissions[NGObject.GrantAction.Add] == false)
 			{
-				NGUI.HandleAccessDenied(NGObject.GrantAction.Create);
+				NGUI.HandleAccessDenied(NGObject.GrantAction.Add);
 				return;
 			}
 
@@ -428,9 +428,9 @@ namespace ZalvaRo.UI
 
 		void AddProductPage()
 		{
-			if (this.ParentFolder.Permissions[NGObject.GrantAction.Create] == false)
+			if (this.ParentFolder.Permissions[NGObject.GrantAction.Add] == false)
 			{
-				NGUI.HandleAccessDenied(NGObject.GrantAction.Create);
+				NGUI.HandleAccessDenied(NGObject.GrantAction.Add);
 				return;
 			}
 
@@ -497,7 +497,7 @@ namespace ZalvaRo.UI
 		private void CommandBindingDelete_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
 			// Plain Delete passes trashOnly = true and goes to the trash; holding only Shift
-			// deletes for good (DeleteModes.Force).
+			// deletes for good (DeleteModes.Delete).
 			DeleteSelectedPages(Keyboard.Modifiers != ModifierKeys.Shift);
 		}
 

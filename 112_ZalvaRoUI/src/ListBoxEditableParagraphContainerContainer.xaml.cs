@@ -207,9 +207,9 @@ namespace ZalvaRo.UI
                 // Blocks that hold no paragraphs are removed without the trash dialog.
                 if (deleteList.Count > 0)
                 {
-                    // Holding Shift bypasses persistent deletion. If the dialog returns false, the
+                    // Holding Shift deletes permanently instead of trashing. If the dialog returns false, the
                     // blocks are kept as well.
-                    if (WindowTrash.Delete(Session, deleteList, (Keyboard.Modifiers == ModifierKeys.Shift ? WindowTrash.DeleteModes.ignorePersistentDelete : WindowTrash.DeleteModes.none), false, (string)FindResource("paragraphs")) == false)
+                    if (WindowTrash.Delete(Session, deleteList, (Keyboard.Modifiers == ModifierKeys.Shift ? WindowTrash.DeleteModes.Delete : WindowTrash.DeleteModes.Trash), false, (string)FindResource("paragraphs")) == false)
                         return;
                 }
 

@@ -190,7 +190,7 @@ namespace ZalvaRo.UI
                         editPanel.IsEnabled = false;
                         innerListBox.ContextMenu.IsEnabled = false;
                         break;
-                    case NGObject.LoadStates.Ready:
+                    case NGObject.LoadStates.Normal:
                         editPanel.IsEnabled = true;
                         innerListBox.ContextMenu.IsEnabled = true;
                         break;
@@ -316,7 +316,7 @@ namespace ZalvaRo.UI
             {
                 RaiseEvent(new NGObjectEventArgs(NotificateDeleteParagraphEvent, paragraph, this));
             }
-            return WindowTrash.Delete(Session, paragraphs, trashOnly ? WindowTrash.DeleteModes.Trash : WindowTrash.DeleteModes.Permanent, false, (string)FindResource("paragraphs"));
+            return WindowTrash.Delete(Session, paragraphs, trashOnly ? WindowTrash.DeleteModes.Trash : WindowTrash.DeleteModes.Delete, false, (string)FindResource("paragraphs"));
         }
 
         private void Refresh()
@@ -335,9 +335,9 @@ namespace ZalvaRo.UI
         {
             if (paragraph != null)
             {
-                if (paragraph.LoadState == NGObject.LoadStates.Ready)
+                if (paragraph.LoadState == NGObject.LoadStates.Normal)
                 {
-                    if (paragraph.Permissions[NGObject.GrantAction.Edit])
+                    if (paragraph.Permissions[NGObject.GrantAction.Modify])
                     {
                         // A paragraph whose plugin is not known is handled by a placeholder
                         // factory. The user must confirm before editing it.
@@ -353,7 +353,7 @@ namespace ZalvaRo.UI
                     }
                     else
                     {
-                        NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+                        NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                     }
                 }
                 else

@@ -225,8 +225,8 @@ namespace ZalvaRo.UI
 
                 switch (value)
                 {
-                    case NGObject.LoadStates.Loaded:
-                        loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+                    case NGObject.LoadStates.Normal:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                         buttonImport.IsEnabled = true;
                         buttonDelete.IsEnabled = true;
                         buttonProperties.IsEnabled = true;
@@ -234,9 +234,9 @@ namespace ZalvaRo.UI
                         ContextMenuService.SetIsEnabled(this.innerListBox, true);
                         break;
 
-                    case NGObject.LoadStates.InControllerCache:
-                    case NGObject.LoadStates.TimedOut:
-                    case NGObject.LoadStates.TimedOutCached:
+                    case NGObject.LoadStates.Loading:
+                    case NGObject.LoadStates.Error:
+                    case NGObject.LoadStates.AccessDenied:
                         buttonImport.IsEnabled = false;
                         buttonDelete.IsEnabled = false;
                         buttonProperties.IsEnabled = false;
@@ -365,9 +365,9 @@ namespace ZalvaRo.UI
         private void RefreshPicture(NGPicture item)
         {
             // A thumbnail is queued only when none is shown yet and the thumb's load state is
-            // neither TimedOut nor InControllerCache, so items already displayed or in those two
+            // neither Error nor Loading, so items already displayed or in those two
             // states are not queued again on every scroll.
-            if (item.DisplayPicture == null && item.FileThumb.LoadState != NGObject.LoadStates.TimedOut && item.FileThumb.LoadState != NGObject.LoadStates.InControllerCache)
+            if (item.DisplayPicture == null && item.FileThumb.LoadState != NGObject.LoadStates.Error && item.FileThumb.LoadState != NGObject.LoadStates.Loading)
             {
                 this.Session.PictureController.QueueUpdateThumbnail(item);
             }
@@ -404,7 +404,7 @@ namespace ZalvaRo.UI
         /// </summary>
         private void ShowImportFilesDialogue()
         {
-            if (!this.ParentFolder.Permissions[NGObject.GrantAction.CreateObject])
+            if (!this.ParentFolder.Permissions[NGObject.GrantAction.Add])
             {
                 MessageBox.Show(String.Format((string)this.FindResource("importFilesAccessDenied"), this.ParentFolder.DisplayName), (string)this.FindResource("importFilesHeader"), MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -476,7 +476,7 @@ namespace ZalvaRo.UI
 
         private void DeletePictures(List<NGObjectNamed> files, bool trashOnly)
         {
-            WindowTrash.Delete(this.Session, files, (trashOnly) ? WindowTrash.DeleteModes.TrashOrPurge : WindowTrash.DeleteModes.Purge, false, (string)this.FindResource("pictures"));
+            WindowTrash.Delete(this.Session, files, (trashOnly) ? WindowTrash.DeleteModes.Trash : WindowTrash.DeleteModes.Delete, false, (string)this.FindResource("pictures"));
         }
 
         private void MoveSelectedItems()
@@ -512,15 +512,15 @@ namespace ZalvaRo.UI
 
             if (SelectedItem != null)
             {
-                if (SelectedItem.LoadState == NGObject.LoadStates.Loaded)
+                if (SelectedItem.LoadState == NGObject.LoadStates.Normal)
                 {
-                    if (SelectedItem.Permissions[NGObject.GrantAction.Edit])
+                    if (SelectedItem.Permissions[NGObject.GrantAction.Modify])
                     {
                         WindowEditPicture.EditPicture(SelectedItem, this.Session, this);
                     }
                     else
                     {
-                        NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+                        NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                     }
                 }
                 else
@@ -540,15 +540,15 @@ namespace ZalvaRo.UI
 
             if (SelectedItem != null)
             {
-                if (SelectedItem.LoadState == NGObject.LoadStates.Loaded)
+                if (SelectedItem.LoadState == NGObject.LoadStates.Normal)
                 {
-                    if (SelectedItem.Permissions[NGObject.GrantAction.ShowRead] && SelectedItem.Permissions[NGObject.GrantAction.Edit])
+                    if (SelectedItem.Permissions[NGObject.GrantAction.View] && SelectedItem.Permissions[NGObject.GrantAction.Modify])
                     {
                         WindowPictureEdit.Show(this.Session, SelectedItem);
                     }
                     else
                     {
-                        NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+                        NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                     }
                 }
                 else
@@ -624,7 +624,7 @@ namespace ZalvaRo.UI
                 // the drop callback.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            if (!this.ParentFolder.Permissions[NGObject.GrantAction.CreateObject])
+                            if (!this.ParentFolder.Permissions[NGObject.GrantAction.Add])
                             {
                                 MessageBox.Show(String.Format((string)this.FindResource("importFilesAccessDenied"), this.ParentFolder.DisplayName), (string)this.FindResource("importFilesHeader"), MessageBoxButton.OK, MessageBoxImage.Warning);
                                 return;

@@ -16,17 +16,17 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void OnLoadAllStarted()
 		{
-			LoadState = NGObject.LoadStates.LoadAllStarted;
+			LoadState = NGObject.LoadStates.Loading;
 		}
 		
 		private void OnLoadSuccess()
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 		}
 
 		private void OnLoadError(Exception e)
 		{
-			LoadState = NGObject.LoadStates.Failed;
+			LoadState = NGObject.LoadStates.Error;
 			// Hands the error to the chrome so it can show what failed and offer a retry.
 			loadStateChrome.LoadExpection = e;
 		}
@@ -112,16 +112,16 @@ namespace ZalvaRo.UI
 					// While loading, after a failure or on denied access, add, delete, edit and
 					// the context menu are all disabled so no action runs on a stale or empty
 					// list.
-					case NGObject.LoadStates.LoadAllStarted:
-					case NGObject.LoadStates.Failed:
+					case NGObject.LoadStates.Loading:
+					case NGObject.LoadStates.Error:
 					case NGObject.LoadStates.AccessDenied:
 						buttonAdd.IsEnabled = false;
 						buttonDelete.IsEnabled = false;
 						buttonEdit.IsEnabled = false;
 						ContextMenuService.SetIsEnabled(innerListBox, false);
 						break;
-			        case NGObject.LoadStates.Loaded:
-						loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+			        case NGObject.LoadStates.Normal:
+						loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 			            buttonAdd.IsEnabled = true;
 			            buttonDelete.IsEnabled = true;
 			            buttonEdit.IsEnabled = true;
@@ -184,12 +184,12 @@ namespace ZalvaRo.UI
 			{
 				// Editing needs the user fully loaded, so its permissions are known; otherwise
 				// only a beep follows.
-				if (selectedUser.LoadState == NGObject.LoadStates.Loaded)
+				if (selectedUser.LoadState == NGObject.LoadStates.Normal)
 				{
-					if (selectedUser.Permissions[NGObject.GrantAction.Edit])
+					if (selectedUser.Permissions[NGObject.GrantAction.Modify])
 						WindowEditUser.EditUser(selectedUser, Session, this);
 					else
-						NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+						NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 				}
 				else
 				{
@@ -221,7 +221,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void DeleteItem(NGUser userToDelete, bool trashOnly)
 		{
-			if (userToDelete.LoadState == NGObject.LoadStates.Loaded)
+			if (userToDelete.LoadState == NGObject.LoadStates.Normal)
 			{
 				if (userToDelete.Permissions[NGObject.GrantAction.Delete])
 					WindowDeleteUser.DeleteUser(Session, userToDelete, trashOnly);

@@ -41,7 +41,7 @@ namespace ZalvaRo.UI {
 		private void AddNewItem() {
 			// The dialog receives the current list, and a null result means the user cancelled, so
 			// nothing is added.
-			double? item = WindowEditVatRate.Show(this.Items);
+			double? item = WindowEditVatRate.Show(this.Items, null);
 			if (item != null) {
 				this.Items.Add((double) item);
 				// Selecting the new value afterwards makes it the single selection, so Edit and

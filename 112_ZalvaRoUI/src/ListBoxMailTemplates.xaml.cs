@@ -9,7 +9,6 @@ using System.Xml;
 using Microsoft.Win32;
 using System.Resources;
 using System.IO;
-using ZalvaRo.Connector;
 
 namespace ZalvaRo.UI
 {
@@ -208,7 +207,7 @@ namespace ZalvaRo.UI
             SaveFileDialog dlg = new SaveFileDialog();
             dlg.DefaultExt = this.FindResource("extensionMailTemplates") as string;
             dlg.Filter = this.FindResource("filterMailTemplates") as string;
-            dlg.InitialDirectory = NGUserPaths.Instance["ngcountries"];
+            dlg.InitialDirectory = NGUserPaths.Instance["ngmailtemplates"];
             dlg.Title = this.FindResource("saveMailTemplates") as string;
             dlg.FileName = this.FindResource("filenameMailTemplates") as string;
             dlg.ValidateNames = true;
@@ -236,7 +235,7 @@ namespace ZalvaRo.UI
             OpenFileDialog dlg = new OpenFileDialog();
             dlg.DefaultExt = this.FindResource("extensionMailTemplates") as string;
             dlg.Filter = this.FindResource("filterMailTemplates") as string;
-            dlg.InitialDirectory = NGUserPaths.Instance["ngcountries"];
+            dlg.InitialDirectory = NGUserPaths.Instance["ngmailtemplates"];
             dlg.Title = this.FindResource("openMailTemplates") as string;
             dlg.CheckFileExists = true;
             if (dlg.ShowDialog(NGUI.GetParentWindow(this)).GetValueOrDefault() == true)

@@ -55,7 +55,7 @@ namespace ZalvaRo.UI
             {
                 // Reading syncs from the controls first, so a caller always gets the current
                 // checkbox state once loaded.
-                if (LoadState == NGObject.LoadStates.Loaded)
+                if (LoadState == NGObject.LoadStates.Normal)
                     ReadMainGroupFromControls();
                 return mainGroup;
             }
@@ -64,7 +64,7 @@ namespace ZalvaRo.UI
                 mainGroup = value;
                 // Before loading the value is only stored; OnLoadAllSuccess writes it to the
                 // controls later.
-                if (LoadState == NGObject.LoadStates.Loaded)
+                if (LoadState == NGObject.LoadStates.Normal)
                     WriteMainGroupToControls();
             }
         }
@@ -76,14 +76,14 @@ namespace ZalvaRo.UI
             {
                 // The returned list is the same instance that is cleared and refilled here, so
                 // callers holding it see it change.
-                if (LoadState == NGObject.LoadStates.Loaded)
+                if (LoadState == NGObject.LoadStates.Normal)
                     ReadGroupsFromControls();
                 return groups;
             }
             set
             {
                 groups = value;
-                if (LoadState == NGObject.LoadStates.Loaded)
+                if (LoadState == NGObject.LoadStates.Normal)
                     WriteGroupsToControls();
             }
         }
@@ -164,7 +164,7 @@ namespace ZalvaRo.UI
 		
 		public void OnLoadAllStarted()
 		{
-			LoadState = NGObject.LoadStates.LoadAllStarted;
+			LoadState = NGObject.LoadStates.Loading;
 		}
 
 		public void OnLoadAllSuccess()
@@ -174,14 +174,14 @@ namespace ZalvaRo.UI
 			MemberGroups.Clear();
 			foreach (NGGroup group in Session.GroupController.Items)
 				MemberGroups.Add(new NGSecurityPrincipalCheckable(group));
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 			WriteGroupsToControls();
 			WriteMainGroupToControls();
 		}
 
 		public void OnLoadAllError(Exception ex)
 		{
-			LoadState = NGObject.LoadStates.Failed;
+			LoadState = NGObject.LoadStates.Error;
 			loadStateChrome.LoadExpection = ex;
 		}
 

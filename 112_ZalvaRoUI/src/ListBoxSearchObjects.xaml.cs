@@ -240,12 +240,12 @@ namespace ZalvaRo.UI
             BitmapSource result = null;
             if (!previewIcons.ContainsKey(objectClass))
             {
-                if (objectClass == NGSearchObjectsItem.ObjectClasses.Download) { result = GetSource("File"); }
-                if (objectClass == NGSearchObjectsItem.ObjectClasses.Picture) { result = GetSource("Picture"); }
-                if (objectClass == NGSearchObjectsItem.ObjectClasses.Page) { result = GetSource("Page"); }
-                if (objectClass == NGSearchObjectsItem.ObjectClasses.Paragraph) { result = GetSource("Paragraph"); }
-                if (objectClass == NGSearchObjectsItem.ObjectClasses.Product) { result = GetSource("Product"); }
-                if (objectClass == NGSearchObjectsItem.ObjectClasses.Topic) { result = GetSource("FolderOpen"); }
+                if (objectClass == NGSearchObjectsItem.ObjectClasses.NGDownload) { result = GetSource("File"); }
+                if (objectClass == NGSearchObjectsItem.ObjectClasses.NGPicture) { result = GetSource("Picture"); }
+                if (objectClass == NGSearchObjectsItem.ObjectClasses.NGPluginPage) { result = GetSource("Page"); }
+                if (objectClass == NGSearchObjectsItem.ObjectClasses.NGPluginParagraph) { result = GetSource("Paragraph"); }
+                if (objectClass == NGSearchObjectsItem.ObjectClasses.NGProduct) { result = GetSource("Product"); }
+                if (objectClass == NGSearchObjectsItem.ObjectClasses.NGTopic) { result = GetSource("FolderOpen"); }
                 previewIcons[objectClass] = result;
             }
             return previewIcons[objectClass];
@@ -253,8 +253,8 @@ namespace ZalvaRo.UI
 
         private BitmapSource GetSource(string id)
         {
-            // For example, "Page" loads Images/32x32/Page.png from the ObraNix assembly resources.
-            return new BitmapImage(new Uri("pack://application:,,,/ObraNix;component/Images/32x32/" + id + ".png", UriKind.Absolute));
+            // For example, "Page" loads src/Images/32x32/Page.png from this assembly's resources.
+            return new BitmapImage(new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images/32x32/" + id + ".png", UriKind.Absolute));
         }
 
         private void TextBoxCriteria_Click(object sender, RoutedEventArgs e)
@@ -311,16 +311,16 @@ namespace ZalvaRo.UI
                 // Only picture, page and topic summaries are turned from HTML into plain text; the
                 // others are shown as received. The edit handlers below follow the same split when
                 // they write summaries back.
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Picture ||
-                    item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Page ||
-                    item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Topic)
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPicture ||
+                    item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginPage ||
+                    item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGTopic)
                 {
                     item.Summary = HTMLSerializer.HTMLToPlainText(item.Summary);
                 }
                 // The generic class icon is set first so that a paragraph whose plugin is not
                 // loaded still gets one. The branch below replaces it with the plugin's own image.
                 item.Icon = GetPreviewIcon(item.ObjectClass);
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Paragraph && Session.ParagraphController.LoadedPlugins.ContainsKey(item.Pluginname))
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginParagraph && Session.ParagraphController.LoadedPlugins.ContainsKey(item.Pluginname))
                 {
                     // For example "Paragraph, " followed by the plugin caption. The first part is
                     // looked up by the enum name, so resource keys must match the enum names.
@@ -333,11 +333,11 @@ namespace ZalvaRo.UI
                 }
                 // NameDisplay is set only for products with an Id and for downloads or pictures
                 // with a name; other results leave it as it arrives.
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Product && item.Id != "")
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGProduct && item.Id != "")
                 {
                     item.NameDisplay = string.Format("{0}: {1}", (string)Resources["id"], item.Id);
                 }
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Download || item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Picture)
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGDownload || item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPicture)
                 {
                     if (item.Name != "")
                     {
@@ -402,9 +402,9 @@ namespace ZalvaRo.UI
             var item = ((ListBoxItem)sender).DataContext as NGSearchObjectsItem;
             switch (item.ObjectClass)
             {
-                case NGSearchObjectsItem.ObjectClasses.Topic:
-                case NGSearchObjectsItem.ObjectClasses.Paragraph:
-                case NGSearchObjectsItem.ObjectClasses.Page: View(item); break;
+                case NGSearchObjectsItem.ObjectClasses.NGTopic:
+                case NGSearchObjectsItem.ObjectClasses.NGPluginParagraph:
+                case NGSearchObjectsItem.ObjectClasses.NGPluginPage: View(item); break;
                 default: EditProperties(item); break;
             }
         }
@@ -416,29 +416,29 @@ namespace ZalvaRo.UI
         void EditProperties(NGSearchObjectsItem item)
         {
             Busy = true;
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Download)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGDownload)
             {
                 Session.DownloadController.QueueLoadAncestorsAndItem(item.ObjectUID, new NGQueuedTask.SuccessDelegate<NGItemListController<NGDownload>.LoadAncestorsAndItemResult>(HandleEditProperties), new NGQueuedTask.ErrorDelegate(HandleError));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Product)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGProduct)
             {
                 Session.ProductController.QueueLoadAncestorsAndItem(item.ObjectUID, new NGQueuedTask.SuccessDelegate<NGItemListController<NGProduct>.LoadAncestorsAndItemResult>(HandleEditProperties), new NGQueuedTask.ErrorDelegate(HandleError));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Picture)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPicture)
             {
                 Session.PictureController.QueueLoadAncestorsAndItem(item.ObjectUID, new NGQueuedTask.SuccessDelegate<NGItemListController<NGPicture>.LoadAncestorsAndItemResult>(HandleEditProperties), new NGQueuedTask.ErrorDelegate(HandleError));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Topic)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGTopic)
             {
                 // Topics load only their ancestor chain, so they use the List<NGObject> overload
                 // rather than an ancestors-and-item result.
                 Session.FolderController.QueueLoadAncestors(item.ObjectUID, new NGQueuedTask.SuccessDelegate<List<NGObject>>(HandleEditProperties), new NGQueuedTask.ErrorDelegate(HandleError));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Paragraph)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginParagraph)
             {
                 Session.ParagraphController.QueueLoadAncestorsAndItem(item.ObjectUID, new NGQueuedTask.SuccessDelegate<NGItemListController<NGPluginParagraph>.LoadAncestorsAndItemResult>(HandleEditProperties), new NGQueuedTask.ErrorDelegate(HandleError));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Page)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginPage)
             {
                 Session.PageController.QueueLoadAncestorsAndItem(item.ObjectUID, new NGQueuedTask.SuccessDelegate<NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult>(HandleEditProperties), new NGQueuedTask.ErrorDelegate(HandleError));
             }
@@ -446,15 +446,15 @@ namespace ZalvaRo.UI
 
         void View(NGSearchObjectsItem item)
         {
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Topic)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGTopic)
             {
                 RaiseEvent(new NGSearchObjectsItemEventArgs(ResultClickedRoutedEvent, item));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Page)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginPage)
             {
                 RaiseEvent(new NGSearchObjectsItemEventArgs(ResultClickedRoutedEvent, item));
             }
-            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Paragraph)
+            if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginParagraph)
             {
                 RaiseEvent(new NGSearchObjectsItemEventArgs(ResultClickedRoutedEvent, item));
             }
@@ -470,9 +470,9 @@ namespace ZalvaRo.UI
             var topic = (NGTopic)Session.FolderController.GetFolder(result.Last().ObjectUID);
             // Edit permission is checked before any editor opens. When it is denied, nothing opens
             // and the row stays unchanged.
-            if (!topic.Permissions[NGObject.GrantAction.ACTION_EDIT])
+            if (!topic.Permissions[NGObject.GrantAction.Modify])
             {
-                NGUI.HandleAccessDenied(NGObject.GrantAction.ACTION_EDIT, this);
+                NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                 return;
             }
             if (WindowEditTopic.EditFolder(topic, Session))
@@ -490,9 +490,9 @@ namespace ZalvaRo.UI
         void HandleEditProperties(NGItemListController<NGProduct>.LoadAncestorsAndItemResult result)
         {
             Busy = false;
-            if (!result.Item.Permissions[NGObject.GrantAction.ACTION_EDIT])
+            if (!result.Item.Permissions[NGObject.GrantAction.Modify])
             {
-                NGUI.HandleAccessDenied(NGObject.GrantAction.ACTION_EDIT, this);
+                NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                 return;
             }
             // A non-null result is taken to mean the product was saved.
@@ -513,9 +513,9 @@ namespace ZalvaRo.UI
         void HandleEditProperties(NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult result)
         {
             Busy = false;
-            if (!result.Item.Permissions[NGObject.GrantAction.ACTION_EDIT])
+            if (!result.Item.Permissions[NGObject.GrantAction.Modify])
             {
-                NGUI.HandleAccessDenied(NGObject.GrantAction.ACTION_EDIT, this);
+                NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                 return;
             }
             if (WindowEditPage.EditPage(result.Item, Session))
@@ -532,9 +532,9 @@ namespace ZalvaRo.UI
         void HandleEditProperties(NGItemListController<NGPluginParagraph>.LoadAncestorsAndItemResult result)
         {
             Busy = false;
-            if (!result.Item.Permissions[NGObject.GrantAction.ACTION_EDIT])
+            if (!result.Item.Permissions[NGObject.GrantAction.Modify])
             {
-                NGUI.HandleAccessDenied(NGObject.GrantAction.ACTION_EDIT, this);
+                NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                 return;
             }
             if (WindowEditParagraph.EditParagraph(result.Item, Session))
@@ -550,9 +550,9 @@ namespace ZalvaRo.UI
         void HandleEditProperties(NGItemListController<NGDownload>.LoadAncestorsAndItemResult result)
         {
             Busy = false;
-            if (!result.Item.Permissions[NGObject.GrantAction.ACTION_EDIT])
+            if (!result.Item.Permissions[NGObject.GrantAction.Modify])
             {
-                NGUI.HandleAccessDenied(NGObject.GrantAction.ACTION_EDIT, this);
+                NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                 return;
             }
             if (WindowEditDownload.EditDownload(result.Item, Session))
@@ -571,9 +571,9 @@ namespace ZalvaRo.UI
         void HandleEditProperties(NGItemListController<NGPicture>.LoadAncestorsAndItemResult result)
         {
             Busy = false;
-            if (!result.Item.Permissions[NGObject.GrantAction.ACTION_EDIT])
+            if (!result.Item.Permissions[NGObject.GrantAction.Modify])
             {
-                NGUI.HandleAccessDenied(NGObject.GrantAction.ACTION_EDIT, this);
+                NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                 return;
             }
             if (WindowEditPicture.EditPicture(result.Item, Session))
@@ -681,9 +681,9 @@ namespace ZalvaRo.UI
             var item = listBoxResult.SelectedItem as NGSearchObjectsItem;
             if (item != null)
             {
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Page) { e.CanExecute = true; }
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Paragraph) { e.CanExecute = true; }
-                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.Topic) { e.CanExecute = true; }
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginPage) { e.CanExecute = true; }
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginParagraph) { e.CanExecute = true; }
+                if (item.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGTopic) { e.CanExecute = true; }
             }
         }
 

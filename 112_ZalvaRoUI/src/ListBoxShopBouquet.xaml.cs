@@ -119,7 +119,7 @@ namespace ZalvaRo.UI
                     (result) =>
                     {
                         nextItem.Item = result.Item;
-                        nextItem.LoadState = NGObject.LoadStates.LoadingComplete;
+                        nextItem.LoadState = NGObject.LoadStates.Normal;
                         UpdateNextItemInQueue();
                     }, (ex) =>
                     {
@@ -127,11 +127,11 @@ namespace ZalvaRo.UI
                         // other failure is a load error.
                         if (ex is NGRestNotFoundException || ex is NGRestInTrashException)
                         {
-                            nextItem.LoadState = NGObject.LoadStates.LoadTargetLost;
+                            nextItem.LoadState = NGObject.LoadStates.NotFound;
                         }
                         else
                         {
-                            nextItem.LoadState = NGObject.LoadStates.LoadingError;
+                            nextItem.LoadState = NGObject.LoadStates.Error;
                         }
                         UpdateNextItemInQueue();
                     });
@@ -142,17 +142,17 @@ namespace ZalvaRo.UI
                     (result) =>
                     {
                         nextItem.Item = result.Item;
-                        nextItem.LoadState = NGObject.LoadStates.LoadingComplete;
+                        nextItem.LoadState = NGObject.LoadStates.Normal;
                         UpdateNextItemInQueue();
                     }, (ex) =>
                     {
                         if (ex is NGRestNotFoundException || ex is NGRestInTrashException)
                         {
-                            nextItem.LoadState = NGObject.LoadStates.LoadTargetLost;
+                            nextItem.LoadState = NGObject.LoadStates.NotFound;
                         }
                         else
                         {
-                            nextItem.LoadState = NGObject.LoadStates.LoadingError;
+                            nextItem.LoadState = NGObject.LoadStates.Error;
                         }
                         UpdateNextItemInQueue();
                     });

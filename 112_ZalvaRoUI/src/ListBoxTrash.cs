@@ -37,16 +37,16 @@ namespace ZalvaRo.UI
 					// Any state that is not OK, including an in-progress delete or restore,
 					// disables the context menu so no second operation can start while the list is
 					// unsettled. Other states leave the menu's enabled flag as it was.
-					case NGObject.LoadStates.NOT_LOADED:
-					case NGObject.LoadStates.LOADING:
-					case NGObject.LoadStates.DELETING_PERMANENTLY:
-					case NGObject.LoadStates.UNTRASHING:
+					case NGObject.LoadStates.NotInitialized:
+					case NGObject.LoadStates.Loading:
+					case NGObject.LoadStates.Deleting:
+					case NGObject.LoadStates.Moving:
 
 						// Disable right click menu.
 						ContextMenuService.SetIsEnabled(innerListBox, false);
 						break;
-					case NGObject.LoadStates.OK:
-						loadStateChrome.LoadState = NGObject.LoadStates.OK;
+					case NGObject.LoadStates.Normal:
+						loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 
 						// Enable context menu.
 						ContextMenuService.SetIsEnabled(innerListBox, true);
@@ -84,7 +84,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void OnLoadAllStarted()
 		{
-			LoadState = NGObject.LoadStates.LOADING;
+			LoadState = NGObject.LoadStates.Loading;
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void OnLoadSuccess()
 		{
-			LoadState = NGObject.LoadStates.OK;
+			LoadState = NGObject.LoadStates.Normal;
 		}
 
 		/// <summary>
@@ -103,7 +103,7 @@ namespace ZalvaRo.UI
 		{
 			// The state is set before the exception is handed to the chrome, so the chrome shows
 			// the not-loaded state together with the reason.
-			LoadState = NGObject.LoadStates.NOT_LOADED;
+			LoadState = NGObject.LoadStates.NotInitialized;
 			loadStateChrome.LoadExpection = e;
 		}
 
@@ -178,14 +178,14 @@ namespace ZalvaRo.UI
 			foreach (NGObjectNamed objectNamed in innerListBox.SelectedItems)
 			{
 				// Verify write access.
-				if (objectNamed.Permissions[NGObject.GrantAction.WRITE])
+				if (objectNamed.Permissions[NGObject.GrantAction.Modify])
 				{
 					selectedObjects.Add(objectNamed);
 				}
 				else
 				{
 					// No write access.
-					NGUI.HandleAccessDenied(NGObject.GrantAction.WRITE, this);
+					NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 					return;
 				}
 			}
@@ -220,7 +220,7 @@ namespace ZalvaRo.UI
 			foreach (NGObjectNamed objectNamed in innerListBox.Items)
 			{
 				// Verify delete access.
-				if (objectNamed.Permissions[NGObject.GrantAction.DELETE])
+				if (objectNamed.Permissions[NGObject.GrantAction.Delete])
 				{
 					selectedObjects.Add(objectNamed);
 				}
@@ -242,13 +242,13 @@ namespace ZalvaRo.UI
 			foreach (NGObjectNamed objectNamed in innerListBox.SelectedItems)
 			{
 				// Verify delete access.
-				if (objectNamed.Permissions[NGObject.GrantAction.DELETE])
+				if (objectNamed.Permissions[NGObject.GrantAction.Delete])
 				{
 					selectedObjects.Add(objectNamed);
 				}
 				else
 				{
-					NGUI.HandleAccessDenied(NGObject.GrantAction.DELETE, this);
+					NGUI.HandleAccessDenied(NGObject.GrantAction.Delete, this);
 					return;
 				}
 			}

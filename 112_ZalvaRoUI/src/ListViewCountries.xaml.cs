@@ -300,7 +300,7 @@ namespace ZalvaRo.UI {
 		}
 
 		private void SaveCountries(string fileName) {
-			XDocument document = this.Items.ToXml();
+			XDocument document = new XDocument(this.Items.ToXml());
 			document.Save(fileName);
 		}
 

@@ -20,7 +20,7 @@ namespace ZalvaRo.UI
 			this.InitializeComponent();
 			// loadStateChrome is assigned by InitializeComponent, so this must follow it; until a
 			// session arrives the chrome shows loading.
-			this.LoadState = NGObject.LoadStates.LoadingActive;
+			this.LoadState = NGObject.LoadStates.Loading;
 		}
 
 		#region User Properties
@@ -77,7 +77,7 @@ namespace ZalvaRo.UI
 				if (loadStateChrome != null)
 					return loadStateChrome.LoadState;
 				else
-					return NGObject.LoadStates.LoadingNotStarted;
+					return NGObject.LoadStates.NotInitialized;
 			}
 			set
 			{
@@ -86,7 +86,7 @@ namespace ZalvaRo.UI
 					loadStateChrome.LoadState = value;
 					// The chrome is only visible while loading is active, so it stops covering the
 					// list once loading succeeds or fails.
-					loadStateChrome.Visibility = NGUI.BoolToVisibilty(loadStateChrome.LoadState == NGObject.LoadStates.LoadingActive);
+					loadStateChrome.Visibility = NGUI.BoolToVisibilty(loadStateChrome.LoadState == NGObject.LoadStates.Loading);
 				}
 			}
 		}
@@ -99,7 +99,7 @@ namespace ZalvaRo.UI
 
 		private void QueueLoadAccounts(bool forceReload)
 		{
-			this.LoadState = NGObject.LoadStates.LoadingActive;
+			this.LoadState = NGObject.LoadStates.Loading;
 			Session.AccountController.QueueLoadAll(HandleLoadSuccess, HandleError, forceReload);
 		}
 
@@ -114,14 +114,14 @@ namespace ZalvaRo.UI
 			this.dataView = new CollectionViewSource();
 			this.dataView.Source = this.Accounts;
 			this.innerListView.ItemsSource = this.dataView.View;
-			this.LoadState = NGObject.LoadStates.LoadingSuccess;
+			this.LoadState = NGObject.LoadStates.Normal;
 		}
 
 		//____________
 
 		private void HandleError(Exception ex)
 		{
-			this.LoadState = NGObject.LoadStates.LoadingFailed;
+			this.LoadState = NGObject.LoadStates.Error;
 			loadStateChrome.LoadExpection = ex;
 		}
 
@@ -287,7 +287,7 @@ namespace ZalvaRo.UI
 		{
 			// A reload is refused while a load is still running, so two loads never overlap;
 			// forceReload asks the controller to fetch again.
-			if (this.LoadState == NGObject.LoadStates.LoadingActive)
+			if (this.LoadState == NGObject.LoadStates.Loading)
 				return;
 
 			QueueLoadAccounts(true);

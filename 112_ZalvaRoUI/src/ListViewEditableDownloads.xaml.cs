@@ -1,4 +1,3 @@
-using ZalvaRoConnector;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -101,15 +100,15 @@ DependencyProperty.Register("Files", typeof(NGItemList<NGDownload>), typeof(List
                 // the list is Loaded.
                 switch (value)
                 {
-                    case NGObject.LoadStates.Loaded:
-                        loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+                    case NGObject.LoadStates.Normal:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                         buttonImport.IsEnabled = true;
                         buttonDelete.IsEnabled = true;
                         buttonProperties.IsEnabled = true;
                         ContextMenuService.SetIsEnabled(innerListBox, true);
                         break;
                     case NGObject.LoadStates.Loading:
-                    case NGObject.LoadStates.LoadFailed:
+                    case NGObject.LoadStates.Error:
                     case NGObject.LoadStates.AccessDenied:
                         buttonImport.IsEnabled = false;
                         buttonDelete.IsEnabled = false;
@@ -201,7 +200,7 @@ DependencyProperty.Register("Files", typeof(NGItemList<NGDownload>), typeof(List
         private void ShowImportFilesDialogue()
         {
             // Without upload permission, the dialog is never shown, so no file is picked.
-            if (!ParentFolder.Permissions[NGObject.GrantAction.CreateOrUpload])
+            if (!ParentFolder.Permissions[NGObject.GrantAction.Add])
             {
                 MessageBox.Show(String.Format((string)FindResource("importFilesAccessDenied"), ParentFolder.DisplayName),
                     (string)FindResource("importFilesHeader"), MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -265,7 +264,7 @@ DependencyProperty.Register("Files", typeof(NGItemList<NGDownload>), typeof(List
             WindowTrash.Delete(
                 Session,
                 files,
-                trashOnly ? WindowTrash.DeleteModes.TrashOnly : WindowTrash.DeleteModes.Choice,
+                trashOnly ? WindowTrash.DeleteModes.Trash : WindowTrash.DeleteModes.Delete,
                 false,
                 (String)FindResource("files"));
         }
@@ -302,15 +301,15 @@ DependencyProperty.Register("Files", typeof(NGItemList<NGDownload>), typeof(List
             {
                 // An item that is still loading, or whose load failed, cannot be edited. This
                 // beeps instead.
-                if (dlInfo.LoadState == NGObject.LoadStates.Loaded)
+                if (dlInfo.LoadState == NGObject.LoadStates.Normal)
                 {
-                    if (dlInfo.Permissions[NGObject.GrantAction.Edit])
+                    if (dlInfo.Permissions[NGObject.GrantAction.Modify])
                     {
                         WindowEditDownload.EditDownload(dlInfo, Session, this);
                     }
                     else
                     {
-                        NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+                        NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
                     }
                 }
                 else
@@ -392,7 +391,7 @@ DependencyProperty.Register("Files", typeof(NGItemList<NGDownload>), typeof(List
                 Dispatcher.BeginInvoke(new Action(
                     () =>
                     {
-                        if (!ParentFolder.Permissions[NGObject.GrantAction.CreateOrUpload])
+                        if (!ParentFolder.Permissions[NGObject.GrantAction.Add])
                         {
                             MessageBox.Show(String.Format((string)FindResource("importFilesAccessDenied"), ParentFolder.DisplayName),
                                 (string)FindResource("importFilesHeader"), MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -96,26 +96,26 @@ namespace ZalvaRo.UI
             e.Handled = true;
             // The same check also enables MoveToBottom, and the up check enables MoveToTop, as
             // bound in the XAML.
-            e.CanExecute = innerListBox.CanMoveDown();
+            e.CanExecute = NGUI.CanMoveDown(innerListBox);
         }
 
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
-            => innerListBox.MoveToBottom<NGShippingMethod>();
+            => NGUI.MoveToBottom<NGShippingMethod>(innerListBox);
 
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = innerListBox.CanMoveUp();
+            e.CanExecute = NGUI.CanMoveUp(innerListBox);
         }
 
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
-            => innerListBox.MoveToTop<NGShippingMethod>();
+            => NGUI.MoveToTop<NGShippingMethod>(innerListBox);
 
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
-            => innerListBox.MoveDown<NGShippingMethod>();
+            => NGUI.MoveDown<NGShippingMethod>(innerListBox);
  
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
-            => innerListBox.MoveUp<NGShippingMethod>();
+            => NGUI.MoveUp<NGShippingMethod>(innerListBox);
        
         #endregion
 
@@ -179,7 +179,7 @@ namespace ZalvaRo.UI
                     // and leaves the effect as None.
                     if (overItem.IsSelected)
                     {
-                        innerListBox.DrawDropMarker(null);
+                        NGUI.DrawDropMarker(innerListBox, null);
                     }
                     else
                     {
@@ -188,7 +188,7 @@ namespace ZalvaRo.UI
                         // The marker goes below the target when it lies after the drag origin and
                         // above it otherwise. For example, with a drag from index 2, hovering
                         // index 5 marks below row 5 and hovering index 1 marks above row 1.
-                        innerListBox.DrawDropMarker(overItem, overIndex > dragData.DragIndex);
+                        NGUI.DrawDropMarker(innerListBox, overItem, overIndex > dragData.DragIndex);
                         e.Effects = DragDropEffects.Move;
                     }
                 }
@@ -211,14 +211,14 @@ namespace ZalvaRo.UI
 
                     // The same after/before rule as the drop marker decides where the dragged
                     // items land relative to the target row.
-                    Items.ApplyManualSort(dragData.DraggedItems, overIndex, overIndex > dragData.DragIndex);
+                    NGUI.ApplyManualSort(Items, dragData.DraggedItems, overIndex, overIndex > dragData.DragIndex);
                 }
             }
         }
 
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
-            var draggedItems = innerListBox.GetSelectedItems<NGShippingMethod>();
+            var draggedItems = NGUI.GetSelectedItems<NGShippingMethod>(innerListBox);
 
             if (draggedItems.Count > 0)
             {
@@ -231,7 +231,7 @@ namespace ZalvaRo.UI
 
                 // The marker and the dragging flag are reset even after a cancelled drag, so the
                 // next drag does not start in a stale state.
-                innerListBox.DrawDropMarker(null);
+                NGUI.DrawDropMarker(innerListBox, null);
                 innerListBox.Dragging = false;
             }
         }

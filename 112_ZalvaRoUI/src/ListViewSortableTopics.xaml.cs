@@ -92,7 +92,7 @@ namespace ZalvaRo.UI
         {
             if (Session != null && ParentTopic != null)
             {
-                LoadState = NGObject.LoadStates.LOADING;
+                LoadState = NGObject.LoadStates.Loading;
                 SortedTopics = new ObservableCollection<NGFolder>();
                 Session.FolderController.QueueLoadChildren(
                     ParentTopic,
@@ -104,11 +104,11 @@ namespace ZalvaRo.UI
                         {
                             SortedTopics.Add(child);
                         }
-                        LoadState = NGObject.LoadStates.SUCCESS;
+                        LoadState = NGObject.LoadStates.Normal;
                     },
                     (ex) =>
                     {
-                        LoadState = NGObject.LoadStates.EXCEPTION;
+                        LoadState = NGObject.LoadStates.Error;
                         loadStateChrome.LoadExpection = ex;
                     },
                     false);
@@ -230,9 +230,9 @@ namespace ZalvaRo.UI
             bool isTopic = folder is NGTopic;
             if (folder != null)
             {
-                if (folder.LoadState == NGObject.LoadStates.SUCCESS)
+                if (folder.LoadState == NGObject.LoadStates.Normal)
                 {
-                    if (folder.Permissions[NGObject.GrantAction.READ] == true)
+                    if (folder.Permissions[NGObject.GrantAction.View] == true)
                     {
                         if (isTopic == true)
                             WindowEditTopic.EditFolder((NGTopic)folder, Session, this);
@@ -242,7 +242,7 @@ namespace ZalvaRo.UI
                     }
                     else
                     {
-                        NGUI.HandleAccessDenied(NGObject.GrantAction.READ, this);
+                        NGUI.HandleAccessDenied(NGObject.GrantAction.View, this);
                     }
                 }
                 else

@@ -1,4 +1,3 @@
-using ZalvaRo.Shared;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -39,7 +38,7 @@ namespace ZalvaRo.UI
             "LoadState",
             typeof(NGObject.LoadStates),
             typeof(LoadStateChrome),
-            new UIPropertyMetadata(NGObject.LoadStates.Loaded,
+            new UIPropertyMetadata(NGObject.LoadStates.Normal,
                 new PropertyChangedCallback((s, e) => ((LoadStateChrome)s).OnLoadStateChanged((NGObject.LoadStates)e.NewValue))
                 )
             );
@@ -178,7 +177,7 @@ namespace ZalvaRo.UI
                         mainGrid.Style = (Style)FindResource("matteGrid");
                     }
                     break;
-                case NGObject.LoadStates.Loaded:
+                case NGObject.LoadStates.Normal:
                     waitBorder.Visibility = Visibility.Hidden;
                     errorBorder.Visibility = Visibility.Hidden;
                     accessDeniedLabel.Visibility = Visibility.Hidden;
@@ -189,7 +188,7 @@ namespace ZalvaRo.UI
                         mainGrid.Style = null;
                     }
                     break;
-                case NGObject.LoadStates.GenericError:
+                case NGObject.LoadStates.Error:
                     waitBorder.Visibility = Visibility.Hidden;
                     errorBorder.Visibility = Visibility.Visible;
                     accessDeniedLabel.Visibility = Visibility.Hidden;

@@ -15,13 +15,13 @@ namespace ZalvaRo.UI
         /// </summary>
         public static readonly DependencyProperty SecurityPrincipalTypeProperty =
             DependencyProperty.Register("SecurityPrincipalType",
-                typeof(NG.LabelSecurityPrincipal.SecurityPrincipalTypes), typeof(NGGrant),
-                new UIPropertyMetadata(NG.LabelSecurityPrincipal.SecurityPrincipalTypes.Undefined));
+                typeof(LabelSecurityPrincipal.SecurityPrincipalTypes), typeof(NGGrant),
+                new UIPropertyMetadata(LabelSecurityPrincipal.SecurityPrincipalTypes.Undefined));
 
         [System.ComponentModel.Category("Common Properties")]
-        public NG.LabelSecurityPrincipal.SecurityPrincipalTypes SecurityPrincipalType
+        public LabelSecurityPrincipal.SecurityPrincipalTypes SecurityPrincipalType
         {
-            get { return (NG.LabelSecurityPrincipal.SecurityPrincipalTypes)GetValue(SecurityPrincipalTypeProperty); }
+            get { return (LabelSecurityPrincipal.SecurityPrincipalTypes)GetValue(SecurityPrincipalTypeProperty); }
             set { SetValue(SecurityPrincipalTypeProperty, value); }
         }
 
@@ -40,18 +40,18 @@ namespace ZalvaRo.UI
 
 
         /// <summary>
-        /// Defaults to Allow, not to a neutral value; code reading an unset grant sees an allowing
+        /// Defaults to Any, not to a neutral value; code reading an unset grant sees an allowing
         /// entry.
         /// </summary>
         public static readonly DependencyProperty AccessProperty =
             DependencyProperty.Register("Access",
-                typeof(NG.NGObject.GrantAccess), typeof(NGGrant),
-                new UIPropertyMetadata(NG.NGObject.GrantAccess.Allow));
+                typeof(NGObject.GrantAccess), typeof(NGGrant),
+                new UIPropertyMetadata(NGObject.GrantAccess.Any));
 
         [System.ComponentModel.Category("Common Properties")]
-        public NG.NGObject.GrantAccess Access
+        public NGObject.GrantAccess Access
         {
-            get { return (NG.NGObject.GrantAccess)GetValue(AccessProperty); }
+            get { return (NGObject.GrantAccess)GetValue(AccessProperty); }
             set { SetValue(AccessProperty, value); }
         }
 
@@ -90,13 +90,13 @@ namespace ZalvaRo.UI
         /// </summary>
         public static readonly DependencyProperty ActionProperty =
             DependencyProperty.Register("Action",
-                typeof(NG.NGObject.GrantAction), typeof(NGGrant),
-                new UIPropertyMetadata(NG.NGObject.GrantAction.Undefined));
+                typeof(NGObject.GrantAction), typeof(NGGrant),
+                new UIPropertyMetadata(NGObject.GrantAction.Undefined));
 
         [System.ComponentModel.Category("Common Properties")]
-        public NG.NGObject.GrantAction Action
+        public NGObject.GrantAction Action
         {
-            get { return (NG.NGObject.GrantAction)GetValue(ActionProperty); }
+            get { return (NGObject.GrantAction)GetValue(ActionProperty); }
             set { SetValue(ActionProperty, value); }
         }
 
@@ -107,7 +107,7 @@ namespace ZalvaRo.UI
         /// create this type directly. Null strings are stored as given and replace the empty-string
         /// defaults.
         /// </summary>
-        public NGGrant(string caption, NG.LabelSecurityPrincipal.SecurityPrincipalTypes securityPrincipalType, NG.NGObject.GrantAccess access, string objectUID, bool isEditable, NG.NGObject.GrantAction action)
+        public NGGrant(string caption, LabelSecurityPrincipal.SecurityPrincipalTypes securityPrincipalType, NGObject.GrantAccess access, string objectUID, bool isEditable, NGObject.GrantAction action)
         {
             Caption = caption;
             SecurityPrincipalType = securityPrincipalType;

@@ -7,9 +7,9 @@ namespace ZalvaRo.UI
 	/// </summary>
 	public class NGSearchObjectsItemEventArgs : RoutedEventArgs
 	{
-		public ZalvaRo.UI.NGSearchObjectsItem Item { get; private set; }
+		public NGSearchObjectsItem Item { get; private set; }
 
-		public NGSearchObjectsItemEventArgs(RoutedEvent routedEvent, ZalvaRo.UI.NGSearchObjectsItem item)
+		public NGSearchObjectsItemEventArgs(RoutedEvent routedEvent, NGSearchObjectsItem item)
 			: base(routedEvent)
 		{
 			Item = item;

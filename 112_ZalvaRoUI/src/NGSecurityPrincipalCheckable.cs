@@ -6,7 +6,7 @@ namespace ZalvaRo.UI
     /// Copies a principal into a UI type that adds check state, raising change notifications for
     /// list bindings.
     /// </summary>
-    public class NGSecurityPrincipalCheckable : ZalvaRo.UI.NGSecurityPrincipal
+    public class NGSecurityPrincipalCheckable : NGSecurityPrincipal
     {
         private Boolean isChecked;
         private Boolean isDefault;
@@ -28,7 +28,7 @@ namespace ZalvaRo.UI
         /// The copy is shallow: Grants, Permissions and Properties refer to the same objects as the
         /// source principal.
         /// </summary>
-        public NGSecurityPrincipalCheckable(NG.NGSecurityPrincipal objectMapped)
+        public NGSecurityPrincipalCheckable(NGSecurityPrincipal objectMapped)
         {
             this.ChangeDate = objectMapped.ChangeDate;
             this.CreationDate = objectMapped.CreationDate;

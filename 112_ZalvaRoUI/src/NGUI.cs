@@ -417,7 +417,7 @@ namespace ZalvaRo.UI
             BitmapImage logo = new BitmapImage();
             logo.BeginInit();
             // Filename must start with a path separator since none is added after "Images".
-            logo.UriSource = new Uri("pack://application:,,,/ObraNix;component/Images" + Filename);
+            logo.UriSource = new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images" + Filename);
             logo.EndInit();
 
             return logo;
@@ -970,7 +970,7 @@ namespace ZalvaRo.UI
             // gives Percent.
             if (text.EndsWith("%"))
             {
-                amountTypes = NGAmount.AmountTypes.Percent;
+                amountTypes = NGAmount.AmountTypes.RelativePercent;
                 text = text.Substring(0, text.Length - 1);
             }
 
@@ -1008,7 +1008,7 @@ namespace ZalvaRo.UI
                     result = "+ " + result;
                 }
 
-                if (value.AmountType == NGAmount.AmountTypes.Percent)
+                if (value.AmountType == NGAmount.AmountTypes.RelativePercent)
                 {
                     result += " %";
                 }

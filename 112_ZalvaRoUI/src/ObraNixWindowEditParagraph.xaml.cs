@@ -61,7 +61,7 @@ namespace ZalvaRo.UI
 
                     // After a failed load or save, only Cancel stays enabled. OK would otherwise
                     // save a paragraph whose controls may never have been filled.
-                    case NGObject.LoadStates.LoadError:
+                    case NGObject.LoadStates.Error:
                         loadStateChrome.Visibility = Visibility.Visible;
                         loadStateChrome.LoadState = loadState;
                         buttonOK.IsEnabled = false;
@@ -73,7 +73,7 @@ namespace ZalvaRo.UI
                     // Loaded.
                     default:
                         loadStateChrome.Visibility = Visibility.Collapsed;
-                        loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+                        loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                         buttonOK.IsEnabled = true;
                         buttonCancel.IsEnabled = true;
                         Cursor = null;
@@ -159,7 +159,7 @@ namespace ZalvaRo.UI
             tabItemGrants.IsEnabled = originalParagraph.Permissions[NGObject.GrantAction.Admin];
             
             textBoxCaption.Text = originalParagraph.Caption;
-            textBoxCaption.IsEnabled = originalParagraph.Permissions[NGObject.GrantAction.Edit];
+            textBoxCaption.IsEnabled = originalParagraph.Permissions[NGObject.GrantAction.Modify];
 
 
             // DateTime.MinValue stands for "not set", so the text stays empty rather than showing
@@ -267,7 +267,7 @@ namespace ZalvaRo.UI
 
         private void OnSaveError(Exception ex)
         {
-            this.LoadState = NGObject.LoadStates.LoadError;
+            this.LoadState = NGObject.LoadStates.Error;
             NGUI.HandleException(ex, this);
         }
 
@@ -277,7 +277,7 @@ namespace ZalvaRo.UI
         /// </summary>
         private void OnSaveSuccess(NGObjectChange objectChange)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
 
             editedParagraph.CloneTo(originalParagraph);
             this.DialogResult = true;
@@ -465,13 +465,13 @@ namespace ZalvaRo.UI
         /// </summary>
         void OnLoadPluginSuccess(NGPluginParagraph loadedParagraph)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             WriteToControls();
         }
 
         void OnLoadPluginError(Exception ex)
         {
-            this.LoadState = NGObject.LoadStates.LoadError;
+            this.LoadState = NGObject.LoadStates.Error;
             loadStateChrome.LoadExpection = ex;
         }
 

@@ -73,7 +73,7 @@ namespace ZalvaRo.UI
 
             // Going through the property setter, not the field, sets every state panel's
             // visibility before the first load.
-            LoadState = NGObject.LoadStates.NotLoaded;
+            LoadState = NGObject.LoadStates.NotInitialized;
             // The ShowGo and ShowInherit callbacks only run when the values change, so the default
             // of false must be applied here or both buttons keep their XAML visibility.
             SetShowGo();
@@ -164,14 +164,14 @@ namespace ZalvaRo.UI
                 // is ever visible.
                 switch (loadState)
                 {
-                    case NGObject.LoadStates.NotLoaded:
+                    case NGObject.LoadStates.NotInitialized:
                         gridPage.Visibility = Visibility.Hidden;
                         textBlockNotInitialized.Visibility = Visibility.Visible;
                         waitLabel.Visibility = Visibility.Hidden;
                         labelNotFound.Visibility = Visibility.Hidden;
                         labelError.Visibility = Visibility.Hidden;
                         break;
-                    case NGObject.LoadStates.Loaded:
+                    case NGObject.LoadStates.Normal:
                         gridPage.Visibility = Visibility.Visible;
                         textBlockNotInitialized.Visibility = Visibility.Hidden;
                         waitLabel.Visibility = Visibility.Hidden;
@@ -185,7 +185,7 @@ namespace ZalvaRo.UI
                         labelNotFound.Visibility = Visibility.Hidden;
                         labelError.Visibility = Visibility.Hidden;
                         break;
-                    case NGObject.LoadStates.Missing:
+                    case NGObject.LoadStates.NotFound:
                         gridPage.Visibility = Visibility.Hidden;
                         textBlockNotInitialized.Visibility = Visibility.Hidden;
                         waitLabel.Visibility = Visibility.Hidden;
@@ -217,7 +217,7 @@ namespace ZalvaRo.UI
             // A page that is not found or is in the trash counts as Missing, not as an error.
             // Every other exception shows the error label.
             if (loadException is NGRestNotFoundException || loadException is  NGRestInTrashException)
-                LoadState = NGObject.LoadStates.Missing;
+                LoadState = NGObject.LoadStates.NotFound;
             else
                 LoadState = NGObject.LoadStates.Error;
         }
@@ -240,7 +240,7 @@ namespace ZalvaRo.UI
                     delegate(NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult r)
                     {
                         PageCaption = r.Item.DisplayName;
-                        LoadState = NGObject.LoadStates.Loaded;
+                        LoadState = NGObject.LoadStates.Normal;
                     },
                     delegate(Exception ex)
                     {
@@ -249,7 +249,7 @@ namespace ZalvaRo.UI
             }
             else
             {
-                LoadState = NGObject.LoadStates.NotLoaded;
+                LoadState = NGObject.LoadStates.NotInitialized;
                 // With no session and a real UID, this still says "not selected", even though a
                 // page is selected.
                 if (SelectedUID == "w1111111111111111111111111111111")

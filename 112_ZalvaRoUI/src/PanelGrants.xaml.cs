@@ -34,7 +34,7 @@ namespace ZalvaRo.UI
 				loadStateChrome.LoadState = value;
 				// Anything but Loaded hides the list with Hidden rather than Collapsed, so the
 				// layout keeps its size while the load-state chrome shows over it.
-				if (value == NGObject.LoadStates.Loaded) scrollViewerGrants.Visibility = System.Windows.Visibility.Visible; else scrollViewerGrants.Visibility = System.Windows.Visibility.Hidden;
+				if (value == NGObject.LoadStates.Normal) scrollViewerGrants.Visibility = System.Windows.Visibility.Visible; else scrollViewerGrants.Visibility = System.Windows.Visibility.Hidden;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace ZalvaRo.UI
 				NGObject.CopyGrants(value, grants);
 				// A null value marks the grants as Unloaded, so the panels stay on the load-state
 				// chrome instead of being rebuilt.
-				loadStateGrants = (value == null) ? NGObject.LoadStates.Unloaded : NGObject.LoadStates.Loaded;
+				loadStateGrants = (value == null) ? NGObject.LoadStates.NotInitialized : NGObject.LoadStates.Normal;
 				WriteToControls();
 			}
 		}
@@ -127,7 +127,7 @@ namespace ZalvaRo.UI
 		internal void OnGroupsLoadAllSuccess()
 		{
 			// запустить загрузку пользователей:
-			if (loadStateGroupsAndUsers != NGObject.LoadStates.Loaded)
+			if (loadStateGroupsAndUsers != NGObject.LoadStates.Normal)
 			{
 				// The state stays Loading until the user load succeeds, so the rebuild below only
 				// refreshes the chrome.
@@ -152,9 +152,9 @@ namespace ZalvaRo.UI
 		{
 			// The guard ignores repeat success events, so panels that are already showing are not
 			// cleared and rebuilt.
-			if (loadStateGroupsAndUsers != NGObject.LoadStates.Loaded)
+			if (loadStateGroupsAndUsers != NGObject.LoadStates.Normal)
 			{
-				loadStateGroupsAndUsers = NGObject.LoadStates.Loaded;
+				loadStateGroupsAndUsers = NGObject.LoadStates.Normal;
 				WriteToControls();
 			}
 		}
@@ -166,7 +166,7 @@ namespace ZalvaRo.UI
 		internal void OnLoadAllError(Exception ex)
 		{
 			// перевести панели в состояние "ошибка":
-			loadStateGroupsAndUsers = NGObject.LoadStates.LoadError;
+			loadStateGroupsAndUsers = NGObject.LoadStates.Error;
 			WriteToControls();
 		}
 
@@ -174,11 +174,11 @@ namespace ZalvaRo.UI
 		{
 			// The panels show data only when both principals and grants are loaded. Otherwise the
 			// chrome shows the principals' state first, then the grants' state.
-			if (loadStateGroupsAndUsers == NGObject.LoadStates.Loaded)
+			if (loadStateGroupsAndUsers == NGObject.LoadStates.Normal)
 			{
-				if (loadStateGrants == NGObject.LoadStates.Loaded)
+				if (loadStateGrants == NGObject.LoadStates.Normal)
 				{
-					LoadState = NGObject.LoadStates.Loaded;
+					LoadState = NGObject.LoadStates.Normal;
 					WriteGrantsToControls();
 				}
 				else
@@ -194,7 +194,7 @@ namespace ZalvaRo.UI
 
 		private void ReadFromControls()
 		{
-			if (loadStateGroupsAndUsers == NGObject.LoadStates.Loaded)
+			if (loadStateGroupsAndUsers == NGObject.LoadStates.Normal)
 				ReadGrantsFromControls();
 		}
 

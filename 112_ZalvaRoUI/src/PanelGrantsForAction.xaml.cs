@@ -1,4 +1,3 @@
-using ZalvaRo.Helper;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -24,7 +23,7 @@ namespace ZalvaRo.UI
             set { SetValue(CaptionProperty, value); }
         }
 
-        public static readonly DependencyProperty ActionProperty = DependencyProperty.Register("Action", typeof(NGObject.GrantAction), typeof(PanelGrantsForAction), new UIPropertyMetadata(NGObject.GrantAction.Read));
+        public static readonly DependencyProperty ActionProperty = DependencyProperty.Register("Action", typeof(NGObject.GrantAction), typeof(PanelGrantsForAction), new UIPropertyMetadata(NGObject.GrantAction.View));
 
         [System.ComponentModel.Category("Common Properties")]
         public NGObject.GrantAction Action
@@ -94,7 +93,7 @@ namespace ZalvaRo.UI
                     }
                     // PreventGrant is true here only if the check above was skipped, so IsEditable
                     // is always true for grants added through this path.
-                    var newGrant = new NGGrant(securityPrincipal.Name, type, NGObject.GrantAccess.Grant, securityPrincipal.ObjectUID, !securityPrincipal.PreventGrant, Action);
+                    var newGrant = new NGGrant(securityPrincipal.Name, type, NGObject.GrantAccess.Any, securityPrincipal.ObjectUID, !securityPrincipal.PreventGrant, Action);
                     AppendGrant(newGrant);
                 }
             }
@@ -220,7 +219,7 @@ namespace ZalvaRo.UI
             });
             if (selected != null)
             {
-                var newGrant = new NGGrant(selected.Name, LabelSecurityPrincipal.SecurityPrincipalTypes.User, NGObject.GrantAccess.Grant, selected.ObjectUID, !selected.PreventGrant, Action);
+                var newGrant = new NGGrant(selected.Name, LabelSecurityPrincipal.SecurityPrincipalTypes.User, NGObject.GrantAccess.Any, selected.ObjectUID, !selected.PreventGrant, Action);
                 AppendGrant(newGrant);
             }
         }
@@ -298,7 +297,7 @@ namespace ZalvaRo.UI
             });
             if (selected != null)
             {
-                var newGrant = new NGGrant(selected.Name, LabelSecurityPrincipal.SecurityPrincipalTypes.Group, NGObject.GrantAccess.Grant, selected.ObjectUID, !selected.PreventGrant, Action);
+                var newGrant = new NGGrant(selected.Name, LabelSecurityPrincipal.SecurityPrincipalTypes.Group, NGObject.GrantAccess.Any, selected.ObjectUID, !selected.PreventGrant, Action);
                 AppendGrant(newGrant);
             }
         }

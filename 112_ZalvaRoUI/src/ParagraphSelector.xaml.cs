@@ -30,7 +30,7 @@ namespace ZalvaRo.UI
 			SelectedParagraph = null;
 			if (Session != null && ParagraphStream != null)
 			{
-				Session.ParagraphStreamController.QueueLoadAllParagraphs(ParagraphStream);
+				Session.ParagraphStreamController.QueueLoadAllParagraphs(ParagraphStream, null, null, false);
 			}
 		}
 

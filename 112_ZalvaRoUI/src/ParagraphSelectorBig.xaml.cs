@@ -101,7 +101,7 @@ namespace ZalvaRo.UI
 						}, x =>
 						{
 							AttachSelectionChangedHandler();
-						});
+						}, false);
 					}, x =>
 					{
 						// If the load fails, the stream selector falls back to whatever page is

@@ -41,7 +41,7 @@ namespace ZalvaRo.UI
 			this.InitializeComponent();
 			// Set through the property so that only the "No paragraph selected" text is visible at
 			// start.
-			LoadState = NGObject.LoadStates.NotLoaded;
+			LoadState = NGObject.LoadStates.NotInitialized;
 			// Applies the default ShowGo of false, because the change callback does not run for a
 			// default value.
 			SetShowGo();
@@ -82,14 +82,14 @@ namespace ZalvaRo.UI
 				loadState = value;
 				switch (loadState)
 				{
-					case NGObject.LoadStates.NotLoaded:
+					case NGObject.LoadStates.NotInitialized:
 						gridPage.Visibility = Visibility.Hidden;
 						textBlockNotInitialized.Visibility = Visibility.Visible;
 						waitLabel.Visibility = Visibility.Hidden;
 						labelNotFound.Visibility = Visibility.Hidden;
 						labelError.Visibility = Visibility.Hidden;
 						break;
-					case NGObject.LoadStates.Loaded:
+					case NGObject.LoadStates.Normal:
 						gridPage.Visibility = Visibility.Visible;
 						textBlockNotInitialized.Visibility = Visibility.Hidden;
 						waitLabel.Visibility = Visibility.Hidden;
@@ -166,12 +166,12 @@ namespace ZalvaRo.UI
 					{
 						ParagraphCaption = (String)Resources["unnamed"];
 					}
-					LoadState = NGObject.LoadStates.Loaded;
+					LoadState = NGObject.LoadStates.Normal;
 				}, HandleError);
 			}
 			else
 			{
-				LoadState = NGObject.LoadStates.NotLoaded;
+				LoadState = NGObject.LoadStates.NotInitialized;
 			}
 		}
 

@@ -136,7 +136,7 @@ namespace ZalvaRo.UI
 
 			foreach (NGDependency dependency in dependencies)
 			{
-				if (dependency.DependencyType == NGDependency.DependencyTypes.Web)
+				if (dependency.DependencyType == NGDependency.DependencyTypes.Color)
 				{
 					Color color = NGColor.ConvertWebColorToRGB(dependency.Value, Colors.Transparent);
 					// Transparent is the fallback that marks an unparsable value. It is skipped,

@@ -158,7 +158,7 @@ namespace ZalvaRo.UI
 					{
 						Source = r;
 						PictureEditSettings = Picture.EditSettings;
-						LoadState = NGObject.LoadStates.Loaded;
+						LoadState = NGObject.LoadStates.Normal;
 					},
 					(x) =>
 					{
@@ -167,12 +167,12 @@ namespace ZalvaRo.UI
 			}
 			else
 			{
-				LoadState = NGObject.LoadStates.Initial;
+				LoadState = NGObject.LoadStates.NotInitialized;
 				Source = null;
 			}
 		}
 
-		private NGObject.LoadStates loadState = NGObject.LoadStates.Initial;
+		private NGObject.LoadStates loadState = NGObject.LoadStates.NotInitialized;
 		/// <summary>
 		/// Loading and Saving lock the controls and show the spinner. Error unlocks them like
 		/// Loaded, so the user can still work with the panel. LoadStateChanged is raised only when
@@ -197,12 +197,12 @@ namespace ZalvaRo.UI
 						gridControls.IsEnabled = false;
 						borderOuter.IsEnabled = false;
 						break;
-					case NGObject.LoadStates.Initial:
+					case NGObject.LoadStates.NotInitialized:
 						waitSpinner.Visibility = Visibility.Hidden;
 						gridControls.IsEnabled = false;
 						borderOuter.IsEnabled = false;
 						break;
-					case NGObject.LoadStates.Loaded:
+					case NGObject.LoadStates.Normal:
 						waitSpinner.Visibility = Visibility.Hidden;
 						gridControls.IsEnabled = true;
 						borderOuter.IsEnabled = true;
@@ -622,7 +622,7 @@ namespace ZalvaRo.UI
 		/// </summary>
 		public void QueueApplyEditSettings(NGQueuedTask.SuccessDelegate<NGObjectChange> success, NGQueuedTask.ErrorDelegate error)
 		{
-			if (Picture != null && LoadState == NGObject.LoadStates.Loaded)
+			if (Picture != null && LoadState == NGObject.LoadStates.Normal)
 			{
 				LoadState = NGObject.LoadStates.Saving;
 				Picture.EditSettings = PictureEditSettings;
@@ -633,10 +633,10 @@ namespace ZalvaRo.UI
 					// quality 80.
 					case NGPicture.PictureTypes.GIF:
 					case NGPicture.PictureTypes.PNG:
-						Helpers.NGPictureHelper.SavePNG(tmpName, CreateEditedPicture());
+						NGPictureHelper.SavePNG(tmpName, CreateEditedPicture());
 						break;
 					default:
-						Helpers.NGPictureHelper.SaveJPEG(tmpName, CreateEditedPicture(), 80);
+						NGPictureHelper.SaveJPEG(tmpName, CreateEditedPicture(), 80);
 						break;
 				}
 				Session.PictureController.UpdateEditedPicture(tmpName, Picture);
@@ -644,12 +644,12 @@ namespace ZalvaRo.UI
 				// failed save leaves the panel editable.
 				Session.PictureController.QueueSave(Picture, true, false, false, (r) =>
 				{
-					LoadState = NGObject.LoadStates.Loaded;
+					LoadState = NGObject.LoadStates.Normal;
 					success?.Invoke(r);
 				},
 				(x) =>
 				{
-					LoadState = NGObject.LoadStates.Loaded;
+					LoadState = NGObject.LoadStates.Normal;
 					error?.Invoke(x);
 				});
 			}

@@ -76,7 +76,7 @@ namespace ZalvaRo.UI
         [Category("Common Properties")]
         public bool ShowCropRatio { get { return (bool)GetValue(ShowCropRatioProperty); } set { SetValue(ShowCropRatioProperty, value); } }
 
-        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(PictureSelectorSmall), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Undefined));
+        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(PictureSelectorSmall), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.RatioUnknown));
         [Category("Common Properties")]
         public NGPicture.CropSetting.CropRatios CropRatio { get { return (NGPicture.CropSetting.CropRatios)GetValue(CropRatioProperty); } set { SetValue(CropRatioProperty, value); } }
 
@@ -146,7 +146,7 @@ namespace ZalvaRo.UI
         public static readonly DependencyProperty PictureProperty = DependencyProperty.Register("Picture", typeof(NGPicture), typeof(PictureSelectorSmall), new UIPropertyMetadata(null));
         public NGPicture Picture { get { return (NGPicture)GetValue(PictureProperty); } set { SetValue(PictureProperty, value); } }
 
-        NGObject.LoadStates loadState = NGObject.LoadStates.Empty;
+        NGObject.LoadStates loadState = NGObject.LoadStates.NotInitialized;
         /// <summary>
         /// Einstellung des Ladezustands des Bilds. Stellt auch die innere Bildanzeige entsprechend ein.
         /// </summary>
@@ -168,11 +168,11 @@ namespace ZalvaRo.UI
                 // the reference removed. Empty and any other state leave IsEnabled as it was.
                 switch (loadState)
                 {
-                    case NGObject.LoadStates.Success:
+                    case NGObject.LoadStates.Normal:
                         editPanel.IsEnabled = true;
                         break;
-                    case NGObject.LoadStates.Fail:
-                    case NGObject.LoadStates.NoResult:
+                    case NGObject.LoadStates.Error:
+                    case NGObject.LoadStates.NotFound:
                         editPanel.IsEnabled = true;
                         break;
                     case NGObject.LoadStates.Loading:
@@ -246,7 +246,7 @@ namespace ZalvaRo.UI
                 }
                 else
                 {
-                    LoadState = NGObject.LoadStates.Empty;
+                    LoadState = NGObject.LoadStates.NotInitialized;
                     Picture = null;
                 }
             }
@@ -259,7 +259,7 @@ namespace ZalvaRo.UI
         {
             // The global caption and summary are always replaced from the loaded item. The local
             // ones are left untouched.
-            LoadState = NGObject.LoadStates.Success;
+            LoadState = NGObject.LoadStates.Normal;
             Picture = result.Item;
             textBoxCaptionGlobal.Text = result.Item.Caption;
             htmlEditorSummaryGlobal.HTML = result.Item.Summary;
@@ -271,11 +271,11 @@ namespace ZalvaRo.UI
             // and no exception is passed to the viewer.
             if (ex is NGRestNotFoundException || ex is NGRestInTrashException)
             {
-                LoadState = NGObject.LoadStates.NoResult;
+                LoadState = NGObject.LoadStates.NotFound;
                 return;
             }
 
-            LoadState = NGObject.LoadStates.Fail;
+            LoadState = NGObject.LoadStates.Error;
             // The viewer receives the exception only for real failures.
             this.innerViewer.LoadException = ex;
         }
@@ -429,7 +429,7 @@ namespace ZalvaRo.UI
         private void CommandBindingCrop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // When no ratio is set (Undefined), the crop window opens with Ratio169.
-            WindowCrop.Show(Session, Picture, (CropRatio != NGPicture.CropSetting.CropRatios.Undefined ? CropRatio : NGPicture.CropSetting.CropRatios.Ratio169), ShowAllCropRatios);
+            WindowCrop.Show(Session, Picture, (CropRatio != NGPicture.CropSetting.CropRatios.RatioUnknown ? CropRatio : NGPicture.CropSetting.CropRatios.Ratio16by9), ShowAllCropRatios);
         }
 
         private void CommandBindingCrop_CanExecute(object sender, CanExecuteRoutedEventArgs e)

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using ZalvaRoConnector;
 
 
 namespace ZalvaRo.UI
@@ -68,7 +67,7 @@ namespace ZalvaRo.UI
             set { SetValue(PictureUIDProperty, value); }
         }
 
-        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(PictureViewer), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.CropRatioNone, (s, e) => ((PictureViewer)s).UpdateBitmap()));
+        public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(PictureViewer), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.RatioUnknown, (s, e) => ((PictureViewer)s).UpdateBitmap()));
         public NGPicture.CropSetting.CropRatios CropRatio
         {
             get { return (NGPicture.CropSetting.CropRatios)GetValue(CropRatioProperty); }
@@ -97,14 +96,14 @@ namespace ZalvaRo.UI
                 }
                 else
                 {
-                    LoadState = NGObject.LoadStates.Unloaded;
+                    LoadState = NGObject.LoadStates.NotInitialized;
                     Picture = null;
                 }
             }
         }
         void HandleLoadSuccess(NGItemListController<NGPicture>.LoadAncestorsAndItemResult result)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             PictureInfo = result.Item;
         }
         /// <summary>
@@ -117,7 +116,7 @@ namespace ZalvaRo.UI
                 LoadState = NGObject.LoadStates.NotFound;
             else
             {
-                LoadState = NGObject.LoadStates.FatalError;
+                LoadState = NGObject.LoadStates.Error;
                 loadStateChrome.LoadExpection = ex;
             }
         }
@@ -141,7 +140,7 @@ namespace ZalvaRo.UI
             {
                 // Error states clear the image so a stale picture never sits behind the error
                 // display.
-                if ((value == NGObject.LoadStates.FatalError) || (value == NGObject.LoadStates.NotFound)) { imagePicture.Source = null; }
+                if ((value == NGObject.LoadStates.Error) || (value == NGObject.LoadStates.NotFound)) { imagePicture.Source = null; }
                 loadStateChrome.LoadState = value;
                 OnPropertyChanged("LoadState");
             }
@@ -198,19 +197,19 @@ namespace ZalvaRo.UI
                 Session.PictureController.QueueGetImage(Picture, 
                     (r) =>
                         {
-                            LoadState = NGObject.LoadStates.Loaded;
+                            LoadState = NGObject.LoadStates.Normal;
                             // Setting BitmapImage triggers UpdateBitmap, which applies any crop.
                             BitmapImage = r;
                         },
                     (x) =>
                         {
-                            LoadState = NGObject.LoadStates.FatalError;
+                            LoadState = NGObject.LoadStates.Error;
                             loadStateChrome.LoadExpection = x;
                         });
             }
             else
             {
-                LoadState = NGObject.LoadStates.Unloaded;
+                LoadState = NGObject.LoadStates.NotInitialized;
                 BitmapImage = null;
             }
         }
@@ -220,7 +219,7 @@ namespace ZalvaRo.UI
         /// </summary>
         void UpdateBitmap()
         {
-            if ((CropRatio == NGPicture.CropSetting.CropRatios.CropRatioNone) || (PictureInfo == null))
+            if ((CropRatio == NGPicture.CropSetting.CropRatios.RatioUnknown) || (PictureInfo == null))
                 imagePicture.Source = BitmapImage;
             else
             {

@@ -2,7 +2,6 @@ namespace ZalvaRo.UI {
     using System;
     using System.Windows;
     using System.ComponentModel;
-    using ZalvaRo.Properties;
     using System.Windows.Markup;
     using System.Windows.Controls;
     using System.Windows.Media.Animation;

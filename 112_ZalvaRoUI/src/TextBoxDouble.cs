@@ -38,7 +38,7 @@ namespace ZalvaRo.UI
 		public double? Value { 
 			get
 			{
-				double? d = Text.StringToDoubleUI(Precision);
+				double? d = NGUI.StringToDoubleUI(Text, Precision);
 
 				if (d == null)
 					return ValueWhenEmpty;
@@ -50,7 +50,7 @@ namespace ZalvaRo.UI
 				// When the value equals ValueWhenEmpty the box is left blank, so the default is
 				// never shown as text.
 				if (ValueWhenEmpty == null || value != ValueWhenEmpty)
-					Text = value.DoubleToStringUI(Precision);
+					Text = NGUI.DoubleToStringUI(value, Precision);
 				else
 					Text = "";
 			}

@@ -48,15 +48,15 @@ namespace ZalvaRo.UI
       set
       {
         loadStateChrome.LoadState = value;
-        // Only Idle and Busy change the buttons; any other state leaves enabling and visibility as
+        // Only Normal and Loading change the buttons; any other state leaves enabling and visibility as
         // they were.
         switch (value)
         {
-          case NGObject.LoadStates.Idle:
+          case NGObject.LoadStates.Normal:
             stackPanelButtons.IsEnabled = true;
             loadStateChrome.Visibility = Visibility.Hidden;
             break;
-          case NGObject.LoadStates.Busy:
+          case NGObject.LoadStates.Loading:
             stackPanelButtons.IsEnabled = false;
             loadStateChrome.Visibility = Visibility.Visible;
             break;
@@ -129,9 +129,9 @@ namespace ZalvaRo.UI
         createdFolder = new NGFolder();;
         createdFolder.ParentUID = parentFolder.ObjectUID;
         createdFolder.Permissions[NGObject.GrantAction.View] = parentFolder.Permissions[NGObject.GrantAction.View];
-        createdFolder.Permissions[NGObject.GrantAction.Create] = parentFolder.Permissions[NGObject.GrantAction.Create];
-        createdFolder.Permissions[NGObject.GrantAction.Edit] = parentFolder.Permissions[NGObject.GrantAction.Edit];
-        createdFolder.Permissions[NGObject.GrantAction.Publish] = parentFolder.Permissions[NGObject.GrantAction.Publish];
+        createdFolder.Permissions[NGObject.GrantAction.Add] = parentFolder.Permissions[NGObject.GrantAction.Add];
+        createdFolder.Permissions[NGObject.GrantAction.Modify] = parentFolder.Permissions[NGObject.GrantAction.Modify];
+        createdFolder.Permissions[NGObject.GrantAction.Admin] = parentFolder.Permissions[NGObject.GrantAction.Admin];
         createdFolder.Permissions[NGObject.GrantAction.Delete] = parentFolder.Permissions[NGObject.GrantAction.Delete];
         createdFolder.Owner = Session.UserUID;
         createdFolder.OwnerGroup = Session.MainGroupUID;
@@ -140,9 +140,9 @@ namespace ZalvaRo.UI
         createdFolder.Name = NG.SafeFilename(textBoxName.Text, false);
         createdFolder.Caption = textBoxName.Text;
 
-        // Busy disables OK and Cancel and blocks closing until a success or error callback resets
+        // Loading disables OK and Cancel and blocks closing until a success or error callback resets
         // the state.
-        LoadState = NGObject.LoadStates.Busy;
+        LoadState = NGObject.LoadStates.Loading;
         Session.FolderController.QueueSave(createdFolder, true, false, false,
           HandleSaveFolderSuccess, HandleError);
       }
@@ -152,10 +152,10 @@ namespace ZalvaRo.UI
     {
       // The new folder is added only when the parent's children are already loaded; otherwise a
       // later load fetches it, and adding now could leave a partial list.
-      if (parentFolder.LoadStateChildren == NGObject.LoadStates.Idle)
+      if (parentFolder.LoadStateChildren == NGObject.LoadStates.Normal)
         parentFolder.Children.Add(createdFolder);
 
-      LoadState = NGObject.LoadStates.Idle;
+      LoadState = NGObject.LoadStates.Normal;
       // Setting DialogResult closes the dialog and makes ShowDialog return true.
       DialogResult = true;
     }
@@ -180,9 +180,9 @@ namespace ZalvaRo.UI
         return;
       }
 
-      // State returns to Idle before the error is shown, so the user can edit the name and press
+      // State returns to Normal before the error is shown, so the user can edit the name and press
       // OK again.
-      this.LoadState = NGObject.LoadStates.Idle;
+      this.LoadState = NGObject.LoadStates.Normal;
       NGUI.HandleException(ex);
     }
 
@@ -241,7 +241,7 @@ namespace ZalvaRo.UI
     {
       // Closing is refused while a save is queued, so the callbacks never run against a closed
       // dialog.
-      if (LoadState == NGObject.LoadStates.Busy)
+      if (LoadState == NGObject.LoadStates.Loading)
         e.Cancel = true;
     }
     #endregion

@@ -200,7 +200,7 @@ namespace ZalvaRo.UI
 			}
 
 			// Other errors re-enable the buttons so the user can retry or cancel.
-			LoadState = NGObject.LoadStates.Exception;
+			LoadState = NGObject.LoadStates.Error;
 			NGUI.HandleException(ex, this);
 		}
 

@@ -197,13 +197,13 @@ namespace ZalvaRo.UI
 
 		private void OnSaveParagraphSuccess(NGObjectChange oc)
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 			DialogResult = true;
 		}
 
 		private void OnSaveError(Exception ex)
 		{
-			LoadState = NGObject.LoadStates.Failed;
+			LoadState = NGObject.LoadStates.Error;
 			NGUI.HandleException(ex, this);
 		}
 
@@ -223,7 +223,7 @@ namespace ZalvaRo.UI
 			}
 			else
 			{
-				LoadState = NGObject.LoadStates.Failed;
+				LoadState = NGObject.LoadStates.Error;
 				NGUI.HandleException(ex, this);
 			}
 		}
@@ -243,7 +243,7 @@ namespace ZalvaRo.UI
 			}
 			else
 			{
-				LoadState = NGObject.LoadStates.Failed;
+				LoadState = NGObject.LoadStates.Error;
 				NGUI.HandleException(ex, this);
 			}
 		}

@@ -52,11 +52,11 @@ namespace ZalvaRo.UI
         loadStateChrome.LoadState = value;
         switch (value)
         {
-          case NGObject.LoadStates.Idle:
+          case NGObject.LoadStates.Normal:
             stackPanelButtons.IsEnabled = true;
             loadStateChrome.Visibility = Visibility.Hidden;
             break;
-          case NGObject.LoadStates.Busy:
+          case NGObject.LoadStates.Loading:
             stackPanelButtons.IsEnabled = false;
             loadStateChrome.Visibility = Visibility.Visible;
             break;
@@ -148,7 +148,7 @@ namespace ZalvaRo.UI
       if (count >= Session.GetAppPermission("maxpages"))
       {
         MessageBox.Show(string.Format((string)Resources["maxPages"], Session.GetAppPermission("maxpages")), this.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
-        // The state was never set to Busy on this path, so the dialog stays open and usable after
+        // The state was never set to Loading on this path, so the dialog stays open and usable after
         // the warning.
         return;
       }
@@ -160,9 +160,9 @@ namespace ZalvaRo.UI
       createdFolder = new NGTopic();
       createdFolder.ParentUID = parentFolder.ObjectUID;
       createdFolder.Permissions[NGObject.GrantAction.View] = parentFolder.Permissions[NGObject.GrantAction.View];
-      createdFolder.Permissions[NGObject.GrantAction.Create] = parentFolder.Permissions[NGObject.GrantAction.Create];
-      createdFolder.Permissions[NGObject.GrantAction.Edit] = parentFolder.Permissions[NGObject.GrantAction.Edit];
-      createdFolder.Permissions[NGObject.GrantAction.Publish] = parentFolder.Permissions[NGObject.GrantAction.Publish];
+      createdFolder.Permissions[NGObject.GrantAction.Add] = parentFolder.Permissions[NGObject.GrantAction.Add];
+      createdFolder.Permissions[NGObject.GrantAction.Modify] = parentFolder.Permissions[NGObject.GrantAction.Modify];
+      createdFolder.Permissions[NGObject.GrantAction.Admin] = parentFolder.Permissions[NGObject.GrantAction.Admin];
       createdFolder.Permissions[NGObject.GrantAction.Delete] = parentFolder.Permissions[NGObject.GrantAction.Delete];
       createdFolder.Owner = Session.UserUID;
       createdFolder.OwnerGroup = Session.MainGroupUID;
@@ -171,7 +171,7 @@ namespace ZalvaRo.UI
       // Only a checked box hides the topic; unchecked or indeterminate leaves it visible.
       createdFolder.Hide = checkBoxHide.IsChecked == true;
 
-      LoadState = NGObject.LoadStates.Busy;
+      LoadState = NGObject.LoadStates.Loading;
       Session.FolderController.QueueSave(createdFolder, true, false, false,
         HandleSaveFolderSuccess, HandleError);
     }
@@ -181,7 +181,7 @@ namespace ZalvaRo.UI
     /// </summary>
     private void HandleSaveFolderSuccess(NGObjectChange changes)
     {
-      if (parentFolder.LoadStateChildren == NGObject.LoadStates.Idle)
+      if (parentFolder.LoadStateChildren == NGObject.LoadStates.Normal)
         parentFolder.Children.Add(createdFolder);
 
       // A default page plugin under the key "NGPluginPageDefault" must be loaded, or this lookup
@@ -198,7 +198,7 @@ namespace ZalvaRo.UI
 
     private void HandleSavePageSuccess(NGObjectChange changes)
     {
-      LoadState = NGObject.LoadStates.Idle;
+      LoadState = NGObject.LoadStates.Normal;
       DialogResult = true;
     }
 
@@ -222,7 +222,7 @@ namespace ZalvaRo.UI
         return;
       }
 
-      this.LoadState = NGObject.LoadStates.Idle;
+      this.LoadState = NGObject.LoadStates.Normal;
       NGUI.HandleException(ex);
     }
 
@@ -298,7 +298,7 @@ namespace ZalvaRo.UI
 
     private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
     {
-      if (LoadState == NGObject.LoadStates.Busy)
+      if (LoadState == NGObject.LoadStates.Loading)
         e.Cancel = true;
     }
     #endregion

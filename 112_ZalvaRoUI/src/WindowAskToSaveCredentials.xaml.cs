@@ -1,4 +1,3 @@
-using ZalvaRoConnector;
 using System.Media;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using ZalvaRoConnector;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -126,10 +125,10 @@ namespace ZalvaRo.UI
     private void Accept()
     {
       if (tabControl.SelectedItem == tabNone) settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.None;
-      if (tabControl.SelectedItem == tabStandard) { if (StandardIsLocal == true) settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.Local; if (StandardIsLocal == false) settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.Global; }
+      if (tabControl.SelectedItem == tabStandard) { if (StandardIsLocal == true) settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.LocalStandard; if (StandardIsLocal == false) settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.GlobalStandard; }
       if (tabControl.SelectedItem == tabFX)
       {
-        settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.Special;
+        settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.FX;
         settingsBorder.FXStyle = listBoxStyle.SelectedUID;
       }
 
@@ -147,7 +146,7 @@ namespace ZalvaRo.UI
             case MessageBoxResult.Cancel: return;
             // "No" keeps the edits by storing them as local settings for this element instead of
             // changing the shared ones.
-            case MessageBoxResult.No: settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.Local; ReadBorderSettingsFromControls(settingsBorder); DialogResult = true; return;
+            case MessageBoxResult.No: settingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.LocalStandard; ReadBorderSettingsFromControls(settingsBorder); DialogResult = true; return;
           }
           // The controller's copy is overwritten before the save is queued; the dialog then stays
           // open until a success or error callback closes it.
@@ -161,14 +160,14 @@ namespace ZalvaRo.UI
 
     private void HandleSaveSettingsSuccess(NGObjectChange result)
     {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       DialogResult = true;
     }
 
     private void HandleSaveSettingsError(Exception error)
     {
       NGUI.HandleException(error, this);
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       // On a save error the dialog closes as cancelled, so the caller's settings are reported as
       // unchanged even though the style may already have been changed.
       DialogResult = false;
@@ -191,12 +190,12 @@ namespace ZalvaRo.UI
       {
         // For every style other than Local, the editor starts with the shared settings.
         case NGSettingsBorder.BorderStyles.None: tabControl.SelectedItem = tabNone; StandardIsLocal = false; break;
-        case NGSettingsBorder.BorderStyles.Global: tabControl.SelectedItem = tabStandard; StandardIsLocal = false; break;
-        case NGSettingsBorder.BorderStyles.Local: tabControl.SelectedItem = tabStandard; StandardIsLocal = true; break;
-        case NGSettingsBorder.BorderStyles.Special: tabControl.SelectedItem = tabFX; StandardIsLocal = false; break;
+        case NGSettingsBorder.BorderStyles.GlobalStandard: tabControl.SelectedItem = tabStandard; StandardIsLocal = false; break;
+        case NGSettingsBorder.BorderStyles.LocalStandard: tabControl.SelectedItem = tabStandard; StandardIsLocal = true; break;
+        case NGSettingsBorder.BorderStyles.FX: tabControl.SelectedItem = tabFX; StandardIsLocal = false; break;
       }
       listBoxStyle.SelectedUID = settingsBorder.FXStyle;
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
     }
 
     private void HandleLoadSettingsSuccess(NGSettingsBorderStandard settings)
@@ -211,7 +210,7 @@ namespace ZalvaRo.UI
       // defaults, so the dialog stays usable.
       ContinueWriteToControls();
       NGUI.HandleException(error, this);
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
     }
 
     private void CommandBindingHelp_Executed(object sender, ExecutedRoutedEventArgs e)

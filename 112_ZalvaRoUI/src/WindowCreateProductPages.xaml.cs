@@ -147,7 +147,7 @@ namespace ZalvaRo.UI {
                 this.progressBar.Value++;
                 this.SavePage();
             } else {
-                LoadState = NGObject.LoadStates.None;
+                LoadState = NGObject.LoadStates.Normal;
                 DialogResult = true;
             }         
         }

@@ -95,14 +95,14 @@ namespace ZalvaRo.UI
         /// </summary>
         private void OnDeleteError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.LoadingFailed;
+            LoadState = NGObject.LoadStates.Error;
             NGUI.HandleException(ex, this);
             DialogResult = false;
         }
 
         private void OnDeleteSuccess(List<NGObjectChange> objectChanges)
         {
-            LoadState = NGObject.LoadStates.LoadComplete;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 

@@ -32,7 +32,7 @@ namespace ZalvaRo.UI
 
                 switch (loadState)
                 {
-                    case NGObject.LoadStates.LoadingFromWeb:
+                    case NGObject.LoadStates.Loading:
                         waitMatteDelete.Visibility = Visibility.Hidden;
                         waitMatteSave.Visibility = Visibility.Visible;
                         buttonOK.IsEnabled = false;
@@ -40,7 +40,7 @@ namespace ZalvaRo.UI
                         Cursor = Cursors.Wait;
                         break;
 
-                    case NGObject.LoadStates.SavingToWeb:
+                    case NGObject.LoadStates.Saving:
                         waitMatteDelete.Visibility = Visibility.Visible;
                         waitMatteSave.Visibility = Visibility.Hidden;
                         buttonOK.IsEnabled = false;
@@ -118,7 +118,7 @@ namespace ZalvaRo.UI
         /// </summary>
         private void Accept()
         {
-            LoadState = NGObject.LoadStates.SavingToWeb;
+            LoadState = NGObject.LoadStates.Saving;
 
             if (trashOnly)
                 session.TrashController.QueueTrash(userToDelete, OnDeleteSuccess, OnDeleteError);
@@ -128,7 +128,7 @@ namespace ZalvaRo.UI
 
         private void DeactivateUser()
         {
-            LoadState = NGObject.LoadStates.SavingToWeb;
+            LoadState = NGObject.LoadStates.Saving;
             // Works on a clone so Enabled is flipped on the original only after the website
             // accepts the change.
             userToDeactivate = (NGUser)userToDelete.Clone();
@@ -138,7 +138,7 @@ namespace ZalvaRo.UI
 
         private void OnDeactivateSuccess(NGObjectChange oc)
         {
-            LoadState = NGObject.LoadStates.NormalReady;
+            LoadState = NGObject.LoadStates.Normal;
             userToDeactivate.CloneTo(userToDelete);
             DialogResult = true;
         }
@@ -149,14 +149,14 @@ namespace ZalvaRo.UI
         /// </summary>
         private void OnDeleteError(System.Exception ex)
         {
-            LoadState = NGObject.LoadStates.ErrorSaving;
+            LoadState = NGObject.LoadStates.Error;
             NGUI.HandleException(ex, this);
             DialogResult = false;
         }
 
         private void OnDeleteSuccess(List<NGObjectChange> objectChanges)
         {
-            LoadState = NGObject.LoadStates.NormalReady;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 

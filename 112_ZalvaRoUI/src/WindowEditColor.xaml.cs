@@ -200,7 +200,7 @@ namespace ZalvaRo.UI
 
     private void OnSaveError(System.Exception ex)
     {
-      LoadState = LoadStates.Loaded | LoadStates.Error;
+      LoadState = LoadStates.Normal | LoadStates.Error;
       NGUI.HandleException(ex, this);
     }
 

@@ -87,7 +87,7 @@ namespace ZalvaRo.UI {
             editorGrants.OwnerGroup = originalDownload.OwnerGroup;
             // Allow grant editor only if editing has been explicitly
             // granted to user.
-            tabItemGrants.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Edit];
+            tabItemGrants.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Modify];
 
             // Write common properties to GUI.
             textBoxName.Text = originalDownload.Name;
@@ -95,10 +95,10 @@ namespace ZalvaRo.UI {
             textBoxSummary.Text = originalDownload.Summary;
             htmlEditorLinkPreview.HTML = originalDownload.LinkPreview;
             // Enable/Disable GUI elements with respect to User's permissions.
-            textBoxName.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Rename];
-            textBoxCaption.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Rename];
-            textBoxSummary.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Rename];
-            htmlEditorLinkPreview.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Rename];
+            textBoxName.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Modify];
+            textBoxCaption.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Modify];
+            textBoxSummary.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Modify];
+            htmlEditorLinkPreview.IsEnabled = originalDownload.Permissions[NGObject.GrantAction.Modify];
 
             // Select current icon in icon list.
             listBoxIcon.SelectedUID = originalDownload.Icon;
@@ -140,7 +140,7 @@ namespace ZalvaRo.UI {
         private void OnSaveError(Exception ex) {
             // SaveError falls into the default branch of LoadState, which re-enables the buttons
             // and hides the wait matte so the user can correct and retry.
-            LoadState = NGObject.LoadStates.SaveError;
+            LoadState = NGObject.LoadStates.Error;
             // On a duplicate name the dialog stays open. It switches to the Common tab and selects
             // the name so it can be retyped at once.
             if (ex is NGRestDuplicateValueException) {
@@ -156,7 +156,7 @@ namespace ZalvaRo.UI {
         }
 
         private void OnSaveSuccess(NGObjectChange objectChange) {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             // Copy over configuration of download to original object.
             editedDownload.CloneTo(originalDownload);
             DialogResult = true;
@@ -176,7 +176,7 @@ namespace ZalvaRo.UI {
             editedDownload.LinkPreview = htmlEditorLinkPreview.HTML;
 
             // 授权
-            if (originalDownload.Permissions[NGObject.GrantAction.Edit]) {
+            if (originalDownload.Permissions[NGObject.GrantAction.Modify]) {
                 editedDownload.Grants = editorGrants.Grants;
                 editedDownload.Owner = editorGrants.Owner;
                 editedDownload.OwnerGroup = editorGrants.OwnerGroup;
@@ -199,12 +199,12 @@ namespace ZalvaRo.UI {
 
         private bool GrantsDirty() {
             // Without Edit permission this is always false, whatever the grants editor holds.
-            return originalDownload.Permissions[NGObject.GrantAction.Edit] &&
+            return originalDownload.Permissions[NGObject.GrantAction.Modify] &&
                 !originalDownload.CompareGrantsTo(editedDownload);
         }
 
         private bool OwnerDirty() {
-            return originalDownload.Permissions[NGObject.GrantAction.Edit] &&
+            return originalDownload.Permissions[NGObject.GrantAction.Modify] &&
                 !originalDownload.CompareOwnershipTo(editedDownload);
         }
 

@@ -81,7 +81,7 @@ namespace ZalvaRo.UI
 
                 switch (loadState)
                 {
-                    case NGObject.LoadStates.LOADING:
+                    case NGObject.LoadStates.Loading:
                         this.waitSpinnerSave.Visibility = Visibility.Visible;
                         this.buttonOK.IsEnabled = false;
                         this.buttonCancel.IsEnabled = false;
@@ -110,7 +110,7 @@ namespace ZalvaRo.UI
             editorGrants.Grants = originalFolder.Grants;
             editorGrants.Owner = originalFolder.Owner;
             editorGrants.OwnerGroup = originalFolder.OwnerGroup;
-            tabItemGrants.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Grant];
+            tabItemGrants.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Admin];
 
             textBoxName.Text = originalFolder.Name;
             // These two folder UIDs always get a read-only name, whatever the Edit permission
@@ -121,10 +121,10 @@ namespace ZalvaRo.UI
             }
             else
             {
-                textBoxName.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Edit];
+                textBoxName.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
             }
             textBoxCaption.Text = originalFolder.Caption;
-            textBoxCaption.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Edit];
+            textBoxCaption.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             if (pageSelectorTemplate != null)
             {
@@ -171,7 +171,7 @@ namespace ZalvaRo.UI
                     // the dirty check used.
                     ReadFromControls();
 
-                    LoadState = NGObject.LoadStates.LOADING;
+                    LoadState = NGObject.LoadStates.Loading;
                     // The dirty flags are worked out here, before the save runs, and tell the
                     // controller which parts to send: properties, grants, ownership.
                     Session.FolderController.QueueSave(editedFolder, PropertiesDirty(), GrantsDirty(), OwnerDirty(),
@@ -187,7 +187,7 @@ namespace ZalvaRo.UI
 
         private void OnSaveError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.ERROR;
+            LoadState = NGObject.LoadStates.Error;
 
             // Server code 20001 is handled as a duplicate folder name. The user is taken back to
             // the name field on the Common tab instead of seeing the generic error handler.
@@ -208,7 +208,7 @@ namespace ZalvaRo.UI
 
         private void OnSaveSuccess(NGObjectChange objectChange)
         {
-            LoadState = NGObject.LoadStates.LOADED;
+            LoadState = NGObject.LoadStates.Normal;
 
             // Only on success are the edits copied into the caller's folder object. The caller
             // sees them through the reference it passed in.
@@ -243,7 +243,7 @@ namespace ZalvaRo.UI
 
             // Grants and ownership are taken from the editor only when the user holds the Grant
             // permission; otherwise the clone keeps the original values.
-            if (originalFolder.Permissions[NGObject.GrantAction.Grant])
+            if (originalFolder.Permissions[NGObject.GrantAction.Admin])
             {
                 editedFolder.Grants = editorGrants.Grants;
                 editedFolder.Owner = editorGrants.Owner;
@@ -270,12 +270,12 @@ namespace ZalvaRo.UI
         {
             // Without the Grant permission, grant changes are never reported, so they are never
             // sent.
-            return originalFolder.Permissions[NGObject.GrantAction.Grant] && !originalFolder.CompareGrantsTo(editedFolder);
+            return originalFolder.Permissions[NGObject.GrantAction.Admin] && !originalFolder.CompareGrantsTo(editedFolder);
         }
 
         private bool OwnerDirty()
         {
-            return originalFolder.Permissions[NGObject.GrantAction.Grant] && !originalFolder.CompareOwnershipTo(editedFolder);
+            return originalFolder.Permissions[NGObject.GrantAction.Admin] && !originalFolder.CompareOwnershipTo(editedFolder);
         }
 
         private bool PropertiesDirty()

@@ -98,7 +98,7 @@ namespace ZalvaRo.UI {
 		}
 
 		private void OnSaveError(Exception ex) {
-			LoadState = NGObject.LoadStates.FailureContacting;
+			LoadState = NGObject.LoadStates.Error;
 			// Code 20001 is handled as a name clash reported by the server, which can happen even
 			// after Validate passed if the local group list is stale.
 			if (ex is NGRestException && (ex as NGRestException).Code == 20001) {

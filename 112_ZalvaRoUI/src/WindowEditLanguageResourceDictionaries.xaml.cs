@@ -155,7 +155,7 @@ namespace ZalvaRo.UI
         /// </summary>
         private void listBoxLanguageRessources_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            stackPanelAccept.IsEnabled = (listBoxLanguageRessources.LoadState != NGObject.LoadStates.SAVING && listBoxLanguageRessources.LoadState != NGObject.LoadStates.LOADING);
+            stackPanelAccept.IsEnabled = (listBoxLanguageRessources.LoadState != NGObject.LoadStates.Saving && listBoxLanguageRessources.LoadState != NGObject.LoadStates.Loading);
         }
     }
 }

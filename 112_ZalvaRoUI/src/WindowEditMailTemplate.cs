@@ -102,7 +102,7 @@ namespace ZalvaRo.UI
             // IsChecked is nullable; this relies on the check box never being in the indeterminate
             // state.
             mailtemplate.CreateBill = checkBoxCreateBill.IsChecked.Value;
-            // The cast assumes a selection exists; the first list entry maps to ST_IGNORE, meaning
+            // The cast assumes a selection exists; the first list entry maps to Unc (unchanged), meaning
             // the order state is left as it is.
             mailtemplate.ChangeState = (NGOrderState.OrderStates)comboBoxOrderState.SelectedValue;
             mailtemplate.Attachments.ParseString(listBoxAttachments.Items.ToString());
@@ -228,7 +228,7 @@ namespace ZalvaRo.UI
         {
             yield return new NGOrderState() 
             {
-                State = NGOrderState.OrderStates.ST_IGNORE,
+                State = NGOrderState.OrderStates.Unc,
                 Caption = captionUnchanged
             };
 

@@ -1,4 +1,3 @@
-using ZalvaRoConnector;
 using System;
 using System.Windows;
 using System.Collections.Generic;
@@ -36,33 +35,33 @@ namespace ZalvaRo.UI
             {
                 loadState = value;
 
-                // Every state other than PendingSave, PendingLoad and Failed is shown as Loaded,
+                // Every state other than Saving, Loading and Error is shown as Normal,
                 // with the chrome collapsed and both buttons enabled.
                 switch(loadState)
                 {
-                    case NGObject.LoadStates.PendingSave:
-                        loadStateChrome.LoadState = NGObject.LoadStates.PendingSave;
+                    case NGObject.LoadStates.Saving:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Saving;
                         loadStateChrome.Visibility = Visibility.Visible;
                         buttonOK.IsEnabled = false;
                         buttonCancel.IsEnabled = false;
                         Cursor = Cursors.Wait;
                         break;
-                    case NGObject.LoadStates.PendingLoad:
-                        loadStateChrome.LoadState = NGObject.LoadStates.PendingLoad;
+                    case NGObject.LoadStates.Loading:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Loading;
                         loadStateChrome.Visibility = Visibility.Visible;
                         buttonOK.IsEnabled = false;
                         buttonCancel.IsEnabled = false;
                         Cursor = Cursors.Wait;
                         break;
-                    case NGObject.LoadStates.Failed:
-                        loadStateChrome.LoadState = NGObject.LoadStates.Failed;
+                    case NGObject.LoadStates.Error:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Error;
                         loadStateChrome.Visibility = Visibility.Visible;
                         buttonOK.IsEnabled = false;
                         buttonCancel.IsEnabled = true;
                         Cursor = null;
                         break;
                     default:
-                        loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+                        loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                         loadStateChrome.Visibility = Visibility.Collapsed;
                         buttonOK.IsEnabled = true;
                         buttonCancel.IsEnabled = true;
@@ -136,25 +135,25 @@ namespace ZalvaRo.UI
             editorGrants.OwnerGroup = originalPage.OwnerGroup;
             // The tab stays visible but is disabled without Grant permission. ReadFromControls
             // then skips grants and ownership.
-            tabItemGrants.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Grant];
+            tabItemGrants.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Admin];
 
             textBoxName.Text = originalPage.Name;
-            textBoxName.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            textBoxName.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             textBoxCaption.Text = originalPage.Caption;
-            textBoxCaption.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            textBoxCaption.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             checkBoxHideCaption.IsChecked = originalPage.HideCaption;
-            checkBoxHideCaption.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            checkBoxHideCaption.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             htmlEditorSummary.HTML = originalPage.Summary;
-            htmlEditorSummary.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            htmlEditorSummary.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             htmlEditorLinkPreview.HTML = originalPage.LinkPreview;
-            htmlEditorLinkPreview.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            htmlEditorLinkPreview.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             pictureSelector.PictureUID = originalPage.Picture;
-            pictureSelector.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            pictureSelector.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             // DateTime.MinValue means no start limit. The picker still gets today's date so that
             // ticking the box starts from a sensible value.
@@ -178,7 +177,7 @@ namespace ZalvaRo.UI
                 checkBoxVisibleTo.IsChecked = true;
                 dateTimeVisibleTo.Value = originalPage.VisibleTo;
             }
-            if (!originalPage.Permissions[NGObject.GrantAction.Write])
+            if (!originalPage.Permissions[NGObject.GrantAction.Modify])
             {
                 checkBoxVisibleFrom.IsEnabled = false;
                 checkBoxVisibleTo.IsEnabled = false;
@@ -218,10 +217,10 @@ namespace ZalvaRo.UI
             dateTimeVisibleTo.IsEnabled = (bool)checkBoxVisibleTo.IsChecked;
 
             checkBoxHide.IsChecked = originalPage.Hide;
-            checkBoxHide.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            checkBoxHide.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             checkBoxFTS.IsChecked = originalPage.FTS;
-            checkBoxFTS.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            checkBoxFTS.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             if (originalPage.ChangeDate != DateTime.MinValue)
             {
@@ -239,7 +238,7 @@ namespace ZalvaRo.UI
 
             //Write title element
             textBoxTitle.Text = originalPage.Title;
-            textBoxTitle.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Write];
+            textBoxTitle.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
 
             //Hide revision name field if page is not edited in a versioning application.
             if (originalPage.RevisionUID == "")
@@ -258,10 +257,10 @@ namespace ZalvaRo.UI
             editorHTMLCode.ReadFromDictionary(originalPage.HTMLCode);
             switch (originalPage.SSLMode)
             {
-                case NGPluginPage.SSLModes.SSL:
+                case NGPluginPage.SSLModes.SSl:
                     radioButtonSSLSSL.IsChecked = true;
                     break;
-                case NGPluginPage.SSLModes.NoSSL:
+                case NGPluginPage.SSLModes.Http:
                     radioButtonSSLHttp.IsChecked = true;
                     break;
                 default:
@@ -323,9 +322,9 @@ namespace ZalvaRo.UI
                 if (IsDirty())
                 {
                     ReadFromControls();
-                    // PendingSave disables OK and Cancel, and Window_Closing refuses to close,
+                    // Saving disables OK and Cancel, and Window_Closing refuses to close,
                     // until OnSaveSuccess or OnSaveError changes the state.
-                    LoadState = NGObject.LoadStates.PendingSave;
+                    LoadState = NGObject.LoadStates.Saving;
 
                     // The three dirty flags are passed separately so the save request can cover
                     // only what changed. They compare originalPage with the editedPage built just
@@ -343,7 +342,7 @@ namespace ZalvaRo.UI
         void OnSaveError(Exception ex)
         {
             // Failed keeps OK disabled and Cancel enabled.
-            LoadState = NGObject.LoadStates.Failed;
+            LoadState = NGObject.LoadStates.Error;
 
             // Error code 20001 from the server is handled as a duplicate page name. The General
             // tab is brought forward and the name is selected so the user can retype it. Any other
@@ -364,7 +363,7 @@ namespace ZalvaRo.UI
         /// <summary>Called when an object has been successfully saved to server.</summary>
         private void OnSaveSuccess(NGObjectChange objectChange)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             // originalPage is updated only after the server accepts the save, so a failed save
             // leaves the caller's object unchanged.
             editedPage.CloneTo(originalPage);
@@ -407,7 +406,7 @@ namespace ZalvaRo.UI
 
             // Grants and ownership are copied only with Grant permission. Otherwise the clone
             // keeps the original's values, so GrantsDirty and OwnerDirty stay false.
-            if (originalPage.Permissions[NGObject.GrantAction.Grant])
+            if (originalPage.Permissions[NGObject.GrantAction.Admin])
             {
                 editedPage.Grants = editorGrants.Grants;
                 editedPage.Owner = editorGrants.Owner;
@@ -416,11 +415,11 @@ namespace ZalvaRo.UI
 
             if ((bool)radioButtonSSLSSL.IsChecked)
             {
-                editedPage.SSLMode = NGPluginPage.SSLModes.SSL;
+                editedPage.SSLMode = NGPluginPage.SSLModes.SSl;
             }
             else if ((bool)radioButtonSSLHttp.IsChecked)
             {
-                editedPage.SSLMode = NGPluginPage.SSLModes.NoSSL;
+                editedPage.SSLMode = NGPluginPage.SSLModes.Http;
             }
             else
             {
@@ -532,12 +531,12 @@ namespace ZalvaRo.UI
         /// <summary>Returns true if grants has been modified.</summary>
         private bool GrantsDirty()
         {
-            return originalPage.Permissions[NGObject.GrantAction.Grant] && !originalPage.CompareGrantsTo(editedPage);
+            return originalPage.Permissions[NGObject.GrantAction.Admin] && !originalPage.CompareGrantsTo(editedPage);
         }
 
         private bool OwnerDirty()
         {
-            return originalPage.Permissions[NGObject.GrantAction.Grant] && !originalPage.CompareOwnershipTo(editedPage);
+            return originalPage.Permissions[NGObject.GrantAction.Admin] && !originalPage.CompareOwnershipTo(editedPage);
         }
 
         /// <summary>Returns true if any attribute or content data has been modified.</summary>
@@ -557,16 +556,16 @@ namespace ZalvaRo.UI
         /// <summary>Load plug-in.</summary>
         private void LoadPlugin(bool force)
         {
-            // PendingLoad disables both buttons and blocks closing until OnLoadPluginSuccess or
+            // Loading disables both buttons and blocks closing until OnLoadPluginSuccess or
             // OnLoadPluginError runs.
-            LoadState = NGObject.LoadStates.PendingLoad;
+            LoadState = NGObject.LoadStates.Loading;
             Session.PageController.QueueLoadPlugin(originalPage, force, OnLoadPluginSuccess, OnLoadPluginError);
         }
 
         /// <summary>Called when plug-in has been loaded.</summary>
         private void OnLoadPluginSuccess(NGPluginPage loadedePage)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             // The controls are filled only after the plug-in has loaded, because the loaded page
             // carries all of its attributes.
             WriteToControls();
@@ -575,7 +574,7 @@ namespace ZalvaRo.UI
         /// <summary>Called when loading of plugin failed.</summary>
         private void OnLoadPluginError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.Failed;
+            LoadState = NGObject.LoadStates.Error;
             // The exception is stored on the chrome, which shows the failure and offers a retry.
             loadStateChrome.LoadExpection = ex;
         }
@@ -707,7 +706,7 @@ namespace ZalvaRo.UI
         {
             // Closing is refused while a load or save is queued, so the callbacks never run
             // against a closed window.
-            if (loadState == NGObject.LoadStates.PendingLoad || loadState == NGObject.LoadStates.PendingSave)
+            if (loadState == NGObject.LoadStates.Loading || loadState == NGObject.LoadStates.Saving)
             {
                 e.Cancel = true;
             }

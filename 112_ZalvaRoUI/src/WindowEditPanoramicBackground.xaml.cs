@@ -1,6 +1,4 @@
 using System.Windows;
-using SydeRo.Raltavik.NGConnector;
-using SydeRo.ObraNix.Input;
 using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows.Input;

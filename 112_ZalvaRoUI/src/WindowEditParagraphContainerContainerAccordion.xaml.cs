@@ -40,14 +40,14 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 			loadStateChrome.LoadState = value;
 			switch (value) {
 			case NGObject.LoadStates.Loading:
-			case NGObject.LoadStates.Changing:
+			case NGObject.LoadStates.Saving:
 				stackPanelButtons.IsEnabled = false;
 				break;
 			default:
 				stackPanelButtons.IsEnabled = true;
 				break;
 			}
-			loadStateChrome.Visibility = value == NGObject.LoadStates.Fresh ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
+			loadStateChrome.Visibility = value == NGObject.LoadStates.Normal ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
 		}
 	}
 	#endregion
@@ -100,16 +100,16 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 				// The shared instance is changed before the save result is known. A failed save
 				// leaves it changed in memory.
 				settingsAccordion.CloneTo(globalSettingsAccordion!);
-				LoadState = NGObject.LoadStates.Changing;
+				LoadState = NGObject.LoadStates.Saving;
 				// The dialog closes only from the success callback. On failure it stays open and
 				// shows the exception.
 				Session.SettingsAccordionController.QueueSave(
 					(r) => {
-						LoadState = NGObject.LoadStates.Fresh;
+						LoadState = NGObject.LoadStates.Normal;
 						DialogResult = true;
 					},
 					(x) => {
-						LoadState = NGObject.LoadStates.Exception;
+						LoadState = NGObject.LoadStates.Error;
 						loadStateChrome.LoadExpection = x;
 					});
 			} else {
@@ -155,11 +155,11 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 				} else {
 					radioButtonGlobal.IsChecked = true;
 				}
-				LoadState = NGObject.LoadStates.Fresh;
+				LoadState = NGObject.LoadStates.Normal;
 				textBoxCaption.Focus();
 			},
 			(x) => {
-				LoadState = NGObject.LoadStates.Exception;
+				LoadState = NGObject.LoadStates.Error;
 				loadStateChrome.LoadExpection = x;
 			});
 	}
@@ -211,7 +211,7 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 	/// window.
 	/// </summary>
 	void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-		if (LoadState == NGObject.LoadStates.Loading || LoadState == NGObject.LoadStates.Changing) { e.Cancel = true; }
+		if (LoadState == NGObject.LoadStates.Loading || LoadState == NGObject.LoadStates.Saving) { e.Cancel = true; }
 	}
 	#endregion
 

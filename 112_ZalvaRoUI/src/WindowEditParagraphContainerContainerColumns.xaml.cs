@@ -124,7 +124,7 @@ namespace ZalvaRo.UI
                 // with the error shown in the chrome, and the user can press OK again or cancel.
                 Session.SettingsColumnsController.QueueSave(delegate (NGObjectChange result)
                {
-                   LoadState = NGObject.LoadStates.Idle;
+                   LoadState = NGObject.LoadStates.Normal;
                    DialogResult = true;
                },
                delegate (Exception x)
@@ -197,7 +197,7 @@ namespace ZalvaRo.UI
                     dateTimeVisibleTo.Value = containerContainerColumns.VisibleTo;
                 }
 
-                LoadState = NGObject.LoadStates.Idle;
+                LoadState = NGObject.LoadStates.Normal;
                 textBoxCaption.Focus();
             },
             delegate (Exception x)
@@ -254,9 +254,9 @@ namespace ZalvaRo.UI
                     stackPanelButtons.IsEnabled = true;
                 }
 
-                // The chrome covers the form in every state except Idle, including Error, so the
+                // The chrome covers the form in every state except Normal, including Error, so the
                 // exception stays visible.
-                loadStateChrome.Visibility = value == NGObject.LoadStates.Idle ? Visibility.Collapsed : Visibility.Visible;
+                loadStateChrome.Visibility = value == NGObject.LoadStates.Normal ? Visibility.Collapsed : Visibility.Visible;
             }
         }
 

@@ -123,14 +123,14 @@ namespace ZalvaRo.UI
                     this.LoadState = NGObject.LoadStates.Saving;
                     this.Session.SettingsFAQController.QueueSave((NGObjectChange r) =>
                     {
-                        this.LoadState = NGObject.LoadStates.Loaded;
+                        this.LoadState = NGObject.LoadStates.Normal;
                         this.DialogResult = true;
                     },
                     (Exception x) =>
                     {
                         // On a failed save the dialog stays open with the error shown, but
                         // globalSettingsFAQ already holds the new values from the clone above.
-                        this.LoadState = NGObject.LoadStates.LoadError;
+                        this.LoadState = NGObject.LoadStates.Error;
                         this.loadStateChrome.LoadExpection = x;
                     });
                 }
@@ -191,13 +191,13 @@ namespace ZalvaRo.UI
                 else
                     this.radioButtonGlobal.IsChecked = true;
 
-                this.LoadState = NGObject.LoadStates.Loaded;
+                this.LoadState = NGObject.LoadStates.Normal;
                 // Focus is set only after Loaded, when the chrome overlay is collapsed.
                 this.textBoxCaption.Focus();
             },
             (Exception x) =>
             {
-                this.LoadState = NGObject.LoadStates.LoadError;
+                this.LoadState = NGObject.LoadStates.Error;
                 this.loadStateChrome.LoadExpection = x;
             });
         }
@@ -251,7 +251,7 @@ namespace ZalvaRo.UI
                 else
                     this.stackPanelButtons.IsEnabled = true;
 
-                this.loadStateChrome.Visibility = value == NGObject.LoadStates.Loaded ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
+                this.loadStateChrome.Visibility = value == NGObject.LoadStates.Normal ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
             }
         }
 

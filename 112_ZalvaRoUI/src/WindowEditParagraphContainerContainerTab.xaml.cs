@@ -101,14 +101,14 @@ public partial class WindowEditParagraphContainerContainerTab : Window
             Session.SettingsTabsController.QueueSave(
                 delegate (NGObjectChange r)
                 {
-                    LoadState = NGObject.LoadStates.Loaded;
+                    LoadState = NGObject.LoadStates.Normal;
                     DialogResult = true;
                 },
                 delegate (Exception x)
                 {
                     // On failure the dialog stays open with the error shown in the chrome, and the
                     // buttons are enabled again so the user can retry or cancel.
-                    LoadState = NGObject.LoadStates.LoadFailed;
+                    LoadState = NGObject.LoadStates.Error;
                     loadStateChrome.LoadExpection = x;
                 });
         }
@@ -166,12 +166,12 @@ public partial class WindowEditParagraphContainerContainerTab : Window
                     radioButtonGlobal.IsChecked = true;
                 }
 
-                LoadState = NGObject.LoadStates.Loaded;
+                LoadState = NGObject.LoadStates.Normal;
                 textBoxCaption.Focus();
             },
             delegate (Exception x)
             {
-                LoadState = NGObject.LoadStates.LoadFailed;
+                LoadState = NGObject.LoadStates.Error;
                 loadStateChrome.LoadExpection = x;
             });
     }
@@ -235,7 +235,7 @@ public partial class WindowEditParagraphContainerContainerTab : Window
             }
             // The chrome covers the content in every state but Loaded, including LoadFailed, where
             // it shows the exception.
-            loadStateChrome.Visibility = (value == NGObject.LoadStates.Loaded) ? Visibility.Collapsed : Visibility.Visible;
+            loadStateChrome.Visibility = (value == NGObject.LoadStates.Normal) ? Visibility.Collapsed : Visibility.Visible;
         }
     }
 

@@ -134,7 +134,7 @@ namespace ZalvaRo.UI
       }
       // One array is shared by both combos: an amount is either absolute, in the shop currency, or
       // a percentage.
-      var units = new KeyValuePair<NGPaymentMethod.AmountTypes, string>[] { new KeyValuePair<NGPaymentMethod.AmountTypes, string>(NGPaymentMethod.AmountTypes.Absolute, Session.SettingsShopController.Settings.Currency), new KeyValuePair<NGPaymentMethod.AmountTypes, string>(NGPaymentMethod.AmountTypes.Percent, "%") };
+      var units = new KeyValuePair<NGPaymentMethod.AmountTypes, string>[] { new KeyValuePair<NGPaymentMethod.AmountTypes, string>(NGPaymentMethod.AmountTypes.Amount, Session.SettingsShopController.Settings.Currency), new KeyValuePair<NGPaymentMethod.AmountTypes, string>(NGPaymentMethod.AmountTypes.Percent, "%") };
       comboBoxPriceType.ItemsSource = units;
       comboBoxDiscountType.ItemsSource = units;
       textBoxCaption.Text = paymentMethod.Caption;

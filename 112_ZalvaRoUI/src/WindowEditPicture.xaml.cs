@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System;
-using ZalvaRoConnector;
 
 namespace ZalvaRo.UI {
 	public partial class WindowEditPicture : Window {
@@ -66,32 +65,32 @@ namespace ZalvaRo.UI {
 			editorGrants.OwnerGroup = originalPicture.OwnerGroup;
 
 			// The tab stays visible but read-only when the picture does not allow granting.
-			tabItemGrants.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Grant ];
+			tabItemGrants.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Admin ];
 
 			textBoxName.Text = originalPicture.Name;
-			textBoxName.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			textBoxName.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			textBoxCopyright.Text = originalPicture.Copyright;
-			textBoxCopyright.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			textBoxCopyright.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			textBoxCopyrightUrl.Text = originalPicture.CopyrightUrl;
-			textBoxCopyrightUrl.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			textBoxCopyrightUrl.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			textBoxCaption.Text = originalPicture.Caption;
-			textBoxCaption.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			textBoxCaption.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			htmlEditorSummary.HTML = originalPicture.Summary;
-			htmlEditorSummary.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			htmlEditorSummary.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			htmlEditorLinkPreview.HTML = originalPicture.LinkPreview;
-			htmlEditorLinkPreview.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			htmlEditorLinkPreview.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 
 			textBoxAlt.Text = originalPicture.Alt;
-			textBoxAlt.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			textBoxAlt.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			textBoxTitle.Text = originalPicture.Title;
-			textBoxTitle.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			textBoxTitle.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			textBlockSize.Text = originalPicture.DisplayFileSize;
 			textBlockDimensions.Text = string.Format( (string)FindResource( "dimensions" ), originalPicture.Width, originalPicture.Height );
@@ -110,8 +109,8 @@ namespace ZalvaRo.UI {
 				sliderJPEGQuality.Value = originalPicture.JPEGQuality;
 			}
 
-			radioboxQualityGlobal.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
-			radioboxQualityLocal.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Edit ];
+			radioboxQualityGlobal.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
+			radioboxQualityLocal.IsEnabled = originalPicture.Permissions[ NGObject.GrantAction.Modify ];
 
 			// DateTime.MinValue marks an unknown date. The text block is then left as it is.
 			if( originalPicture.ChangeDate!=DateTime.MinValue ) {
@@ -145,7 +144,7 @@ namespace ZalvaRo.UI {
 		void OnSaveError( Exception ex ) {
 			// Any state other than Saving hides the spinner and re-enables OK and Cancel, so the
 			// user can correct the input and retry.
-			LoadState = NGObject.LoadStates.OperationFailed;
+			LoadState = NGObject.LoadStates.Error;
 			if( ex is NGRestDuplicateValueException ) {
 				tabItemCommon.IsSelected = true;
 				MessageBox.Show( string.Format( (string)FindResource( "ErrorDuplicateName" ), editedPicture.Name ),
@@ -158,7 +157,7 @@ namespace ZalvaRo.UI {
 		}
 
 		void OnSaveSuccess( NGObjectChange objectChange ) {
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 			// The save succeeded, so the edited values are copied back into the instance the
 			// caller passed in. Callers holding originalPicture then see what was saved. The crop
 			// notification follows because crop settings may have changed.
@@ -188,7 +187,7 @@ namespace ZalvaRo.UI {
 
 			// Grants and ownership are taken from the editor only with Grant permission. Otherwise
 			// the clone keeps the original values, and GrantsDirty and OwnerDirty stay false.
-			if( originalPicture.Permissions[ NGObject.GrantAction.Grant ] ) {
+			if( originalPicture.Permissions[ NGObject.GrantAction.Admin ] ) {
 				editedPicture.Grants = editorGrants.Grants;
 				editedPicture.Owner = editorGrants.Owner;
 				editedPicture.OwnerGroup = editorGrants.OwnerGroup;
@@ -220,11 +219,11 @@ namespace ZalvaRo.UI {
 		/// saving.
 		/// </summary>
 		bool GrantsDirty() {
-			return originalPicture.Permissions[ NGObject.GrantAction.Grant ] && !originalPicture.CompareGrantsTo( editedPicture );
+			return originalPicture.Permissions[ NGObject.GrantAction.Admin ] && !originalPicture.CompareGrantsTo( editedPicture );
 		}
 
 		bool OwnerDirty() {
-			return originalPicture.Permissions[ NGObject.GrantAction.Grant ] && !originalPicture.CompareOwnershipTo( editedPicture );
+			return originalPicture.Permissions[ NGObject.GrantAction.Admin ] && !originalPicture.CompareOwnershipTo( editedPicture );
 		}
 
 		bool PropertiesDirty() {
@@ -265,7 +264,7 @@ namespace ZalvaRo.UI {
 		}
 
 		public static bool EditPicture( NGPicture picture, NGSession session, Control ownerControl ) {
-			return EditPicture( picture, session, ownerControl.GetParentWindow() );
+			return EditPicture( picture, session, NGUI.GetParentWindow(ownerControl) );
 		}
 
 		private void CommandBindingHelp_Executed( object sender, ExecutedRoutedEventArgs e ) {
@@ -298,7 +297,7 @@ namespace ZalvaRo.UI {
 			// The button stays disabled until one of the callbacks runs, so only one URL request
 			// is in flight at a time.
 			buttonCopyURL.IsEnabled = false;
-			new NGGetURLController( Session ).QueueGetURL( NGRestGetURL.RequestItem.ObjectTypes.File, originalPicture.ObjectUID,
+			new NGGetURLController( Session ).QueueGetURL( NGRestGetURL.RequestItem.ObjectTypes.Picture, originalPicture.ObjectUID,
 				s => {
 				Clipboard.SetText( s );
 				buttonCopyURL.IsEnabled = true;

@@ -85,9 +85,9 @@ namespace ZalvaRo.UI
 				if (IsDirty() == true)
 				{
 					// Änderungen übernehmen
-					LoadState = NGObject.LoadStates.Busy;
+					LoadState = NGObject.LoadStates.Saving;
 					// Saving runs in the background and reports back through OnSaveSuccess or
-					// OnSaveError. Busy disables OK and Cancel, and Window_Closing refuses to
+					// OnSaveError. Saving disables OK and Cancel, and Window_Closing refuses to
 					// close the window until one of the callbacks resets the state.
 					Session.ProductController.QueueSave(editedProduct, PropertiesDirty(), GrantsDirty(), OwnerDirty(), OnSaveSuccess, OnSaveError);
 				}
@@ -111,13 +111,13 @@ namespace ZalvaRo.UI
 				else
 					editedProduct.Name = NG.CreateLocalUIDShort();
 
-				// The retry reuses the same callbacks, so LoadState stays Busy until a save
+				// The retry reuses the same callbacks, so LoadState stays Saving until a save
 				// finally succeeds or fails with another error.
 				Session.ProductController.QueueSave(editedProduct, PropertiesDirty(), GrantsDirty(), OwnerDirty(), OnSaveSuccess, OnSaveError);
 			}
 			else
 			{
-				LoadState = NGObject.LoadStates.IdleError;
+				LoadState = NGObject.LoadStates.Error;
 				NGUI.HandleException(ex, this);
 			}
 		}
@@ -125,7 +125,7 @@ namespace ZalvaRo.UI
 		// Übernehmen abgeschlossen
 		private void OnSaveSuccess(NGObjectChange objectChange)
 		{
-			LoadState = NGObject.LoadStates.Idle;
+			LoadState = NGObject.LoadStates.Normal;
 			// The edited copy is written back into the caller's instance. This is why EditProduct
 			// can return the same object it was given and still carry the changes.
 			editedProduct.CloneTo(originalProduct);
@@ -155,7 +155,7 @@ namespace ZalvaRo.UI
 			editorGrants.Grants = originalProduct.Grants;
 			editorGrants.Owner = originalProduct.Owner;
 			editorGrants.OwnerGroup = originalProduct.OwnerGroup;
-			tabItemGrants.IsEnabled = originalProduct.Permissions[NGObject.GrantAction.Grant];
+			tabItemGrants.IsEnabled = originalProduct.Permissions[NGObject.GrantAction.Admin];
 
 			// Allgemeine Production Data
 			textBlockCurrency.Text = Session.SettingsShopController.Settings.Currency;
@@ -259,7 +259,7 @@ namespace ZalvaRo.UI
 			// Picture
 			if (Session.SettingsShopController.Settings.BackgroundColorProductThumbnail == Colors.Transparent)
 			{
-				pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Square;
+				pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
 				pictureSelector.ShowCrop = true;
 			}
 
@@ -376,7 +376,7 @@ namespace ZalvaRo.UI
 
 			// Grants and ownership are copied only with Grant permission. Without it the clone
 			// keeps the original values, which matches GrantsDirty and OwnerDirty returning false.
-			if (originalProduct.Permissions[NGObject.GrantAction.Grant])
+			if (originalProduct.Permissions[NGObject.GrantAction.Admin])
 			{
 				editedProduct.Grants = editorGrants.Grants;
 				editedProduct.Owner = editorGrants.Owner;
@@ -634,12 +634,12 @@ namespace ZalvaRo.UI
 		{
 			// Without Grant permission, grant changes never count, because ReadFromControls did
 			// not copy them.
-			return originalProduct.Permissions[NGObject.GrantAction.Grant] && !originalProduct.CompareGrantsTo(editedProduct);
+			return originalProduct.Permissions[NGObject.GrantAction.Admin] && !originalProduct.CompareGrantsTo(editedProduct);
 		}
 
 		private Boolean OwnerDirty()
 		{
-			return originalProduct.Permissions[NGObject.GrantAction.Grant] && !originalProduct.CompareOwnershipTo(editedProduct);
+			return originalProduct.Permissions[NGObject.GrantAction.Admin] && !originalProduct.CompareOwnershipTo(editedProduct);
 		}
 
 		private Boolean PropertiesDirty()
@@ -773,7 +773,7 @@ namespace ZalvaRo.UI
 		private void Window_Closing(object sender, CancelEventArgs e)
 		{
 			// Fenster nicht schliessbar während gespeichert wird
-			if ((loadState == NGObject.LoadStates.Loading) || (loadState == NGObject.LoadStates.Busy))
+			if ((loadState == NGObject.LoadStates.Loading) || (loadState == NGObject.LoadStates.Saving))
 				e.Cancel = true;
 		}
 
@@ -783,7 +783,7 @@ namespace ZalvaRo.UI
 		}
 
 		/// <summary>
-		/// The setter only takes a state. Every value other than Busy re-enables the buttons and
+		/// The setter only takes a state. Every value other than Saving re-enables the buttons and
 		/// hides the busy overlay.
 		/// </summary>
 		private NGObject.LoadStates LoadState
@@ -793,8 +793,8 @@ namespace ZalvaRo.UI
 				loadState = value;
 				switch (loadState)
 				{
-					case NGObject.LoadStates.Busy:
-						loadStateChrome.LoadState = NGObject.LoadStates.Busy;
+					case NGObject.LoadStates.Saving:
+						loadStateChrome.LoadState = NGObject.LoadStates.Saving;
 						loadStateChrome.Visibility = Visibility.Visible;
 						buttonOK.IsEnabled = false;
 						buttonCancel.IsEnabled = false;
@@ -802,7 +802,7 @@ namespace ZalvaRo.UI
 						break;
 
 					default:
-						loadStateChrome.LoadState = NGObject.LoadStates.Idle;
+						loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 						loadStateChrome.Visibility = Visibility.Collapsed;
 						buttonOK.IsEnabled = true;
 						buttonCancel.IsEnabled = true;

@@ -114,7 +114,7 @@ namespace ZalvaRo.UI
 
             KeyValuePair<NGShippingMethod.AmountTypes, string>[] sourceList = new KeyValuePair<NGShippingMethod.AmountTypes, string>[]
 			{
-				new KeyValuePair<NGShippingMethod.AmountTypes, string>(NGShippingMethod.AmountTypes.Currency, Session.SettingsShopController.Settings.Currency),
+				new KeyValuePair<NGShippingMethod.AmountTypes, string>(NGShippingMethod.AmountTypes.Amount, Session.SettingsShopController.Settings.Currency),
 				new KeyValuePair<NGShippingMethod.AmountTypes, string>(NGShippingMethod.AmountTypes.Percent, "%")
 			};
 			comboBoxDiscountType.ItemsSource = sourceList;
@@ -149,7 +149,7 @@ namespace ZalvaRo.UI
             // tab switch before saving never brings back an old value.
             switch (shippingMethod.ShippingFeeMode)
             {
-                case NGShippingMethod.ShippingFeeModes.PerShipment:
+                case NGShippingMethod.ShippingFeeModes.PerOrder:
                     textBoxPricePerOrder.Value = shippingMethod.Price;
                     textBoxPricePerProduct.Value = 0;
                     listViewShippingFees.Items.Clear();
@@ -161,7 +161,7 @@ namespace ZalvaRo.UI
                     listViewShippingFees.Items.Clear();
                     tabControlFees.SelectedItem = tabItemFeesPerProduct;
                     break;
-                case NGShippingMethod.ShippingFeeModes.Weight:
+                case NGShippingMethod.ShippingFeeModes.ByWeight:
                     textBoxPricePerOrder.Value = 0;
                     textBoxPricePerProduct.Value = 0;
                     // The weight fees are cloned into the list, so cancelling the dialog leaves
@@ -197,7 +197,7 @@ namespace ZalvaRo.UI
             // list is kept, and the list of weight fees is cleared in the other two modes.
             if (tabControlFees.SelectedItem == tabItemFeesPerOrder)
             {
-                shippingMethod.ShippingFeeMode = NGShippingMethod.ShippingFeeModes.PerShipment;
+                shippingMethod.ShippingFeeMode = NGShippingMethod.ShippingFeeModes.PerOrder;
                 shippingMethod.Price = (double)textBoxPricePerOrder.Value;
                 shippingMethod.ShippingFees.Clear();
             }
@@ -209,7 +209,7 @@ namespace ZalvaRo.UI
             }
             if (tabControlFees.SelectedItem == tabItemFeesByWeight)
             {
-                shippingMethod.ShippingFeeMode = NGShippingMethod.ShippingFeeModes.Weight;
+                shippingMethod.ShippingFeeMode = NGShippingMethod.ShippingFeeModes.ByWeight;
                 shippingMethod.Price = 0;
                 shippingMethod.ShippingFees.Clear();
                 // Fees are copied in the list's sorted order and cloned, so later edits in the

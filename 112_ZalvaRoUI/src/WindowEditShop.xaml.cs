@@ -43,7 +43,7 @@ namespace ZalvaRo.UI
 
         NGObject.LoadStates loadState;
         /// <summary>
-        /// Set-only property. Undertaking and LoadingData show the progress chrome, disable both
+        /// Set-only property. Loading and Saving show the progress chrome, disable both
         /// buttons and show the wait cursor. Every other state, including Error, restores the idle
         /// UI.
         /// </summary>
@@ -56,26 +56,26 @@ namespace ZalvaRo.UI
                 switch (loadState)
                 {
 
-                    case NGObject.LoadStates.Undertaking:
-                        loadStateChrome.LoadState = NGObject.LoadStates.Undertaking;
+                    case NGObject.LoadStates.Loading:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Loading;
                         loadStateChrome.Visibility = Visibility.Visible;
                         this.buttonOK.IsEnabled = false;
                         this.buttonCancel.IsEnabled = false;
                         this.Cursor = System.Windows.Input.Cursors.Wait;
                         break;
 
-                    case NGObject.LoadStates.LoadingData:
-                        loadStateChrome.LoadState = NGObject.LoadStates.LoadingData;
+                    case NGObject.LoadStates.Saving:
+                        loadStateChrome.LoadState = NGObject.LoadStates.Saving;
                         loadStateChrome.Visibility = Visibility.Visible;
                         this.buttonOK.IsEnabled = false;
                         this.buttonCancel.IsEnabled = false;
                         this.Cursor = System.Windows.Input.Cursors.Wait;
                         break;
 
-                    // Idle and Error both end up here. The chrome is always told Idle, even when
+                    // Normal and Error both end up here. The chrome is always told Normal, even when
                     // the state is Error.
                     default:
-                        loadStateChrome.LoadState = NGObject.LoadStates.Idle;
+                        loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                         loadStateChrome.Visibility = Visibility.Collapsed;
                         this.buttonOK.IsEnabled = true;
                         this.buttonCancel.IsEnabled = true;
@@ -191,9 +191,9 @@ namespace ZalvaRo.UI
                     // the save is queued. That object came from the controller's Settings in
                     // Window_Loaded, so this copy is the change that QueueSave writes.
                     editedSettings.CloneTo(originalSettings);
-                    // LoadingData disables OK and Cancel and makes Window_Closing refuse to close
+                    // Saving disables OK and Cancel and makes Window_Closing refuse to close
                     // until a save callback resets the state.
-                    this.LoadState = NGObject.LoadStates.LoadingData;
+                    this.LoadState = NGObject.LoadStates.Saving;
 
                     Session.SettingsShopController.QueueSave(
                         OnSaveShopSuccess,
@@ -232,7 +232,7 @@ namespace ZalvaRo.UI
                 // As with the shop settings, the edits go into originalSiteSettings, the object
                 // returned by the site controller's load, before QueueSave is called.
                 editedSiteSettings.CloneTo(originalSiteSettings);
-                this.LoadState = NGObject.LoadStates.LoadingData;
+                this.LoadState = NGObject.LoadStates.Saving;
 
                 Session.SettingsSiteController.QueueSave(
                     OnSaveSiteSuccess,
@@ -252,9 +252,9 @@ namespace ZalvaRo.UI
         /// <param name="objectChange"></param>
         void OnSaveLanguageSuccess(List<NGLanguageResourceDictionary> objectChange)
         {
-            // Reset to Idle first. Window_Closing refuses to close while the state is LoadingData,
+            // Reset to Normal first. Window_Closing refuses to close while the state is Saving,
             // and setting DialogResult closes the window.
-            this.LoadState = NGObject.LoadStates.Idle;
+            this.LoadState = NGObject.LoadStates.Normal;
             // Call the close event.
             this.DialogResult = true;
         }
@@ -322,14 +322,14 @@ namespace ZalvaRo.UI
             else
             {
                 // Shop mode only matters when the site is a shop. Any mode other than B2B or
-                // B2CNoVat shows as B2C.
+                // NoVat shows as B2C.
                 switch (originalSettings.ShopMode)
                 {
                     case NGSettingsShop.ShopModes.B2B:
                         this.radioButtonB2B.IsChecked = true;
                         break;
 
-                    case NGSettingsShop.ShopModes.B2CNoVat:
+                    case NGSettingsShop.ShopModes.NoVat:
                         this.radioButtonNoVat.IsChecked = true;
                         break;
 
@@ -512,7 +512,7 @@ namespace ZalvaRo.UI
             if ((bool)radioButtonNoVat.IsChecked)
             {
                 editedSiteSettings.IsShop = true;
-                ((NGSettingsShop)editedSettings).ShopMode = NGSettingsShop.ShopModes.B2CNoVat;
+                ((NGSettingsShop)editedSettings).ShopMode = NGSettingsShop.ShopModes.NoVat;
             }
 
             // The digit mode radios share a group. If none is checked, the cloned value stays
@@ -714,10 +714,10 @@ namespace ZalvaRo.UI
             }
 
             // Runs when the shipping address field is off and at least one active shipping method
-            // has Packstation set to Yes or Only. Yes switches the field on and continues, No
+            // has Packstation set to Yes or May. Yes switches the field on and continues, No
             // keeps it off and continues, and Cancel stops saving.
             if (checkBoxShippingAddress.IsChecked != true
-                && listViewShippingMethods.Items.FirstOrDefault(s => s.Active && (s.Packstation == NGShippingMethod.PositionRules.Yes || s.Packstation == NGShippingMethod.PositionRules.Only)) != null)
+                && listViewShippingMethods.Items.FirstOrDefault(s => s.Active && (s.Packstation == NGShippingMethod.PositionRules.Yes || s.Packstation == NGShippingMethod.PositionRules.May)) != null)
             {
                 // Make tab item visible.
                 this.tabControl.SelectedItem = tabItemCustomerProfile;
@@ -774,7 +774,7 @@ namespace ZalvaRo.UI
             // Customer accounts with open signup and immediate activation. Cancel focuses the
             // account mode. Yes clears immediate activation but still returns false, so the user
             // sees the change and must press OK again. No keeps the settings and continues.
-            if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.Accounts
+            if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.Mandatory
                 && (bool)checkBoxAllowSignup.IsChecked
                 && (bool)checkBoxSignupAsActive.IsChecked)
             {
@@ -807,8 +807,8 @@ namespace ZalvaRo.UI
             // hand.
             if ((bool)checkBoxHidePrices.IsChecked)
             {
-                if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.GuestsOnly
-                    || (NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.AccountsPreferGuests)
+                if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.Disabled
+                    || (NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.Optional)
                 {
                     // Make tab item visible.
                     this.tabControl.SelectedItem = tabItemCustomerProfile;
@@ -820,10 +820,10 @@ namespace ZalvaRo.UI
                 }
 
 
-                // NoSignup with hidden prices. Yes switches to Accounts and returns false so the
+                // MandatoryNoSignup with hidden prices. Yes switches to Mandatory and returns false so the
                 // user can check and press OK again. No accepts the combination, and Cancel
                 // focuses the account mode.
-                if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.NoSignup)
+                if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.MandatoryNoSignup)
                 {
                     // Make tab item visible.
                     this.tabControl.SelectedItem = tabItemCustomerProfile;
@@ -842,7 +842,7 @@ namespace ZalvaRo.UI
                     // Fix problem when "no singup" is selected.
                     if (mbr == MessageBoxResult.Yes)
                     {
-                        comboBoxAccountMode.SelectedValue = NGSettingsShop.AccountModes.Accounts;
+                        comboBoxAccountMode.SelectedValue = NGSettingsShop.AccountModes.Mandatory;
                         return false;
                     }
                 }
@@ -902,8 +902,8 @@ namespace ZalvaRo.UI
             originalSettings = Session.SettingsShopController.Settings;
 
             // The shop settings are already in memory. Only the site settings and texts are
-            // loaded, and Undertaking blocks closing until that is done.
-            this.LoadState = NGObject.LoadStates.Undertaking;
+            // loaded, and Loading blocks closing until that is done.
+            this.LoadState = NGObject.LoadStates.Loading;
 
             // The shop texts are shown as one flat list without the grouping switch.
             this.listBoxLanguage.ShowGroupCategoriesSwitch = false;
@@ -912,9 +912,9 @@ namespace ZalvaRo.UI
             // Load site settings, then language resources.
             Session.SettingsSiteController.QueueLoad(delegate(NGSettingsSite s1)
                 {
-                    // Idle is set here and again after the texts load. Between the two, OK is
+                    // Normal is set here and again after the texts load. Between the two, OK is
                     // enabled before WriteToControls has run.
-                    LoadState = NGObject.LoadStates.Idle;
+                    LoadState = NGObject.LoadStates.Normal;
                     originalSiteSettings = s1;
 
                     // Texts load only after the site settings arrive. WriteToControls needs
@@ -922,7 +922,7 @@ namespace ZalvaRo.UI
                     listBoxLanguage.Load("classes/plugins/ngpluginshop/language/langshop.xml",
                         delegate(NGLanguageResourceDictionary s2)
                         {
-                            this.LoadState = NGObject.LoadStates.Idle;
+                            this.LoadState = NGObject.LoadStates.Normal;
                             this.WriteToControls();
 
                             return;
@@ -965,9 +965,9 @@ namespace ZalvaRo.UI
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // While a load or save is in progress, closing is refused, including by Cancel, Escape
-            // or the title bar. The state must leave Undertaking or LoadingData, through Idle or
+            // or the title bar. The state must leave Loading or Saving, through Normal or
             // Error, before the window can close.
-            if (loadState == NGObject.LoadStates.Undertaking || loadState == NGObject.LoadStates.LoadingData)
+            if (loadState == NGObject.LoadStates.Loading || loadState == NGObject.LoadStates.Saving)
             {
                 e.Cancel = true;
                 return;
@@ -990,9 +990,9 @@ namespace ZalvaRo.UI
                 return;
             }
 
-            // With GuestsOnly there are no accounts to prefer, so the prefer choice is disabled.
+            // With Disabled there are no accounts to prefer, so the prefer choice is disabled.
             // Its value is still saved.
-            if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.GuestsOnly)
+            if ((NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue == NGSettingsShop.AccountModes.Disabled)
             {
                 labelPreferCustomers.IsEnabled = false;
                 radioButtonPreferNewCustomers.IsEnabled = false;

@@ -24,23 +24,23 @@ namespace ZalvaRo.UI
         NGObject.LoadStates loadState;
         private NGObject.LoadStates LoadState
         {
-            // Only UPLOADING and DOWNLOADING lock the window. Every other state, including ERROR,
+            // Only Saving and Loading lock the window. Every other state, including Error,
             // shows the normal window with the buttons enabled.
             set
             {
                 loadState = value;
 
-                if (loadState == NGObject.LoadStates.UPLOADING)
+                if (loadState == NGObject.LoadStates.Saving)
                 {
-                    loadStateChrome.LoadState = NGObject.LoadStates.UPLOADING;
+                    loadStateChrome.LoadState = NGObject.LoadStates.Saving;
                     loadStateChrome.Visibility = Visibility.Visible;
                     buttonOK.IsEnabled = false;
                     buttonCancel.IsEnabled = false;
                     Cursor = Cursors.Wait;
                 }
-                else if (loadState == NGObject.LoadStates.DOWNLOADING)
+                else if (loadState == NGObject.LoadStates.Loading)
                 {
-                    loadStateChrome.LoadState = NGObject.LoadStates.DOWNLOADING;
+                    loadStateChrome.LoadState = NGObject.LoadStates.Loading;
                     loadStateChrome.Visibility = Visibility.Visible;
                     buttonOK.IsEnabled = false;
                     buttonCancel.IsEnabled = false;
@@ -48,7 +48,7 @@ namespace ZalvaRo.UI
                 }
                 else
                 {
-                    loadStateChrome.LoadState = NGObject.LoadStates.NONE;
+                    loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                     loadStateChrome.Visibility = Visibility.Collapsed;
                     buttonOK.IsEnabled = true;
                     buttonCancel.IsEnabled = true;
@@ -91,7 +91,7 @@ namespace ZalvaRo.UI
 
             InitializeComponent();
 
-            propertyItemBackground = new PropertyItemColor("background", (string)Resources["background"], (string)Resources["common"], Color.FromRgb(250, 248, 246), OnValueChanged, this);
+            propertyItemBackground = new PropertyItemColor("background", (string)Resources["background"], (string)Resources["common"], Color.FromRgb(250, 248, 246), OnValueChanged, this, false, "");
             propertyItemBorder = new PropertyItemLine("border", (string)Resources["border"], (string)Resources["common"], new NGLine(1, Color.FromRgb(235, 235, 235)), OnValueChanged, this);
             // Width is limited to 400 to 1000 pixels, with a default of 800. The preview border
             // takes this value directly.
@@ -103,16 +103,16 @@ namespace ZalvaRo.UI
             // Logo height is limited to 30 to 200 pixels and is applied unchanged to the preview
             // picture.
             propertyItemLogoHeight = new PropertyItemInt("logoheight", (string)Resources["height"], (string)Resources["logo"], 60, OnValueChanged) { MinValue = 30, MaxValue = 200, Unit = (string)Resources["pixel"] };
-            propertyItemLogoBackground = new PropertyItemColor("logobackground", (string)Resources["background"], (string)Resources["logo"], Color.FromRgb(255, 255, 255), OnValueChanged, this);
+            propertyItemLogoBackground = new PropertyItemColor("logobackground", (string)Resources["background"], (string)Resources["logo"], Color.FromRgb(255, 255, 255), OnValueChanged, this, false, "");
             propertyItemLogoAlignment = new PropertyItemSelection("logoalignment", (string)Resources["alignment"], (string)Resources["logo"], "left", new Dictionary<string, string>() { { "left", (string)Resources["left"] }, { "center", (string)Resources["center"] }, { "right", (string)Resources["right"] } }, OnValueChanged);
             propertyItemEyecatcher = new PropertyItemPicture("eyecatcher", (string)Resources["eyecatcher"], (string)Resources["eyecatcher"], "", OnValueChanged, this);
-            propertyItemContentBackground = new PropertyItemColor("contentbackground", (string)Resources["background"], (string)Resources["content"], Color.FromRgb(255, 255, 255), OnValueChanged, this);
+            propertyItemContentBackground = new PropertyItemColor("contentbackground", (string)Resources["background"], (string)Resources["content"], Color.FromRgb(255, 255, 255), OnValueChanged, this, false, "");
             propertyItemContentFont = new PropertyItemFontNoWebfonts("font", (string)Resources["font"], (string)Resources["content"], new NGFont("Verdana", 15, false, false, false, Color.FromRgb(70, 70, 70), 0), OnValueChanged, this);
             propertyItemContentLink = new PropertyItemFontStyle("link", (string)Resources["link"], (string)Resources["content"], new NGFontStyle(false, false, false, Color.FromRgb(79, 129, 189)), OnValueChanged, this);
             propertyItemContentLinkUnderline = new PropertyItemBoolean("linkunderline", (string)Resources["underline"], (string)Resources["content"], false, OnValueChanged);
             propertyItemContentHover = new PropertyItemFontStyle("hover", (string)Resources["hover"], (string)Resources["content"], new NGFontStyle(false, false, false, Color.FromRgb(79, 129, 189)), OnValueChanged, this);
             propertyItemContentHoverUnderline = new PropertyItemBoolean("hoverunderline", (string)Resources["underline"], (string)Resources["content"], true, OnValueChanged);
-            propertyItemFooterBackground = new PropertyItemColor("footerbackground", (string)Resources["background"], (string)Resources["footer"], Color.FromRgb(110, 110, 110), OnValueChanged, this);
+            propertyItemFooterBackground = new PropertyItemColor("footerbackground", (string)Resources["background"], (string)Resources["footer"], Color.FromRgb(110, 110, 110), OnValueChanged, this, false, "");
             propertyItemFooterFont = new PropertyItemFontNoWebfonts("footerfont", (string)Resources["font"], (string)Resources["footer"], new NGFont("Verdana", 13, false, false, false, Color.FromRgb(255, 255, 255), 0), OnValueChanged, this);
 
             allTextblocks = NGUI.GetLogicalChildren<TextBlock>(gridPreview);
@@ -163,9 +163,9 @@ namespace ZalvaRo.UI
         #region EVENT HANDLING
         private void HandleLoadError(Exception loadExpetion)
         {
-            // Loading failed, so the dialog closes with false. ERROR is neither UPLOADING nor
-            // DOWNLOADING, so Window_Closing does not block the close.
-            LoadState = NGObject.LoadStates.ERROR;
+            // Loading failed, so the dialog closes with false. Error is neither Saving nor
+            // Loading, so Window_Closing does not block the close.
+            LoadState = NGObject.LoadStates.Error;
             NGUI.HandleException(loadExpetion);
             DialogResult = false;
         }
@@ -182,7 +182,7 @@ namespace ZalvaRo.UI
                     // before the save is queued. From then on that object holds the new state, and
                     // later dirty checks compare against it.
                     editedSettings.CloneTo(originalSettings);
-                    LoadState = NGObject.LoadStates.UPLOADING;
+                    LoadState = NGObject.LoadStates.Saving;
                     Session.SettingsShopMailController.QueueSave(OnSaveMailSuccess, OnSaveError);
                 }
                 else
@@ -207,9 +207,9 @@ namespace ZalvaRo.UI
         }
         private void OnSaveError(Exception ex)
         {
-            // ERROR falls into the setter's else branch, so the buttons are enabled again and the
+            // Error falls into the setter's else branch, so the buttons are enabled again and the
             // window stays open for a retry.
-            LoadState = NGObject.LoadStates.ERROR;
+            LoadState = NGObject.LoadStates.Error;
             NGUI.HandleException(ex, this);
         }
 
@@ -224,7 +224,7 @@ namespace ZalvaRo.UI
             if (IsDirtyMailTemplates())
             {
                 editedMailTemplatesSettings.CloneTo(originalMailTemplatesSettings);
-                LoadState = NGObject.LoadStates.UPLOADING;
+                LoadState = NGObject.LoadStates.Saving;
                 Session.SettingsShopMailTemplatesController.QueueSave(OnSaveSuccess, OnSaveError);
             }
             else
@@ -239,7 +239,7 @@ namespace ZalvaRo.UI
         /// </summary>
         private void OnSaveSuccess(NGObjectChange s)
         {
-            LoadState = NGObject.LoadStates.NONE;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
@@ -617,7 +617,7 @@ namespace ZalvaRo.UI
         {
             // The window is held open while a queued load or save is running, so a callback never
             // arrives at a closed dialog.
-            if (loadState == NGObject.LoadStates.UPLOADING || loadState == NGObject.LoadStates.DOWNLOADING)
+            if (loadState == NGObject.LoadStates.Saving || loadState == NGObject.LoadStates.Loading)
             {
                 e.Cancel = true; // A load is in progress, do not close
             }
@@ -635,7 +635,7 @@ namespace ZalvaRo.UI
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            LoadState = NGObject.LoadStates.DOWNLOADING;
+            LoadState = NGObject.LoadStates.Loading;
             // Templates are requested only after the mail settings have arrived. WriteToControls
             // reads both objects, so it runs inside the inner callback.
             Session.SettingsShopMailController.QueueLoad((NGSettingsShopMail s) =>
@@ -646,7 +646,7 @@ namespace ZalvaRo.UI
                       originalMailTemplatesSettings = ms;
                       this.WriteToControls();
                   }, HandleLoadError);
-                LoadState = NGObject.LoadStates.NONE;
+                LoadState = NGObject.LoadStates.Normal;
             }, HandleLoadError);
         }
 

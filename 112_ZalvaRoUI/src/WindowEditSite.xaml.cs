@@ -21,7 +21,7 @@ namespace ZalvaRo.UI
 		NGSettingsSite originalSettings = null;
 		NGFolder originalFolder = null;
 		NGSettingsSite editedSettings = null;
-		NGObject.LoadStates loadState = NGObject.LoadStates.None;
+		NGObject.LoadStates loadState = NGObject.LoadStates.NotInitialized;
 		
 		#endregion
 		
@@ -161,8 +161,8 @@ namespace ZalvaRo.UI
 			//Fill controls
 			WriteToControls();
 			
-			//Set the loadstate to wait
-			this.LoadState = NGObject.LoadStates.Waiting;
+			//Set the loadstate to normal
+			this.LoadState = NGObject.LoadStates.Normal;
 		}
 
 		private void Accept()
@@ -201,8 +201,8 @@ namespace ZalvaRo.UI
 
 		private void OnSaveSuccess(NGObjectChange objectChange)
 		{
-			//Set the loadstate to waiting
-			this.LoadState = NGObject.LoadStates.Waiting;
+			//Set the loadstate to normal
+			this.LoadState = NGObject.LoadStates.Normal;
 
 			//Copy edited data into originalSite
 			editedSettings.CloneTo(originalSettings);

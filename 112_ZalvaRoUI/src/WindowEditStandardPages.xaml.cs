@@ -107,7 +107,7 @@ namespace ZalvaRo.UI
 
 		private void HandleSaveSuccess(NGObjectChange reusult)
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 
 			// Closes only after the save is confirmed, so a failed save leaves the dialog open for
 			// another try.
@@ -139,14 +139,14 @@ namespace ZalvaRo.UI
 			// shows ordered by caption.
 			System.Windows.Data.CollectionViewSource.GetDefaultView(StandardPages.Values).SortDescriptions.Add(new SortDescription("Caption", ListSortDirection.Ascending));
 
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 		}
 
 		private void HandleError(Exception ex)
 		{
 			NGUI.HandleException(ex);
 
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 		}
 
 		/// <summary>

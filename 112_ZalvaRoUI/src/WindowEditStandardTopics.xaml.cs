@@ -43,7 +43,7 @@ namespace ZalvaRo.UI
             {
                 loadStateChrome.LoadState = value;
 
-                buttonCancel.IsEnabled = (value != NGObject.LoadStates.Reading &&
+                buttonCancel.IsEnabled = (value != NGObject.LoadStates.Loading &&
                                           value != NGObject.LoadStates.Saving);
 
                 buttonOK.IsEnabled = buttonCancel.IsEnabled;
@@ -106,13 +106,13 @@ namespace ZalvaRo.UI
 
         private void HandleSaveSuccess(NGObjectChange reusult)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
         private void WriteToControls()
         {
-            LoadState = NGObject.LoadStates.Reading;
+            LoadState = NGObject.LoadStates.Loading;
             Session.SettingsStandardTopicsController.QueueLoad(HandleLoadSuccess, HandleError);
         }
 
@@ -129,15 +129,15 @@ namespace ZalvaRo.UI
             // This sorts the default view of the Values collection the ItemsControl binds to, so
             // topics appear by caption rather than in dictionary order.
             CollectionViewSource.GetDefaultView(StandardTopics.Values).SortDescriptions.Add(new SortDescription("Caption", ListSortDirection.Ascending));
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
         }
 
         private void HandleError(Exception ex)
         {
             NGUI.HandleException(ex);
-            // This also handles load failures. Returning to Loaded re-enables OK and Cancel so the
+            // This also handles load failures. Returning to Normal re-enables OK and Cancel so the
             // user can leave.
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace ZalvaRo.UI
             // by Key, so SelectedValue holds the enum value itself.
             KeyValuePair<NGSumDiscount.AmountTypes, string>[] items = new KeyValuePair<NGSumDiscount.AmountTypes, string>[] {
                 new KeyValuePair<NGSumDiscount.AmountTypes, string>(NGSumDiscount.AmountTypes.Percent , "%"),
-                new KeyValuePair<NGSumDiscount.AmountTypes, string>(NGSumDiscount.AmountTypes.Absolute, Session.SettingsShopController.Settings.Currency),
+                new KeyValuePair<NGSumDiscount.AmountTypes, string>(NGSumDiscount.AmountTypes.Amount, Session.SettingsShopController.Settings.Currency),
             };
             comboBoxAmountType.ItemsSource     =items;
             comboBoxAmountType.SelectedValue   =sumDiscount.AmountType;

@@ -29,7 +29,7 @@ namespace ZalvaRo.UI
         {
             set
             {
-                // Every state other than Saving, including Error and Loaded, restores the buttons
+                // Every state other than Saving, including Error and Normal, restores the buttons
                 // and cursor.
                 loadState = value;
                 switch (loadState)
@@ -89,31 +89,31 @@ namespace ZalvaRo.UI
             editorGrants.Grants = originalFolder.Grants;
             editorGrants.Owner = originalFolder.Owner;
             editorGrants.OwnerGroup = originalFolder.OwnerGroup;
-            // Grants and realms are gated by ChangeGrants, while all other fields are gated by
-            // Update.
-            tabItemGrants.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.ChangeGrants];
+            // Grants and realms are gated by Admin, while all other fields are gated by
+            // Modify.
+            tabItemGrants.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Admin];
 
             textBoxName.Text = originalFolder.Name;
-            textBoxName.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            textBoxName.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             textBoxCaption.Text = originalFolder.Caption;
-            textBoxCaption.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            textBoxCaption.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             
             htmlEditorSummary.HTML = originalFolder.Summary;
-            htmlEditorSummary.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            htmlEditorSummary.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             htmlEditorLinkPreview.HTML = originalFolder.LinkPreview;
-            htmlEditorLinkPreview.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            htmlEditorLinkPreview.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             pageSelectorTemplate.SelectedUID = originalFolder.TemplateUID;
-            pageSelectorTemplate.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            pageSelectorTemplate.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             templateInheritance.Value = originalFolder.TemplateOverwrite;
-            templateInheritance.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            templateInheritance.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             pictureSelector.PictureUID = originalFolder.Picture;
-            pictureSelector.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            pictureSelector.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             NGBouquet bouquet = new NGBouquet();
             bouquet.ItemSource = originalFolder.BouquetSource;
@@ -121,7 +121,7 @@ namespace ZalvaRo.UI
             bouquet.ParentUID = originalFolder.BouquetParentUID;
             bouquet.ItemsXML = originalFolder.BouquetItems;
             editorBouquet.Bouquet = bouquet;
-            editorBouquet.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            editorBouquet.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             // DateTime.MinValue means no bound. The picker still gets today's date, so checking
             // the box later starts from today.
@@ -146,7 +146,7 @@ namespace ZalvaRo.UI
                 dateTimeVisibleTo.Value = originalFolder.VisibleTo;
             }
 
-            if (!originalFolder.Permissions[NGObject.GrantAction.Update])
+            if (!originalFolder.Permissions[NGObject.GrantAction.Modify])
             {
                 checkBoxVisibleFrom.IsEnabled = false;
                 checkBoxVisibleTo.IsEnabled = false;
@@ -159,15 +159,15 @@ namespace ZalvaRo.UI
 
             // Check hide
             checkBoxHide.IsChecked = originalFolder.Hide;
-            checkBoxHide.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            checkBoxHide.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             // Check hideEyecatcher
             checkBoxHideEyecatcher.IsChecked = originalFolder.HideEyecatcher;
-            checkBoxHideEyecatcher.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Update];
+            checkBoxHideEyecatcher.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             // Check realms
             listBoxRealms.RealmsData = originalFolder.Realms;
-            listBoxRealms.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.ChangeGrants];
+            listBoxRealms.IsEnabled = originalFolder.Permissions[NGObject.GrantAction.Admin];
 
             // DateTime.MinValue means the date is unknown, and the text block stays empty.
             if (originalFolder.ChangeDate != DateTime.MinValue)
@@ -226,7 +226,7 @@ namespace ZalvaRo.UI
                     // OnSaveError resets the state.
                     this.LoadState = NGObject.LoadStates.Saving;
                     // The three dirty flags tell the controller which parts to send. Grants and
-                    // owner are sent only when the user holds ChangeGrants.
+                    // owner are sent only when the user holds Admin.
                     Session.FolderController.QueueSave(editedFolder, PropertiesDirty(), GrantsDirty(), OwnerDirty(), OnSaveSuccess, OnSaveError);
                 }
                 else
@@ -260,7 +260,7 @@ namespace ZalvaRo.UI
 
         private void OnSaveSuccess(NGObjectChange objectChange)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             // Copies the saved values back into the caller's object, so the caller sees the
             // changes without reloading it.
             editedFolder.CloneTo(originalFolder);
@@ -271,7 +271,7 @@ namespace ZalvaRo.UI
         {
             // The clone starts from originalFolder, so any field this dialog does not write keeps
             // its old value. This includes grants, owner and realms when the user lacks
-            // ChangeGrants.
+            // Admin.
             editedFolder = (NGTopic)originalFolder.Clone();
 
             editedFolder.Name = textBoxName.Text;
@@ -300,7 +300,7 @@ namespace ZalvaRo.UI
             editedFolder.BouquetItems = editorBouquet.Bouquet.ItemsXML;
 
             // Only owners may change grants
-            if (originalFolder.Permissions[NGObject.GrantAction.ChangeGrants])
+            if (originalFolder.Permissions[NGObject.GrantAction.Admin])
             {
                 editedFolder.Grants = editorGrants.Grants;
                 editedFolder.Owner = editorGrants.Owner;
@@ -362,14 +362,14 @@ namespace ZalvaRo.UI
 
         private bool GrantsDirty()
         {
-            // A user without ChangeGrants can never produce a grants change, whatever the editor
+            // A user without Admin can never produce a grants change, whatever the editor
             // holds.
-            return originalFolder.Permissions[NGObject.GrantAction.ChangeGrants] && (!originalFolder.CompareGrantsTo(editedFolder));
+            return originalFolder.Permissions[NGObject.GrantAction.Admin] && (!originalFolder.CompareGrantsTo(editedFolder));
         }
 
         private bool OwnerDirty()
         {
-            return originalFolder.Permissions[NGObject.GrantAction.ChangeGrants] && (!originalFolder.CompareOwnershipTo(editedFolder));
+            return originalFolder.Permissions[NGObject.GrantAction.Admin] && (!originalFolder.CompareOwnershipTo(editedFolder));
         }
 
         private bool PropertiesDirty()
@@ -542,7 +542,7 @@ namespace ZalvaRo.UI
             // not queue duplicate requests. Both callbacks turn it back on.
             buttonCopyURL.IsEnabled = false;
             NGGetURLController urlController = new NGGetURLController(Session);
-            urlController.QueueGetURL(NGRestGetURL.RequestItem.ObjectTypes.folder, originalFolder.ObjectUID
+            urlController.QueueGetURL(NGRestGetURL.RequestItem.ObjectTypes.Topic, originalFolder.ObjectUID
                 , (s) =>
                 {
                     Clipboard.SetText(s);
@@ -562,7 +562,7 @@ namespace ZalvaRo.UI
             // being copied.
             buttonSendURL.IsEnabled = false;
             NGGetURLController urlController = new NGGetURLController(Session);
-            urlController.QueueGetURL(NGRestGetURL.RequestItem.ObjectTypes.folder, originalFolder.ObjectUID
+            urlController.QueueGetURL(NGRestGetURL.RequestItem.ObjectTypes.Topic, originalFolder.ObjectUID
                 , (s) =>
                 {
                     WindowQRCode.Show(s, this);

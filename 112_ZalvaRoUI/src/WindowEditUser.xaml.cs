@@ -168,7 +168,7 @@ namespace ZalvaRo.UI {
 		}
 
 		private void OnSaveError(Exception ex) {
-			LoadState = NGObject.LoadStates.FailureContacting;
+			LoadState = NGObject.LoadStates.Error;
 			// Only the first collision on name or login gets a targeted message and focus. Any
 			// other error goes to the general error dialog.
 			NGRestDuplicateValueException dex = ex as NGRestDuplicateValueException;
@@ -286,7 +286,7 @@ namespace ZalvaRo.UI {
 		private void listBoxMemberGroups_LoadStateChanged(NGObject.LoadStates loadState) {
 			// OK stays disabled until the group list has loaded, so Validate never runs against a
 			// group list that is incomplete.
-			buttonOK.IsEnabled = (loadState == NGObject.LoadStates.Loaded);
+			buttonOK.IsEnabled = (loadState == NGObject.LoadStates.Normal);
 		}
 
 		private void Button_Click(object sender, RoutedEventArgs e) {

@@ -506,7 +506,7 @@ namespace ZalvaRo.UI {
                                 // in WriteProducts(NGFolder).
                                 stack.Push(folder.Children.GetEnumerator());
                                 EnumerateFolders(stack);
-                            }, OnError);
+                            }, OnError, false);
                         }
                         else
                         {
@@ -704,7 +704,7 @@ namespace ZalvaRo.UI {
             Session.ProductController.QueueLoadChildren(parentUID, (products) =>
             {
                 LoadUrls(products, success, error);
-            }, error);
+            }, error, false, false);
         }
 
 
@@ -807,16 +807,16 @@ namespace ZalvaRo.UI {
         }
 
         /// <summary>
-        /// An undefined amount gives an empty cell. Add and PercentAdd values above zero get a
-        /// leading '+', and PercentAdd adds '%'. For example, PercentAdd 5 becomes "+5%", Add -2
+        /// A Keep amount gives an empty cell. Relative and RelativePercent values above zero get a
+        /// leading '+', and RelativePercent adds '%'. For example, RelativePercent 5 becomes "+5%", Relative -2
         /// becomes "-2", and a plain 7.5 becomes "7,5" with "," chosen.
         /// </summary>
         private void WriteField(NGAmount value)
         {
-            if(value.AmountType != NGAmount.AmountTypes.Undefined)
+            if(value.AmountType != NGAmount.AmountTypes.Keep)
             {
                 StringBuilder sb = new StringBuilder();
-                if(value.AmountType == NGAmount.AmountTypes.Add || value.AmountType == NGAmount.AmountTypes.PercentAdd)
+                if(value.AmountType == NGAmount.AmountTypes.Relative || value.AmountType == NGAmount.AmountTypes.RelativePercent)
                 {
                     if(value.Value > 0)
                     {
@@ -824,7 +824,7 @@ namespace ZalvaRo.UI {
                     }
                 }
                 sb.Append(value.Value.ToString("G", numberFormatInfoDouble));
-                if(value.AmountType == NGAmount.AmountTypes.PercentAdd)
+                if(value.AmountType == NGAmount.AmountTypes.RelativePercent)
                 {
                     sb.Append('%');
                 }
@@ -863,7 +863,7 @@ namespace ZalvaRo.UI {
                 default:
                     WriteField((string)Resources["InStock"]);
                     break;
-                case NGProduct.Availabilities.Backorder:
+                case NGProduct.Availabilities.Backordered:
                     WriteField((string)Resources["Backordered"]);
                     break;
                 case NGProduct.Availabilities.OutOfStock:
@@ -881,7 +881,7 @@ namespace ZalvaRo.UI {
             {
                 default:
                     break;
-                case NGProduct.StockModes.Backorder:
+                case NGProduct.StockModes.Backordered:
                     WriteField((string)Resources["Backordered"]);
                     break;
                 case NGProduct.StockModes.OutOfStock:

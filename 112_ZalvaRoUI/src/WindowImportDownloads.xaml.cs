@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.IO;
 using System.Collections.Generic;
-using ZalvaRoConnector;
 
 namespace ZalvaRo.UI {
 
@@ -40,7 +39,7 @@ namespace ZalvaRo.UI {
 					// Cancel stays enabled during saving so the user can request cancellation.
 					buttonCancel.IsEnabled = true;
 					break;
-				case NGObject.LoadStates.Cancelling:
+				case NGObject.LoadStates.Cancelled:
 					progressbarProgress.Visibility = Visibility.Visible;
 					textBlockProgress.Visibility = Visibility.Visible;
 					buttonOK.IsEnabled = false;
@@ -82,7 +81,7 @@ namespace ZalvaRo.UI {
 		}
 
 		public static bool Show( NGSession session, List<NGFileImportData> filesToImport, NGItemList<NGDownload> fileList, Control owner ) {
-			return Show( session, filesToImport, fileList, owner.GetParentWindow() );
+			return Show( session, filesToImport, fileList, NGUI.GetParentWindow(owner) );
 		}
 
 		void Accept() {
@@ -97,27 +96,27 @@ namespace ZalvaRo.UI {
 			// dialog stores in it carries over to the next prompt.
 			resolveInfo = new WindowResolveCollision.ResolveInfo();
 			resolveInfo.AlwaysThisWay = false;
-			resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Skip;
+			resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Keep;
 			session.DownloadController.QueueImportFiles( filesToImport, fileList,
 				r => {
-				LoadState = NGObject.LoadStates.Loaded;
+				LoadState = NGObject.LoadStates.Normal;
 				DialogResult = true;
 			},
 			e => {
-				LoadState = NGObject.LoadStates.OperationFailed;
+				LoadState = NGObject.LoadStates.Error;
 				NGUI.HandleException( e, this );
 				DialogResult = false;
 			},
 			() => {
-				LoadState = NGObject.LoadStates.Loaded;
+				LoadState = NGObject.LoadStates.Normal;
 				DialogResult = false;
 			},
 			(int p, object o, ref bool c) => {
 				progressbarProgress.Value = (double)p;
-				textBlockProgress.Text = string.Format( (string)FindResource( "Progress" ), ((NGDownload.SaveAdditionalInformation)o).Download.DisplayName );
+				textBlockProgress.Text = string.Format( (string)FindResource( "Progress" ), ((NGObjectController<NGDownload>.ProgressAdditionalInformationSave)o).ngObject.DisplayName );
 				// Cancel only changes the state. The request reaches the controller through this
 				// flag at the next progress report.
-				if( LoadState==NGObject.LoadStates.Cancelling ) {
+				if( LoadState==NGObject.LoadStates.Cancelled ) {
 					c = true;
 				}
 			},
@@ -135,7 +134,7 @@ namespace ZalvaRo.UI {
 		}
 
 		void WriteToControls() {
-			LoadState = NGObject.LoadStates.NotLoaded;
+			LoadState = NGObject.LoadStates.NotInitialized;
 			SetDetails( "Confirm" );
 		}
 
@@ -165,9 +164,9 @@ namespace ZalvaRo.UI {
 			// controller reports back. A second click is ignored.
 			switch( LoadState ) {
 			case NGObject.LoadStates.Saving:
-				LoadState = NGObject.LoadStates.Cancelling;
+				LoadState = NGObject.LoadStates.Cancelled;
 				break;
-			case NGObject.LoadStates.Cancelling:
+			case NGObject.LoadStates.Cancelled:
 				break;
 			default:
 				DialogResult = false;

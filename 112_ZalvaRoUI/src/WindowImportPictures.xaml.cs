@@ -63,7 +63,7 @@ namespace ZalvaRo.UI {
             set {
                 this.loadState = value;
                 switch(this.loadState) {
-                    case NGObject.LoadStates.Downloading:
+                    case NGObject.LoadStates.Saving:
                     this.gridProgress.Visibility = System.Windows.Visibility.Visible;
                     this.checkBoxResizeLargeImages.IsEnabled = false;
                     this.checkBoxSetCaptionOnImport.IsEnabled = false;
@@ -72,7 +72,7 @@ namespace ZalvaRo.UI {
                     this.buttonCancel.IsEnabled = true;
                     break;
 
-                    case NGObject.LoadStates.Cancelling:
+                    case NGObject.LoadStates.Cancelled:
                     this.gridProgress.Visibility = System.Windows.Visibility.Hidden;
                     this.checkBoxResizeLargeImages.IsEnabled = false;
                     this.checkBoxResizeLargeImages.IsEnabled = false;
@@ -134,16 +134,16 @@ namespace ZalvaRo.UI {
             // Progress values are counted in files. With 5 files, a report of p = 2 fills the bar
             // to 40%.
             progressbarProgress.Maximum = (double)this.filesToImport.Count;
-            // The Downloading state disables OK and the option boxes, so a second import cannot be
+            // The Saving state disables OK and the option boxes, so a second import cannot be
             // queued while one is running. Window_Closing also refuses to close the window in this
             // state.
-            this.LoadState = NGObject.LoadStates.Downloading;
+            this.LoadState = NGObject.LoadStates.Saving;
             this.SetDetails("Progress");
 
             // Initialize collision information.
             WindowResolveCollision.ResolveInfo resolveInfoCollision = new WindowResolveCollision.ResolveInfo();
             resolveInfoCollision.AlwaysThisWay = false;
-            resolveInfoCollision.ResolveMode = NGDuplicateItemProblem.ResolveModes.Overwrite;
+            resolveInfoCollision.ResolveMode = NGDuplicateItemProblem.ResolveModes.OverWrite;
 
             // Initialize bad format information.
             WindowResolveBadFormat.ResolveInfo resolveInfoBadFormat = new WindowResolveBadFormat.ResolveInfo();
@@ -168,10 +168,10 @@ namespace ZalvaRo.UI {
                                                             
                                                             /* SUCCESS */
                                                             delegate(System.Collections.Generic.List<NGPicture> r) {
-                                                                // LoadState must leave Downloading before
+                                                                // LoadState must leave Saving before
                                                                 // DialogResult is set. Setting DialogResult closes
                                                                 // the window, and Window_Closing cancels the close
-                                                                // while the state is still Downloading.
+                                                                // while the state is still Saving.
                                                                 this.LoadState = NGObject.LoadStates.Normal;
                                                                 // Stored before closing so that Show can return the
                                                                 // list once ShowDialog reports true.
@@ -181,10 +181,10 @@ namespace ZalvaRo.UI {
 
                                                             /* ERROR */
                                                             delegate(System.Exception e) {
-                                                                // NoConnection falls into the default branch of
+                                                                // Error falls into the default branch of
                                                                 // LoadState. That re-enables the controls and also
                                                                 // lets the close below go through.
-                                                                this.LoadState = NGObject.LoadStates.NoConnection;
+                                                                this.LoadState = NGObject.LoadStates.Error;
                                                                 NGUI.HandleException(e, this);
                                                                 this.DialogResult = false;
                                                             },
@@ -206,12 +206,12 @@ namespace ZalvaRo.UI {
                                                                 // The cast expects the controller to pass this type
                                                                 // as the extra progress object. Any other type
                                                                 // throws here.
-                                                                NGPictureController.ProgressAdditionalInformationSave infoSave = (NGPictureController.ProgressAdditionalInformationSave)o;
+                                                                NGObjectController<NGPicture>.ProgressAdditionalInformationSave infoSave = (NGObjectController<NGPicture>.ProgressAdditionalInformationSave)o;
                                                                 this.textBlockProgress.Text = string.Format((string)this.FindResource("Progress"), infoSave.ngObject.DisplayName);
                                                                 this.imagePreview.Source = infoSave.ngObject.DisplayPicture;
 
                                                                 // Cancel if the user asked to.
-                                                                if(this.LoadState == NGObject.LoadStates.Cancelling) {
+                                                                if(this.LoadState == NGObject.LoadStates.Cancelled) {
                                                                     c = true;
                                                                 }
                                                             },
@@ -287,11 +287,11 @@ namespace ZalvaRo.UI {
             // While an import runs, the first press only requests cancellation, and the window
             // stays open until the CANCELLED callback closes it. Further presses are ignored.
             switch(this.LoadState) {
-                case NGObject.LoadStates.Downloading:
-                this.LoadState = NGObject.LoadStates.Cancelling;
+                case NGObject.LoadStates.Saving:
+                this.LoadState = NGObject.LoadStates.Cancelled;
                 break;
 
-                case NGObject.LoadStates.Cancelling:
+                case NGObject.LoadStates.Cancelled:
                 // Do nothing.
                 break;
 
@@ -322,7 +322,7 @@ namespace ZalvaRo.UI {
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             // This blocks every way of closing, including the title bar, while pictures are being
             // imported.
-            if(this.LoadState == NGObject.LoadStates.Downloading) {
+            if(this.LoadState == NGObject.LoadStates.Saving) {
                 e.Cancel = true;
             }
         }

@@ -473,7 +473,7 @@ namespace ZalvaRo.UI {
 				Stack<IEnumerator<NGFolder>> stack = new Stack<IEnumerator<NGFolder>>();
 				stack.Push(folders.GetEnumerator());
 				EnumerateProductFolders(stack);
-			}, OnError);
+			}, OnError, false);
 		}
 		
 		/// <summary>
@@ -488,7 +488,7 @@ namespace ZalvaRo.UI {
 				Stack<IEnumerator<NGFolder>> stack = new Stack<IEnumerator<NGFolder>>();
 				stack.Push(folders.GetEnumerator());
 				EnumeratePictureFolders(stack);
-			}, OnError);
+			}, OnError, false);
 		}
 		
 		/// <summary>
@@ -516,8 +516,8 @@ namespace ZalvaRo.UI {
 						Session.FolderController.QueueLoadChildren(current, delegate(NGFolder folder) {
 							stack.Push(folder.Children.GetEnumerator());
 							EnumerateProductFolders(stack);
-						}, OnError);
-					}, OnError);
+						}, OnError, false);
+					}, OnError, false, false);
 				}
 				else {
 					stack.Pop();
@@ -548,8 +548,8 @@ namespace ZalvaRo.UI {
 						Session.FolderController.QueueLoadChildren(current, delegate(NGFolder folder) {
 							stack.Push(folder.Children.GetEnumerator());
 							EnumeratePictureFolders(stack);
-						}, OnError);
-					}, OnError);
+						}, OnError, false);
+					}, OnError, false, false);
 				}
 				else {
 					stack.Pop();
@@ -1717,8 +1717,8 @@ namespace ZalvaRo.UI {
 					product.Availability = NGProduct.Availabilities.OutOfStock;
 					return true;
 				}
-				else if (line[field.SourceField.Index].Equals((String)Resources["Backordered"], StringComparison.CurrentCultureIgnoreCase) && (product.Availability != NGProduct.Availabilities.BackOrdered)) {
-					product.Availability = NGProduct.Availabilities.BackOrdered;
+				else if (line[field.SourceField.Index].Equals((String)Resources["Backordered"], StringComparison.CurrentCultureIgnoreCase) && (product.Availability != NGProduct.Availabilities.Backordered)) {
+					product.Availability = NGProduct.Availabilities.Backordered;
 					return true;
 				}
 			}
@@ -1739,8 +1739,8 @@ namespace ZalvaRo.UI {
 					product.StockMode = NGProduct.StockModes.OutOfStock;
 					return true;
 				}
-				else if (line[field.SourceField.Index].Equals((String)Resources["Backordered"], StringComparison.CurrentCultureIgnoreCase) && (product.StockMode != NGProduct.StockModes.BackOrdered)) {
-					product.StockMode = NGProduct.StockModes.BackOrdered;
+				else if (line[field.SourceField.Index].Equals((String)Resources["Backordered"], StringComparison.CurrentCultureIgnoreCase) && (product.StockMode != NGProduct.StockModes.Backordered)) {
+					product.StockMode = NGProduct.StockModes.Backordered;
 					return true;
 				}
 			}
@@ -1874,11 +1874,11 @@ namespace ZalvaRo.UI {
 					}
 				}
 			}
-			NGUI.DrawDropMarker(listViewDest);
+			NGUI.DrawDropMarker(listViewDest, null);
 		}
 
 		void listViewDest_DragLeave(object sender, DragEventArgs e) {
-			NGUI.DrawDropMarker(listViewDest);
+			NGUI.DrawDropMarker(listViewDest, null);
 		}
 
 		void CommandBindingHelp_Executed(object sender, ExecutedRoutedEventArgs e) {

@@ -29,11 +29,11 @@ namespace ZalvaRo.UI
 			set
 			{
 				loadStateChrome.LoadState = value;
-				// The load overlay is shown in every state but Loaded, and the buttons work only
-				// in Loaded.
-				loadStateChrome.Visibility = NGUI.BoolToVisibilty(value != NGObject.LoadStates.Loaded);
+				// The load overlay is shown in every state but Normal, and the buttons work only
+				// in Normal.
+				loadStateChrome.Visibility = NGUI.BoolToVisibilty(value != NGObject.LoadStates.Normal);
 
-				stackPanelAccept.IsEnabled = (value == NGObject.LoadStates.Loaded);
+				stackPanelAccept.IsEnabled = (value == NGObject.LoadStates.Normal);
 			}
 		}
 
@@ -123,7 +123,7 @@ namespace ZalvaRo.UI
 			// the dialog.
 			if (password == null)
 			{
-				LoadState = NGObject.LoadStates.Loaded;
+				LoadState = NGObject.LoadStates.Normal;
 
 				DialogResult = true;
 				return;
@@ -138,14 +138,14 @@ namespace ZalvaRo.UI
 
 		void OnSavePasswordSuccess(NGObjectChange oc)
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 
 			DialogResult = true;
 		}
 
 		void OnSaveError(Exception ex)
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 
 			// A duplicate-login collision keeps the dialog open with the login selected for
 			// editing; any other error closes the dialog after it is reported.
@@ -239,7 +239,7 @@ namespace ZalvaRo.UI
 
 		void UserController_LoadAllError(object sender, EventArgs e)
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 
 			NGUI.HandleException(((ErrorEventArgs)e).Error);
 
@@ -248,7 +248,7 @@ namespace ZalvaRo.UI
 
 		void UserController_LoadAllSuccess(object sender, EventArgs e)
 		{
-			LoadState = NGObject.LoadStates.Loaded;
+			LoadState = NGObject.LoadStates.Normal;
 
 			foreach (NGUser user in session.UserController.Items)
 			{

@@ -171,9 +171,9 @@ namespace ZalvaRo.UI {
         /// Report a failed move.
         /// </summary>
         private void OnMoveError(System.Exception ex) {
-            // NoConnection re-enables the buttons, so the user can pick another folder in the tree
+            // Error re-enables the buttons, so the user can pick another folder in the tree
             // and try again.
-            this.LoadState = NGObject.LoadStates.NoConnection;
+            this.LoadState = NGObject.LoadStates.Error;
 
             // A recursion error means the target lies inside the folder being moved. The message
             // names both folders.

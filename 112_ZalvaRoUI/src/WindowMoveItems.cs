@@ -84,7 +84,7 @@ namespace ZalvaRo.UI
 
                 switch(this.loadState)
                 {
-                    case NGObject.LoadStates.Active:
+                    case NGObject.LoadStates.Moving:
                         this.treeViewFolder.Visibility = Visibility.Collapsed;
                         this.progressbarProgress.Visibility = Visibility.Visible;
                         this.textBlockProgress.Visibility = Visibility.Visible;
@@ -92,9 +92,9 @@ namespace ZalvaRo.UI
                         this.buttonOK.IsEnabled = false;
                         this.Height = 300;
                         break;
-                    // Height is left unchanged here because Cancelling is only reached from
-                    // Active, which has already set it.
-                    case NGObject.LoadStates.Cancelling:
+                    // Height is left unchanged here because Cancelled is only reached from
+                    // Moving, which has already set it.
+                    case NGObject.LoadStates.Cancelled:
                         this.treeViewFolder.Visibility = Visibility.Collapsed;
                         this.progressbarProgress.Visibility = Visibility.Visible;
                         this.textBlockProgress.Visibility = Visibility.Visible;
@@ -180,7 +180,7 @@ namespace ZalvaRo.UI
                 this.parentFolder = (NGFolder)this.treeViewFolder.InnerTreeView.SelectedItem;
             }
 
-            this.LoadState = NGObject.LoadStates.Active;
+            this.LoadState = NGObject.LoadStates.Moving;
 
             // One progress step per item; the progress callback reports the index of the item
             // being processed.
@@ -189,7 +189,7 @@ namespace ZalvaRo.UI
             this.session.PageController.QueueCopyPages(itemsToMove, parentFolder, 
                 delegate()
                 {
-                    this.LoadState = NGObject.LoadStates.Loaded;
+                    this.LoadState = NGObject.LoadStates.Normal;
                     this.DialogResult = true;
                 }, 
                 delegate(Exception e)
@@ -200,7 +200,7 @@ namespace ZalvaRo.UI
                 }, 
                 delegate()
                 {
-                    this.LoadState = NGObject.LoadStates.Loaded;
+                    this.LoadState = NGObject.LoadStates.Normal;
                     this.DialogResult = false;
                 }, 
                 delegate(int i, object o, ref bool c)
@@ -209,7 +209,7 @@ namespace ZalvaRo.UI
                     this.textBlockProgress.Text = string.Format(this.GetResource("Running"), ((NGObjectNamed)o).DisplayName);
                     // Cancelling is requested by setting c; the controller decides when to stop
                     // and then calls the cancel callback.
-                    if (this.LoadState == NGObject.LoadStates.Cancelling)
+                    if (this.LoadState == NGObject.LoadStates.Cancelled)
                     {
                         c = true;
                     }
@@ -227,7 +227,7 @@ namespace ZalvaRo.UI
 				this.parentFolder = (NGFolder)this.treeViewFolder.InnerTreeView.SelectedItem;
 			}
 			
-			this.LoadState = NGObject.LoadStates.Active;
+			this.LoadState = NGObject.LoadStates.Moving;
 			
 			this.progressbarProgress.Maximum = this.itemsToMove.Count;
 			
@@ -241,7 +241,7 @@ namespace ZalvaRo.UI
 			controller.QueueMoveItems(itemsToMove, parentFolder, 
 									  delegate(List<List<NGObjectChange>> r)
 									  {
-											this.LoadState = NGObject.LoadStates.Loaded;
+											this.LoadState = NGObject.LoadStates.Normal;
 											this.DialogResult = true; 
 									  }, 
 									  delegate(Exception e)
@@ -252,14 +252,14 @@ namespace ZalvaRo.UI
 									  },
                                       delegate()
 									  {
-											this.LoadState = NGObject.LoadStates.Loaded;
+											this.LoadState = NGObject.LoadStates.Normal;
 											this.DialogResult = false; 
 									  }, 
 									  delegate(int i, object o, ref bool c)
 									  {
 											this.progressbarProgress.Value = i;
 											this.textBlockProgress.Text = string.Format(GetResource("Running"), ((NGObjectNamed)o).DisplayName);
-											if(this.LoadState == NGObject.LoadStates.Cancelling)
+											if(this.LoadState == NGObject.LoadStates.Cancelled)
 											{
 												c = true;
 											}
@@ -286,7 +286,7 @@ namespace ZalvaRo.UI
 
 		private void OnMoveSuccess(List<NGObjectChange> result)
 		{
-			this.LoadState = NGObject.LoadStates.Loaded;
+			this.LoadState = NGObject.LoadStates.Normal;
 			this.DialogResult = true;
 		}
 
@@ -341,7 +341,7 @@ namespace ZalvaRo.UI
 			
 			// Set before the title texts so the layout matches the idle state once the window is
 			// shown.
-			this.LoadState = NGObject.LoadStates.Loaded;
+			this.LoadState = NGObject.LoadStates.Normal;
 			
 			this.Title = GetResource("Title");
 			this.textBlockTitle.Text = this.GetResource("Title");
@@ -403,10 +403,10 @@ namespace ZalvaRo.UI
 		{
 			switch(this.LoadState)
 			{
-				case NGObject.LoadStates.Active:
-					this.LoadState = NGObject.LoadStates.Cancelling;
+				case NGObject.LoadStates.Moving:
+					this.LoadState = NGObject.LoadStates.Cancelled;
 					break;
-				case NGObject.LoadStates.Cancelling:
+				case NGObject.LoadStates.Cancelled:
 					break;
 				default:
 					this.DialogResult = false;
@@ -462,7 +462,7 @@ namespace ZalvaRo.UI
 		{
 			// Closing is blocked while a run is active, so the window cannot close before the
 			// callbacks set DialogResult; once cancelling has started, closing is allowed.
-			if(this.LoadState == NGObject.LoadStates.Active)
+			if(this.LoadState == NGObject.LoadStates.Moving)
 			{
 				e.Cancel = true;
 			}
@@ -482,14 +482,14 @@ namespace ZalvaRo.UI
                 this.parentFolder = (NGFolder)this.treeViewFolder.InnerTreeView.SelectedItem;
             }
 
-            this.LoadState = NGObject.LoadStates.Active;
+            this.LoadState = NGObject.LoadStates.Moving;
 
             this.progressbarProgress.Maximum = this.itemsToMove.Count;
 
             this.session.ProductController.QueueCopyProducts(itemsToMove, parentFolder,
                 delegate()
                 {
-                    this.LoadState = NGObject.LoadStates.Loaded;
+                    this.LoadState = NGObject.LoadStates.Normal;
                     this.DialogResult = true;
                 },
                 delegate(Exception e)
@@ -500,14 +500,14 @@ namespace ZalvaRo.UI
                 },
                 delegate()
                 {
-                    this.LoadState = NGObject.LoadStates.Loaded;
+                    this.LoadState = NGObject.LoadStates.Normal;
                     this.DialogResult = false;
                 },
                 delegate(int i, object o, ref bool c)
                 {
                     this.progressbarProgress.Value = i;
                     this.textBlockProgress.Text = string.Format(this.GetResource("Running"), ((NGObjectNamed)o).Caption);
-                    if (this.LoadState == NGObject.LoadStates.Cancelling)
+                    if (this.LoadState == NGObject.LoadStates.Cancelled)
                     {
                         c = true;
                     }

@@ -74,7 +74,7 @@ public partial class WindowOptimize : Window {
 
 		// While scanning the total is unknown, so the bar and taskbar stay indeterminate and the
 		// text counts folders and items found so far.
-		if (progressInfo.Phase == NGOptimizer.NGOPtimizerProgress.NGOPtimizerProgressPhases.Scanning) {
+		if (progressInfo.Phase == NGOptimizer.NGOPtimizerProgress.NGOPtimizerProgressPhases.ScanFolders) {
 			StringBuilder sb = new StringBuilder();
 			if (progressInfo.FoldersFound == 1) {
 				sb.Append((string)Resources["folderOne"]);
@@ -97,7 +97,7 @@ public partial class WindowOptimize : Window {
 			}
 		}
 
-		if (progressInfo.Phase == NGOptimizer.NGOPtimizerProgress.NGOPtimizerProgressPhases.Optimizing) {
+		if (progressInfo.Phase == NGOptimizer.NGOPtimizerProgress.NGOPtimizerProgressPhases.ScanItems) {
 			textBlockTotal.Text = string.Format((string)Resources["progress"], progressInfo.ItemsScanned, progressInfo.ItemsFound);
 			if (progressInfo.ItemsFound > 0) {
 				// Example: 25 of 200 items scanned gives 12.5, which rounds to 12 with banker's

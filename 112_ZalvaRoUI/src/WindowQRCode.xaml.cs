@@ -1,4 +1,4 @@
-using ZalvaRo.UI.QR;
+using QRCoder;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

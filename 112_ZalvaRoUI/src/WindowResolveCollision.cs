@@ -85,7 +85,7 @@ namespace ZalvaRo.UI
 				case NGDuplicateItemProblem.ResolveModes.Keep:
 					this.radioButtonKeep.IsChecked = true;
 					break;
-				case NGDuplicateItemProblem.ResolveModes.Overwrite:
+				case NGDuplicateItemProblem.ResolveModes.OverWrite:
 					this.radioButtonOverwrite.IsChecked = true;
 					break;
 			}
@@ -113,7 +113,7 @@ namespace ZalvaRo.UI
 			}
 			if(this.radioButtonOverwrite.IsChecked == true)
 			{
-                this.resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Overwrite;
+                this.resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.OverWrite;
 			}
 
             this.resolveInfo.AlwaysThisWay = this.checkBoxAlwaysThisWay.IsChecked == true;

@@ -157,7 +157,7 @@ progressBarSave.Visibility = Visibility.Visible;
 buttonOK.IsEnabled = false;
 buttonCancel.IsEnabled = true;
 break;
-case NGObject.LoadStates.Loaded:
+case NGObject.LoadStates.Normal:
 textBlockState.Visibility = Visibility.Collapsed;
 waitSpinner.Visibility = Visibility.Collapsed;
 dataGrid.Visibility = Visibility.Visible;
@@ -165,7 +165,7 @@ progressBarSave.Visibility = Visibility.Collapsed;
 buttonOK.IsEnabled = true;
 buttonCancel.IsEnabled = true;
 break;
-case NGObject.LoadStates.LoadedNoData:
+case NGObject.LoadStates.NotFound:
 textBlockState.Text = ((string)Resources["NotFound"]);
 textBlockState.Visibility = Visibility.Visible;
 waitSpinner.Visibility = Visibility.Collapsed;
@@ -274,36 +274,36 @@ get
 if (allCriterias == null)
 {
 allCriterias = new Dictionary<string, WindowSearchProductsCriteria>();
-AddCriteriaToAllCriterias(NodeNames.Caption, NodeNames.Name, WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.String, true, true, 200);
-AddCriteriaToAllCriterias(NodeNames.Id, "product", WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.String, true, true, 100);
-AddCriteriaToAllCriterias(NodeNames.Summary, NodeNames.Summary, WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.Text, true, true, 350);
-AddCriteriaToAllCriterias(NodeNames.PackagingUnit, "product", WindowSearchProductsCriteria.CellTypes.PackagingUnit, NGProperty.PropertyTypes.String, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.Picture, NodeNames.Picture, WindowSearchProductsCriteria.CellTypes.ObjectUID, NGProperty.PropertyTypes.UID, true, true, 50);
-AddCriteriaToAllCriterias(NodeNames.BouquetItems, "product", WindowSearchProductsCriteria.CellTypes.BouquetItems, NGProperty.PropertyTypes.Array, true, false, 100);
-AddCriteriaToAllCriterias(NodeNames.Name, NodeNames.Name, WindowSearchProductsCriteria.CellTypes.Filename, NGProperty.PropertyTypes.String, true, true, 200);
-AddCriteriaToAllCriterias(NodeNames.Price, "product", WindowSearchProductsCriteria.CellTypes.Currency, NGProperty.PropertyTypes.Float, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.SalePrice, "product", WindowSearchProductsCriteria.CellTypes.Amount, NGProperty.PropertyTypes.String, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.SaleStart, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.DateTime, true, true, 125);
-AddCriteriaToAllCriterias(NodeNames.SaleEnd, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.DateTime, true, true, 125);
-AddCriteriaToAllCriterias(NodeNames.BasePrice, "product", WindowSearchProductsCriteria.CellTypes.BasePrice, NGProperty.PropertyTypes.Array, true, false, 100);
-AddCriteriaToAllCriterias(NodeNames.BulkPrices, "product", WindowSearchProductsCriteria.CellTypes.BulkPrices, NGProperty.PropertyTypes.Array, true, false, 200);
-AddCriteriaToAllCriterias(NodeNames.VatRate, "product", WindowSearchProductsCriteria.CellTypes.VatRate, NGProperty.PropertyTypes.Float, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.Weight, "product", WindowSearchProductsCriteria.CellTypes.Weight, NGProperty.PropertyTypes.Float, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.Active, "product", WindowSearchProductsCriteria.CellTypes.CheckBox, NGProperty.PropertyTypes.Bool , true, true, 50);
-AddCriteriaToAllCriterias(NodeNames.ActiveStart, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.DateTime, true, true, 125);
-AddCriteriaToAllCriterias(NodeNames.ActiveEnd, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.DateTime, true, true, 125);
-AddCriteriaToAllCriterias(NodeNames.Availability, "product", WindowSearchProductsCriteria.CellTypes.ComboBox, NGProperty.PropertyTypes.String, true, true, 170, Availabilities);
-AddCriteriaToAllCriterias(NodeNames.StockMode, "product", WindowSearchProductsCriteria.CellTypes.ComboBox, NGProperty.PropertyTypes.String, true, true, 170, StockModes);
-AddCriteriaToAllCriterias(NodeNames.OrderOutOfStock, "product", WindowSearchProductsCriteria.CellTypes.CheckBox, NGProperty.PropertyTypes.Bool, true, true, 50);
-AddCriteriaToAllCriterias(NodeNames.MinQuantity, "product", WindowSearchProductsCriteria.CellTypes.Int, NGProperty.PropertyTypes.Int, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.MaxQuantity, "product", WindowSearchProductsCriteria.CellTypes.Int, NGProperty.PropertyTypes.Int, true, true, 80);
-AddCriteriaToAllCriterias(NodeNames.Discountable, "product", WindowSearchProductsCriteria.CellTypes.CheckBox, NGProperty.PropertyTypes.Bool, true, true, 50);
-AddCriteriaToAllCriterias(NodeNames.Description, "product", WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.Array, true, false, 200);
-AddCriteriaToAllCriterias(NodeNames.Keywords, "product", WindowSearchProductsCriteria.CellTypes.Keywords, NGProperty.PropertyTypes.Array, true, false, 200);
-AddCriteriaToAllCriterias(NodeNames.CaptionFolder, "", WindowSearchProductsCriteria.CellTypes.Folder, NGProperty.PropertyTypes.String, true, false, 200);
-AddCriteriaToAllCriterias(NodeNames.ProductPageUID, "product", WindowSearchProductsCriteria.CellTypes.ObjectUID, NGProperty.PropertyTypes.UID, true, true, 50);
-AddCriteriaToAllCriterias(NodeNames.ProhibitedCountries, "product", WindowSearchProductsCriteria.CellTypes.ProhibitedCountries, NGProperty.PropertyTypes.Array, true, false, 100);
-AddCriteriaToAllCriterias(NodeNames.ProhibitedShippingMethods, "product", WindowSearchProductsCriteria.CellTypes.ProhibitedShippingMethods, NGProperty.PropertyTypes.Array, true, false, 100);
+AddCriteriaToAllCriterias(NodeNames.Caption, NodeNames.Name, WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.TypeString, true, true, 200);
+AddCriteriaToAllCriterias(NodeNames.Id, "product", WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.TypeString, true, true, 100);
+AddCriteriaToAllCriterias(NodeNames.Summary, NodeNames.Summary, WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.TypeText, true, true, 350);
+AddCriteriaToAllCriterias(NodeNames.PackagingUnit, "product", WindowSearchProductsCriteria.CellTypes.PackagingUnit, NGProperty.PropertyTypes.TypeString, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.Picture, NodeNames.Picture, WindowSearchProductsCriteria.CellTypes.ObjectUID, NGProperty.PropertyTypes.TypeUID, true, true, 50);
+AddCriteriaToAllCriterias(NodeNames.BouquetItems, "product", WindowSearchProductsCriteria.CellTypes.BouquetItems, NGProperty.PropertyTypes.TypeArray, true, false, 100);
+AddCriteriaToAllCriterias(NodeNames.Name, NodeNames.Name, WindowSearchProductsCriteria.CellTypes.Filename, NGProperty.PropertyTypes.TypeString, true, true, 200);
+AddCriteriaToAllCriterias(NodeNames.Price, "product", WindowSearchProductsCriteria.CellTypes.Currency, NGProperty.PropertyTypes.TypeFloat, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.SalePrice, "product", WindowSearchProductsCriteria.CellTypes.Amount, NGProperty.PropertyTypes.TypeString, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.SaleStart, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.TypeDateTime, true, true, 125);
+AddCriteriaToAllCriterias(NodeNames.SaleEnd, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.TypeDateTime, true, true, 125);
+AddCriteriaToAllCriterias(NodeNames.BasePrice, "product", WindowSearchProductsCriteria.CellTypes.BasePrice, NGProperty.PropertyTypes.TypeArray, true, false, 100);
+AddCriteriaToAllCriterias(NodeNames.BulkPrices, "product", WindowSearchProductsCriteria.CellTypes.BulkPrices, NGProperty.PropertyTypes.TypeArray, true, false, 200);
+AddCriteriaToAllCriterias(NodeNames.VatRate, "product", WindowSearchProductsCriteria.CellTypes.VatRate, NGProperty.PropertyTypes.TypeFloat, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.Weight, "product", WindowSearchProductsCriteria.CellTypes.Weight, NGProperty.PropertyTypes.TypeFloat, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.Active, "product", WindowSearchProductsCriteria.CellTypes.CheckBox, NGProperty.PropertyTypes.TypeBool , true, true, 50);
+AddCriteriaToAllCriterias(NodeNames.ActiveStart, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.TypeDateTime, true, true, 125);
+AddCriteriaToAllCriterias(NodeNames.ActiveEnd, "product", WindowSearchProductsCriteria.CellTypes.DateTime, NGProperty.PropertyTypes.TypeDateTime, true, true, 125);
+AddCriteriaToAllCriterias(NodeNames.Availability, "product", WindowSearchProductsCriteria.CellTypes.ComboBox, NGProperty.PropertyTypes.TypeString, true, true, 170, Availabilities);
+AddCriteriaToAllCriterias(NodeNames.StockMode, "product", WindowSearchProductsCriteria.CellTypes.ComboBox, NGProperty.PropertyTypes.TypeString, true, true, 170, StockModes);
+AddCriteriaToAllCriterias(NodeNames.OrderOutOfStock, "product", WindowSearchProductsCriteria.CellTypes.CheckBox, NGProperty.PropertyTypes.TypeBool, true, true, 50);
+AddCriteriaToAllCriterias(NodeNames.MinQuantity, "product", WindowSearchProductsCriteria.CellTypes.Int, NGProperty.PropertyTypes.TypeInt, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.MaxQuantity, "product", WindowSearchProductsCriteria.CellTypes.Int, NGProperty.PropertyTypes.TypeInt, true, true, 80);
+AddCriteriaToAllCriterias(NodeNames.Discountable, "product", WindowSearchProductsCriteria.CellTypes.CheckBox, NGProperty.PropertyTypes.TypeBool, true, true, 50);
+AddCriteriaToAllCriterias(NodeNames.Description, "product", WindowSearchProductsCriteria.CellTypes.TextBox, NGProperty.PropertyTypes.TypeArray, true, false, 200);
+AddCriteriaToAllCriterias(NodeNames.Keywords, "product", WindowSearchProductsCriteria.CellTypes.Keywords, NGProperty.PropertyTypes.TypeArray, true, false, 200);
+AddCriteriaToAllCriterias(NodeNames.CaptionFolder, "", WindowSearchProductsCriteria.CellTypes.Folder, NGProperty.PropertyTypes.TypeString, true, false, 200);
+AddCriteriaToAllCriterias(NodeNames.ProductPageUID, "product", WindowSearchProductsCriteria.CellTypes.ObjectUID, NGProperty.PropertyTypes.TypeUID, true, true, 50);
+AddCriteriaToAllCriterias(NodeNames.ProhibitedCountries, "product", WindowSearchProductsCriteria.CellTypes.ProhibitedCountries, NGProperty.PropertyTypes.TypeArray, true, false, 100);
+AddCriteriaToAllCriterias(NodeNames.ProhibitedShippingMethods, "product", WindowSearchProductsCriteria.CellTypes.ProhibitedShippingMethods, NGProperty.PropertyTypes.TypeArray, true, false, 100);
 foreach (NGAdvancedPropertyDefinitionCategory category in Session.SettingsShopController.Settings.AdvancedProperties)
 {
 foreach (NGAdvancedPropertyDefinition definition in category.Items)
@@ -1150,7 +1150,7 @@ private void RunQueue()
 // have been applied.
 if (cancelPending)
 {
-LoadState = NGObject.LoadStates.Canceling;
+LoadState = NGObject.LoadStates.Cancelled;
 DialogResult = true;
 return;
 }
@@ -1158,7 +1158,7 @@ return;
 // skipped ones are reported once, in a single message, before the dialog closes.
 if (pendingPatches.Count == 0)
 {
-LoadState = NGObject.LoadStates.Loaded;
+LoadState = NGObject.LoadStates.Normal;
 if (missigPermissions > 0)
 {
 MessageBox.Show(string.Format((string)Resources[missigPermissions == 1 ? "missingPermissionsOne" : "missingPermissions"], missigPermissions), Title, MessageBoxButton.OK, MessageBoxImage.Error);
@@ -1246,7 +1246,7 @@ RunQueue();
 }
 private void HandlePatchError(Exception exception)
 {
-LoadState = NGObject.LoadStates.SaveError;
+LoadState = NGObject.LoadStates.Error;
 // The shop rejected a value as a duplicate and offered an alternative for each colliding property.
 // The alternatives are written into the same patch and the patch is resent, so RunQueue is not
 // called here. If no colliding property is in the patch, the error falls through to the general
@@ -1306,10 +1306,10 @@ switch (criteria.CellType)
 case WindowSearchProductsCriteria.CellTypes.TextBox:
 case WindowSearchProductsCriteria.CellTypes.Filename:
 // String fields match by prefix. For example, "sho" is sent as "sho%" with Like. Text fields match
-// anywhere with Contains, without the wildcard.
+// anywhere with FullText, without the wildcard.
 if (criteria.Value != "")
 {
-if (criteria.PropertyType == NGProperty.PropertyTypes.String)
+if (criteria.PropertyType == NGProperty.PropertyTypes.TypeString)
 {
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
@@ -1320,12 +1320,12 @@ Comparison = NGPropertyCriteria.CompareOperators.Like
 }
 if (criteria.Value != "")
 {
-if (criteria.PropertyType == NGProperty.PropertyTypes.Text)
+if (criteria.PropertyType == NGProperty.PropertyTypes.TypeText)
 {
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
 Value = criteria.Value,
-Comparison = NGPropertyCriteria.CompareOperators.Contains
+Comparison = NGPropertyCriteria.CompareOperators.FullText
 });
 }
 }
@@ -1338,7 +1338,7 @@ if (criteria.Value == "1")
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
 Value = "",
-Comparison = NGPropertyCriteria.CompareOperators.NotEqual
+Comparison = NGPropertyCriteria.CompareOperators.IsNot
 });
 }
 if (criteria.Value == "0")
@@ -1346,7 +1346,7 @@ if (criteria.Value == "0")
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
 Value = "",
-Comparison = NGPropertyCriteria.CompareOperators.Equal
+Comparison = NGPropertyCriteria.CompareOperators.Is
 });
 }
 break;
@@ -1360,7 +1360,7 @@ if (criteria.Value != "")
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
 Value = criteria.Value,
-Comparison = NGPropertyCriteria.CompareOperators.Equal
+Comparison = NGPropertyCriteria.CompareOperators.Is
 });
 }
 break;
@@ -1382,7 +1382,7 @@ if (criteria.ValueTo != "")
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
 Value = criteria.ValueTo,
-Comparison = NGPropertyCriteria.CompareOperators.LessOrEqual
+Comparison = NGPropertyCriteria.CompareOperators.SmallerOrEqual
 });
 }
 break;
@@ -1410,7 +1410,7 @@ if (DateTime.TryParse(criteria.ValueTo, CultureInfo.CurrentCulture, DateTimeStyl
 searchCriteria.Filters.Add(new NGShopSearchProductsCriteriaFilter
 {
 Value = NG.DateTimeToString(to, true),
-Comparison = NGPropertyCriteria.CompareOperators.LessOrEqual
+Comparison = NGPropertyCriteria.CompareOperators.SmallerOrEqual
 });
 }
 }
@@ -1450,11 +1450,11 @@ this.result = result;
 dataGrid.ItemsSource = result;
 if (result.Count == 0)
 {
-LoadState = NGObject.LoadStates.LoadedNoData;
+LoadState = NGObject.LoadStates.NotFound;
 }
 else
 {
-LoadState = NGObject.LoadStates.Loaded;
+LoadState = NGObject.LoadStates.Normal;
 }
 UpdateItemCountLabel();
 }
@@ -1516,7 +1516,7 @@ WindowSearchProductsCriteria criteria = new WindowSearchProductsCriteria
 Caption = string.Format("{0} ({1})", definition.Caption, category.Caption),
 Name = name,
 Domain = "product",
-PropertyType = NGProperty.PropertyTypes.Array,
+PropertyType = NGProperty.PropertyTypes.TypeArray,
 AllowShowInResults = true,
 AllowShowInSearch = false,
 AdvancedPropertyDefinition = definition

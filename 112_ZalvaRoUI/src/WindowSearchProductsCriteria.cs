@@ -22,7 +22,7 @@ namespace ZalvaRo.UI {
 
 		public string Domain { get; set; } = "";
 
-		public NGProperty.PropertyTypes PropertyType { get; set; } = NGProperty.PropertyTypes.Text;
+		public NGProperty.PropertyTypes PropertyType { get; set; } = NGProperty.PropertyTypes.TypeText;
 
 		public int Width { get; set; } = 100;
 

@@ -119,9 +119,9 @@ namespace ZalvaRo.UI
 
 		private bool Validate()
 		{
-			// A Plus amount combined with no rounding is rejected with a "prices would not change"
+			// An empty amount (Keep) combined with no rounding is rejected with a "prices would not change"
 			// message.
-			if (textBoxAmount.Value.AmountType == NGAmount.AmountTypes.Plus)
+			if (textBoxAmount.Value.AmountType == NGAmount.AmountTypes.Keep)
 			{
 				if (radioButtonPriceAdjustmentNone.IsChecked.Value)
 				{

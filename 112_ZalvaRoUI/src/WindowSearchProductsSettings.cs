@@ -15,7 +15,7 @@ namespace ZalvaRo.UI
         /// The profiles are persisted as one verbose string, mapped to this property in the
         /// searchproducts domain.
         /// </summary>
-        [NGObjectMappedProperty("profiles", NGProperty.PropertyTypes.PT_VERBOSE, Domain = DomainSearchProducts, Localized = true)]
+        [NGObjectMappedProperty("profiles", NGProperty.PropertyTypes.TypeText, Domain = DomainSearchProducts, Localized = true)]
         public string ProfilesVerbose
         {
             get

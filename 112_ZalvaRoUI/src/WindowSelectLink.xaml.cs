@@ -112,7 +112,7 @@ namespace ZalvaRo.UI
 			// topic tabs and set their popup checkbox.
 			switch (link.LinkType)
 			{
-				case NGLink.LinkTypes.UriHttp:
+				case NGLink.LinkTypes.UriWWW:
 					WriteToControlsUriHttp();
 					break;
 				case NGLink.LinkTypes.UriMailTo:
@@ -127,10 +127,10 @@ namespace ZalvaRo.UI
 				case NGLink.LinkTypes.Topic:
 					WriteToControlsTopic(false);
 					break;
-				case NGLink.LinkTypes.PopupPage:
+				case NGLink.LinkTypes.PagePopup:
 					WriteToControlsPage(true);
 					break;
-				case NGLink.LinkTypes.PopupTopic:
+				case NGLink.LinkTypes.TopicPopup:
 					WriteToControlsTopic(true);
 					break;
 				case NGLink.LinkTypes.Download:
@@ -250,13 +250,13 @@ namespace ZalvaRo.UI
 			else if (tabItemPage.IsSelected)
 			{
 				link.ObjectUID = pageSelectorBig.ObjectUID;
-				link.LinkType = checkBoxPagePopup.IsChecked == true ? NGLink.LinkTypes.PopupPage : NGLink.LinkTypes.Page;
+				link.LinkType = checkBoxPagePopup.IsChecked == true ? NGLink.LinkTypes.PagePopup : NGLink.LinkTypes.Page;
 			}
 
 			else if (tabItemTopic.IsSelected)
 			{
 				link.ObjectUID = topicSelectorBig.ObjectUID;
-				link.LinkType = checkBoxTopicPopup.IsChecked == true ? NGLink.LinkTypes.PopupTopic : NGLink.LinkTypes.Topic;
+				link.LinkType = checkBoxTopicPopup.IsChecked == true ? NGLink.LinkTypes.TopicPopup : NGLink.LinkTypes.Topic;
 			}
 
 			else if (tabItemDownload.IsSelected)

@@ -100,9 +100,9 @@ namespace ZalvaRo.UI
 
         private void listBoxItems_LoadStateChanged(NGObject.LoadStates loadState)
         {
-            buttonOK.IsEnabled = loadState == NGObject.LoadStates.Ready;
+            buttonOK.IsEnabled = loadState == NGObject.LoadStates.Normal;
             // Preselects only after loading and only if the user has not already picked something.
-            if(loadState == NGObject.LoadStates.Ready && listBoxItems.innerListBox.SelectedItem == null)
+            if(loadState == NGObject.LoadStates.Normal && listBoxItems.innerListBox.SelectedItem == null)
                 WriteToControls();
         }
 

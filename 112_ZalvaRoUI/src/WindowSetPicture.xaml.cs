@@ -65,7 +65,7 @@ namespace ZalvaRo.UI
 				else
 				{
 					loadStateChrome.Visibility = Visibility.Collapsed;
-					loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+					loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 					stackPanelAccept.IsEnabled = true;
 					this.Cursor = null;
 				}

@@ -49,10 +49,10 @@ namespace ZalvaRo.UI {
 				// cannot close or save twice while the save is pending.
 				this.LoadState = NGObject.LoadStates.Saving;
 				this.Session.FolderController.QueueSave(this.parentTopic, true, false, false, (s) => {
-					this.LoadState = NGObject.LoadStates.Active;
+					this.LoadState = NGObject.LoadStates.Normal;
 					DialogResult = true;
 				}, (x) => {
-					this.LoadState = NGObject.LoadStates.Active;
+					this.LoadState = NGObject.LoadStates.Normal;
 					NGUI.HandleException(x);
 					DialogResult = false;
 				});

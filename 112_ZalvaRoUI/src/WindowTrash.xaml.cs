@@ -66,7 +66,7 @@ namespace ZalvaRo.UI
                         progressBarProgress.IsIndeterminate = false;
                         Cursor = Cursors.AppStarting;
                         break;
-                    case NGObject.LoadStates.LoadingFailedLocked:
+                    case NGObject.LoadStates.AccessDenied:
                         // A lock or denial is final for this dialog: OK is disabled and only
                         // Cancel remains. Cancel is not re-enabled here, so if CancelOperation
                         // disabled it earlier it stays disabled.
@@ -173,7 +173,7 @@ namespace ZalvaRo.UI
                     imageDelete.Source = NGUI.FindImageInRessources("/48x48/Trash.png");
                     // Resets the buttons and cursor before a load starts. For the non-recursive
                     // path this is the only state set before OnLoadSuccess.
-                    LoadState = NGObject.LoadStates.Unloaded;
+                    LoadState = NGObject.LoadStates.NotInitialized;
                     if (uidToDelete != "")
                     {
                         //resolve the uid to get the objects
@@ -192,7 +192,7 @@ namespace ZalvaRo.UI
                     break;
                 case DeleteModes.Delete:
                     imageDelete.Source = NGUI.FindImageInRessources("/48x48/Delete.png");
-                    LoadState = NGObject.LoadStates.Unloaded;
+                    LoadState = NGObject.LoadStates.NotInitialized;
                     if (uidToDelete != "")
                     {
                         //resolve the uid to get the objects
@@ -209,7 +209,7 @@ namespace ZalvaRo.UI
                     break;
                 case DeleteModes.EmptyTash:
                     imageDelete.Source = NGUI.FindImageInRessources("/48x48/TrashEmpty.png");
-                    LoadState = NGObject.LoadStates.Unloaded;
+                    LoadState = NGObject.LoadStates.NotInitialized;
                     // StartLoad is called with the EmptyTash flag set, so the fetch gathers the
                     // trash contents, not children of the given list.
                     StartLoad();
@@ -219,7 +219,7 @@ namespace ZalvaRo.UI
                     // UnTrash skips the load and lock check: it shows the count of the given items
                     // and is ready for OK at once.
                     SetProgressLoading(objectsToDelete.Count);
-                    LoadState = NGObject.LoadStates.LoadComplete;
+                    LoadState = NGObject.LoadStates.Normal;
                     break;
             }
         }
@@ -240,7 +240,7 @@ namespace ZalvaRo.UI
                     // loaded by the call but not added to the list.
                     objectsToDelete = new List<NGObjectNamed>();
                     objectsToDelete.Add(r.Paragraph);
-                    LoadState = NGObject.LoadStates.LoadComplete;
+                    LoadState = NGObject.LoadStates.Normal;
                     SetOperationStateCaption("Confirm");
                     // The resolved uid always gives exactly one object, so the loading count is 1.
                     SetProgressLoading(1);
@@ -350,14 +350,14 @@ namespace ZalvaRo.UI
         /// </summary>
         private void OnDeleteSuccess(List<List<NGObjectChange>> result)
         {
-            LoadState = NGObject.LoadStates.LoadComplete;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
 
         private void OnDeleteSuccess(List<NGObjectChange> result)
         {
-            LoadState = NGObject.LoadStates.LoadComplete;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
@@ -379,7 +379,7 @@ namespace ZalvaRo.UI
             }
 
             SetProgressLoading(loadedObjects.Count);
-            LoadState = NGObject.LoadStates.LoadComplete;
+            LoadState = NGObject.LoadStates.Normal;
             // Starts the operation now if OK was pressed during loading; otherwise the dialog
             // waits for OK.
             if (okClicked)
@@ -390,7 +390,7 @@ namespace ZalvaRo.UI
 
         private void OnCancelled()
         {
-            LoadState = NGObject.LoadStates.Unloaded;
+            LoadState = NGObject.LoadStates.NotInitialized;
             DialogResult = false;
         }
 
@@ -402,7 +402,7 @@ namespace ZalvaRo.UI
             var lockedException = ex as NGRestAccessDeniedException;
             if (lockedException != null)
             {
-                LoadState = NGObject.LoadStates.LoadingFailedLocked;
+                LoadState = NGObject.LoadStates.AccessDenied;
                 if (lockedException.LockedObject == null)
                 {
                     textBlockConfirm.Text = (string)FindResource("AccessDenied");
@@ -429,7 +429,7 @@ namespace ZalvaRo.UI
                     else
                         textBlockConfirm.Text = string.Format((string)FindResource("Locked"), NGUI.Unnamed(((NGObjectNamed)(NGObject)e.LockedObject).DisplayName));
                     System.Media.SystemSounds.Hand.Play();
-                    LoadState = NGObject.LoadStates.LoadingFailedLocked;
+                    LoadState = NGObject.LoadStates.AccessDenied;
                 }
                 else
                 {
@@ -440,26 +440,26 @@ namespace ZalvaRo.UI
                     {
                         if (ex is NGRestNotFoundException)
                         {
-                            LoadState = NGObject.LoadStates.LoadingFailedLocked;
+                            LoadState = NGObject.LoadStates.AccessDenied;
                             textBlockConfirm.Text = findResourceString("ParentDeleted");
                             System.Media.SystemSounds.Hand.Play();
                         }
                         else if (ex is NGRestInTrashException)
                         {
-                            LoadState = NGObject.LoadStates.LoadingFailedLocked;
+                            LoadState = NGObject.LoadStates.AccessDenied;
                             textBlockConfirm.Text = findResourceString("ParentInTrash");
                             System.Media.SystemSounds.Hand.Play();
                         }
                         else
                         {
-                            LoadState = NGObject.LoadStates.LoadingFailed;
+                            LoadState = NGObject.LoadStates.Error;
                             NGUI.HandleException(ex, this);
                             DialogResult = false;
                         }
                     }
                     else
                     {
-                        LoadState = NGObject.LoadStates.LoadingFailed;
+                        LoadState = NGObject.LoadStates.Error;
                         NGUI.HandleException(ex, this);
                         DialogResult = false;
                     }
@@ -639,7 +639,7 @@ namespace ZalvaRo.UI
             // is still running.
             okClicked = true;
             buttonOK.IsEnabled = false;
-            if (LoadState == NGObject.LoadStates.LoadComplete)
+            if (LoadState == NGObject.LoadStates.Normal)
             {
                 StartDelete();
             }
@@ -649,7 +649,7 @@ namespace ZalvaRo.UI
         {
             // When nothing is running the dialog closes at once; otherwise cancel waits for the
             // operation to stop.
-            if (loadState == NGObject.LoadStates.LoadComplete)
+            if (loadState == NGObject.LoadStates.Normal)
             {
                 DialogResult = false;
             }

@@ -1,4 +1,4 @@
-using NGShadow;
+using static ZalvaRo.NGShadow;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -65,7 +65,7 @@ namespace ZalvaRo.UI
             {
                 loadStateChrome.LoadState = value;
 
-                loadStateChrome.Visibility = NGUI.BoolToVisibilty(loadStateChrome.LoadState != NGObject.LoadStates.Loaded); 
+                loadStateChrome.Visibility = NGUI.BoolToVisibilty(loadStateChrome.LoadState != NGObject.LoadStates.Normal); 
             }
         }
 
@@ -122,7 +122,7 @@ namespace ZalvaRo.UI
 
             if (Session != null && RealmMemberships != null)
             {
-                Session.RealmController.QueueLoadAll(HandleLoadSuccess, HandleLoadError);
+                Session.RealmController.QueueLoadAll(HandleLoadSuccess, HandleLoadError, false);
             }
         }
 
@@ -148,7 +148,7 @@ namespace ZalvaRo.UI
                 Items.Add(newItem);
             }
 
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace ZalvaRo.UI
 
             mainGrid.DataContext = this;
 
-            LoadState = NGObject.LoadStates.Initial;
+            LoadState = NGObject.LoadStates.NotInitialized;
         }
 
         private void CommandBindingEdit_Executed(object sender, ExecutedRoutedEventArgs e)

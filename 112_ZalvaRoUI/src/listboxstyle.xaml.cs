@@ -232,7 +232,7 @@ namespace ZalvaRo.UI
                     // update the selection once we are loaded
                     UpdateSelectedUID();
 
-                    LoadState = NGObject.LoadStates.Loaded;
+                    LoadState = NGObject.LoadStates.Normal;
                 },
                     x =>
                     {

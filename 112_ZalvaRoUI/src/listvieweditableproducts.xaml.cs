@@ -1,5 +1,3 @@
-using ZalvaRo.Connector;
-using ZalvaRo.Connector.Mapping;
 using System.Collections.Generic;
 using System.Media;
 using System.Windows;
@@ -174,15 +172,15 @@ namespace ZalvaRo.UI {
 				// the switch does not list.
 				loadStateChrome.LoadState = value;
 				switch(value) {
-				case NGObject.LoadStates.LOADED:
-					loadStateChrome.LoadState = NGObject.LoadStates.LOADED;
+				case NGObject.LoadStates.Normal:
+					loadStateChrome.LoadState = NGObject.LoadStates.Normal;
 					buttonDelete.IsEnabled = true;
 					buttonProperties.IsEnabled = true;
 					ContextMenuService.SetIsEnabled(innerListBox, true);
 					break;
-				case NGObject.LoadStates.NOT_LOADED:
-				case NGObject.LoadStates.PARTIALLY_LOADED:
-				case NGObject.LoadStates.LOAD_ERROR:
+				case NGObject.LoadStates.NotInitialized:
+				case NGObject.LoadStates.Loading:
+				case NGObject.LoadStates.Error:
 					// Any state short of fully loaded turns off delete, edit and the context menu,
 					// so no command runs against a half-loaded list.
 					buttonDelete.IsEnabled = false;
@@ -259,7 +257,7 @@ namespace ZalvaRo.UI {
 
 		private void DeleteProducts(List<NGObjectNamed> files, bool trashOnly) {
 			// The "products" resource gives the item kind shown in the delete dialog.
-			WindowTrash.Delete(Session, files, trashOnly ? WindowTrash.DeleteModes.TRASH : WindowTrash.DeleteModes.DELETE, false, (string)FindResource("products"));
+			WindowTrash.Delete(Session, files, trashOnly ? WindowTrash.DeleteModes.Trash : WindowTrash.DeleteModes.Delete, false, (string)FindResource("products"));
 		}
 
 		private void Refresh() {
@@ -289,10 +287,10 @@ namespace ZalvaRo.UI {
 			if(product != null) {
 				// An edit needs the EDIT permission on the selected product itself, not on the
 				// folder.
-				if(product.Permissions[NGObject.GrantAction.EDIT]) {
+				if(product.Permissions[NGObject.GrantAction.Modify]) {
 					WindowEditProduct.EditProduct(product, Session, this);
 				} else {
-					NGUI.HandleAccessDenied(NGObject.GrantAction.EDIT, this);
+					NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 				}
 			}
 		}
@@ -303,18 +301,18 @@ namespace ZalvaRo.UI {
 			if(innerListBox.SelectedItems.Count == 1) {
 				NGProduct product = innerListBox.SelectedItem as NGProduct;
 				if(product != null) {
-					if(product.Permissions[NGObject.GrantAction.EDIT]) {
+					if(product.Permissions[NGObject.GrantAction.Modify]) {
 						WindowEditStock.Show(product, Session, this);
 					} else {
-						NGUI.HandleAccessDenied(NGObject.GrantAction.EDIT, this);
+						NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 					}
 				}
 			} else if(innerListBox.SelectedItems.Count > 1) {
 				List<NGProduct> products = NGUI.GetSelectedItems<NGProduct>(innerListBox);
 				foreach(NGProduct product in products) {
 					// One product without EDIT stops the whole bulk edit before any window opens.
-					if(!product.Permissions[NGObject.GrantAction.EDIT]) {
-						NGUI.HandleAccessDenied(NGObject.GrantAction.EDIT, this);
+					if(!product.Permissions[NGObject.GrantAction.Modify]) {
+						NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 						return;
 					}
 				}
@@ -505,8 +503,8 @@ namespace ZalvaRo.UI {
 		private void AddProduct() {
 			// Adding needs ADD on the folder; without it the user is told and no product is
 			// created.
-			if(!ParentFolder.Permissions[NGObject.GrantAction.ADD]) {
-				NGUI.HandleAccessDenied(NGObject.GrantAction.ADD);
+			if(!ParentFolder.Permissions[NGObject.GrantAction.Add]) {
+				NGUI.HandleAccessDenied(NGObject.GrantAction.Add);
 				return;
 			}
 			NGProduct newProduct = new NGProduct {
@@ -519,11 +517,11 @@ namespace ZalvaRo.UI {
 			};
 			// The new product copies the folder's five permissions, so the checks made while it is
 			// edited match the folder.
-			newProduct.Permissions[NGObject.GrantAction.ADD] = ParentFolder.Permissions[NGObject.GrantAction.ADD];
-			newProduct.Permissions[NGObject.GrantAction.DELETE] = ParentFolder.Permissions[NGObject.GrantAction.DELETE];
-			newProduct.Permissions[NGObject.GrantAction.EDIT] = ParentFolder.Permissions[NGObject.GrantAction.EDIT];
-			newProduct.Permissions[NGObject.GrantAction.MOVE] = ParentFolder.Permissions[NGObject.GrantAction.MOVE];
-			newProduct.Permissions[NGObject.GrantAction.READ] = ParentFolder.Permissions[NGObject.GrantAction.READ];
+			newProduct.Permissions[NGObject.GrantAction.Add] = ParentFolder.Permissions[NGObject.GrantAction.Add];
+			newProduct.Permissions[NGObject.GrantAction.Delete] = ParentFolder.Permissions[NGObject.GrantAction.Delete];
+			newProduct.Permissions[NGObject.GrantAction.Modify] = ParentFolder.Permissions[NGObject.GrantAction.Modify];
+			newProduct.Permissions[NGObject.GrantAction.Admin] = ParentFolder.Permissions[NGObject.GrantAction.Admin];
+			newProduct.Permissions[NGObject.GrantAction.View] = ParentFolder.Permissions[NGObject.GrantAction.View];
 			// The product is added to the shared list only when the editor does not return null,
 			// so a cancelled dialog leaves the list as it was.
 			if(WindowEditProduct.EditProduct(newProduct, Session) != null) {

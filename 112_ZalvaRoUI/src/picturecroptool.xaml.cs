@@ -46,7 +46,7 @@ namespace ZalvaRo.UI
 
         public static readonly DependencyProperty CropRatioProperty =
             DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(PictureCropTool),
-            new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Square));
+            new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio1by1));
 
         [Category("Common Properties")]
         public NGFileData Picture
@@ -85,7 +85,7 @@ namespace ZalvaRo.UI
             {
                 // On a failed or missing load the old image is cleared so a stale picture never
                 // shows under the error chrome.
-                if (value == NGObject.LoadStates.Missing || value == NGObject.LoadStates.Errored)
+                if (value == NGObject.LoadStates.NotFound || value == NGObject.LoadStates.Error)
                     cropTool.Source = null;
 
                 loadStateChrome.LoadState = value;
@@ -120,8 +120,8 @@ namespace ZalvaRo.UI
             settings.Clear();
             foreach (NGPicture.CropSetting.CropRatios cr in Enum.GetValues(typeof(NGPicture.CropSetting.CropRatios)))
             {
-                // A Left of -1 marks a ratio with no crop. The Null ratio is never exported.
-                if (cr != NGPicture.CropSetting.CropRatios.Null && CropSettings[cr].Left != -1)
+                // A Left of -1 marks a ratio with no crop. The RatioUnknown ratio is never exported.
+                if (cr != NGPicture.CropSetting.CropRatios.RatioUnknown && CropSettings[cr].Left != -1)
                 {
                     settings.Add(cr, CropSettings[cr]);
                 }
@@ -154,11 +154,11 @@ namespace ZalvaRo.UI
                 // one finishing later can overwrite Source.
                 Session.PictureController.QueueGetImage(Picture, new NGQueuedTask.SuccessDelegate<BitmapImage>((BitmapImage r) =>
                     {
-                        LoadState = NGObject.LoadStates.OK;
+                        LoadState = NGObject.LoadStates.Normal;
                         this.cropTool.Source = r;
                     }), new NGQueuedTask.ErrorDelegate((Exception x) =>
                     {
-                        LoadState = NGObject.LoadStates.Errored;
+                        LoadState = NGObject.LoadStates.Error;
                         // Set after LoadState so the chrome shows the exception that belongs to
                         // this error.
                         loadStateChrome.LoadExpection = x;
@@ -166,7 +166,7 @@ namespace ZalvaRo.UI
             }
             else
             {
-                LoadState = NGObject.LoadStates.NotLoaded;
+                LoadState = NGObject.LoadStates.NotInitialized;
                 this.cropTool.Source = null;
             }
         }

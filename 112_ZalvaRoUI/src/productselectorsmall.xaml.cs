@@ -87,7 +87,7 @@ namespace ZalvaRo.UI
 			set { SetValue(SelectedProductProperty, value); }
 		}
 
-		NGObject.LoadStates loadState = NGObject.LoadStates.Uninitialized;
+		NGObject.LoadStates loadState = NGObject.LoadStates.NotInitialized;
 		/// <summary>
 		/// Exactly one of the five state views is visible for each load state. The command requery
 		/// at the end is needed because Edit's CanExecute depends on SelectedProduct, which changes
@@ -101,7 +101,7 @@ namespace ZalvaRo.UI
 				loadState = value;
 				switch(loadState)
 				{
-					case NGObject.LoadStates.Uninitialized:
+					case NGObject.LoadStates.NotInitialized:
 						gridProduct.Visibility = Visibility.Hidden;
 						textBlockNotInitialized.Visibility = Visibility.Visible;
 						waitLabel.Visibility = Visibility.Hidden;
@@ -109,7 +109,7 @@ namespace ZalvaRo.UI
 						labelError.Visibility = Visibility.Hidden;
 						break;
 
-					case NGObject.LoadStates.Initialized:
+					case NGObject.LoadStates.Normal:
 						gridProduct.Visibility = Visibility.Visible;
 						textBlockNotInitialized.Visibility = Visibility.Hidden;
 						waitLabel.Visibility = Visibility.Hidden;
@@ -160,7 +160,7 @@ namespace ZalvaRo.UI
 		public ProductSelectorSmall()
 		{
 			InitializeComponent();
-			LoadState = NGObject.LoadStates.Uninitialized;
+			LoadState = NGObject.LoadStates.NotInitialized;
 			CaptionNoneSelected = (string)Resources["notSelected"];
 		}
 
@@ -179,12 +179,12 @@ namespace ZalvaRo.UI
 					(r) =>
 					{
 						SelectedProduct = r.Item;
-						LoadState = NGObject.LoadStates.Initialized;
+						LoadState = NGObject.LoadStates.Normal;
 					},
 					HandleError);
 			}
 			else
-				LoadState = NGObject.LoadStates.Uninitialized;
+				LoadState = NGObject.LoadStates.NotInitialized;
 		}
 
 		/// <summary>
@@ -218,10 +218,10 @@ namespace ZalvaRo.UI
 		{
 			if (SelectedProduct != null)
 			{
-				if (SelectedProduct.Permissions[NGObject.GrantAction.Edit])
+				if (SelectedProduct.Permissions[NGObject.GrantAction.Modify])
 					WindowEditProduct.EditProduct(SelectedProduct, Session, this);
 				else
-					NGUI.HandleAccessDenied(NGObject.GrantAction.Edit, this);
+					NGUI.HandleAccessDenied(NGObject.GrantAction.Modify, this);
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using ZalvaRo.Server.XApp;
 
 
 namespace ZalvaRo.UI;

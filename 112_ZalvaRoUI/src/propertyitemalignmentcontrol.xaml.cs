@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ZalvaRo.Server.XApp;
 
 namespace ZalvaRo.UI;
 

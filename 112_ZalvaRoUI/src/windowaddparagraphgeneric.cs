@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
-using ZalvaRo.Connector;
 
 namespace ZalvaRo.UI
 {
@@ -116,7 +115,7 @@ namespace ZalvaRo.UI
         {
             // Any state other than Saving re-enables the buttons, so the user can retry or cancel
             // after the error is shown.
-            LoadState = NGObject.LoadStates.SaveError;
+            LoadState = NGObject.LoadStates.Error;
             NGUI.HandleException(ex, this);
         }
 

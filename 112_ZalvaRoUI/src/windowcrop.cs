@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
-using ZalvaRo.Connector;
 
 namespace ZalvaRo.UI
 {
@@ -10,9 +9,9 @@ namespace ZalvaRo.UI
 		public static readonly DependencyProperty SessionProperty = DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowCrop), new UIPropertyMetadata(null));
 		public static readonly DependencyProperty PictureProperty = DependencyProperty.Register("Picture", typeof(NGPicture), typeof(WindowCrop), new UIPropertyMetadata(null));
 		/// <summary>
-		/// Landscape is only the default; the constructor always overwrites CropRatio.
+		/// 4:3 is only the default; the constructor always overwrites CropRatio.
 		/// </summary>
-		public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(WindowCrop), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Landscape));
+		public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(WindowCrop), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio4by3));
         public static readonly DependencyProperty ShowAllRatiosProperty = DependencyProperty.Register("ShowAllRatios", typeof(bool), typeof(WindowCrop), new UIPropertyMetadata(true));
 
         public NGSession Session
@@ -131,7 +130,7 @@ namespace ZalvaRo.UI
 
 		private void OnSaveError(System.Exception ex)
 		{
-			LoadState = NGObject.LoadStates.SaveError;
+			LoadState = NGObject.LoadStates.Error;
 			NGUI.HandleException(ex, this);
 		}
 
@@ -141,7 +140,7 @@ namespace ZalvaRo.UI
             // unsaved crop.
             Picture.OnCropChanged();
             // Resets the busy state before closing so the buttons and cursor are restored.
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
 		}
 

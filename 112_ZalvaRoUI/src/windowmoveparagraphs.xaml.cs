@@ -29,7 +29,7 @@ namespace ZalvaRo.UI {
     private NGObject.LoadStates loadState;
     /// <summary>
     /// Setting the load state also switches the controls. Loading hides the selector, shows
-    /// progress and allows Cancel only. Unloading also disables Cancel, so a cancel request is made
+    /// progress and allows Cancel only. Cancelled also disables Cancel, so a cancel request is made
     /// only once. Any other state brings back the normal layout for the current mode.
     /// </summary>
     private NGObject.LoadStates LoadState {
@@ -47,7 +47,7 @@ namespace ZalvaRo.UI {
             Height = 300;
             break;
 
-          case NGObject.LoadStates.Unloading:
+          case NGObject.LoadStates.Cancelled:
             paragraphStreamSelector.Visibility = Visibility.Collapsed;
             progressbarProgress.Visibility = Visibility.Visible;
             textBlockProgress.Visibility = Visibility.Visible;
@@ -196,7 +196,7 @@ namespace ZalvaRo.UI {
     private void HandleLoadAllParagraphsSuccess(NGItemList<NGPluginParagraph> result) {
       // Copy or move the paragraphs to the paragraph stream we're moving to.
       resolveInfo.AlwaysThisWay = false;
-      resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Unknown;
+      resolveInfo.ResolveMode = NGDuplicateItemProblem.ResolveModes.Keep;
       if (paragraphsToMove.Count > 0) {
         if (copyMode) {
           Session.ParagraphController.QueueCopyParagraphs(paragraphsToMove, paragraphStreamToMoveTo, HandleCopySuccess, HandleError, HandleCancel, HandleProgress);
@@ -213,7 +213,7 @@ namespace ZalvaRo.UI {
     }
 
     private void HandleCancel() {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       DialogResult = false;
     }
 
@@ -224,10 +224,10 @@ namespace ZalvaRo.UI {
     private void HandleProgress(int progressPercent, object progressObject, ref bool cancel) {
       NGObjectNamed objectNamed = (NGObjectNamed) progressObject;
       progressbarProgress.Value = progressPercent;
-      textBlockProgress.Text = string.Format(GetResource("Running"), objectNamed.DisplayName.Unnamed());
-      // Cancelling is cooperative. Cancel only sets the state to Unloading, and the request
+      textBlockProgress.Text = string.Format(GetResource("Running"), NGUI.Unnamed(objectNamed.DisplayName));
+      // Cancelling is cooperative. Cancel only sets the state to Cancelled, and the request
       // reaches the controller at the next progress callback.
-      if (LoadState == NGObject.LoadStates.Unloading) cancel = true;
+      if (LoadState == NGObject.LoadStates.Cancelled) cancel = true;
     }
 
     /// <summary>
@@ -236,7 +236,7 @@ namespace ZalvaRo.UI {
     /// </summary>
     private void HandleProblem(ref object o, ref bool c) {
       NGDuplicateItemProblem p = (NGDuplicateItemProblem) o;
-      resolveInfo.ObjectName = p.CollidingObject.DisplayName.Unnamed();
+      resolveInfo.ObjectName = NGUI.Unnamed(p.CollidingObject.DisplayName);
       if (WindowResolveCollision.Show(resolveInfo, this)) p.ResolveMode = resolveInfo.ResolveMode;
       else c = true;
     }
@@ -328,12 +328,12 @@ namespace ZalvaRo.UI {
     }
 
     private void HandleSaveCurrentParagraphStream(NGObjectChange result) {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       DialogResult = true;
     }
 
     private void OnMoveSuccess(List<NGObjectChange> result) {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       DialogResult = true;
     }
 
@@ -354,13 +354,13 @@ namespace ZalvaRo.UI {
           textBlockDescription.Text = GetResource("SelectNone");
           break;
         case 1:
-          textBlockDescription.Text = string.Format(GetResource("SelectOne"), paragraphsToMove[0].DisplayName.Unnamed());
+          textBlockDescription.Text = string.Format(GetResource("SelectOne"), NGUI.Unnamed(paragraphsToMove[0].DisplayName));
           break;
         case 2:
-          textBlockDescription.Text = string.Format(GetResource("SelectTwo"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove[1].DisplayName.Unnamed());
+          textBlockDescription.Text = string.Format(GetResource("SelectTwo"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), NGUI.Unnamed(paragraphsToMove[1].DisplayName));
           break;
         default:
-          textBlockDescription.Text = string.Format(GetResource("SelectMore"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove.Count - 1);
+          textBlockDescription.Text = string.Format(GetResource("SelectMore"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), paragraphsToMove.Count - 1);
           break;
         }
         // Preselects the current stream in the selector.
@@ -369,16 +369,16 @@ namespace ZalvaRo.UI {
       else {
         switch (paragraphsToMove.Count) {
         case 0:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmNone"), newParentParagraphStream.DisplayName.Unnamed());
+          textBlockDescription.Text = string.Format(GetResource("ConfirmNone"), NGUI.Unnamed(newParentParagraphStream.DisplayName));
           break;
         case 1:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmOne"), paragraphsToMove[0].DisplayName.Unnamed(), newParentParagraphStream.DisplayName);
+          textBlockDescription.Text = string.Format(GetResource("ConfirmOne"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), newParentParagraphStream.DisplayName);
           break;
         case 2:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmTwo"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove[1].DisplayName.Unnamed(), newParentParagraphStream.DisplayName);
+          textBlockDescription.Text = string.Format(GetResource("ConfirmTwo"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), NGUI.Unnamed(paragraphsToMove[1].DisplayName), newParentParagraphStream.DisplayName);
           break;
         default:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmMore"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove.Count - 1, newParentParagraphStream.DisplayName);
+          textBlockDescription.Text = string.Format(GetResource("ConfirmMore"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), paragraphsToMove.Count - 1, newParentParagraphStream.DisplayName);
           break;
         }
       }
@@ -386,7 +386,7 @@ namespace ZalvaRo.UI {
       Title = GetResource("Title");
       textBlockTitle.Text = GetResource("Title");
 
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
     }
 
     private void CommandBindingHelp_Executed(object sender, ExecutedRoutedEventArgs e) {
@@ -407,9 +407,9 @@ namespace ZalvaRo.UI {
     private void buttonCancel_Click(object sender, RoutedEventArgs e) {
       switch (LoadState) {
       case NGObject.LoadStates.Loading:
-        LoadState = NGObject.LoadStates.Unloading;
+        LoadState = NGObject.LoadStates.Cancelled;
         return;
-      case NGObject.LoadStates.Unloading:
+      case NGObject.LoadStates.Cancelled:
         return;
       default:
         this.DialogResult = false;
@@ -426,7 +426,7 @@ namespace ZalvaRo.UI {
     }
 
     /// <summary>
-    /// While Loading, the close is blocked so the queued operations can finish or cancel. Unloading
+    /// While Loading, the close is blocked so the queued operations can finish or cancel. Cancelled
     /// is not blocked here.
     /// </summary>
     private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {

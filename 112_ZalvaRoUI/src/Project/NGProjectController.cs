@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Xml.Linq;
 using System.Security.Cryptography;
 using System.IO;
-using System.Runtime.Remoting.Messaging;
 using System.IO.Packaging;
 using ZalvaRo.UI.Project;
 

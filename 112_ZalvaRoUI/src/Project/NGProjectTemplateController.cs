@@ -74,7 +74,7 @@ namespace ZalvaRo.UI.Project
         
             // Insert blank template
 
-            Templates.Add(new NGProjectTemplate { Caption = LanguageResources.Instance["BlankCaption"], Summary=LanguageResources.Instance["BlankSummary"],Id="",Preview="",PreviewBig="",Location="" });
+            Templates.Add(new NGProjectTemplate { Caption = (string)LanguageResources.Instance["BlankCaption"], Summary=(string)LanguageResources.Instance["BlankSummary"],Id="",Preview="",PreviewBig="",Location="" });
             
             // A missing folder is not an error; the list then holds only the blank template.
             if (Directory.Exists(path))

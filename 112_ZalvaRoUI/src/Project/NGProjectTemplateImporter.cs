@@ -197,7 +197,7 @@ namespace ZalvaRo.UI.Project
             objectController.UpdateFileStateLocalCache(projectObject);
             foreach (NGProperty property in projectObject.Properties)
             {
-                if (property.Type == NGProperty.PropertyTypes.File && property.ValueFile != "")
+                if (property.Type == NGProperty.PropertyTypes.TypeFile && property.ValueFile != "")
                 {
                     // Find relationship
                     PackageRelationship relationShip = GetAssetRelationShip(projectObject.ObjectUID, property.Name, property.Index);
@@ -218,10 +218,10 @@ namespace ZalvaRo.UI.Project
 
 
                     // Check file state
-                    if (property.FileData.StateServer != NGFileData.States.SameDate)
+                    if (property.FileData.StateServer != NGFileData.States.Complete)
                     {
                         // Check local cach
-                        if (property.FileData.StateLocalCache != NGFileData.States.SameDate)
+                        if (property.FileData.StateLocalCache != NGFileData.States.Complete)
                         {
                             // Write file
                             string fileName = NG.CombinePathsWindows(session.ProjectCacheFolder, property.FileData.PathWindows, property.FileData.Filename);
@@ -233,7 +233,7 @@ namespace ZalvaRo.UI.Project
                                 throw new Exception(String.Format("File {0}.{1}.{2} is outside the project cache folder", projectObject.ObjectUID, property.Name, property.Index));
                             }
                             // An existing cache file is kept as it is and not overwritten, and it
-                            // is still marked SameDate.
+                            // is still marked Complete.
                             if (!File.Exists(fileName))
                             {
                                 NG.CreateObjectStoreFolder(property.FileData.PathWindows, session);
@@ -246,7 +246,7 @@ namespace ZalvaRo.UI.Project
                                 }
 
                             }
-                            property.FileData.StateLocalCache = NGFileData.States.SameDate;
+                            property.FileData.StateLocalCache = NGFileData.States.Complete;
                         }
                         objectController.UploadFile(projectObject, property.FileData, null);
                     }
@@ -307,7 +307,7 @@ namespace ZalvaRo.UI.Project
         /// </summary>
         private void Install()
         {
-            NGRestInstall.Install(SystemPassword, NGRestInstall.InstallLevels.System, true, true, ServerURL);
+            NGRestInstall.Install(SystemPassword, NGRestInstall.InstallLevels.RootOnly, true, true, ServerURL);
         }
 
         /// <summary>
