@@ -3,7 +3,6 @@ using System.Windows;
 using ZalvaRo;
 using ZalvaRo.UI;
 using System.Reflection;
-using ZalvaRo.UI.NGXml;
 using System.Xml.Linq;
 using System.Windows.Shell;
 using ZalvaRo.UI.Project;

@@ -575,7 +575,7 @@ namespace TalnoLin
         /// </summary>
         private void NavigateToPage(string objectUID, string query, string hash, Action success, NGQueuedTask.ErrorDelegate error)
         {
-            Session.PageController.QueueLoadAncestorsAndItem(objectUID, delegate(NGPageController.LoadAncestorsAndItemResult r)
+            Session.PageController.QueueLoadAncestorsAndItem(objectUID, delegate(NGPluginPageController.LoadAncestorsAndItemResult r)
             {
                 CurrentTopic = Session.FolderController.GetFolder(r.GetLastFolderOrTopicUID());
                 CurrentPage = r.Item;
@@ -667,7 +667,7 @@ namespace TalnoLin
         /// </summary>
         public void EditDownload(string uid, Action success, NGQueuedTask.ErrorDelegate error)
         {
-            Session.DownloadController.QueueLoadAncestorsAndItem(uid, delegate(NGDownloadController.LoadAncestorsAndItemResult r)
+            Session.DownloadController.QueueLoadAncestorsAndItem(uid, delegate(NGFileController<NGDownload>.LoadAncestorsAndItemResult r)
             {
                 WindowEditDownload.EditDownload(r.Item, Session, this);
 
@@ -691,7 +691,7 @@ namespace TalnoLin
 
                 SetViewModeMainEdit();
 
-                Session.PageController.QueueLoadAncestorsAndItem(uid, delegate(NGPageController.LoadAncestorsAndItemResult rp)
+                Session.PageController.QueueLoadAncestorsAndItem(uid, delegate(NGPluginPageController.LoadAncestorsAndItemResult rp)
                 {
                     CurrentTopic = Session.FolderController.GetFolder(rp.GetLastFolderOrTopicUID());
                     CurrentPage = rp.Item;
@@ -863,7 +863,7 @@ namespace TalnoLin
 
         private void DeleteParagraph(string uid, NGQueuedTask.ErrorDelegate error)
         {
-            if (WindowTrash.Delete(Session, uid, WindowTrash.DeleteModes.PreserveEditLock, (string)FindResource("langParagraph"), this))
+            if (WindowTrash.Delete(Session, uid, WindowTrash.DeleteModes.Trash, (string)FindResource("langParagraph"), this))
             {
                 webPreview.Reload();
             }
@@ -1693,7 +1693,7 @@ namespace TalnoLin
                 }
                 else
                 {
-                    NGUI.HandleAccessDenied(NGObject.GrantAction.Write);
+                    NGUI.HandleAccessDenied(NGObject.GrantAction.Modify);
                 }
             }, HandleException, false);
         }
@@ -1996,15 +1996,15 @@ namespace TalnoLin
 
             if (result != null)
             {
-                if (result.ObjectClass == NGSearchObjectsItem.ObjectClasses.Topic)
+                if (result.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGTopic)
                 {
                     NavigateToFolder(result.ObjectUID, null, NGUI.HandleException);
                 }
-                if (result.ObjectClass == NGSearchObjectsItem.ObjectClasses.Paragraph)
+                if (result.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginParagraph)
                 {
                     NavigateToParagraph(result.ObjectUID, null, NGUI.HandleException);
                 }
-                if (result.ObjectClass == NGSearchObjectsItem.ObjectClasses.Page)
+                if (result.ObjectClass == NGSearchObjectsItem.ObjectClasses.NGPluginPage)
                 {
                     NavigateToPage(result.ObjectUID, null, NGUI.HandleException);
                 }

@@ -1,12 +1,5 @@
 using ZalvaRo;
-using ZalvaRo.Audio;
-using ZalvaRo.Caching;
-using ZalvaRo.Connector;
-using ZalvaRo.Exceptions;
-using ZalvaRo.Security;
 using ZalvaRo.UI;
-using ZalvaRoConnector;
-using TalnoLin.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,8 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using ZalvaRo.Globalization;
-using Label = ZalvaRo.Label;
 using Path = System.IO.Path;
 
 namespace TalnoLin

@@ -7,8 +7,6 @@ using ZalvaRo.UI;
 using ZalvaRo;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using ZalvaRo.Connector;
-using ZalvaRo.Globalization;
 
 
 namespace TalnoLin

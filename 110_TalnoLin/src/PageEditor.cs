@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
 using System.ComponentModel;
-using TalnoLin.Trash;
 
 namespace TalnoLin
 {
@@ -88,9 +87,9 @@ namespace TalnoLin
             {
                 // Checked before saving, so a refused page leaves the current editor and its lock
                 // untouched.
-                if (!page.Permissions[NGObject.GrantAction.Read])
+                if (!page.Permissions[NGObject.GrantAction.View])
                 {
-                    ZalvaRo.UI.NGUI.HandleAccessDenied(NGObject.GrantAction.Read);
+                    ZalvaRo.UI.NGUI.HandleAccessDenied(NGObject.GrantAction.View);
                     return;
                 }
 

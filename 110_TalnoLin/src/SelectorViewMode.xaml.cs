@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using TalnoLin.Pictures;
-using TalnoLin.Downloads;
 
 namespace TalnoLin
 {
