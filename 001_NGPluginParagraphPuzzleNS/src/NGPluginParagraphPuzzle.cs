@@ -15,22 +15,22 @@ namespace NGPluginParagraphPuzzleNS
   {
     public const string DomainParagraphPuzzle = "paragraphpuzzle";
 
-    [NGObjectMappedProperty("picturepuzzle", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("picturepuzzle", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphPuzzle)]
     public string PicturePuzzle { get; set; }
 
-    [NGObjectMappedProperty("picturewin", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("picturewin", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphPuzzle)]
     public string PictureWin { get; set; }
 
-    [NGObjectMappedProperty("linkwin", NGProperty.PropertyTypes.Variant, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("linkwin", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPuzzle)]
     public string LinkWin { get; set; }
 
-    [NGObjectMappedProperty("showmoves", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("showmoves", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPuzzle)]
     public bool ShowMoves { get; set; }
 
-    [NGObjectMappedProperty("showtime", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("showtime", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPuzzle)]
     public bool ShowTime { get; set; }
 
-    [NGObjectMappedProperty("shuffle", NGProperty.PropertyTypes.Number, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("shuffle", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPuzzle)]
     public int Shuffle { get; set; }
 
     /// <summary>
@@ -38,7 +38,7 @@ namespace NGPluginParagraphPuzzleNS
     /// name reads back as Unknown.
     /// </summary>
     public NGPicture.CropSetting.CropRatios CropRatio;
-    [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.Variant, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPuzzle)]
     public string CropRatioVerbose
     {
       get
@@ -47,7 +47,7 @@ namespace NGPluginParagraphPuzzleNS
       }
       set
       {
-        CropRatio = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Unknown);
+        CropRatio = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.RatioUnknown);
       }
     }
 
@@ -56,7 +56,7 @@ namespace NGPluginParagraphPuzzleNS
     /// Transparent.
     /// </summary>
     public System.Windows.Media.Color ColorBackground { get ; set; }
-    [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.Variant, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPuzzle)]
     public string ColorBackgroundVerbose
     {
       get
@@ -69,19 +69,19 @@ namespace NGPluginParagraphPuzzleNS
       }
     }
 
-    [NGObjectMappedProperty("puzzlesize", NGProperty.PropertyTypes.Number, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("puzzlesize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPuzzle)]
     public int PuzzleSize { get; set; }
 
-    [NGObjectMappedProperty("puzzlegutter", NGProperty.PropertyTypes.Number, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("puzzlegutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPuzzle)]
     public int PuzzleGutter { get; set; }
 
-    [NGObjectMappedProperty("puzzleborderradius", NGProperty.PropertyTypes.Number, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("puzzleborderradius", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPuzzle)]
     public int PuzzleBorderRadius { get; set; }
 
-    [NGObjectMappedProperty("soundmove", NGProperty.PropertyTypes.Variant, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("soundmove", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPuzzle)]
     public string SoundMove { get; set; }
 
-    [NGObjectMappedProperty("soundwin", NGProperty.PropertyTypes.Variant, Domain = DomainParagraphPuzzle)]
+    [NGObjectMappedProperty("soundwin", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPuzzle)]
     public string SoundWin { get; set; }
 
     public NGPluginParagraphPuzzle() : base()
@@ -91,7 +91,7 @@ namespace NGPluginParagraphPuzzleNS
       this.PicturePuzzle = "";
       this.PictureWin = "";
       this.LinkWin = "";
-      this.CropRatio = NGPicture.CropSetting.CropRatios.OneToOne;
+      this.CropRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
       this.ColorBackground = System.Windows.Media.Colors.Transparent;
       // Defaults match the editor ranges: size 2 to 6, gutter 0 to 20, radius 0 to 50, shuffle 1
       // to 10.

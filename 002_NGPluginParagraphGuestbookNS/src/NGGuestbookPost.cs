@@ -38,7 +38,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public static string UidDataFolder => NG.IdToUID(PrefixData, "guestbook");
 
-        [NGObjectMappedProperty("caption", NGProperty.PropertyTypes.String, Domain = DomainGuestbookPost, Localized = true)]
+        [NGObjectMappedProperty("caption", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbookPost, Localized = true)]
         public string Caption
         {
             get => caption;
@@ -54,7 +54,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("name", NGProperty.PropertyTypes.String, Domain = DomainGuestbookPost, Localized = true)]
+        [NGObjectMappedProperty("name", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbookPost, Localized = true)]
         public string Name
         {
             get => name;
@@ -68,7 +68,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("email", NGProperty.PropertyTypes.String, Domain = DomainGuestbookPost)]
+        [NGObjectMappedProperty("email", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbookPost)]
         public string EMail
         {
             get => email;
@@ -82,7 +82,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("location", NGProperty.PropertyTypes.String, Domain = DomainGuestbookPost)]
+        [NGObjectMappedProperty("location", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbookPost)]
         public string Location
         {
             get => location;
@@ -96,7 +96,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("visible", NGProperty.PropertyTypes.Bool, Domain = DomainGuestbookPost)]
+        [NGObjectMappedProperty("visible", NGProperty.PropertyTypes.TypeBool, Domain = DomainGuestbookPost)]
         public bool Visible
         {
             get => visible;
@@ -110,7 +110,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("uidparagraph", NGProperty.PropertyTypes.Text, Domain = DomainGuestbookPost)]
+        [NGObjectMappedProperty("uidparagraph", NGProperty.PropertyTypes.TypeText, Domain = DomainGuestbookPost)]
         public string UIDParagraph
         {
             get => uidParagraph;
@@ -124,7 +124,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("message", NGProperty.PropertyTypes.Memo, Domain = DomainGuestbookPost, Localized = true)]
+        [NGObjectMappedProperty("message", NGProperty.PropertyTypes.TypeText, Domain = DomainGuestbookPost, Localized = true)]
         public string Message
         {
             get => message;
@@ -138,7 +138,7 @@ namespace NGPluginParagraphGuestbookNS
             }
         }
 
-        [NGObjectMappedProperty("reply", NGProperty.PropertyTypes.Memo, Domain = DomainGuestbookPost, Localized = true)]
+        [NGObjectMappedProperty("reply", NGProperty.PropertyTypes.TypeText, Domain = DomainGuestbookPost, Localized = true)]
         public string Reply
         {
             get => reply;
@@ -155,7 +155,7 @@ namespace NGPluginParagraphGuestbookNS
         /// <summary>
         /// Rating is stored as a plain number; no range is enforced here.
         /// </summary>
-        [NGObjectMappedProperty("stars", NGProperty.PropertyTypes.Number, Domain = DomainGuestbookPost)]
+        [NGObjectMappedProperty("stars", NGProperty.PropertyTypes.TypeInt, Domain = DomainGuestbookPost)]
         public int Stars
         {
             get => stars;

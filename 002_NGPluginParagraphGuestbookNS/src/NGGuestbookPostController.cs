@@ -58,9 +58,9 @@ namespace NGPluginParagraphGuestbookNS
                     Domain = NGGuestbookPost.DomainGuestbookPost,
                     Lang = "--",
                     Name = "uidparagraph",
-                    Type = NGProperty.PropertyTypes.Text,
+                    Type = NGProperty.PropertyTypes.TypeText,
                     Value = paragraphUid,
-                    Compare = NGPropertyCriteria.CompareOperators.Equal,
+                    Compare = NGPropertyCriteria.CompareOperators.Is,
                     Output = false
                 },
                 new NGPropertyCriteria
@@ -68,7 +68,7 @@ namespace NGPluginParagraphGuestbookNS
                     Domain = NGGuestbookPost.DomainGuestbookPost,
                     Lang = "++",
                     Name = "caption",
-                    Type = NGProperty.PropertyTypes.String,
+                    Type = NGProperty.PropertyTypes.TypeString,
                     Output = true
                 },
                 new NGPropertyCriteria
@@ -76,7 +76,7 @@ namespace NGPluginParagraphGuestbookNS
                     Domain = NGGuestbookPost.DomainGuestbookPost,
                     Lang = "++",
                     Name = "name",
-                    Type = NGProperty.PropertyTypes.String,
+                    Type = NGProperty.PropertyTypes.TypeString,
                     Output = true
                 },
                 new NGPropertyCriteria
@@ -84,13 +84,13 @@ namespace NGPluginParagraphGuestbookNS
                     Domain = NGGuestbookPost.DomainGuestbookPost,
                     Lang = "--",
                     Name = "visible",
-                    Type = NGProperty.PropertyTypes.Bool,
+                    Type = NGProperty.PropertyTypes.TypeBool,
                     Output = true
                 }];
 
             // Results are sorted descending and limited to the shared guestbook data folder; an
             // unknown paragraph UID yields no posts.
-            return QueryObjects(criteria, NGPropertyCriteria.SortModes.Descending, NGGuestbookPost.UidDataFolder);
+            return QueryObjects(criteria, NGPropertyCriteria.SortModes.Desc, NGGuestbookPost.UidDataFolder);
         }
     }
 }

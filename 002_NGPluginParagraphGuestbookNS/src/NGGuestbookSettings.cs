@@ -37,22 +37,22 @@ namespace NGPluginParagraphGuestbookNS
             ReplyPictureSize = "small";
         }
 
-        [NGObjectMappedProperty("star", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("star", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string Star { get; set; }
 
-        [NGObjectMappedProperty("replypictureuid", NGProperty.PropertyTypes.Text, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("replypictureuid", NGProperty.PropertyTypes.TypeText, Domain = DomainGuestbook)]
         public string ReplyPictureUID { get; set; }
 
-        [NGObjectMappedProperty("replypicturesize", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("replypicturesize", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ReplyPictureSize { get; set; }
 
-        [NGObjectMappedProperty("reply", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("reply", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string Reply { get; set; }
 
-        [NGObjectMappedProperty("recaptchapublic", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("recaptchapublic", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ReCaptchaPublic { get; set; }
 
-        [NGObjectMappedProperty("recaptchaprivate", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("recaptchaprivate", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ReCaptchaPrivate { get; set; }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace NGPluginParagraphGuestbookNS
         /// </summary>
         public Color ColorBarBackground { get; set; }
 
-        [NGObjectMappedProperty("colorbarbackground", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorbarbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorBarBackgroundVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorBarBackground);
@@ -72,7 +72,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public Color ColorBarForeground { get; set; }
 
-        [NGObjectMappedProperty("colorbarforeground", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorbarforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorBarForegroundVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorBarForeground);
@@ -83,7 +83,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public Color ColorStarInactiveStroke { get; set; }
 
-        [NGObjectMappedProperty("colorstarinactivestroke", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorstarinactivestroke", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorStarInactiveStrokeVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorStarInactiveStroke);
@@ -92,7 +92,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public Color ColorStarInactiveFill { get; set; }
 
-        [NGObjectMappedProperty("colorstarinactivefill", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorstarinactivefill", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorStarInactiveFillVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorStarInactiveFill);
@@ -101,7 +101,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public Color ColorStarActiveStroke { get; set; }
 
-        [NGObjectMappedProperty("colorstaractivestroke", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorstaractivestroke", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorStarActiveStrokeVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorStarActiveStroke);
@@ -110,7 +110,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public Color ColorStarActiveFill { get; set; }
 
-        [NGObjectMappedProperty("colorstaractivefill", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorstaractivefill", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorStarActiveFillVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorStarActiveFill);
@@ -119,7 +119,7 @@ namespace NGPluginParagraphGuestbookNS
 
         public Color ColorReply { get; set; }
 
-        [NGObjectMappedProperty("colorreply", NGProperty.PropertyTypes.String, Domain = DomainGuestbook)]
+        [NGObjectMappedProperty("colorreply", NGProperty.PropertyTypes.TypeString, Domain = DomainGuestbook)]
         public string ColorReplyVerbose
         {
             get => NGColor.ConvertRGBToWebColor(ColorReply);

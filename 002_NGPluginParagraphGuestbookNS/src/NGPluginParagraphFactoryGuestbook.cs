@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using System.Linq;
 using System.Windows;
 using ZalvaRo;
-using ZalvaRoConnectorUI;
+using ZalvaRo.UI;
 
 namespace NGPluginParagraphGuestbookNS
 {

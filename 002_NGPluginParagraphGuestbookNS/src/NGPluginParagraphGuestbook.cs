@@ -40,52 +40,52 @@ namespace NGPluginParagraphGuestbookNS
             PrivacyText = (string)PluginResources.Instance["defaultprivacytext"];
         }
 
-        [NGObjectMappedProperty("isglobal", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("isglobal", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool IsGLobal { get; set; }
 
-        [NGObjectMappedProperty("email", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("email", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool Email { get; set; }
 
-        [NGObjectMappedProperty("location", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("location", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool Location { get; set; }
 
-        [NGObjectMappedProperty("moderate", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("moderate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool Moderate { get; set; }
 
-        [NGObjectMappedProperty("postsperpage", NGProperty.PropertyTypes.Number, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("postsperpage", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphGuestbook)]
         public int PostPerPage { get; set; }
 
-        [NGObjectMappedProperty("stars", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("stars", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool Stars { get; set; }
 
-        [NGObjectMappedProperty("starsresult", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("starsresult", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool StarsResult { get; set; }
 
-        [NGObjectMappedProperty("locked", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("locked", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool Locked { get; set; }
  
-        [NGObjectMappedProperty("starsresultdetails", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("starsresultdetails", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool StarsResultDetails { get; set; }
 
-        [NGObjectMappedProperty("mail", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("mail", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool Mail { get; set; }
 
-        [NGObjectMappedProperty("sendto", NGProperty.PropertyTypes.String, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("sendto", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGuestbook)]
         public string SendTo { get; set; }
 
-        [NGObjectMappedProperty("from", NGProperty.PropertyTypes.String, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("from", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGuestbook)]
         public string From { get; set; }
 
-        [NGObjectMappedProperty("fromname", NGProperty.PropertyTypes.String, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("fromname", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGuestbook)]
         public string FromName { get; set; }
 
-        [NGObjectMappedProperty("subject", NGProperty.PropertyTypes.String, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("subject", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGuestbook)]
         public string Subject { get; set; }
 
-        [NGObjectMappedProperty("privacyconsent", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGuestbook)]
+        [NGObjectMappedProperty("privacyconsent", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGuestbook)]
         public bool PrivacyConsent { get; set; }
 
-        [NGObjectMappedProperty("privacytext", NGProperty.PropertyTypes.Memo, Domain = DomainParagraphGuestbook, Localized = true)]
+        [NGObjectMappedProperty("privacytext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphGuestbook, Localized = true)]
         public string PrivacyText { get; set; }
 
         /// <summary>

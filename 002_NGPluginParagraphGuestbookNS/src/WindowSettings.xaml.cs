@@ -88,13 +88,13 @@ namespace NGPluginParagraphGuestbookNS
 
                 if ( busy )
                     {
-                    loadStateChrome.LoadState = NGObject.LoadStates.Busy;
+                    loadStateChrome.LoadState = NGObject.LoadStates.Loading;
                     loadStateChrome.Visibility = Visibility.Visible;
                     stackPanelAccept.IsEnabled = false;
                     }
                 else
                     {
-                    loadStateChrome.LoadState = NGObject.LoadStates.Loaded;
+                    loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                     loadStateChrome.Visibility = Visibility.Collapsed;
                     stackPanelAccept.IsEnabled = true;
                     }
@@ -577,7 +577,7 @@ namespace NGPluginParagraphGuestbookNS
             {
             // Open crop editor
 
-            WindowCrop.Show( Session, customPicture.Picture, NGPicture.CropSetting.CropRatios.ArbitraryOrigin, false );
+            WindowCrop.Show( Session, customPicture.Picture, NGPicture.CropSetting.CropRatios.Ratio1by1, false );
             }
 
 

@@ -110,7 +110,7 @@ namespace NGPluginParagraphGuestbookNS
 					// The chrome part is optional in the template, so both updates are skipped
 					// when it is absent.
 					if (loadStateChrome != null)
-						loadStateChrome.LoadState = busy ? NGObject.LoadStates.Loading : NGObject.LoadStates.Loaded;
+						loadStateChrome.LoadState = busy ? NGObject.LoadStates.Loading : NGObject.LoadStates.Normal;
 					if (loadStateChrome != null)
 						loadStateChrome.Visibility = busy ? Visibility.Visible : Visibility.Collapsed;
 				}
@@ -237,7 +237,7 @@ namespace NGPluginParagraphGuestbookNS
 				if (m != null)
 				{
 					if (m.Command == ListBoxPostsCommands.Filter)
-						m.IsChecked = (string) m.CommandParameter == FilterMode.EnumToString ();
+						m.IsChecked = (string) m.CommandParameter == NG.EnumToString(FilterMode);
 				}
 			}
 		}
@@ -345,7 +345,7 @@ namespace NGPluginParagraphGuestbookNS
 		private void HandleError (Exception ex)
 		{
 			Busy = false;
-			ex.HandleException ();
+			NGUI.HandleException(ex);
 		}
 		
 		

@@ -5,7 +5,6 @@ using ZalvaRo;
 using ZalvaRo.UI;
 using System.Reflection;
 using System.IO;
-using ZalvaRo.NGHelper;
 
 namespace NGPluginParagraphVideoNS
 {

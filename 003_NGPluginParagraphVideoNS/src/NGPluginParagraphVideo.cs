@@ -46,43 +46,43 @@ namespace NGPluginParagraphVideoNS
             PlaysInline = false;
         }
 
-        [NGObjectMappedProperty("mp4", NGProperty.PropertyTypes.String, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("mp4", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphVideo)]
         public string MP4 { get; set; }
 
-        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.String, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphVideo)]
         public string Ogg { get; set; }
 
-        [NGObjectMappedProperty("webm", NGProperty.PropertyTypes.String, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("webm", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphVideo)]
         public string WebM { get; set; }
 
-        [NGObjectMappedProperty("autoplay", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("autoplay", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool AutoPlay { get; set; }
 
-        [NGObjectMappedProperty("loop", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("loop", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool Loop { get; set; }
 
-        [NGObjectMappedProperty("controls", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("controls", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool Controls { get; set; }
 
-        [NGObjectMappedProperty("widescreen", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("widescreen", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool WideScreen { get; set; }
 
-        [NGObjectMappedProperty("boilerplate", NGProperty.PropertyTypes.HTML, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("boilerplate", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphVideo)]
         public string BoilerPlate { get; set; }
 
-        [NGObjectMappedProperty("poster", NGProperty.PropertyTypes.String, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("poster", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphVideo)]
         public string Poster { get; set; }
 
-        [NGObjectMappedProperty("popup", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("popup", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool Popup { get; set; }
 
-        [NGObjectMappedProperty("muted", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("muted", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool Muted { get; set; }
 
-        [NGObjectMappedProperty("playsinline", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("playsinline", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool PlaysInline { get; set; }
 
-        [NGObjectMappedProperty("requestallwaysfullwidth", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphVideo)]
+        [NGObjectMappedProperty("requestallwaysfullwidth", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphVideo)]
         public bool RequestAllwaysFullwidth { get; set; }
 
         /// <summary>

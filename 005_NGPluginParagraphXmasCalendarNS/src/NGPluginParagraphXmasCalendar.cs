@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Media;
 using ZalvaRo;
+using ZalvaRo.UI;
 
 namespace NGPluginParagraphXmasCalendarNS
 {
@@ -31,22 +32,22 @@ namespace NGPluginParagraphXmasCalendarNS
   /// <summary>
   /// Holds the door list as XML text; localized, so each language keeps its own doors.
   /// </summary>
-  [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphXmasCalendar, Localized = true)]
+  [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphXmasCalendar, Localized = true)]
   public string Items { get; set; }
 
-  [NGObjectMappedProperty("backgroundpicture", NGProperty.PropertyTypes.Link, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("backgroundpicture", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphXmasCalendar)]
   public string BackgroundPicture { get; set; }
 
-  [NGObjectMappedProperty("testmode", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("testmode", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphXmasCalendar)]
   public bool TestMode { get; set; }
 
-  [NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphXmasCalendar)]
   public bool Zoom { get; set; }
 
-  [NGObjectMappedProperty("emphasizexmaseve", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("emphasizexmaseve", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphXmasCalendar)]
   public bool EmphasizeXmasEve { get; set; }
 
-  [NGObjectMappedProperty("savedays", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("savedays", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphXmasCalendar)]
   public bool SaveDays { get; set; }
 
   public enum Orientations
@@ -59,7 +60,7 @@ namespace NGPluginParagraphXmasCalendarNS
   /// <summary>
   /// Enums are stored as strings; unknown values fall back to the defaults set in the constructor.
   /// </summary>
-  [NGObjectMappedProperty("orientation", NGProperty.PropertyTypes.String, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("orientation", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphXmasCalendar)]
   public string OrientationVerbose
   {
    get
@@ -79,7 +80,7 @@ namespace NGPluginParagraphXmasCalendarNS
 
   public DayPositions DayPosition { get; set; }
 
-  [NGObjectMappedProperty("dayposition", NGProperty.PropertyTypes.String, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("dayposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphXmasCalendar)]
   public string DayPositionVerbose
   {
    get
@@ -99,7 +100,7 @@ namespace NGPluginParagraphXmasCalendarNS
 
   public ColorModes ColorMode { get; set; }
 
-  [NGObjectMappedProperty("colormode", NGProperty.PropertyTypes.String, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("colormode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphXmasCalendar)]
   public string ColorModeVerbose
   {
    get
@@ -114,7 +115,7 @@ namespace NGPluginParagraphXmasCalendarNS
 
   public Color BackgroundColor { get; set; }
 
-  [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphXmasCalendar)]
+  [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphXmasCalendar)]
   public string BackgroundColorVerbose
   {
    get
@@ -165,7 +166,7 @@ namespace NGPluginParagraphXmasCalendarNS
    DataObject data = new DataObject();
    NGBouquet bouquet = new NGBouquet();
    bouquet.Items.Add(new NGBouquetItem(BackgroundPicture, "", typeof(NGPicture).Name));
-   bouquet.ItemSource = NGBouquet.ItemSources.AllMappedObjects;
+   bouquet.ItemSource = NGBouquet.ItemSources.Manual;
    data.SetData(typeof(NGPicture).Name, BackgroundPicture);
    
    return data;

@@ -110,7 +110,7 @@ namespace NGPluginParagraphXmasCalendarNS
 
 			// A link caption is required only when some link is chosen; with no link it may stay
 			// empty.
-			if ((linkSelector.SelectedLink.LinkType != NGLink.LinkTypes.NoLink) && (textBoxLinkCaption.Text == ""))
+			if ((linkSelector.SelectedLink.LinkType != NGLink.LinkTypes.Undefined) && (textBoxLinkCaption.Text == ""))
 			{
 				MessageBox.Show((string)Resources["noLinkCaption"], this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				textBoxLinkCaption.Focus();
@@ -119,7 +119,7 @@ namespace NGPluginParagraphXmasCalendarNS
 
 			// Internal picture links are refused even when a caption is present; this message sets
 			// no focus.
-			if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.InternalImage)
+			if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.Picture)
 			{
 				MessageBox.Show((string)Resources["noPicture"], this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				return false;

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using NGPluginParagraphXmasCalendar;
+using static NGPluginParagraphXmasCalendarNS.NGPluginParagraphXmasCalendar;
 using ZalvaRo;
 using ZalvaRo.UI;
 
@@ -163,12 +163,12 @@ namespace NGPluginParagraphXmasCalendarNS
 
     private void SetOrientation()
     {
-      // Landscape crops the background picture to Landscape190x and portrait to Portrait, matching
+      // Landscape crops the background picture to 3:2 and portrait to 2:3 (6 x 4 doors), matching
       // the calendar's shape.
       if (radioButtonLandscape.IsChecked.Value == true)
-        pictureSelectorBackground.CropRatio = NGPicture.CropSetting.CropRatios.Landscape190x;
+        pictureSelectorBackground.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by2;
       if (radioButtonPortrait.IsChecked.Value == true)
-        pictureSelectorBackground.CropRatio = NGPicture.CropSetting.CropRatios.Portrait;
+        pictureSelectorBackground.CropRatio = NGPicture.CropSetting.CropRatios.Ratio2by3;
     }
 
 		private void CommandBindingHelp_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)

@@ -49,19 +49,19 @@ namespace NGPluginParagraphProtectedDownloadNS
 			Validity = 120;
 		}
 
-		[NGObjectMappedProperty("download", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProtectedDownload)]
+		[NGObjectMappedProperty("download", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProtectedDownload)]
 		public string Download { get; set; }
 
-		[NGObjectMappedProperty("errorpage", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProtectedDownload)]
+		[NGObjectMappedProperty("errorpage", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProtectedDownload)]
 		public string ErrorPage { get; set; }
 
-		[NGObjectMappedProperty("instructions", NGProperty.PropertyTypes.HTML, Domain = DomainParagraphProtectedDownload, Localized = true)]
+		[NGObjectMappedProperty("instructions", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphProtectedDownload, Localized = true)]
 		public string Instructions { get; set; }
 
-		[NGObjectMappedProperty("delay", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphProtectedDownload, Localized = true)]
+		[NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphProtectedDownload, Localized = true)]
 		public int Delay { get; set; }
 
-		[NGObjectMappedProperty("validity", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphProtectedDownload, Localized = true)]
+		[NGObjectMappedProperty("validity", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphProtectedDownload, Localized = true)]
 		public int Validity { get; set; }
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace NGPluginParagraphTilePicturesNS
         /// <summary>
         /// Stored as a key in the shared paragraphtilepictures domain, like the other picture UIDs.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("pictureuidfour",NGProperty.PropertyTypes.Key,Domain="paragraphtilepictures")]
+        [NGObjectMappedPropertyAttribute("pictureuidfour",NGProperty.PropertyTypes.TypeUID,Domain="paragraphtilepictures")]
         public string PictureUIDFour
         { get; set; }
         public NGLink LinkFour
@@ -30,7 +30,7 @@ namespace NGPluginParagraphTilePicturesNS
         /// Stores LinkFour in string form; setting it rebuilds the NGLink. LinkFour must not be
         /// null when the getter runs, which the constructor ensures.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("linkfour", NGProperty.PropertyTypes.String, Domain = "paragraphtilepictures")]
+        [NGObjectMappedPropertyAttribute("linkfour", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtilepictures")]
         public string LinkThreeVerboseFour
         {
             get { return LinkFour.ToString(); }
@@ -44,8 +44,8 @@ namespace NGPluginParagraphTilePicturesNS
             // An empty UID and an empty link mean the fourth tile is unset.
             PictureUIDFour = "";
             LinkFour = new NGLink();
-            // Replaces the THREEBYTWO default from the two tile constructor.
-            this.TileRatioDesktop = NGPicture.CropSetting.CropRatios.SQUARE;
+            // Replaces the 3:2 (Ratio3by2) default from the two tile constructor.
+            this.TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio1by1;
         }
         public override NGObjectMapped Clone()
         {

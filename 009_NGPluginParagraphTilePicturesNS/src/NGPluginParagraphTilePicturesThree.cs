@@ -18,7 +18,7 @@ namespace NGPluginParagraphTilePicturesNS
     {
         
 
-        [NGObjectMappedPropertyAttribute("pictureuidthree",NGProperty.PropertyTypes.Key,Domain="paragraphtilepictures")]
+        [NGObjectMappedPropertyAttribute("pictureuidthree",NGProperty.PropertyTypes.TypeUID,Domain="paragraphtilepictures")]
         public string PictureUIDThree
         { get; set; }
         public NGLink LinkThree
@@ -26,7 +26,7 @@ namespace NGPluginParagraphTilePicturesNS
         /// <summary>
         /// Stores LinkThree in string form; the setter replaces the whole NGLink.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("linkthree", NGProperty.PropertyTypes.String, Domain = "paragraphtilepictures")]
+        [NGObjectMappedPropertyAttribute("linkthree", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtilepictures")]
         public string LinkThreeVerboseThree
         {
             get { return LinkThree.ToString(); }
@@ -39,8 +39,8 @@ namespace NGPluginParagraphTilePicturesNS
             this.PluginName = "NGPluginParagraphTilePicturesThree";
             PictureUIDThree = "";
             LinkThree = new NGLink();
-            // Runs after the base constructor and replaces its THREEBYTWO default.
-            this.TileRatioDesktop = NGPicture.CropSetting.CropRatios.SQUARE;
+            // Runs after the base constructor and replaces its 3:2 (Ratio3by2) default.
+            this.TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio1by1;
         }
         public override NGObjectMapped Clone()
         {

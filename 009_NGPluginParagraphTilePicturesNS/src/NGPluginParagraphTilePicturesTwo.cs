@@ -25,7 +25,7 @@ namespace NGPluginParagraphTilePicturesNS
         public NGPicture.CropSetting.CropRatios TileRatioDesktop;
         public NGPicture.CropSetting.CropRatios TileRatioMobile;
 
-        [NGObjectMappedPropertyAttribute("pictureuidone", NGProperty.PropertyTypes.Key, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("pictureuidone", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTilePictures)]
         public string PictureUIDOne
         { get; set; }
         public NGLink LinkOne
@@ -33,57 +33,57 @@ namespace NGPluginParagraphTilePicturesNS
         /// <summary>
         /// Stores LinkOne in string form; the getter needs LinkOne to be non-null.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("linkone", NGProperty.PropertyTypes.String, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("linkone", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictures)]
         public string LinkOneVerboseOne
         {
             get { return LinkOne.ToString(); }
             set { LinkOne = new NGLink(value); }
         }
 
-        [NGObjectMappedPropertyAttribute("pictureuidtwo", NGProperty.PropertyTypes.Key, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("pictureuidtwo", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTilePictures)]
         public string PictureUIDTwo
         { get; set; }
         public NGLink LinkTwo
         { get; set; }
-        [NGObjectMappedPropertyAttribute("linktwo", NGProperty.PropertyTypes.String, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("linktwo", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictures)]
         public string LinkTwoVerboseTwo
         {
             get { return LinkTwo.ToString(); }
             set { LinkTwo = new NGLink(value); }
         }
 
-        [NGObjectMappedPropertyAttribute("tileshadow", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictures )]
+        [NGObjectMappedPropertyAttribute("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictures )]
         public int TileShadow
         { get; set; }
-        [NGObjectMappedPropertyAttribute("tilegutter", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("tilegutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictures)]
         public int TileGutter
         { get; set; }
-        [NGObjectMappedPropertyAttribute("tileroundedcorners", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictures)]
         public int TileRoundedCorners
         { get; set; }
-        [NGObjectMappedPropertyAttribute("uselightbox", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("uselightbox", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictures)]
         public bool UseLightbox
         { get; set; }
         /// <summary>
-        /// Unknown or unparsable stored values fall back to THREEBYTWO.
+        /// Unknown or unparsable stored values fall back to 3:2 (Ratio3by2).
         /// </summary>
-        [NGObjectMappedPropertyAttribute("tileratiodesktop", NGProperty.PropertyTypes.String, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("tileratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictures)]
         public string TileRatioDesktopVerbose
         {
             get { return NG.EnumToString(TileRatioDesktop); }
-            set { TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.THREEBYTWO); }
+            set { TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio3by2); }
         }
-        [NGObjectMappedPropertyAttribute("tileratiomobile", NGProperty.PropertyTypes.String, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictures)]
         public string TileRatioMobileVerbose
         {
             get { return NG.EnumToString(TileRatioMobile); }
-            set { TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.THREEBYTWO); }
+            set { TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio3by2); }
         }
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictures)]
         public bool Panorama
         { get; set; }
 
-        [NGObjectMappedPropertyAttribute("tilehover", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictures)]
+        [NGObjectMappedPropertyAttribute("tilehover", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictures)]
         public bool TileHover
         { get; set; }
         #endregion
@@ -102,8 +102,8 @@ namespace NGPluginParagraphTilePicturesNS
             TileShadow = 0;
             TileGutter = 30;
             TileRoundedCorners = 15;
-            TileRatioDesktop = NGPicture.CropSetting.CropRatios.THREEBYTWO;
-            TileRatioMobile = NGPicture.CropSetting.CropRatios.THREEBYTWO;
+            TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio3by2;
+            TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio3by2;
             Panorama = false;
             TileHover = true;
             UseLightbox = false;

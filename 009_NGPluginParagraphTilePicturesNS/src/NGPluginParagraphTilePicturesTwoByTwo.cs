@@ -19,9 +19,9 @@ namespace NGPluginParagraphTilePicturesNS
             : base()
         {
             this.PluginName = "NGPluginParagraphTilePicturesTwoByTwo";
-            // Overrides the SQUARE default set by the base constructors, because this constructor
+            // Overrides the square (Ratio1by1) default set by the base constructors, because this constructor
             // runs last.
-            this.TileRatioDesktop = NGPicture.CropSetting.CropRatios.SIXTEENBYNINE;
+            this.TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio16by9;
         }
         public override NGObjectMapped Clone()
         {

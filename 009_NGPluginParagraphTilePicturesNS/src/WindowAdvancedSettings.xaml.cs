@@ -42,7 +42,7 @@ namespace NGPluginParagraphTilePicturesNS
 
             /// <summary>
             /// Only elements that are present overwrite fields, so partial XML updates just those
-            /// values. An unknown ratio name falls back to Four_3 for desktop and OneToOne for
+            /// values. An unknown ratio name falls back to Ratio4by3 for desktop and Ratio1by1 for
             /// mobile.
             /// </summary>
             public void ParseString(string data)
@@ -50,9 +50,9 @@ namespace NGPluginParagraphTilePicturesNS
                 var el = XElement.Parse(data);
 
                 if (el.Element("TileRatio") != null)
-                    TileRatioDesktop = NG.StringToEnum(el.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Four_3);
+                    TileRatioDesktop = NG.StringToEnum(el.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Ratio4by3);
                 if (el.Element("TileRatioMobile") != null)
-                    TileRatioMobile = NG.StringToEnum(el.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.OneToOne);
+                    TileRatioMobile = NG.StringToEnum(el.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.Ratio1by1);
                 if (el.Element("Panorama") != null)
                     Panorama = NG.StringToBool(el.Element("Panorama").Value);
                 if (el.Element("TileHover") != null)

@@ -31,7 +31,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 		}
 		
 		//Text
-		[NGObjectMappedPropertyAttribute("text", NGProperty.PropertyTypes.HTML, Domain = DomainParagraphTextWithSideCaption, Localized = true)]
+		[NGObjectMappedPropertyAttribute("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTextWithSideCaption, Localized = true)]
 		public string Text { get; set; }
 
 		//CaptionWidth
@@ -51,7 +51,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 			set { _captionWidth = value; }
 		}
 
-		[NGObjectMappedPropertyAttribute("captionwidth", NGProperty.PropertyTypes.String, Domain = DomainParagraphTextWithSideCaption)]
+		[NGObjectMappedPropertyAttribute("captionwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextWithSideCaption)]
 		public string CaptionWidthVerbose
 		{
 			get { return NG.EnumToString(_captionWidth); }
@@ -73,7 +73,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 			set { _captionAlignment = value; }
 		}
 
-		[NGObjectMappedPropertyAttribute("captionalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphTextWithSideCaption)]
+		[NGObjectMappedPropertyAttribute("captionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextWithSideCaption)]
 		public string CaptionAlignmentVerbose
 		{
 			get { return NG.EnumToString(_captionAlignment); }
@@ -89,7 +89,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 			set { _captionPosition = value; }
 		}
 
-		[NGObjectMappedPropertyAttribute("captionposition", NGProperty.PropertyTypes.String, Domain = DomainParagraphTextWithSideCaption)]
+		[NGObjectMappedPropertyAttribute("captionposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextWithSideCaption)]
 		public string CaptionPositionVerbose
 		{
 			get { return NG.EnumToString(_captionPosition); }
@@ -104,7 +104,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 			set { _captionColor = value; }
 		}
 
-		[NGObjectMappedPropertyAttribute("captioncolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTextWithSideCaption)]
+		[NGObjectMappedPropertyAttribute("captioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextWithSideCaption)]
 		public string CaptionColorVerbose
 		{
 			get { return NGColor.ConvertRGBToWebColor(_captionColor); }
@@ -120,7 +120,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 			set { _separatorColor = value; }
 		}
 
-		[NGObjectMappedPropertyAttribute("separatorcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTextWithSideCaption)]
+		[NGObjectMappedPropertyAttribute("separatorcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextWithSideCaption)]
 		public string SeparatorColorVerbose
 		{
 			get { return NGColor.ConvertRGBToWebColor(_separatorColor); }
@@ -128,7 +128,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 		}
 		
 		//SeparatorWidth
-		[NGObjectMappedPropertyAttribute("separatorwidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTextWithSideCaption)]
+		[NGObjectMappedPropertyAttribute("separatorwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTextWithSideCaption)]
 		public int SeparatorWidth { get; set; }
 
 		//Interface implementations

@@ -26,8 +26,8 @@ namespace NGPluginParagraphSplitSliderNS
 
             // Starts with no picture source and an empty item list, so the paragraph has no
             // pictures until some are dropped or chosen in the editor.
-            ItemsSource = NGBouquet.ItemSources.None;
-            SortMode = NGBouquet.SortModes.None;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
 			ItemsParentUID = "";
             Items = "";
 
@@ -36,7 +36,7 @@ namespace NGPluginParagraphSplitSliderNS
             
             ColorForeground = Colors.White;
             ColorBackground = Colors.DarkGray;
-            CropRatio = NGPicture.CropSetting.CropRatios.OneToTwoPointThreeThree;
+            CropRatio = NGPicture.CropSetting.CropRatios.Ratio1by2;
             PicturePadding = "10%";
             // Zero is the default auto-advance value.
             AutoChange = 0;
@@ -49,31 +49,31 @@ namespace NGPluginParagraphSplitSliderNS
         #region Properties
         #region ItemsSource
         /// <summary>
-        /// Stored as text; an unrecognised value reads back as None instead of failing.
+        /// Stored as text; an unrecognised value reads back as Manual instead of failing.
         /// </summary>
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.Verbose, Domain=DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphSplitSlider)]
         public string ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
-            set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.None); }
+            set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual); }
         }
         public NGBouquet.ItemSources ItemsSource;
         #endregion ItemsSource
         #region SortMode
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
-            set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.None); }
+            set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural); }
         }
         public NGBouquet.SortModes SortMode;
         #endregion SortMode
         #region ItemsParentUID
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.Guid, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSplitSlider)]
         public string ItemsParentUID { get; set; }
         #endregion ItemsParentUID
         #region Items
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSplitSlider)]
         public string Items { get; set; }
         #endregion Items
         #region PicturePosition
@@ -82,7 +82,7 @@ namespace NGPluginParagraphSplitSliderNS
             Left = 1,
             Right = 2
         }
-        [NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string PicturePositionVerbose
         {
             get { return NG.EnumToString(PicturePosition); }
@@ -98,7 +98,7 @@ namespace NGPluginParagraphSplitSliderNS
             Wider = 1,
             Smaller = 2
         }
-        [NGObjectMappedProperty("picturewidth", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("picturewidth", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string PictureWidthVerbose
         {
             get { return NG.EnumToString(PictureWidth); }
@@ -107,7 +107,7 @@ namespace NGPluginParagraphSplitSliderNS
         public PictureWidths PictureWidth { get; set; }
         #endregion
         #region ColorBackground
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string ColorBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorBackground); }
@@ -118,7 +118,7 @@ namespace NGPluginParagraphSplitSliderNS
         #endregion ColorBackground
 
         #region ColorForeground
-        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string ColorForegroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorForeground); }
@@ -128,11 +128,11 @@ namespace NGPluginParagraphSplitSliderNS
         public Color ColorForeground { get; set; }
         #endregion ColorForeground
         #region CropRatio
-        [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string CropRatioVerbose
         {
             get { return NG.EnumToString(CropRatio); }
-            set { CropRatio = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.OneToTwoPointThreeThree); }
+            set { CropRatio = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio1by2); }
         }
         public NGPicture.CropSetting.CropRatios CropRatio { get; set; }
         #endregion CropRatio
@@ -140,24 +140,24 @@ namespace NGPluginParagraphSplitSliderNS
         /// <summary>
         /// Kept as text so units such as the default "10%" are stored unchanged.
         /// </summary>
-        [NGObjectMappedProperty("picturepadding", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("picturepadding", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string PicturePadding { get; set; }
         #endregion PicturePadding
         #region AutoChange
-        [NGObjectMappedProperty("autochange", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("autochange", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSplitSlider)]
         public int AutoChange { get; set; }
         #endregion AutoChange
         #region Panorama
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSplitSlider)]
         public bool Panorama { get; set; }
 
         #endregion Panorama
         #region BulletStyle
-        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string BulletStyle { get; set; }
         #endregion BulletStyle
         #region MoreStyle
-        [NGObjectMappedProperty("morestyle", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphSplitSlider)]
+        [NGObjectMappedProperty("morestyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSplitSlider)]
         public string MoreStyle { get; set; }
         #endregion MoreStyle
         #endregion Properties

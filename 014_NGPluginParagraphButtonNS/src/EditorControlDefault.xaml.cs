@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ZalvaRo;
-using ZalvaRoConnector;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using System;
-using ZalvaRoConnector;
 using ZalvaRo;
 using System.Windows.Media;
 using System.Windows;
@@ -59,81 +58,81 @@ namespace NGPluginParagraphButtonNS
         /// <summary>
         /// Stored as text; an unknown value reads back as Center.
         /// </summary>
-        [NGObjectMappedProperty("alignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphButton)]
+        [NGObjectMappedProperty("alignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton)]
         public string AlignmentVerbose
         {
             get { return NG.EnumToString(Alignment); }
             set { Alignment = NG.StringToEnum(value, Alignments.Center); }
         }
 
-        [NGObjectMappedProperty("style", NGProperty.PropertyTypes.String, Domain = DomainParagraphButton)]
+        [NGObjectMappedProperty("style", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton)]
         public string Style { get; set; }
 
         public NGLink SelectedLink { get; set; }
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.String, Domain = DomainParagraphButton)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton)]
         public string SelectedLinkVerbose { get { return SelectedLink.ToString(); } set { SelectedLink.Parse(value); } }
 
-        [NGObjectMappedProperty("linktitle", NGProperty.PropertyTypes.StringLocalized, Domain = DomainParagraphButton, Localized = true)]
+        [NGObjectMappedProperty("linktitle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton, Localized = true)]
         public string SelectedLinkTitleVerbose { get { return SelectedLink.Properties.Title; } set { SelectedLink.Properties.Title = value; } }
 
-        [NGObjectMappedProperty("texta", NGProperty.PropertyTypes.StringLocalized, Domain = DomainParagraphButton, Localized=true)]
+        [NGObjectMappedProperty("texta", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton, Localized = true)]
         public string TextA { get; set; }
-        [NGObjectMappedProperty("textb", NGProperty.PropertyTypes.StringLocalized, Domain = DomainParagraphButton, Localized = true)]
+        [NGObjectMappedProperty("textb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton, Localized = true)]
         public string TextB { get; set; }
-        [NGObjectMappedProperty("textc", NGProperty.PropertyTypes.StringLocalized, Domain = DomainParagraphButton, Localized = true)]
+        [NGObjectMappedProperty("textc", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButton, Localized = true)]
         public string TextC { get; set; }
-        [NGObjectMappedProperty("fontfamilya", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("fontfamilya", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string FontFamilyA { get; set; }
-        [NGObjectMappedProperty("fontfamilyb", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("fontfamilyb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string FontFamilyB { get; set; }
-        [NGObjectMappedProperty("fontfamilyc", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("fontfamilyc", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string FontFamilyC { get; set; }
-        [NGObjectMappedProperty("bolda", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("bolda", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool BoldA { get; set; }
-        [NGObjectMappedProperty("boldb", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("boldb", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool BoldB { get; set; }
-        [NGObjectMappedProperty("boldc", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("boldc", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool BoldC { get; set; }
-        [NGObjectMappedProperty("italica", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("italica", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool ItalicA { get; set; }
-        [NGObjectMappedProperty("italicb", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("italicb", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool ItalicB { get; set; }
-        [NGObjectMappedProperty("italicc", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("italicc", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool ItalicC { get; set; }
-        [NGObjectMappedProperty("retina", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("retina", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphButtonEx)]
         public bool Retina { get; set; }
 
         public Color ColorA { get; set; }
-        [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string ColorAVerbose { get { return NGColor.ConvertRGBToWebColor(ColorA); } set { ColorA = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
         public Color ColorB { get; set; }
-        [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string ColorBVerbose { get { return NGColor.ConvertRGBToWebColor(ColorB); } set { ColorB = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
         public Color ColorC { get; set; }
-        [NGObjectMappedProperty("colorc", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("colorc", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string ColorCVerbose { get { return NGColor.ConvertRGBToWebColor(ColorC); } set { ColorC = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
         public Color Color1 { get; set; }
-        [NGObjectMappedProperty("color1", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("color1", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string Color1Verbose { get { return NGColor.ConvertRGBToWebColor(Color1); } set { Color1 = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); } }
 
         public Color Color2 { get; set; }
-        [NGObjectMappedProperty("color2", NGProperty.PropertyTypes.String, Domain = DomainParagraphButtonEx)]
+        [NGObjectMappedProperty("color2", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtonEx)]
         public string Color2Verbose { get { return NGColor.ConvertRGBToWebColor(Color2); } set { Color2 = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); } }
 
         /// <summary>
         /// Rendered button bitmap, refreshed only when the editor detects a change that affects its
         /// look.
         /// </summary>
-        [NGObjectMappedProperty("buttonimage", NGProperty.PropertyTypes.File, Domain = DomainParagraphButton)]
+        [NGObjectMappedProperty("buttonimage", NGProperty.PropertyTypes.TypeFile, Domain = DomainParagraphButton)]
         public NGFileData ButtonImage { get; set; }
 
-        [NGObjectMappedProperty("buttonwidth", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphButton)]
+        [NGObjectMappedProperty("buttonwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphButton)]
         public int ButtonWidth { get; set; }
 
-        [NGObjectMappedProperty("buttonheight", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphButton)]
+        [NGObjectMappedProperty("buttonheight", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphButton)]
         public int ButtonHeight { get; set; }
 
         /// <summary>

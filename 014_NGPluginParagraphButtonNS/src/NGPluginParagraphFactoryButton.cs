@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRoConnector;
 
 namespace NGPluginParagraphButtonNS
 {

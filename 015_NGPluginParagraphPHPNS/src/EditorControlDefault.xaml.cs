@@ -118,7 +118,7 @@ namespace NGPluginParagraphPHPNS
                 }
                 catch (Exception)
                 {
-                    System.Windows.MessageBox.Show(string.Format((string)FindResource("errorOpenPHP"), down.Path.GetFileNameWithoutExtension(dialog.FileName)), (string)FindResource("openLanguageResources"), MessageBoxButton.OK, MessageBoxImage.Warning);
+                    System.Windows.MessageBox.Show(string.Format((string)FindResource("errorOpenPHP"), down.Path.GetFileNameWithoutExtension(dialog.FileName)), (string)FindResource("openPHP"), MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
         }

@@ -28,17 +28,17 @@ namespace NGPluginParagraphPHPNS
         /// Code and head code are localized, so each language keeps its own text; the cache, width
         /// and cookie settings are shared across languages.
         /// </summary>
-        [NGObjectMappedProperty("code", NGProperty.PropertyTypes.Text, Domain = DomainParagraphPHP, Localized = true)]
+        [NGObjectMappedProperty("code", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPHP, Localized = true)]
         public string Code { get; set; }
-        [NGObjectMappedProperty("headcode", NGProperty.PropertyTypes.Text, Domain = DomainParagraphPHP, Localized = true)]
+        [NGObjectMappedProperty("headcode", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPHP, Localized = true)]
         public string HeadCode { get; set; }
-        [NGObjectMappedProperty("cache", NGProperty.PropertyTypes.String, Domain = DomainParagraphPHP)]
+        [NGObjectMappedProperty("cache", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPHP)]
         public string Cache { get; set; }
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.String, Domain = DomainParagraphPHP)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPHP)]
         public string Panorama { get; set; }
-        [NGObjectMappedProperty("cookieid", NGProperty.PropertyTypes.String, Domain = DomainParagraphPHP)]
+        [NGObjectMappedProperty("cookieid", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPHP)]
         public string CookieId { get; set; }
-        [NGObjectMappedProperty("showcookiemessage", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPHP)]
+        [NGObjectMappedProperty("showcookiemessage", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPHP)]
         public bool ShowCookieMessage { get; set; }
 
         /// <summary>

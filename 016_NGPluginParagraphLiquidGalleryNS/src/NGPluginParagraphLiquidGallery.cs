@@ -28,7 +28,7 @@ namespace NGPluginParagraphLiquidGalleryNS
     public NGPluginParagraphLiquidGallery():base()
     {
       PluginName = "NGPluginParagraphLiquidGallery";
-      ItemsSource = NGBouquet.ItemSources.Bouquet;
+      ItemsSource = NGBouquet.ItemSources.Manual;
       SortMode = NGBouquet.SortModes.NameAsc;
       ItemsParentUID = "";
       Items = "";
@@ -39,33 +39,33 @@ namespace NGPluginParagraphLiquidGalleryNS
     }
 
     /// <summary>
-    /// Stored as text; an unknown stored value falls back to Bouquet instead of failing.
+    /// Stored as text; an unknown stored value falls back to Manual instead of failing.
     /// </summary>
-    [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphLiquidGallery)]
-    public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Bouquet); } }
+    [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLiquidGallery)]
+    public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual); } }
 
     /// <summary>
     /// An unknown stored value falls back to NameAsc.
     /// </summary>
-    [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLiquidGallery)]
     public string SortModeVerbose { get { return NG.EnumToString(SortMode); } set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.NameAsc); } }
 
-    [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.ImageOrFolderUID, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphLiquidGallery)]
     public string ItemsParentUID { get; set; }
 
-    [NGObjectMappedProperty("items", NGProperty.PropertyTypes.StringMultiline, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphLiquidGallery)]
     public string Items { get; set; }
 
-    [NGObjectMappedProperty("captions", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("captions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLiquidGallery)]
     public bool Captions { get; set; }
 
-    [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLiquidGallery)]
     public bool Panorama { get; set; }
 
-    [NGObjectMappedProperty("size", NGProperty.PropertyTypes.String, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("size", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLiquidGallery)]
     public string Size { get; set; }
 
-    [NGObjectMappedProperty("gutter", NGProperty.PropertyTypes.Int, Domain = DomainParagraphLiquidGallery)]
+    [NGObjectMappedProperty("gutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphLiquidGallery)]
     public int Gutter { get; set; }
 
     public override NGObjectMapped Clone()

@@ -153,8 +153,8 @@ namespace NGPluginParagraphTileSliderXXLNS
 		public NGPluginParagraphTileSliderXXL(): base()
 		{
 			PluginName = "NGPluginParagraphTileSliderXXL";
-			ItemsSource = NGBouquet.ItemSources.CollectionAllPictures;
-			SortMode = NGBouquet.SortModes.Name;
+			ItemsSource = NGBouquet.ItemSources.ChildPictures;
+			SortMode = NGBouquet.SortModes.NameAsc;
 			ItemsParentUID = "";
 			Items = "";
 			TileShadow = 0;
@@ -164,8 +164,8 @@ namespace NGPluginParagraphTileSliderXXLNS
 			TileRoundedCorners = 15;
 			TileRoundedCornersNav = 30;
 			TileBorderNav = 4;
-			TileRatioDesktop = NGPicture.CropSetting.CropRatios._16_9;
-			TileRatioMobile = NGPicture.CropSetting.CropRatios._4_3;
+			TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio16by9;
+			TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio4by3;
 			TileBackgroundColor = Color.FromRgb(31, 73, 125);
 			TileLinkColor = Colors.White;
 			TileBackgroundColorSelected = Color.FromRgb(53, 121, 205);
@@ -189,40 +189,40 @@ namespace NGPluginParagraphTileSliderXXLNS
 		/// </summary>
 		public const string DomainParagraphTileSliderXXL = "paragraphtilesliderxxl";
 			
-		[NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TileShadow {get; set;}
 
-		[NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TileGutter {get; set;}
 		
-		[NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TilePadding {get; set;}
 
-		[NGObjectMappedProperty("tilezoom", NGProperty.PropertyTypes.Boolean, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilezoom", NGProperty.PropertyTypes.TypeBool, Domain=DomainParagraphTileSliderXXL)]
 		public Boolean TileZoom {get; set;}
 	
-		[NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TileRoundedCorners {get; set;}
 
-		[NGObjectMappedProperty("tileroundedcornersnav", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tileroundedcornersnav", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TileRoundedCornersNav {get; set;}
 		
-		[NGObjectMappedProperty("tilebordernav", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilebordernav", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TileBorderNav {get; set;}		
 
-		[NGObjectMappedProperty("tilelinksize", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilelinksize", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphTileSliderXXL)]
 		public int TileLinkSize {get; set;}
 
-		[NGObjectMappedProperty("tilelinkbold", NGProperty.PropertyTypes.Boolean, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilelinkbold", NGProperty.PropertyTypes.TypeBool, Domain=DomainParagraphTileSliderXXL)]
 		public Boolean TileLinkBold {get; set;}
 
-		[NGObjectMappedProperty("tilelinkuppercase", NGProperty.PropertyTypes.Boolean, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilelinkuppercase", NGProperty.PropertyTypes.TypeBool, Domain=DomainParagraphTileSliderXXL)]
 		public Boolean TileLinkUppercase {get; set;}
 
-		[NGObjectMappedProperty("tilehidecaptionsmobile", NGProperty.PropertyTypes.Boolean, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilehidecaptionsmobile", NGProperty.PropertyTypes.TypeBool, Domain=DomainParagraphTileSliderXXL)]
 		public Boolean TileHideCaptionsMobile {get; set;}	
 
-		[NGObjectMappedProperty("uselightbox", NGProperty.PropertyTypes.Boolean, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("uselightbox", NGProperty.PropertyTypes.TypeBool, Domain=DomainParagraphTileSliderXXL)]
 		public Boolean UseLightbox {get; set;}	
 
 		/// <summary>
@@ -231,27 +231,27 @@ namespace NGPluginParagraphTileSliderXXLNS
 		/// </summary>
 		public NGPicture.CropSetting.CropRatios TileRatioDesktop;
 
-		[NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String TileRatioDesktopVerbose
 		{
 			get{return NG.EnumToString(TileRatioDesktop);}
 			// An unreadable or unknown name falls back to 16:9, the same as the constructor
 			// default.
-			set{TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios._16_9);}
+			set{TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio16by9);}
 		}		
 
 		public NGPicture.CropSetting.CropRatios TileRatioMobile;
 
-		[NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String TileRatioMobileVerbose
 		{
 			get{return NG.EnumToString(TileRatioMobile);}
-			set{TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios._4_3);}
+			set{TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio4by3);}
 		}
 
 		public Color TileBackgroundColor {get; set;}
 
-		[NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String TileBackgroundColorVerbose
 		{
 			get{return NGColor.ConvertRGBToWebColor(TileBackgroundColor);}
@@ -261,7 +261,7 @@ namespace NGPluginParagraphTileSliderXXLNS
 
 		public Color TileLinkColor {get; set;}
 
-		[NGObjectMappedProperty("tilelinkcolor", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilelinkcolor", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String TileLinkColorVerbose
 		{
 			get{return NGColor.ConvertRGBToWebColor(TileLinkColor);}
@@ -270,7 +270,7 @@ namespace NGPluginParagraphTileSliderXXLNS
 		
 		public Color TileBackgroundColorSelected {get; set;}
 
-		[NGObjectMappedProperty("tilebackgroundcolorselected", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilebackgroundcolorselected", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String TileBackgroundColorSelectedVerbose
 		{
 			get{return NGColor.ConvertRGBToWebColor(TileBackgroundColorSelected);}
@@ -279,7 +279,7 @@ namespace NGPluginParagraphTileSliderXXLNS
 
 		public Color TileLinkColorSelected {get; set;}
 
-		[NGObjectMappedProperty("tilelinkcolorselected", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("tilelinkcolorselected", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String TileLinkColorSelectedVerbose
 		{
 			get{return NGColor.ConvertRGBToWebColor(TileLinkColorSelected);}
@@ -291,33 +291,33 @@ namespace NGPluginParagraphTileSliderXXLNS
 		/// </summary>
 		public LinksPositions LinksPosition;
 
-		[NGObjectMappedProperty("linksposition", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("linksposition", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String LinksPositionVerbose
 		{
 			get{return NG.EnumToString(LinksPosition);}
 			set{LinksPosition = NG.StringToEnum<LinksPositions>(value, LinksPositions.After);}
 		}	
 
-		[NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain=DomainParagraphTileSliderXXL)]
 		public Boolean Panorama {get; set;}
 
-		[NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String ItemsSourceVerbose
 		{
 			get{return NG.EnumToString(ItemsSource);}
-			// An unknown name falls back to SelectedPictures, which differs from the constructor
-			// default CollectionAllPictures.
-			set{ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.SelectedPictures);}
+			// An unknown name falls back to Manual, which differs from the constructor
+			// default ChildPictures.
+			set{ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual);}
 		}			
 
 		public NGBouquet.ItemSources ItemsSource;
 		
-		[NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphTileSliderXXL)]
 		public String SortModeVerbose
 		{
 			get{return NG.EnumToString(SortMode);}
-			// An unknown name falls back to None, which differs from the constructor default Name.
-			set{SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.None);}
+			// An unknown name falls back to Natural, which differs from the constructor default NameAsc.
+			set{SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural);}
 		}
 
 		public NGBouquet.SortModes SortMode;
@@ -325,13 +325,13 @@ namespace NGPluginParagraphTileSliderXXLNS
 		/// <summary>
 		/// Stored as a reference to the parent object the pictures come from; empty by default.
 		/// </summary>
-		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.Reference, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain=DomainParagraphTileSliderXXL)]
 		public String ItemsParentUID {get; set;}
 
 		/// <summary>
 		/// Stored as XML produced by NGBouquet.ItemsXML.
 		/// </summary>
-		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.Xml, Domain=DomainParagraphTileSliderXXL)]
+		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain=DomainParagraphTileSliderXXL)]
 		public String Items {get; set;}		
 
 		public override NGObjectMapped Clone()

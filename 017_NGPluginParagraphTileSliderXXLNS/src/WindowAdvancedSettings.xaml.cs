@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
 using System.Windows.Media;
 using ZalvaRo.UI;
 using System.Xml.Linq;
@@ -82,8 +81,8 @@ namespace NGPluginParagraphTileSliderXXLNS
 
 				// The second argument is the fallback used when the text does not name a known
 				// ratio.
-				if (country.Element("TileRatio") != null) TileRatioDesktop = NG.StringToEnum(country.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Ratio16d10);
-				if (country.Element("TileRatioMobile") != null) TileRatioMobile = NG.StringToEnum(country.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.RatioSquare);
+				if (country.Element("TileRatio") != null) TileRatioDesktop = NG.StringToEnum(country.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Ratio16by9);
+				if (country.Element("TileRatioMobile") != null) TileRatioMobile = NG.StringToEnum(country.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.Ratio1by1);
 				if (country.Element("Panorama") != null) Panorama = NG.StringToBool(country.Element("Panorama").Value);
 				if (country.Element("TileRoundedCorners") != null) TileRoundedCorners =  NG.StringToInt(country.Element("TileRoundedCorners").Value);
 				if (country.Element("TileRoundedCornersNav") != null) TileRoundedCornersNav =  NG.StringToInt(country.Element("TileRoundedCornersNav").Value);

@@ -30,11 +30,11 @@ namespace NGPluginParagraphFactsNS
         /// <summary>
         /// Holds the entries as one XML string and is stored per language.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Xml, Domain = DomainParagraphFacts, Localized = true)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFacts, Localized = true)]
         public string Items { get; set; }
 
 
-        [NGObjectMappedProperty("colorsymbol", NGProperty.PropertyTypes.String, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("colorsymbol", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFacts)]
         public string ColorSymbolVerbose
         {
             // Colours are stored as web colour text; unreadable stored text falls back to DimGray
@@ -46,7 +46,7 @@ namespace NGPluginParagraphFactsNS
         public Color ColorSymbol { get; set; }
 
 
-        [NGObjectMappedProperty("colorcaption", NGProperty.PropertyTypes.String, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("colorcaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFacts)]
         public string ColorCaptionVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorCaption); }
@@ -55,7 +55,7 @@ namespace NGPluginParagraphFactsNS
 
         public Color ColorCaption { get; set; }
 
-        [NGObjectMappedProperty("colorsummary", NGProperty.PropertyTypes.String, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("colorsummary", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFacts)]
         public string ColorSummaryVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorSummary); }
@@ -64,7 +64,7 @@ namespace NGPluginParagraphFactsNS
 
         public Color ColorSummary { get; set; }
 
-        [NGObjectMappedProperty("alignmentlink", NGProperty.PropertyTypes.String, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("alignmentlink", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFacts)]
         public string AlignmentLinkVerbose
         {
             get { return NG.EnumToString(AlignmentLink); }
@@ -74,7 +74,7 @@ namespace NGPluginParagraphFactsNS
 
         public Alignments AlignmentLink { get; set; }
 
-        [NGObjectMappedProperty("alignmentcaption", NGProperty.PropertyTypes.String, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("alignmentcaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFacts)]
         public string AlignmentCaptionVerbose
         {
             get { return NG.EnumToString(AlignmentCaption); }
@@ -83,7 +83,7 @@ namespace NGPluginParagraphFactsNS
 
         public Alignments AlignmentCaption { get; set; }
 
-        [NGObjectMappedProperty("alignmentsummary", NGProperty.PropertyTypes.String, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("alignmentsummary", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFacts)]
         public string AlignmentSummaryVerbose
         {
             get { return NG.EnumToString(AlignmentSummary); }
@@ -92,7 +92,7 @@ namespace NGPluginParagraphFactsNS
 
         public Alignments AlignmentSummary { get; set; }
 
-        [NGObjectMappedProperty("animate", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphFacts)]
+        [NGObjectMappedProperty("animate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFacts)]
         public bool Animate { get; set; }
 
 

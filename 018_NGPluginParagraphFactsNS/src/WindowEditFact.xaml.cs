@@ -107,7 +107,7 @@ namespace NGPluginParagraphFactsNS {
 		private bool Validate() {
 			// Any link other than None needs a link caption; focus moves to the caption box before
 			// the warning so the user can type at once.
-			if (linkSelector.SelectedLink.LinkType != NGLink.LinkTypes.None && textBoxLinkCaption.Text == "") {
+			if (linkSelector.SelectedLink.LinkType != NGLink.LinkTypes.Undefined && textBoxLinkCaption.Text == "") {
 				textBoxLinkCaption.Focus();
 				MessageBox.Show((string)this.Resources["noLinkCaption"], this.Title, MessageBoxButton.OK, MessageBoxImage.Warning);
 				return false;

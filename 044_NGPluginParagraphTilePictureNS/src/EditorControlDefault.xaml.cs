@@ -32,7 +32,7 @@ namespace NGPluginParagraphTilePictureNS
 
             // A link is kept only for URL click behaviour; any other choice stores an empty link
             // so stale targets are not saved.
-            if (pictureSelector.ClickBehaviour == NGPicture.PictureClickBehaviours.URL)
+            if (pictureSelector.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
             {
                 paragraphTilePicture.SelectedLink = pictureSelector.SelectedLink.Clone();
             }
@@ -100,7 +100,7 @@ namespace NGPluginParagraphTilePictureNS
             pictureSelector.PictureUID = paragraphTilePicture.PictureUID;
             pictureSelector.ClickBehaviour = paragraphTilePicture.ClickBehaviour;
 
-            if (paragraphTilePicture.ClickBehaviour == NGPicture.PictureClickBehaviours.URL)
+            if (paragraphTilePicture.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
             {
                 pictureSelector.SelectedLink = paragraphTilePicture.SelectedLink.Clone();
             }

@@ -49,14 +49,14 @@ namespace NGPluginParagraphTilePictureNS
             // Empty UID means no picture is chosen yet.
             PictureUID = "";
             SelectedLink = new NGLink();
-            ClickBehaviour = NGPicture.PictureClickBehaviours.Caption;
+            ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
             UseLocalCaption = false;
             LocalCaption = "";
             LocalSummary = "";
             TileShadow = 0;
             TileRoundedCorners = 15;
-            TileRatioDesktop = NGPicture.CropSetting.CropRatios.Full32;
-            TileRatioMobile = NGPicture.CropSetting.CropRatios.Full23;
+            TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio3by2;
+            TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio2by3;
             TilePadding = 30;
             TileBackgroundColor = Color.FromRgb(244, 244, 244);
             TileBackgroundColorFade = Colors.Transparent;
@@ -80,12 +80,12 @@ namespace NGPluginParagraphTilePictureNS
             PreviewData = NG.EnumToString(Layouts.TextTopPictureBottom);
         }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.String, Domain = "paragraphtilepicture", Localized = false)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtilepicture", Localized = false)]
         public string PictureUID { get; set; }
 
         public NGPicture.PictureClickBehaviours ClickBehaviour { get; set; }
 
-        [NGObjectMappedProperty("click", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphtilepicture", Localized = false)]
+        [NGObjectMappedProperty("click", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtilepicture", Localized = false)]
         public string ClickBehaviourVerbose
         {
             get
@@ -96,7 +96,7 @@ namespace NGPluginParagraphTilePictureNS
             {
                 // Unknown or empty stored text falls back to Zoom, which differs from the Caption
                 // default set in the constructor.
-                ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.Zoom);
+                ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.Enlarge);
             }
         }
 
@@ -106,34 +106,34 @@ namespace NGPluginParagraphTilePictureNS
         /// Reads and writes through SelectedLink in place, so SelectedLink must never be null when
         /// the mapper runs.
         /// </summary>
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphtilepicture", Localized = false)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtilepicture", Localized = false)]
         public string SelectedLinkVerbose { get { return SelectedLink.ToString(); } set { SelectedLink.Parse(value); } }
 
-        [NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.Boolean, Domain = "paragraphtilepicture", Localized = false)]
+        [NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphtilepicture", Localized = false)]
         public bool UseLocalCaption { get; set; }
 
         /// <summary>
         /// Localized, so caption and summary can differ per language while the picture UID and
         /// click behaviour are shared.
         /// </summary>
-        [NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphtilepicture", Localized = true)]
+        [NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtilepicture", Localized = true)]
         public string LocalCaption { get; set; }
 
-        [NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.Text, Domain = "paragraphtilepicture", Localized = true)]
+        [NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.TypeText, Domain = "paragraphtilepicture", Localized = true)]
         public string LocalSummary { get; set; }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TileRoundedCorners { get; set; }
 
-        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TilePadding { get; set; }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TileShadow { get; set; }
 
         public Color TileBackgroundColor { get; set; }
 
-        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileBackgroundColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileBackgroundColor); }
@@ -144,7 +144,7 @@ namespace NGPluginParagraphTilePictureNS
 
         public Color TileBackgroundColorFade { get; set; }
 
-        [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileBackgroundColorFadeVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileBackgroundColorFade); }
@@ -153,7 +153,7 @@ namespace NGPluginParagraphTilePictureNS
 
         public Color TileCaptionColor { get; set; }
 
-        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileCaptionColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileCaptionColor); }
@@ -162,18 +162,18 @@ namespace NGPluginParagraphTilePictureNS
             set { TileCaptionColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TileCaptionSize { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePicture)]
         public bool TileCaptionBold { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePicture)]
         public bool TileCaptionUppercase { get; set; }
 
         public Alignments TileCaptionAlignment { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileCaptionAlignmentVerbose
         {
             get
@@ -190,25 +190,25 @@ namespace NGPluginParagraphTilePictureNS
 
         public Color TileSummaryColor { get; set; }
 
-        [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileSummaryColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileSummaryColor); }
             set { TileSummaryColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TileSummarySize { get; set; }
 
-        [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePicture)]
         public bool TileSummaryBold { get; set; }
 
-        [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePicture)]
         public bool TileSummaryUppercase { get; set; }
 
         public Alignments TileSummaryAlignment { get; set; }
 
-        [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileSummaryAlignmentVerbose
         {
             get
@@ -221,7 +221,7 @@ namespace NGPluginParagraphTilePictureNS
             }
         }
 
-        [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileRatioDesktopVerbose
         {
             get
@@ -232,11 +232,11 @@ namespace NGPluginParagraphTilePictureNS
             {
                 // Fallback for the desktop ratio is Full21, unlike the Full32 used for new
                 // paragraphs.
-                TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Full21);
+                TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio2by1);
             }
         }
 
-        [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileRatioMobileVerbose
         {
             get
@@ -245,13 +245,13 @@ namespace NGPluginParagraphTilePictureNS
             }
             set
             {
-                TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Full23);
+                TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio2by3);
             }
         }
 
         public Layouts TileLayout { get; set; }
 
-        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.StringEnum, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePicture)]
         public string TileLayoutVerbose
         {
             get
@@ -266,13 +266,13 @@ namespace NGPluginParagraphTilePictureNS
             }
         }
 
-        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePicture)]
         public bool TileHover { get; set; }
 
-        [NGObjectMappedProperty("tiletextwidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tiletextwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TileTextWidth { get; set; }
 
-        [NGObjectMappedProperty("tilepicturewidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePicture)]
+        [NGObjectMappedProperty("tilepicturewidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePicture)]
         public int TilePictureWidth { get; set; }
 
         public override NGObjectMapped Clone()
@@ -308,7 +308,7 @@ namespace NGPluginParagraphTilePictureNS
             // Picture is offered both as a related bouquet and as a bare UID under "NGPicture",
             // the same key ApplyDraggedData and the factory's drag check read.
             pictureBouquet.Items.Add(new NGBouquetItem(PictureUID, "", "NGPicture"));
-            pictureBouquet.ItemSource = NGBouquet.ItemSources.Related;
+            pictureBouquet.ItemSource = NGBouquet.ItemSources.Manual;
             result.SetData("NGPictureBouquet", pictureBouquet);
             result.SetData("NGPicture", PictureUID);
 

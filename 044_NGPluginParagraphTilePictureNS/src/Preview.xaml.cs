@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using NGPluginParagraphTilePicture;
+using static NGPluginParagraphTilePictureNS.NGPluginParagraphTilePicture;
 
 namespace NGPluginParagraphTilePictureNS
 {

@@ -44,8 +44,8 @@ namespace NGPluginParagraphTilePictureNS {
 
             public int TileShadow = 0;
 
-            public NGPicture.CropSetting.CropRatios TileRatioDesktop = NGPicture.CropSetting.CropRatios.LandscapeThreeToTwo;
-            public NGPicture.CropSetting.CropRatios TileRatioMobile = NGPicture.CropSetting.CropRatios.PortraitFourToThree;
+            public NGPicture.CropSetting.CropRatios TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio3by2;
+            public NGPicture.CropSetting.CropRatios TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio3by4;
 
             public NGPluginParagraphTilePicture.Layouts TileLayout = NGPluginParagraphTilePicture.Layouts.TextTopPictureBottom;
             /// <summary>
@@ -162,10 +162,10 @@ namespace NGPluginParagraphTilePictureNS {
                 // The desktop ratio is read from the element "TileRatio", matching the name
                 // ToString writes, not the field name.
                 if (dataElement.Element("TileRatio") != null) {
-                    TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(dataElement.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.LandscapeThreeToTwo);
+                    TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(dataElement.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Ratio3by2);
                 }
                 if (dataElement.Element("TileRatioMobile") != null) {
-                    TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(dataElement.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.PortraitFourToThree);
+                    TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(dataElement.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.Ratio3by4);
                 }
 
                 if (dataElement.Element("TileLayout") != null) {

@@ -30,13 +30,13 @@ namespace NGPluginParagraphProSliderNS
 		public NGPluginParagraphProSlider()
         {
             PluginName      = "NGPluginParagraphProSlider";
-            ItemsSource     = NGBouquet.ItemSources.PICTURES;
-            SortMode        = NGBouquet.SortModes.NGOBJECTORDER;
+            ItemsSource     = NGBouquet.ItemSources.ChildPictures;
+            SortMode        = NGBouquet.SortModes.Natural;
             // Empty rather than null so the mapped UID and XML properties always have a string to
             // save.
             ItemsParentUID  = "";
             Items           = "";
-            Crop            = NGPicture.CropSetting.CropRatios.None;
+            Crop            = NGPicture.CropSetting.CropRatios.RatioUnknown;
             NavStyle        = "default";
             BulletStyle     = "default";
             NavColor        = Color.FromRgb(0x88, 0x88, 0x88);
@@ -47,7 +47,7 @@ namespace NGPluginParagraphProSliderNS
             Touch           = false;
         }
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string ItemsSourceVerbose
         {
             get
@@ -58,11 +58,11 @@ namespace NGPluginParagraphProSliderNS
             {
                 // An unknown or empty stored value falls back to PAGES, not to the constructor
                 // default PICTURES.
-                ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.PAGES);
+                ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.ChildPages);
             }
         }
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string SortModeVerbose
         {
             get
@@ -72,17 +72,17 @@ namespace NGPluginParagraphProSliderNS
             set
             {
                 // Enum values are saved by name; an unreadable name falls back to object order.
-                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.NGOBJECTORDER);
+                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural);
             }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphProSlider)]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphProSlider)]
         public string Items { get; set; }
 
-        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string CropVerbose
         {
             get 
@@ -93,11 +93,11 @@ namespace NGPluginParagraphProSliderNS
             {
                 // An unreadable ratio falls back to None, although the config dialog offers no
                 // None entry.
-                Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.None);
+                Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.RatioUnknown);
             }
         }
 
-        [NGObjectMappedProperty("navcolor", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("navcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string NavColorVerbose
         {
             get
@@ -112,7 +112,7 @@ namespace NGPluginParagraphProSliderNS
             }
         }
 
-        [NGObjectMappedProperty("bulletcolor", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("bulletcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string BulletColorVerbose
         {
             get
@@ -125,16 +125,16 @@ namespace NGPluginParagraphProSliderNS
             }
         }
 
-        [NGObjectMappedProperty("touch", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("touch", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphProSlider)]
         public bool Touch { get; set; }
 
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string NavStyle { get; set; }
         
-        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider)]
+        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider)]
         public string BulletStyle { get; set; }
 
-        [NGObjectMappedProperty("more", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphProSlider, Localized = true)]
+        [NGObjectMappedProperty("more", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphProSlider, Localized = true)]
         public string More { get; set; }
 
 

@@ -38,7 +38,7 @@ namespace NGPluginParagraphPictureNS
             paragraphPicture.Crop = pictureSelector.CropRatio;
             // A link is kept only when the click opens a link. Otherwise it is reset so that no
             // stale target is saved.
-            if (pictureSelector.ClickBehaviour == ZalvaRo.NGPicture.PictureClickBehaviours.OpenLink)
+            if (pictureSelector.ClickBehaviour == ZalvaRo.NGPicture.PictureClickBehaviours.Link)
             {
                 // The link is cloned so later edits in the selector do not change the stored
                 // paragraph.
@@ -145,7 +145,7 @@ namespace NGPluginParagraphPictureNS
             pictureSelector.PictureUID = paragraphPicture.PictureUID;
             pictureSelector.ClickBehaviour = paragraphPicture.ClickBehaviour;
             pictureSelector.CropRatio = paragraphPicture.Crop;
-            if (paragraphPicture.ClickBehaviour == NGPicture.PictureClickBehaviours.OpenLink)
+            if (paragraphPicture.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
             {
                 pictureSelector.SelectedLink = paragraphPicture.SelectedLink.Clone();
             }

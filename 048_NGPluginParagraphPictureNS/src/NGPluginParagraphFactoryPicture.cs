@@ -2,7 +2,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using ZalvaRo;
-using ZalvaRo.PluginHelper;
 using ZalvaRo.UI;
 
 namespace NGPluginParagraphPictureNS

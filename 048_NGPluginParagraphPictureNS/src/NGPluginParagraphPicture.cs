@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Xml.Serialization;
 using ZalvaRo;
+using ZalvaRo.UI;
 
 namespace NGPluginParagraphPictureNS
 {
@@ -21,7 +22,7 @@ namespace NGPluginParagraphPictureNS
             PictureUID = "";
             SelectedLink = new NGLink();
 
-            ClickBehaviour = NGPicture.PictureClickBehaviours.OpenFullScreen;
+            ClickBehaviour = NGPicture.PictureClickBehaviours.Enlarge;
 
             UseLocalCaption = false;
             LocalCaption = "";
@@ -61,35 +62,35 @@ namespace NGPluginParagraphPictureNS
             ButtonWidth = 0;
             ButtonHeight = 0;
 
-            SettingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.Square;
+            SettingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.GlobalStandard;
         }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.NGObjectUID, Domain = DomainParagraphPicture, Localized = false)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphPicture, Localized = false)]
         public string PictureUID { get; set; }
 
         /// <summary>
         /// This is not mapped directly. It is persisted as text through ClickBehaviourVerbose,
-        /// which falls back to OpenFullScreen when the value cannot be parsed.
+        /// which falls back to Enlarge when the value cannot be parsed.
         /// </summary>
         public NGPicture.PictureClickBehaviours ClickBehaviour { get; set; }
 
-        [NGObjectMappedProperty("click", NGProperty.PropertyTypes.String, Domain = DomainParagraphPicture, Localized = false)]
+        [NGObjectMappedProperty("click", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPicture, Localized = false)]
         public string ClickBehaviourVerbose
         {
             get { return NG.EnumToString(ClickBehaviour); }
-            set { ClickBehaviour = NG.StringToEnum(value, NGPicture.PictureClickBehaviours.OpenFullScreen); }
+            set { ClickBehaviour = NG.StringToEnum(value, NGPicture.PictureClickBehaviours.Enlarge); }
         }
 
         /// <summary>
-        /// Persisted through CropVerbose. An unknown value reads back as Off.
+        /// Persisted through CropVerbose. An unknown value reads back as RatioUnknown.
         /// </summary>
         public NGPicture.CropSetting.CropRatios Crop { get; set; }
 
-        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphPicture, Localized = false)]
+        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPicture, Localized = false)]
         public string CropVerbose
         {
             get { return NG.EnumToString(Crop); }
-            set { Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Off); }
+            set { Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.RatioUnknown); }
         }
 
         /// <summary>
@@ -98,7 +99,7 @@ namespace NGPluginParagraphPictureNS
         /// </summary>
         public NGLink SelectedLink { get; set; }
 
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.String, Domain = DomainParagraphPicture, Localized = false)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPicture, Localized = false)]
         public string SelectedLinkVerbose
         {
             get
@@ -111,13 +112,13 @@ namespace NGPluginParagraphPictureNS
             }
         }
 
-        [NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPicture, Localized = false)]
+        [NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPicture, Localized = false)]
         public bool UseLocalCaption { get; set; }
 
-        [NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.String, Domain = DomainParagraphPicture, Localized = true)]
+        [NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPicture, Localized = true)]
         public string LocalCaption { get; set; }
 
-        [NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.MultilineText, Domain = DomainParagraphPicture, Localized = true)]
+        [NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPicture, Localized = true)]
         public string LocalSummary { get; set; }
 
         /// <summary>
@@ -127,46 +128,46 @@ namespace NGPluginParagraphPictureNS
         public const string DomainParagraphPicture = "paragraphpicture";
         public const string DomainParagraphPictureEx = "paragraphpictureex";
 
-        [NGObjectMappedProperty("style", NGProperty.PropertyTypes.String, Domain = DomainParagraphPicture)]
+        [NGObjectMappedProperty("style", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPicture)]
         public string Style { get; set; }
 
-        [NGObjectMappedProperty("texta", NGProperty.PropertyTypes.MultilineText, Domain = DomainParagraphPicture, Localized = true)]
+        [NGObjectMappedProperty("texta", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPicture, Localized = true)]
         public string TextA { get; set; }
 
-        [NGObjectMappedProperty("textb", NGProperty.PropertyTypes.MultilineText, Domain = DomainParagraphPicture, Localized = true)]
+        [NGObjectMappedProperty("textb", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPicture, Localized = true)]
         public string TextB { get; set; }
 
-        [NGObjectMappedProperty("textc", NGProperty.PropertyTypes.MultilineText, Domain = DomainParagraphPicture, Localized = true)]
+        [NGObjectMappedProperty("textc", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPicture, Localized = true)]
         public string TextC { get; set; }
 
-        [NGObjectMappedProperty("fontfamilya", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("fontfamilya", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string FontFamilyA { get; set; }
 
-        [NGObjectMappedProperty("fontfamilyb", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("fontfamilyb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string FontFamilyB { get; set; }
 
-        [NGObjectMappedProperty("fontfamilyc", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("fontfamilyc", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string FontFamilyC { get; set; }
 
-        [NGObjectMappedProperty("bolda", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("bolda", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool BoldA { get; set; }
 
-        [NGObjectMappedProperty("boldb", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("boldb", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool BoldB { get; set; }
 
-        [NGObjectMappedProperty("boldc", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("boldc", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool BoldC { get; set; }
 
-        [NGObjectMappedProperty("italica", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("italica", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool ItalicA { get; set; }
 
-        [NGObjectMappedProperty("italicb", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("italicb", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool ItalicB { get; set; }
 
-        [NGObjectMappedProperty("italicc", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("italicc", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool ItalicC { get; set; }
 
-        [NGObjectMappedProperty("retina", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("retina", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictureEx)]
         public bool Retina { get; set; }
 
         /// <summary>
@@ -176,7 +177,7 @@ namespace NGPluginParagraphPictureNS
         /// </summary>
         public Color ColorA { get; set; }
 
-        [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string ColorAVerbose
         {
             get
@@ -191,7 +192,7 @@ namespace NGPluginParagraphPictureNS
 
         public Color ColorB { get; set; }
 
-        [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string ColorBVerbose
         {
             get
@@ -206,7 +207,7 @@ namespace NGPluginParagraphPictureNS
 
         public Color ColorC { get; set; }
 
-        [NGObjectMappedProperty("colorc", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("colorc", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string ColorCVerbose
         {
             get
@@ -221,7 +222,7 @@ namespace NGPluginParagraphPictureNS
 
         public Color Color1 { get; set; }
 
-        [NGObjectMappedProperty("color1", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("color1", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string Color1Verbose
         {
             get
@@ -236,7 +237,7 @@ namespace NGPluginParagraphPictureNS
 
         public Color Color2 { get; set; }
 
-        [NGObjectMappedProperty("color2", NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureEx)]
+        [NGObjectMappedProperty("color2", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureEx)]
         public string Color2Verbose
         {
             get
@@ -251,7 +252,7 @@ namespace NGPluginParagraphPictureNS
 
         public Positions Position { get; set; }
 
-        [NGObjectMappedProperty("position", NGProperty.PropertyTypes.String, Domain = DomainParagraphPicture, Localized = false)]
+        [NGObjectMappedProperty("position", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPicture, Localized = false)]
         public string PositionVerbose
         {
             get { return NG.EnumToString(Position); }
@@ -260,13 +261,13 @@ namespace NGPluginParagraphPictureNS
             set { Position = NG.StringToEnum(value, Positions.TopRightInner); }
         }
 
-        [NGObjectMappedProperty("buttonimage", NGProperty.PropertyTypes.NGFileData, Domain = DomainParagraphPicture)]
+        [NGObjectMappedProperty("buttonimage", NGProperty.PropertyTypes.TypeFile, Domain = DomainParagraphPicture)]
         public NGFileData ButtonImage { get; set; }
 
-        [NGObjectMappedProperty("buttonwidth", NGProperty.PropertyTypes.Int32, Domain = DomainParagraphPicture)]
+        [NGObjectMappedProperty("buttonwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPicture)]
         public int ButtonWidth { get; set; }
 
-        [NGObjectMappedProperty("buttonheight", NGProperty.PropertyTypes.Int32, Domain = DomainParagraphPicture)]
+        [NGObjectMappedProperty("buttonheight", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPicture)]
         public int ButtonHeight { get; set; }
 
         /// <summary>
@@ -300,7 +301,7 @@ namespace NGPluginParagraphPictureNS
 
             var pictureBouquet = new NGBouquet();
             pictureBouquet.Items.Add(new NGBouquetItem(PictureUID, "", "NGPicture"));
-            pictureBouquet.ItemSource = NGBouquet.ItemSources.LocalObjects;
+            pictureBouquet.ItemSource = NGBouquet.ItemSources.Manual;
             data.SetData("NGPictureBouquet", pictureBouquet);
 
             data.SetData("NGPicture", PictureUID);

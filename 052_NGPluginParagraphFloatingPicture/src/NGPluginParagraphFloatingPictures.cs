@@ -45,11 +45,11 @@ namespace NGPluginParagraphFloatingPicturesNS
             // to; keep the Crop, TextColor, ItemsSource and SortMode defaults in step with the
             // fallbacks below.
             PluginName = "NGPluginParagraphFloatingPictures";
-            ItemsSource = NGBouquet.ItemSources.Uploaded;
-            SortMode = NGBouquet.SortModes.Manual;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
-            Crop = NGPicture.CropSetting.CropRatios.Ratio4_3;
+            Crop = NGPicture.CropSetting.CropRatios.Ratio4by3;
             Panorama = false;
             TextColor = Colors.White;
             TextOverlay = "";
@@ -65,9 +65,9 @@ namespace NGPluginParagraphFloatingPicturesNS
 
         /// <summary>
         /// Enums and colors are stored as strings; an unreadable stored value falls back to
-        /// Ratio4_3 instead of throwing.
+        /// Ratio4by3 instead of throwing.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFloatingPictures)]
         public string CropVerbose
         {
             get
@@ -76,46 +76,46 @@ namespace NGPluginParagraphFloatingPicturesNS
             }
             set
             {
-                Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio4_3);
+                Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio4by3);
             }
         }
 
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFloatingPictures)]
         public bool Panorama
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("textoverlay", NGProperty.PropertyTypes.XmlLocalized, Domain = DomainParagraphFloatingPictures, Localized = true)]
+        [NGObjectMappedPropertyAttribute("textoverlay", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFloatingPictures, Localized = true)]
         public string TextOverlay
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("delay", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFloatingPictures)]
         public int Delay
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("textsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("textsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFloatingPictures)]
         public int TextSize
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("textbold", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("textbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFloatingPictures)]
         public bool TextBold
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("textitalic", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("textitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFloatingPictures)]
         public bool TextItalic
         {
             get;
@@ -126,14 +126,14 @@ namespace NGPluginParagraphFloatingPicturesNS
         /// The stored key is spelled "zoomdepht"; renaming it would stop existing saved paragraphs
         /// from loading their zoom depth.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("zoomdepht", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("zoomdepht", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFloatingPictures)]
         public int ZoomDepht
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("textcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("textcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFloatingPictures)]
         public string TextColorVerbose
         {
             get
@@ -147,7 +147,7 @@ namespace NGPluginParagraphFloatingPicturesNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFloatingPictures)]
         public string ItemsSourceVerbose
         {
             get
@@ -156,11 +156,11 @@ namespace NGPluginParagraphFloatingPicturesNS
             }
             set
             {
-                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Uploaded);
+                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual);
             }
         }
 
-        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFloatingPictures)]
         public string SortModeVerbose
         {
             get
@@ -169,11 +169,11 @@ namespace NGPluginParagraphFloatingPicturesNS
             }
             set
             {
-                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Manual);
+                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural);
             }
         }
 
-        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.LocalUID, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphFloatingPictures)]
         public string ItemsParentUID
         {
             get;
@@ -184,7 +184,7 @@ namespace NGPluginParagraphFloatingPicturesNS
         /// Items holds the picture set as XML, the same form NGBouquet.ItemsXML produces and
         /// consumes.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.XmlLocalized, Domain = DomainParagraphFloatingPictures)]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFloatingPictures)]
         public string Items
         {
             get;

@@ -37,30 +37,30 @@ namespace NGPluginParagraphVideoTeaserNS
 			ColorForeground = Colors.White;
 		}
 
-		[NGObjectMappedProperty("mp4", ZalvaRo.NGProperty.PropertyTypes.String, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("mp4", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public string MP4 { get; set; }
-		[NGObjectMappedProperty("ogg", ZalvaRo.NGProperty.PropertyTypes.String, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("ogg", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public string Ogg { get; set; }
-		[NGObjectMappedProperty("webm", ZalvaRo.NGProperty.PropertyTypes.String, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("webm", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public string WebM { get; set; }
-		[NGObjectMappedProperty("loop", ZalvaRo.NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("loop", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public bool Loop { get; set; }
-		[NGObjectMappedProperty("closer", ZalvaRo.NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("closer", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public bool Closer { get; set; }
-		[NGObjectMappedProperty("controls", ZalvaRo.NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("controls", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public bool Controls { get; set; }
-		[NGObjectMappedProperty("restart", ZalvaRo.NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("restart", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public bool Restart { get; set; }
-		[NGObjectMappedProperty("poster", ZalvaRo.NGProperty.PropertyTypes.String, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("poster", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public string Poster { get; set; }
-		[NGObjectMappedProperty("link", ZalvaRo.NGProperty.PropertyTypes.String, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("link", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public string Link { get; set; }
 		/// <summary>
 		/// The Color itself is not mapped; it is stored through ColorForegroundVerbose as a web
 		/// colour string.
 		/// </summary>
 		public Color ColorForeground;
-		[NGObjectMappedPropertyAttribute("colorforeground", NGProperty.PropertyTypes.Verbose, Domain = "paragraphvideoteaser")]
+		[NGObjectMappedPropertyAttribute("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = "paragraphvideoteaser")]
 		public string ColorForegroundVerbose
 		{
 			get {
@@ -73,7 +73,7 @@ namespace NGPluginParagraphVideoTeaserNS
 		}
 
 		public Color ColorBackground;
-		[NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.Verbose, Domain = "paragraphvideoteaser")]
+		[NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = "paragraphvideoteaser")]
 		public string ColorBackgroundVerbose
 		{
 			get {
@@ -97,7 +97,7 @@ namespace NGPluginParagraphVideoTeaserNS
 			return item;
 		}
 
-		[NGObjectMappedProperty("panorama", ZalvaRo.NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
+		[NGObjectMappedProperty("panorama", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphVideoTeaser.DomainParagraphVideoTeaser)]
 		public bool Panorama { get; set; }
 
 		#endregion

@@ -87,7 +87,7 @@ namespace NGPluginParagraphShareNS
         {
             // Opens the plugin's language dictionary for editing; the path must match the
             // factory's LanguageResourceDictionaryURL.
-            UI.WindowEditLanguageResourceDictionaries.Show(Session, @"classes/plugins/ngpluginparagraph/ngpluginparagraphshare/language/langshare.xml", this);
+            ZalvaRo.UI.WindowEditLanguageResourceDictionaries.Show(Session, @"classes/plugins/ngpluginparagraph/ngpluginparagraphshare/language/langshare.xml", this);
         }
 
         #endregion    

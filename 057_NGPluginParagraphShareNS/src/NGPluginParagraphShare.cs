@@ -46,77 +46,77 @@ namespace NGPluginParagraphShareNS
         /// Title and description are localized, so each site language keeps its own text; the image
         /// and switches are shared across languages.
         /// </summary>
-        [NGObjectMappedProperty("ogtitle", NGProperty.PropertyTypes.String, Domain = DomainParagraphShare, Localized = true)]
+        [NGObjectMappedProperty("ogtitle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphShare, Localized = true)]
         public string OgTitle
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("ogdescription", NGProperty.PropertyTypes.String, Domain = DomainParagraphShare, Localized = true)]
+        [NGObjectMappedProperty("ogdescription", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphShare, Localized = true)]
         public string OgDescription
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("ogimage", NGProperty.PropertyTypes.Picture, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("ogimage", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphShare)]
         public string OgImageUid
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showtwitter", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("showtwitter", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool ShowTwitter
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("twitterlargeimage", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("twitterlargeimage", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool TwitterLargeImage
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showfacebook", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("showfacebook", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool ShowFacebook
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showgoogleplus", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("showgoogleplus", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool ShowGooglePlus
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showlinkedin", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("showlinkedin", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool ShowLinkedIn
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showxing", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("showxing", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool ShowXing
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("smallicons", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("smallicons", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool SmallIcons
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("coloricons", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphShare)]
+        [NGObjectMappedProperty("coloricons", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShare)]
         public bool ColorIcons
         {
             get;
@@ -142,7 +142,7 @@ namespace NGPluginParagraphShareNS
         /// The stored key is "alignicons"; renaming enum members changes the stored strings and
         /// breaks older saved values.
         /// </summary>
-        [NGObjectMappedPropertyAttribute(@"alignicons", NGProperty.PropertyTypes.Lov, Domain = DomainParagraphShare)]
+        [NGObjectMappedPropertyAttribute(@"alignicons", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphShare)]
         public string AlignIconsVebose
         {
             get

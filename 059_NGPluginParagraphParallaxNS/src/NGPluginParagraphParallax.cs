@@ -34,35 +34,35 @@ namespace NGPluginParagraphParallaxNS
             LinkTitle = "";
         }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.Property, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
         public string PictureUID
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("offset", NGProperty.PropertyTypes.Int, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
+        [NGObjectMappedProperty("offset", NGProperty.PropertyTypes.TypeInt, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
         public int Offset
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("inverse", NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
+        [NGObjectMappedProperty("inverse", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
         public bool Inverse
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.String, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
         public string Link
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("linktitle", NGProperty.PropertyTypes.Text, Domain = NGPluginParagraphParallax.DomainParagraphParallax, Localized = true)]
+        [NGObjectMappedProperty("linktitle", NGProperty.PropertyTypes.TypeText, Domain = NGPluginParagraphParallax.DomainParagraphParallax, Localized = true)]
         public string LinkTitle
         {
             get;
@@ -79,7 +79,7 @@ namespace NGPluginParagraphParallaxNS
             set;
         }
 
-        [NGObjectMappedProperty("framecolor", NGProperty.PropertyTypes.String, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
+        [NGObjectMappedProperty("framecolor", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphParallax.DomainParagraphParallax)]
         public string FrameColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(FrameColor, ""); }
@@ -114,7 +114,7 @@ namespace NGPluginParagraphParallaxNS
             System.Windows.DataObject relatedData = new System.Windows.DataObject();
             ZalvaRo.NGBouquet bouquet = new ZalvaRo.NGBouquet();
             bouquet.Items.Add(new ZalvaRo.NGBouquetItem(PictureUID, "", "NGPicture"));
-            bouquet.ItemSource = NGBouquet.ItemSources.PictureGrid;
+            bouquet.ItemSource = NGBouquet.ItemSources.Manual;
             relatedData.SetData("NGPictureBouquet", bouquet);
             relatedData.SetData("NGPicture", PictureUID);
             return relatedData;

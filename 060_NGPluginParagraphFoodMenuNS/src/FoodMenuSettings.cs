@@ -77,14 +77,14 @@ namespace NGPluginParagraphFoodMenuNS
         /// String form used for storage. Setting it runs through HeadingColor, so change
         /// notification fires only for the Color property, not for this one.
         /// </summary>
-        [NGObjectMappedProperty("headingcolor", NGProperty.PropertyTypes.WebColor, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("headingcolor", NGProperty.PropertyTypes.TypeString, Domain = "paragraphfoodmenu")]
         public string HeadingColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(HeadingColor); }
             set { HeadingColor = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); }
         }
 
-        [NGObjectMappedProperty("headingbold", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("headingbold", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool HeadingBold
         {
             get { return headingBold; }
@@ -98,7 +98,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("headingitalic", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("headingitalic", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool HeadingItalic
         {
             get { return headingItalic; }
@@ -112,7 +112,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("headinguppercase", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("headinguppercase", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool HeadingUppercase
         {
             get { return headingUppercase; }
@@ -126,7 +126,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("headingspaced", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("headingspaced", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool HeadingSpaced
         {
             get { return headingSpaced; }
@@ -143,7 +143,7 @@ namespace NGPluginParagraphFoodMenuNS
         /// <summary>
         /// Stored as an int without range checks; 110 is the default.
         /// </summary>
-        [NGObjectMappedProperty("headingsize", NGProperty.PropertyTypes.Int, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("headingsize", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphfoodmenu")]
         public int HeadingSize
         {
             get { return headingSize; }
@@ -173,14 +173,14 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("pricecolor", NGProperty.PropertyTypes.WebColor, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("pricecolor", NGProperty.PropertyTypes.TypeString, Domain = "paragraphfoodmenu")]
         public string PriceColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(PriceColor); }
             set { PriceColor = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); }
         }
 
-        [NGObjectMappedProperty("pricebold", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("pricebold", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool PriceBold
         {
             get { return priceBold; }
@@ -194,7 +194,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("priceitalic", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("priceitalic", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool PriceItalic
         {
             get { return priceItalic; }
@@ -208,7 +208,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("priceuppercase", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("priceuppercase", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool PriceUppercase
         {
             get { return priceUppercase; }
@@ -222,7 +222,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("pricespaced", NGProperty.PropertyTypes.Bool, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("pricespaced", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphfoodmenu")]
         public bool PriceSpaced
         {
             get { return priceSpaced; }
@@ -236,7 +236,7 @@ namespace NGPluginParagraphFoodMenuNS
             }
         }
 
-        [NGObjectMappedProperty("pricesize", NGProperty.PropertyTypes.Int, Domain = "paragraphfoodmenu")]
+        [NGObjectMappedProperty("pricesize", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphfoodmenu")]
         public int PriceSize
         {
             get { return priceSize; }

@@ -21,7 +21,7 @@ namespace NGPluginParagraphFoodMenuNS
         /// <summary>
         /// Localised, so each language of the page keeps its own dish list.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Custom, Domain = NGPluginParagraphFoodMenu.DomainParagraphFoodMenu, Localized = true)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = NGPluginParagraphFoodMenu.DomainParagraphFoodMenu, Localized = true)]
         public string Items { get; set; }
 
         public override NGObjectMapped Clone()

@@ -56,11 +56,11 @@ namespace NGPluginParagraphFoodMenuNS
     // ****************************************************************
     // Common Property : LoadState (LoadStates)
     // ----------------------------------------------------------------
-    private NGObject.LoadStates loadState = NGObject.LoadStates.Ready;
+    private NGObject.LoadStates loadState = NGObject.LoadStates.Normal;
     private NGObject.LoadStates LoadState
     {
       get { return loadState; }
-      // Cursor and enabled state are touched only on an actual change. Ready restores the default
+      // Cursor and enabled state are touched only on an actual change. Normal restores the default
       // cursor (null) and re-enables the panel; any other state shows the wait cursor.
       set
       {
@@ -71,10 +71,10 @@ namespace NGPluginParagraphFoodMenuNS
           loadState = value;
 
           // Update the UI
-          this.Cursor = loadState == NGObject.LoadStates.Ready ? null : System.Windows.Input.Cursors.Wait;
+          this.Cursor = loadState == NGObject.LoadStates.Normal ? null : System.Windows.Input.Cursors.Wait;
           // Disabling stackPanelMain (the OK and Cancel buttons) while Loading or Saving stops a
           // second OK click from queueing another save before the first one returns.
-          this.stackPanelMain.IsEnabled = loadState == NGObject.LoadStates.Ready;
+          this.stackPanelMain.IsEnabled = loadState == NGObject.LoadStates.Normal;
         }
       }
     }
@@ -131,7 +131,7 @@ namespace NGPluginParagraphFoodMenuNS
     public void HandleLoadSuccess(FoodMenuSettings loadedSettings)
     {
       // Update the load state
-      LoadState = NGObject.LoadStates.Ready;
+      LoadState = NGObject.LoadStates.Normal;
 
       // Update the controls
       WriteToControls();
@@ -143,7 +143,7 @@ namespace NGPluginParagraphFoodMenuNS
     public void HandleLoadError(Exception ex)
     {
       // Update the load state
-      LoadState = NGObject.LoadStates.Ready;
+      LoadState = NGObject.LoadStates.Normal;
 
       // Handle the exception
       NGUI.HandleException(ex);
@@ -178,7 +178,7 @@ namespace NGPluginParagraphFoodMenuNS
     private void HandleSaveSuccess(NGObjectChange change)
     {
       // Update the load state
-      LoadState = NGObject.LoadStates.Ready;
+      LoadState = NGObject.LoadStates.Normal;
 
       // Signal the dialog
       DialogResult = true;
@@ -190,7 +190,7 @@ namespace NGPluginParagraphFoodMenuNS
     private void HandleSaveError(Exception ex)
     {
       // Update the load state
-      LoadState = NGObject.LoadStates.Ready;
+      LoadState = NGObject.LoadStates.Normal;
 
       // Handle the exception
       NGUI.HandleException(ex);

@@ -26,78 +26,78 @@ namespace NGPluginParagraphTwinsNS
 
         public TileLayouts TileLayout { get; set; }
 
-        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string TileLayoutVerbose
         {
             get
             {
-                return TileLayout.EnumToString();
+                return NG.EnumToString(TileLayout);
             }
             set
             {
                 // A missing or unknown stored name falls back to 4by4, the same as the constructor
                 // default.
-                TileLayout = value.StringToEnum(TileLayouts.TileLayout4by4);
+                TileLayout = NG.StringToEnum(value, TileLayouts.TileLayout4by4);
             }
         }
 
         public NGBouquet.ItemSources ItemsSource;
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string ItemsSourceVerbose
         {
             get
             {
-                return ItemsSource.EnumToString();
+                return NG.EnumToString(ItemsSource);
             }
             set
             {
-                ItemsSource = value.StringToEnum(default(NGBouquet.ItemSources));
+                ItemsSource = NG.StringToEnum(value, default(NGBouquet.ItemSources));
             }
         }
 
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string SortModeVerbose
         {
             get
             {
-                return SortMode.EnumToString();
+                return NG.EnumToString(SortMode);
             }
             set
             {
-                SortMode = value.StringToEnum(default(NGBouquet.SortModes));
+                SortMode = NG.StringToEnum(value, default(NGBouquet.SortModes));
             }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.tUID, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTwins)]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.tItemList, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTwins)]
         public string Items { get; set; }
 
-        [NGObjectMappedProperty("soundflip", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("soundflip", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string SoundFlip { get; set; }
 
-        [NGObjectMappedProperty("soundwin", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("soundwin", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string SoundWin { get; set; }
 
-        [NGObjectMappedProperty("soundmatch", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("soundmatch", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string SoundMatch { get; set; }
 
-        [NGObjectMappedProperty("picturewin", NGProperty.PropertyTypes.tUID, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("picturewin", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTwins)]
         public string PictureWin { get; set; }
 
-        [NGObjectMappedProperty("linkwin", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("linkwin", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string LinkWin { get; set; }
 
-        [NGObjectMappedProperty("backpicture", NGProperty.PropertyTypes.tUID, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("backpicture", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTwins)]
         public string BackPicture { get; set; }
 
         public Color BackColorA { get; set; }
 
-        [NGObjectMappedProperty("backcolora", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("backcolora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string BackColorAVerbose
         {
             get
@@ -113,7 +113,7 @@ namespace NGPluginParagraphTwinsNS
 
         public Color BackColorB { get; set; }
 
-        [NGObjectMappedProperty("backcolorb", NGProperty.PropertyTypes.tString, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("backcolorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwins)]
         public string BackColorBVerbose
         {
             get
@@ -127,16 +127,16 @@ namespace NGPluginParagraphTwinsNS
             }
         }
 
-        [NGObjectMappedProperty("showmoves", NGProperty.PropertyTypes.tBoolean, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("showmoves", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTwins)]
         public bool ShowMoves { get; set; }
 
-        [NGObjectMappedProperty("showtime", NGProperty.PropertyTypes.tBoolean, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("showtime", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTwins)]
         public bool ShowTime { get; set; }
 
-        [NGObjectMappedProperty("tilesgutter", NGProperty.PropertyTypes.tInt, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("tilesgutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTwins)]
         public int TilesGutter { get; set; }
 
-        [NGObjectMappedProperty("tilesborderradius", NGProperty.PropertyTypes.tInt, Domain = DomainParagraphTwins)]
+        [NGObjectMappedProperty("tilesborderradius", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTwins)]
         public int TilesBorderRadius { get; set; }
 
         #endregion
@@ -182,8 +182,8 @@ namespace NGPluginParagraphTwinsNS
         public NGPluginParagraphTwins()
         {
             PluginName = "NGPluginParagraphTwins";
-            ItemsSource = NGBouquet.ItemSources.Catalog;
-            SortMode = NGBouquet.SortModes.FileNameAscending;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.NameAsc;
             ItemsParentUID = "";
             Items = "";
             SoundMatch = "";

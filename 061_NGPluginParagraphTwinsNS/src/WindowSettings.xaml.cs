@@ -315,7 +315,7 @@ public partial class WindowSettings : Window
 		}
 
 		// A link only works on the win picture, so it is rejected when no picture is set.
-		if ((linkSelectorWin.SelectedLink.LinkType != NGLink.LinkTypes.None) && (pictureSelectorWin.PictureUID == ""))
+		if ((linkSelectorWin.SelectedLink.LinkType != NGLink.LinkTypes.Undefined) && (pictureSelectorWin.PictureUID == ""))
 		{
 			tabControlMain.SelectedItem = tabItemWin;
 			MessageBox.Show((string)this.Resources["nopicturebutlink"], Title, MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -413,7 +413,7 @@ public partial class WindowSettings : Window
 			pictureSelectorWin.CropRatio = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by4;
 
 		if ((bool)radioButton4by4.IsChecked)
-			pictureSelectorWin.CropRatio = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by4;
+			pictureSelectorWin.CropRatio = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
 
 		// A 6 by 4 grid has the same 3:2 proportions (6/4 = 3/2), so it shares Ratio3by2.
 		if ((bool)radioButton6by4.IsChecked)

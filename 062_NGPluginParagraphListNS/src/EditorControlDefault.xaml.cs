@@ -2,7 +2,6 @@ using ZalvaRo;
 using ZalvaRo.UI;
 using System.Windows;
 using ColorFormat = System.Windows.Media.Color;
-using ZalvaRo.UI.Dialog;
 using System.Windows.Controls;
 
 namespace NGPluginParagraphListNS

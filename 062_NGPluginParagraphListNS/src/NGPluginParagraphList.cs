@@ -40,14 +40,14 @@ namespace NGPluginParagraphListNS
 		/// <summary>
 		/// Gets or sets the list items.
 		/// </summary>
-		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.html, Domain = DomainParagraphList,
-		Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Single)]
+		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphList,
+		Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
 		public List<string> Items { get; set; }
 
-		[NGObjectMappedProperty("pluginstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphList)]    
+		[NGObjectMappedProperty("pluginstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphList)]    
 		public string PluginStyle { get; set; }
 
-		[NGObjectMappedProperty("ordered", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphList)]
+		[NGObjectMappedProperty("ordered", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphList)]
 		public bool Ordered { get; set; }
 
 		public Color ColorIcon { get;set; }
@@ -56,7 +56,7 @@ namespace NGPluginParagraphListNS
 		/// The colour is persisted as a web colour string, while ColorIcon itself carries no
 		/// mapping attribute, so only this property reaches storage.
 		/// </summary>
-		[NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.String, Domain = DomainParagraphList)]    
+		[NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphList)]    
 		public string ColorValueIcon
 		{
 			get {

@@ -59,65 +59,65 @@ namespace NGPluginParagraphGoogleMapsNS
 
 			#region properties
 
-           [NGObjectMappedPropertyAttribute("popup", NGProperty.PropertyTypes.LongString, Domain = DomainParagraphGoogleMaps, Localized = true)]
+           [NGObjectMappedPropertyAttribute("popup", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphGoogleMaps, Localized = true)]
 			public string Popup {
 				get ;
 				set ;
 			}             
-            [NGObjectMappedPropertyAttribute("maptype", NGProperty.PropertyTypes.String, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("maptype", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGoogleMaps)]
 			public string MapType {
 				get ;
 				set;
 			}
-             [NGObjectMappedPropertyAttribute("nopopup", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGoogleMaps)]
+             [NGObjectMappedPropertyAttribute("nopopup", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGoogleMaps)]
 			public bool NoPopup {
 				get;
 				set;
 			}
-            [NGObjectMappedPropertyAttribute("dynmap", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("dynmap", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGoogleMaps)]
 			public bool DynMap {
 				get;
 				set;
 			}
-            [NGObjectMappedPropertyAttribute("showcontrols", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("showcontrols", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGoogleMaps)]
 			public bool ShowControls {
 				get;
 				set;
 			}
-            [NGObjectMappedPropertyAttribute("zoom", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("zoom", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphGoogleMaps)]
 			public int Zoom {
 				get;
 				set;
 			}
 
-            [NGObjectMappedPropertyAttribute("longitude", NGProperty.PropertyTypes.String, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("longitude", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGoogleMaps)]
 			public string Longitude {
 				get;
 				set;
 			}
-            [NGObjectMappedPropertyAttribute("latitude", NGProperty.PropertyTypes.LongString, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("latitude", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphGoogleMaps)]
 			public string Latitude {
 				get;
 				set;
 			}
-            [NGObjectMappedPropertyAttribute("address", NGProperty.PropertyTypes.LongString, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("address", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphGoogleMaps)]
 			public string Address {
 				get;
 				set;
 			}
 			
-            [NGObjectMappedPropertyAttribute("mratio", NGProperty.PropertyTypes.Double, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("mratio", NGProperty.PropertyTypes.TypeFloat, Domain = DomainParagraphGoogleMaps)]
 			public double mratio { 
 				get;
 				set;
 			}
 			
-            [NGObjectMappedPropertyAttribute("apikey", NGProperty.PropertyTypes.String, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("apikey", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphGoogleMaps)]
 			public string ApiKey {
 				get;
 				set;
 			}
-            [NGObjectMappedPropertyAttribute("requestallwaysfullwidth", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphGoogleMaps)]
+            [NGObjectMappedPropertyAttribute("requestallwaysfullwidth", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphGoogleMaps)]
 			public bool RequestAllwaysFullwidth {
 				get;
 				set;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.Tools;
 
 namespace NGPluginParagraphSFXGalleryNS
 {

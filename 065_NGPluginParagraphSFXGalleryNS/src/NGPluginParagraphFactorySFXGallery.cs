@@ -141,8 +141,8 @@ namespace NGPluginParagraphSFXGalleryNS
         {
 			PluginName = "NGPluginParagraphSFXGallery";
 
-            this.ItemsSource = NGBouquet.ItemSources.Dropped;
-            this.SortMode = NGBouquet.SortModes.UnderlyingorByName;
+            this.ItemsSource = NGBouquet.ItemSources.Manual;
+            this.SortMode = NGBouquet.SortModes.Natural;
             this.ItemsParentUID = "";
             this.Items = "";
             this.Zoom = 20;
@@ -152,40 +152,40 @@ namespace NGPluginParagraphSFXGalleryNS
         public NGBouquet.ItemSources ItemsSource;
 
 		/// <summary>
-		/// The enum is stored by its name; an unknown or empty stored value falls back to Dropped.
+		/// The enum is stored by its name; an unknown or empty stored value falls back to Manual.
 		/// </summary>
-		[NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain=DomainParagraphSFXGallery)]
+		[NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphSFXGallery)]
 		public string ItemsSourceVerbose
 		{
 			get { return NG.EnumToString(ItemsSource); }
-			set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Dropped); }
+			set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual); }
 		}
 
         
 
         public NGBouquet.SortModes SortMode;
 
-		[NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain=DomainParagraphSFXGallery)]
+		[NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphSFXGallery)]
 		public string SortModeVerbose
 		{
 			get { return NG.EnumToString(SortMode); }
-			// An unreadable stored value falls back to UnderlyingorByName, the same as the
+			// An unreadable stored value falls back to Natural, the same as the
 			// constructor default.
-			set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.UnderlyingorByName); }
+			set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural); }
 		}
 
-		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.Object, Domain=DomainParagraphSFXGallery)]
+		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain=DomainParagraphSFXGallery)]
         public string ItemsParentUID { get; set; }
 
-		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.XML, Domain=DomainParagraphSFXGallery)]
+		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain=DomainParagraphSFXGallery)]
         public string Items { get; set; }
 
-		[NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.Integer, Domain=DomainParagraphSFXGallery)]
+		[NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.TypeInt, Domain=DomainParagraphSFXGallery)]
         public int Zoom { get; set; }
 
         // Color FadeColor
         public Color FadeColor { get; set; }
-        [NGObjectMappedProperty("fadecolor", NGProperty.PropertyTypes.String, Domain=DomainParagraphSFXGallery)]
+        [NGObjectMappedProperty("fadecolor", NGProperty.PropertyTypes.TypeString, Domain=DomainParagraphSFXGallery)]
 		public string FadeColorVerbose
 		{
 			get { return NGColor.ConvertRGBToWebColor(FadeColor); }

@@ -161,103 +161,103 @@ namespace NGPluginParagraphFormNS
       PageSuccess = "";
     }
 
-    [NGObjectMappedProperty("recaptchapublic", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("recaptchapublic", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String ReCaptchaPublic
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("recaptchaprivate", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("recaptchaprivate", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String ReCaptchaPrivate
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("store", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("store", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphForm)]
     public bool Store
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("send", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("send", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphForm)]
     public bool Send
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("instanceuid", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("instanceuid", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String InstanceUID
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("sendto", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("sendto", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String SendTo
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("alwayssendto", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("alwayssendto", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphForm)]
     public bool AlwaysSendTo
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("from", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("from", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String From
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("fromname", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("fromname", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String FromName
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("subject", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("subject", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String Subject
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("sendcopy", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("sendcopy", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphForm)]
     public bool SendCopy
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("copyfrom", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("copyfrom", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String CopyFrom
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("copyfromname", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("copyfromname", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String CopyFromName
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("copysubject", NGProperty.PropertyTypes.String, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("copysubject", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphForm)]
     public String CopySubject
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("feedback", NGProperty.PropertyTypes.StringXHTML, Domain = DomainParagraphForm, Localized = true)]
+    [NGObjectMappedProperty("feedback", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphForm, Localized = true)]
     public String Feedback
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("submitcaption", NGProperty.PropertyTypes.StringXHTML, Domain = DomainParagraphForm, Localized = true)]
+    [NGObjectMappedProperty("submitcaption", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphForm, Localized = true)]
     public String SubmitCaption
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphForm)]
     public int Columns
     {
       get;
@@ -267,13 +267,13 @@ namespace NGPluginParagraphFormNS
     /// Each entry is one field serialized as an XML string, read back through
     /// NGFormItem.CreateFromXMLString in the editor.
     /// </summary>
-    [NGObjectMappedProperty("itemsleft", NGProperty.PropertyTypes.StringXHTML, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Multiple, Domain = DomainParagraphForm, Localized = true)]
+    [NGObjectMappedProperty("itemsleft", NGProperty.PropertyTypes.TypeText, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List, Domain = DomainParagraphForm, Localized = true)]
     public List<String> ItemsLeft
     {
       get;
       set;
     }
-    [NGObjectMappedProperty("itemsright", NGProperty.PropertyTypes.StringXHTML, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Multiple, Domain = DomainParagraphForm, Localized = true)]
+    [NGObjectMappedProperty("itemsright", NGProperty.PropertyTypes.TypeText, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List, Domain = DomainParagraphForm, Localized = true)]
     public List<String> ItemsRight
     {
       get;
@@ -283,7 +283,7 @@ namespace NGPluginParagraphFormNS
     /// Mapped as a reference rather than plain text, so it names a target page; an empty string
     /// leaves no success page set.
     /// </summary>
-    [NGObjectMappedProperty("pagesuccess", NGProperty.PropertyTypes.Reference, Domain = DomainParagraphForm)]
+    [NGObjectMappedProperty("pagesuccess", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphForm)]
     public String PageSuccess
     {
       get;

@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.API;
 using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Input;
@@ -50,7 +49,7 @@ namespace NGPluginParagraphFormNS
         /// </summary>
         public static NGFormItemInfo Show(NGSession sessionControl, NGFormItemInfo formItem, System.Windows.Controls.Control owner)
         {
-            return Show(sessionControl, formItem, owner.GetParentWindow());
+            return Show(sessionControl, formItem, NGUI.GetParentWindow(owner));
         }
 
 

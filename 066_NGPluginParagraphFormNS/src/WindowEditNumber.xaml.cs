@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.API;
 using ZalvaRo.UI;
 using System.Globalization;
 using System.Windows;
@@ -43,7 +42,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormItemNumber Show(NGFormItemNumber formItem, Control owner)
         {
-            return Show(formItem, owner.GetParentWindow());
+            return Show(formItem, NGUI.GetParentWindow(owner));
         }
 
 

@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.API;
 using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Controls;
@@ -44,7 +43,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormOption Show(NGFormOption formOption, NGSession session, Control owner)
         {
-            return Show(formOption, session, owner.GetParentWindow());
+            return Show(formOption, session, NGUI.GetParentWindow(owner));
         }
 
 

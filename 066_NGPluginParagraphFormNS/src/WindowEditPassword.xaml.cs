@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.API;
 using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Input;
@@ -43,7 +42,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormItemPassword Show(NGFormItemPassword formItem, System.Windows.Controls.Control owner)
         {
-            return Show(formItem, owner.GetParentWindow());
+            return Show(formItem, NGUI.GetParentWindow(owner));
         }
 
 

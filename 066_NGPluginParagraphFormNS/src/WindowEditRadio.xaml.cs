@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.API;
 using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Input;
@@ -42,7 +41,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormItemRadio Show(NGFormItemRadio formItem, NGSession session, System.Windows.Controls.Control owner)
         {
-            return Show(formItem, session, owner.GetParentWindow());
+            return Show(formItem, session, NGUI.GetParentWindow(owner));
         }
 
 

@@ -19,7 +19,7 @@ namespace NGPluginParagraphPanoramaTextNS
 		public const string DomainParagraphPanoramaText = "paragraphpanoramatext";
 		
 		// Modell		
-		[NGObjectMappedProperty("text", NGProperty.PropertyTypes.HTML, Domain = DomainParagraphPanoramaText, Localized = true)]
+		[NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeFullText, Domain = DomainParagraphPanoramaText, Localized = true)]
 		public string Text {get; set;}
 		
 		// als Verbose-Property ansprechen, so dass das Color-Property intern sein kann
@@ -29,30 +29,30 @@ namespace NGPluginParagraphPanoramaTextNS
 		/// properties below.
 		/// </summary>
 		public Color ColorForeground;
-		[NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanoramaText)]
+		[NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaText)]
 		public string ColorBackgroundVerbose {
 			get { return NGColor.ConvertRGBToWebColor(ColorBackground); }
 			// Text that does not parse falls back to transparent, not to the 85,85,85 default set
 			// in the constructor.
 			set { ColorBackground = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); }
 		}
-		[NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanoramaText)]
+		[NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaText)]
 		public string ColorForegroundVerbose {
 			get { return NGColor.ConvertRGBToWebColor(ColorForeground); }
 			// Text that does not parse falls back to white, which matches the constructor default.
 			set { ColorForeground = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(255,255,255)); }
 		}
 		public Color ColorFrame;
-		[NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanoramaText)]
+		[NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaText)]
 		public string ColorFrameVerbose {
 			get { return NGColor.ConvertRGBToWebColor(ColorFrame); }
 			set { ColorFrame = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); }
 		}
-		[NGObjectMappedProperty("fadeeffect", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanoramaText)]
+		[NGObjectMappedProperty("fadeeffect", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaText)]
 		public string FadeEffect {get; set;}
-		[NGObjectMappedProperty("textpaddingtopbottom", NGProperty.PropertyTypes.Int, Domain = DomainParagraphPanoramaText)]
+		[NGObjectMappedProperty("textpaddingtopbottom", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPanoramaText)]
 		public int TextPaddingTopBottom {get; set;}
-		[NGObjectMappedProperty("textpaddingleftright", NGProperty.PropertyTypes.Int, Domain = DomainParagraphPanoramaText)]
+		[NGObjectMappedProperty("textpaddingleftright", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPanoramaText)]
 		public int TextPaddingLeftRight {get; set;}
 		
 		/// <summary>

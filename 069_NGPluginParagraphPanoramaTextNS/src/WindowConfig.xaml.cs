@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 
 using ZalvaRo;
-using ZalvaRo.Model;
 using ZalvaRo.UI;
 
 namespace NGPluginParagraphPanoramaTextNS {

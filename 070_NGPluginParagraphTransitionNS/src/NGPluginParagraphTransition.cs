@@ -38,7 +38,7 @@ namespace NGPluginParagraphTransitionNS {
         /// </summary>
         public Color ColorTransition { get; set; }
 
-        [NGObjectMappedPropertyAttribute("colortransition", NGProperty.PropertyTypes.String, Domain = DomainParagraphTransition)]
+        [NGObjectMappedPropertyAttribute("colortransition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTransition)]
         public string ColorTransitionVerbose {
             get { return (NGColor.ConvertRGBToWebColor(ColorTransition)); }
             // The fallback colour is used when the stored string cannot be converted.
@@ -47,17 +47,17 @@ namespace NGPluginParagraphTransitionNS {
 
         public Color ColorBackground { get; set; }
 
-        [NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphTransition)]
+        [NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTransition)]
         public string ColorBackgroundVerbose {
             get { return (NGColor.ConvertRGBToWebColor(ColorBackground)); }
             // Transparent is the fallback here, matching the constructor default.
             set { ColorBackground = (NGColor.ConvertWebColorToRGB(value, Colors.Transparent)); }
         }
 
-        [NGObjectMappedPropertyAttribute("transitionstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphTransition)]
+        [NGObjectMappedPropertyAttribute("transitionstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTransition)]
         public string TransitionStyle { get; set; }
 
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTransition)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTransition)]
         public bool Panorama { get; set; }
 
         // Erzeugt eine Kopie dieses Objektes

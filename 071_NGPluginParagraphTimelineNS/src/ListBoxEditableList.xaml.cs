@@ -96,28 +96,28 @@ namespace NGPluginParagraphTimelineNS
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = innerListBox.CanMoveUp();
+            e.CanExecute = NGUI.CanMoveUp(innerListBox);
         }
         private void CommandBindingMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = innerListBox.CanMoveDown();
+            e.CanExecute = NGUI.CanMoveDown(innerListBox);
         }
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveUp<ListItemTimeline>();
+            NGUI.MoveUp<ListItemTimeline>(innerListBox);
         }
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveDown<ListItemTimeline>();
+            NGUI.MoveDown<ListItemTimeline>(innerListBox);
         }
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveToTop<ListItemTimeline>();
+            NGUI.MoveToTop<ListItemTimeline>(innerListBox);
         }
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveToBottom<ListItemTimeline>();
+            NGUI.MoveToBottom<ListItemTimeline>(innerListBox);
         }
 
         private void CommandBindingCopy_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -190,7 +190,7 @@ namespace NGPluginParagraphTimelineNS
 
         private void InnerListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
+            var item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
             if (item != null)
                 EditItem();
         }
@@ -205,7 +205,7 @@ namespace NGPluginParagraphTimelineNS
             // application leave Effects at None.
             if (control != null && control.InvokingControl == (ListBox)sender)
             {
-                ListBoxItem item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
+                ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (item != null)
                 {
                     // Hovering over one of the dragged (selected) items clears the marker, because
@@ -216,11 +216,11 @@ namespace NGPluginParagraphTimelineNS
                         // The marker goes below the target when it lies after the drag start and
                         // above it otherwise, for example start 2 and target 5 puts it below item
                         // 5.
-                        innerListBox.DrawDropMarker(item, index > control.DragIndex);
+                        NGUI.DrawDropMarker(innerListBox, item, index > control.DragIndex);
                         e.Effects = DragDropEffects.Move;
                     }
                     else
-                        innerListBox.DrawDropMarker(null);
+                        NGUI.DrawDropMarker(innerListBox, null);
                 }
             }
 
@@ -231,7 +231,7 @@ namespace NGPluginParagraphTimelineNS
             DragDataListItemHTML control = (e.Data.GetData(typeof(DragDataListItemHTML))) as DragDataListItemHTML;
             if (control != null)
             {
-                ListBoxItem item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
+                ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (item != null)
                 {
                     var visualParent = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(item);
@@ -239,7 +239,7 @@ namespace NGPluginParagraphTimelineNS
                     // Items dropped below their start index are placed after the target, items
                     // dropped above it go before, so the marker drawn in DragOver matches the
                     // result.
-                    ListItems.ApplyManualSort(control.DraggedItems, visualParent, visualParent >= control.DragIndex);
+                    NGUI.ApplyManualSort(ListItems, control.DraggedItems, visualParent, visualParent >= control.DragIndex);
 
                     // A reorder does not raise the usual requery triggers, so MoveUp/MoveDown
                     // enablement is refreshed by hand.
@@ -257,7 +257,7 @@ namespace NGPluginParagraphTimelineNS
         /// </summary>
         private void CopyToClipboard(bool cut)
         {
-            var items = innerListBox.GetSelectedItems<ListItemTimeline>();
+            var items = NGUI.GetSelectedItems<ListItemTimeline>(innerListBox);
             string[] htmls = new string[items.Count];
             int pos = 0;
             foreach (var item in items)
@@ -367,7 +367,7 @@ namespace NGPluginParagraphTimelineNS
 
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
-            var draggedItems = innerListBox.GetSelectedItems<ListItemTimeline>();
+            var draggedItems = NGUI.GetSelectedItems<ListItemTimeline>(innerListBox);
             if (draggedItems.Count > 0)
             {
                 DataObject data = new DataObject();
@@ -376,7 +376,7 @@ namespace NGPluginParagraphTimelineNS
                 // DoDragDrop blocks until the drop finishes, so the marker and drag flag are reset
                 // only after the move is complete.
                 DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
-                innerListBox.DrawDropMarker(null);
+                NGUI.DrawDropMarker(innerListBox, null);
                 innerListBox.Dragging = false; //failsafe
             }
         }
@@ -401,7 +401,7 @@ namespace NGPluginParagraphTimelineNS
             if (param == "Right" || param == "RightLeft")
                 currentPosition = ListItemTimeline.Positions.Right;
 
-            foreach (ListItemTimeline item in innerListBox.GetSelectedItems<ListItemTimeline>())
+            foreach (ListItemTimeline item in NGUI.GetSelectedItems<ListItemTimeline>(innerListBox))
             {
                 item.Position = currentPosition;
                 // For the alternating modes the side flips after each item, so in selection order

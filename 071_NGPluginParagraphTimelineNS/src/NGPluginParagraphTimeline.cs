@@ -31,21 +31,21 @@ namespace NGPluginParagraphTimelineNS
         /// The items of the List.
         /// </summary>
         /// <returns></returns>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.StringList, Domain = DomainParagraphTimeline, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.ListSingleton )]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTimeline, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public System.Collections.Generic.List<string> Items { get; set; }
 
         /// <summary>
         /// Should the diagram be animated to 100% on first visit of the page?
         /// </summary>
         /// <param></param>
-        [NGObjectMappedProperty("animate", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTimeline)]
+        [NGObjectMappedProperty("animate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTimeline)]
         public bool Animate { get; set; }
 
         /// <summary>
         /// Number of columns to display. At the moment, only two are supported columns = 2. Otherwise, the data will be displayed in one big column.
         /// </summary>
         /// <returns></returns>
-        [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTimeline)]
+        [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTimeline)]
         public int Columns { get; set; }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace NGPluginParagraphTimelineNS
         ///Color, that is used for the multiplicity 1/n part as web color.
         ///</summary>
         ///<returns></returns>
-        [NGObjectMappedProperty("dark", NGProperty.PropertyTypes.WebColor, Domain = DomainParagraphTimeline)]
+        [NGObjectMappedProperty("dark", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTimeline)]
         public string ColorDarkVerbose
         {
             get
@@ -83,7 +83,7 @@ namespace NGPluginParagraphTimelineNS
         /// Color, that is used for the multiplicity 1 to n part as web color.
         /// </summary>
         /// <returns></returns>
-        [NGObjectMappedProperty("bright", NGProperty.PropertyTypes.WebColor, Domain = DomainParagraphTimeline)]
+        [NGObjectMappedProperty("bright", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTimeline)]
         public string ColorBrightVerbose
         {
             get

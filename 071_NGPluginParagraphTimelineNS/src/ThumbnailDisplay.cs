@@ -30,7 +30,7 @@ namespace NGPluginParagraphTimelineNS
             // A thumbnail is queued only when nothing is shown yet and the thumb is neither
             // unavailable nor already loading, which avoids repeated requests for the same
             // picture.
-            if (Picture != null && Picture.DisplayPicture == null && Picture.FileThumb.LoadState != ZalvaRo.NGObject.LoadStates.NotAvailable && Picture.FileThumb.LoadState != ZalvaRo.NGObject.LoadStates.LoadInProgress)
+            if (Picture != null && Picture.DisplayPicture == null && Picture.FileThumb.LoadState != ZalvaRo.NGObject.LoadStates.Error && Picture.FileThumb.LoadState != ZalvaRo.NGObject.LoadStates.Loading)
             {
                 Session.PictureController.QueueUpdateThumbnail(Picture);
             }

@@ -39,8 +39,8 @@ namespace NGPluginParagraphTilePictureAsideNS
 			public bool TileSummaryUppercase = false;
 			public NGPluginParagraphTilePictureAside.Alignments TileSummaryAlignment = NGPluginParagraphTilePictureAside.Alignments.Left;
 			public int TileShadow = 0;
-			public CropRatios TileRatioDesktop = CropRatios.TwoByThree;
-			public CropRatios TileRatioMobile = CropRatios.SixteenByTen;
+			public CropRatios TileRatioDesktop = CropRatios.Ratio3by2;
+			public CropRatios TileRatioMobile = CropRatios.Ratio4by3;
 			public NGPluginParagraphTilePictureAside.Layouts TileLayout = NGPluginParagraphTilePictureAside.Layouts.PictureLeftTextRightBottom;
 
 			/// <summary>
@@ -127,9 +127,9 @@ namespace NGPluginParagraphTilePictureAsideNS
 				// The XML element is named TileRatio, not TileRatioDesktop; ToString writes the
 				// same name, so both must change together.
 				if (x.Element("TileRatio") != null)
-					TileRatioDesktop = NG.StringToEnum<CropRatios>(x.Element("TileRatio").Value, CropRatios.ThreeByTwo);
+					TileRatioDesktop = NG.StringToEnum<CropRatios>(x.Element("TileRatio").Value, CropRatios.Ratio3by2);
 				if (x.Element("TileRatioMobile") != null)
-					TileRatioMobile = NG.StringToEnum<CropRatios>(x.Element("TileRatioMobile").Value, CropRatios.SixteenByTen);
+					TileRatioMobile = NG.StringToEnum<CropRatios>(x.Element("TileRatioMobile").Value, CropRatios.Ratio4by3);
 				if (x.Element("TileLayout") != null)
 					TileLayout = NG.StringToEnum<NGPluginParagraphTilePictureAside.Layouts>(x.Element("TileLayout").Value, NGPluginParagraphTilePictureAside.Layouts.PictureLeftTextRightBottom);
 			}
@@ -227,7 +227,7 @@ new UIPropertyMetadata(null));
 		public static bool Show(NGSession session, Settings settings, Control owner)
 		{
 			// Uses the control's parent window as owner so the dialog centres on it.
-			return Show(session, settings, owner.GetParentWindow());
+			return Show(session, settings, NGUI.GetParentWindow(owner));
 		}
 
 		/// <summary>

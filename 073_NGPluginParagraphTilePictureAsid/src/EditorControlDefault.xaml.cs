@@ -40,7 +40,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             // A link is kept only when the click action is LINK; otherwise it is reset to an empty
             // NGLink. The link is cloned so the selector and the paragraph never share one
             // instance.
-            if (pictureSelector.ClickBehaviour == NGPicture.PictureClickBehaviours.LINK)
+            if (pictureSelector.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
                 p.SelectedLink = pictureSelector.SelectedLink.Clone();
             else
                 p.SelectedLink = new NGLink();
@@ -91,7 +91,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             p.TileLayout = settings.TileLayout;
 
             // Keeps the preview layout in step with the layout just chosen.
-            p.PreviewData = settings.TileLayout.EnumToString();
+            p.PreviewData = NG.EnumToString(settings.TileLayout);
         }
 
         public override void WriteToControls(NGPluginParagraph paragraph)
@@ -103,7 +103,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             pictureSelector.PictureUID = p.PictureUID;
             pictureSelector.ClickBehaviour = p.ClickBehaviour;
 
-            if (p.ClickBehaviour == NGPicture.PictureClickBehaviours.LINK)
+            if (p.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
                 pictureSelector.SelectedLink = p.SelectedLink.Clone();
             else
                 pictureSelector.SelectedLink = new NGLink();

@@ -16,7 +16,7 @@ namespace NGPluginParagraphTilePictureAsideNS
 
         //  ##################################  STORED PROPERTIES    ##############################
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.String, Domain = DomainParagraphTilePictureAside, Localized = false)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside, Localized = false)]
         public string PictureUID { get; set; }
 
         /// <summary>
@@ -24,18 +24,18 @@ namespace NGPluginParagraphTilePictureAsideNS
         /// </summary>
         public NGPicture.PictureClickBehaviours ClickBehaviour { get; set; }
 
-        [NGObjectMappedProperty("click", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside, Localized = false)]
+        [NGObjectMappedProperty("click", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside, Localized = false)]
         public string ClickBehaviourVerbose
         {
-            get { return ClickBehaviour.EnumToString(); }
-            // Unreadable stored text falls back to CLOSE. That differs from the ZOOM default set
+            get { return NG.EnumToString(ClickBehaviour); }
+            // Unreadable stored text falls back to DoNothing. That differs from the Enlarge default set
             // in the constructor, which only applies to new paragraphs.
-            set { ClickBehaviour = value.StringToEnum<NGPicture.PictureClickBehaviours>(NGPicture.PictureClickBehaviours.CLOSE); }
+            set { ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.DoNothing); }
         }
 
         public NGLink SelectedLink { get; set; }
 
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside, Localized = false)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside, Localized = false)]
         public string SelectedLinkVerbose
         {
             // SelectedLink must never be null here. The constructor and the editor always assign
@@ -45,37 +45,37 @@ namespace NGPluginParagraphTilePictureAsideNS
             set { SelectedLink.Parse(value); }
         }
 
-        [NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictureAside, Localized = false)]
+        [NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictureAside, Localized = false)]
         public bool UseLocalCaption { get; set; }
 
-        [NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside, Localized = true)]
+        [NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside, Localized = true)]
         public string LocalCaption { get; set; }
 
-        [NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.Text, Domain = DomainParagraphTilePictureAside, Localized = true)]
+        [NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTilePictureAside, Localized = true)]
         public string LocalSummary { get; set; }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TileRoundedCorners { get; set; }
 
-        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TilePadding { get; set; }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TileShadow { get; set; }
 
-        [NGObjectMappedProperty("tileoverlap", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tileoverlap", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TileOverlap { get; set; }
 
-        [NGObjectMappedProperty("tileasidewidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tileasidewidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TileAsideWidth { get; set; }
 
 
-        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictureAside)]
         public bool TileHover { get; set; }
 
         public Color TileBackgroundColor { get; set; }
 
-        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileBackgroundColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileBackgroundColor); }
@@ -86,7 +86,7 @@ namespace NGPluginParagraphTilePictureAsideNS
 
         public Color TileBackgroundColorFade { get; set; }
 
-        [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileBackgroundColorFadeVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileBackgroundColorFade); }
@@ -95,56 +95,56 @@ namespace NGPluginParagraphTilePictureAsideNS
 
         public Color TileCaptionColor { get; set; }
 
-        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileCaptionColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileCaptionColor); }
             set { TileCaptionColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TileCaptionSize { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictureAside)]
         public bool TileCaptionBold { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictureAside)]
         public bool TileCaptionUppercase { get; set; }
 
         public Alignments TileCaptionAlignment { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileCaptionAlignmentVerbose
         {
-            get { return TileCaptionAlignment.EnumToString(); }
-            set { TileCaptionAlignment = value.StringToEnum<Alignments>(Alignments.Left); }
+            get { return NG.EnumToString(TileCaptionAlignment); }
+            set { TileCaptionAlignment = NG.StringToEnum<Alignments>(value, Alignments.Left); }
         }
 
         public Color TileSummaryColor { get; set; }
 
-        [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileSummaryColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileSummaryColor); }
             set { TileSummaryColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePictureAside)]
         public int TileSummarySize { get; set; }
 
-        [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictureAside)]
         public bool TileSummaryBold { get; set; }
 
-        [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePictureAside)]
         public bool TileSummaryUppercase { get; set; }
 
         public Alignments TileSummaryAlignment { get; set; }
 
-        [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileSummaryAlignmentVerbose
         {
-            get { return TileSummaryAlignment.EnumToString(); }
-            set { TileSummaryAlignment = value.StringToEnum<Alignments>(Alignments.Left); }
+            get { return NG.EnumToString(TileSummaryAlignment); }
+            set { TileSummaryAlignment = NG.StringToEnum<Alignments>(value, Alignments.Left); }
         }
 
 
@@ -154,32 +154,32 @@ namespace NGPluginParagraphTilePictureAsideNS
         /// </summary>
         public NGPicture.CropSetting.CropRatios TileRatioDesktop;
 
-        [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileRatioDesktopVerbose
         {
-            get => TileRatioDesktop.EnumToString();
+            get => NG.EnumToString(TileRatioDesktop);
             // Unreadable stored text falls back to R3_2, the same as the constructor default. The
             // mobile ratio falls back to R4_3.
-            set => TileRatioDesktop = value.StringToEnum<NGPicture.CropSetting.CropRatios>(NGPicture.CropSetting.CropRatios.R3_2);
+            set => TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio3by2);
         }
 
 
         public NGPicture.CropSetting.CropRatios TileRatioMobile;
 
-        [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileRatioMobileVerbose
         {
-            get => TileRatioMobile.EnumToString();
-            set => TileRatioMobile = value.StringToEnum<NGPicture.CropSetting.CropRatios>(NGPicture.CropSetting.CropRatios.R4_3);
+            get => NG.EnumToString(TileRatioMobile);
+            set => TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio4by3);
         }
 
         public Layouts TileLayout { get; set; }
 
-        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.Verbose, Domain = DomainParagraphTilePictureAside)]
+        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileLayoutVerbose
         {
-            get => TileLayout.EnumToString();
-            set { TileLayout = value.StringToEnum<Layouts>(Layouts.PictureLeftTextRightBottom); }
+            get => NG.EnumToString(TileLayout);
+            set { TileLayout = NG.StringToEnum<Layouts>(value, Layouts.PictureLeftTextRightBottom); }
         }
 
 
@@ -193,15 +193,15 @@ namespace NGPluginParagraphTilePictureAsideNS
             // An empty UID means no picture is chosen yet.
             PictureUID = "";
             SelectedLink = new NGLink();
-            ClickBehaviour = NGPicture.PictureClickBehaviours.ZOOM;
+            ClickBehaviour = NGPicture.PictureClickBehaviours.Enlarge;
             UseLocalCaption = false;
             LocalCaption = "";
             LocalSummary = "";
 
             TileShadow = 0;
             TileRoundedCorners = 30;
-            TileRatioDesktop = NGPicture.CropSetting.CropRatios.R3_2;
-            TileRatioMobile = NGPicture.CropSetting.CropRatios.R4_3;
+            TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio3by2;
+            TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio4by3;
             TilePadding = 30;
             TileOverlap = 30;
             TileAsideWidth = 50;
@@ -222,7 +222,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             TileLayout = Layouts.PictureLeftTextRightBottom;
             // PreviewData carries the layout name so the bound Preview can show the matching
             // layout. The editor keeps it in step with TileLayout.
-            PreviewData = Layouts.PictureLeftTextRightBottom.EnumToString();
+            PreviewData = NG.EnumToString(Layouts.PictureLeftTextRightBottom);
 
         }
 
@@ -283,7 +283,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             NGBouquet newBouquet = new NGBouquet();
             NGBouquetItem item1 = new NGBouquetItem(PictureUID, "", "NGPicture");
             newBouquet.Items.Add(item1);
-            newBouquet.ItemSource = NGBouquet.ItemSources.ITEMS;
+            newBouquet.ItemSource = NGBouquet.ItemSources.Manual;
 
             data.SetData("NGPictureBouquet", newBouquet);
             data.SetData("NGPicture", PictureUID);

@@ -34,7 +34,7 @@ namespace NGPluginParagraphPicturesNS
             Items = "";
             PictureMargin = 0;
             PicturePadding = 15;
-            PictureRatio = NGPicture.CropSetting.CropRatios.R16To9;
+            PictureRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
             CaptionUppercase = true;
             CaptionBold = false;
             CaptionItalic = false;
@@ -50,15 +50,15 @@ namespace NGPluginParagraphPicturesNS
         /// The whole picture list is stored in this one localized property as a single XML string
         /// written by ItemsToString, so each language can keep its own captions and links.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.LOCALIZEDSTRING, Domain = DomainParagraphPictures, Localized = true)]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPictures, Localized = true)]
         public String Items { get; set; }
         #endregion
 
         #region Paragraph Style
-        [NGObjectMappedPropertyAttribute("picturemargin", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("picturemargin", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPictures)]
         public int PictureMargin { get; set; }
 
-        [NGObjectMappedPropertyAttribute("picturepadding", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("picturepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPictures)]
         public int PicturePadding { get; set; }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace NGPluginParagraphPicturesNS
         /// <summary>
         /// Returns or sets the kind of picture ratios.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("pictureratio", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("pictureratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictures)]
         public String PictureRatioVerbose
         {
             get
@@ -80,57 +80,57 @@ namespace NGPluginParagraphPicturesNS
             {
                 // An unknown or empty stored string goes back to 16:9, the same as the constructor
                 // default.
-                PictureRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.R16To9);
+                PictureRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio16by9);
             }
         }
 
         /// <summary>
         /// Returns or sets the uppercase setting for the captions.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captionuppercase", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("captionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool CaptionUppercase { get; set; }
 
 
         /// <summary>
         /// Returns or sets the bold setting for the captions.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captionbold", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("captionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool CaptionBold { get; set; }
 
         /// <summary>
         /// Returns or sets the Caption setting for the captions.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captionitalic", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("captionitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool CaptionItalic { get; set; }
 
         /// <summary>
         /// Returns or sets the Wide setting for the captions.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captionwide", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("captionwide", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool CaptionWide { get; set; }
 
         /// <summary>
         /// Returns or sets the shadow setting for the captions.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captionshadow", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("captionshadow", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool CaptionShadow { get; set; }
 
         /// <summary>
         /// Returns or sets the text size setting for the captions.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captionsize", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("captionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphPictures)]
         public int CaptionSize { get; set; }
 
         /// <summary>
         /// Returns or sets the picture animation setting.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("animate", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("animate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool Animate { get; set; }
 
         /// <summary>
         /// Returns or sets the panorama setting for wider mode
         /// </summary>
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphPictures)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPictures)]
         public bool Panorama { get; set; }
 
         #endregion

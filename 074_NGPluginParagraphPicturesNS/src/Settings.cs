@@ -170,7 +170,7 @@ namespace NGPluginParagraphPicturesNS
             // constructor.
             pictureMargin = 0;
             picturePadding = 15;
-            pictureRatio = NGPicture.CropSetting.CropRatios.R16To9;
+            pictureRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
             captionUppercase = true;
             captionBold = false;
             captionItalic = false;

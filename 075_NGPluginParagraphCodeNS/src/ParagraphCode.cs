@@ -102,23 +102,23 @@ namespace NGPluginParagraphCodeNS
             CodeStyle = "dark";
         }
 
-        [NGObjectMappedProperty("code", NGProperty.PropertyTypes.Memo, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("code", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphCode)]
         public string Code { get; set; }
-        [NGObjectMappedProperty("codelang", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("codelang", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string CodeLang { get; set; }
-        [NGObjectMappedProperty("codestyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("codestyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string CodeStyle { get; set; }
-        [NGObjectMappedProperty("codepadding", NGProperty.PropertyTypes.Int, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("codepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCode)]
         public int CodePadding { get; set; }
-        [NGObjectMappedProperty("coderoundedcorners", NGProperty.PropertyTypes.Int, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("coderoundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCode)]
         public int CodeRoundedCorners { get; set; }
-        [NGObjectMappedProperty("codeheight", NGProperty.PropertyTypes.Int, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("codeheight", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCode)]
         public int CodeHeight { get; set; }
-        [NGObjectMappedProperty("showcopy", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("showcopy", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCode)]
         public bool ShowCopy { get; set; }
-        [NGObjectMappedProperty("showexpand", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("showexpand", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCode)]
         public bool ShowExpand { get; set; }
-        [NGObjectMappedProperty("codefontsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("codefontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCode)]
         public int CodeFontSize { get; set; }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace NGPluginParagraphCodeNS
         /// property that follows.
         /// </summary>
         public Color ColorAction { get; set; }
-        [NGObjectMappedProperty("coloraction", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("coloraction", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string ColorActionVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorAction); }
@@ -135,14 +135,14 @@ namespace NGPluginParagraphCodeNS
             set { ColorAction = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(175, 175, 175)); }
         }
         public Color ColorActionHover { get; set; }
-        [NGObjectMappedProperty("coloractionhover", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("coloractionhover", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string ColorActionHoverVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorActionHover); }
             set { ColorActionHover = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(235, 235, 235)); }
         }
         public Color ColorCodeForeground { get; set; }
-        [NGObjectMappedProperty("colorcodeforeground", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("colorcodeforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string ColorCodeForegroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorCodeForeground); }
@@ -150,7 +150,7 @@ namespace NGPluginParagraphCodeNS
         }
 
         public Color ColorCodeBackground { get; set; }
-        [NGObjectMappedProperty("colorcodebackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("colorcodebackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string ColorCodeBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorCodeBackground); }
@@ -158,7 +158,7 @@ namespace NGPluginParagraphCodeNS
         }
 
         public Color ColorScrollbarForeground { get; set; }
-        [NGObjectMappedProperty("colorscrollbarforeground", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("colorscrollbarforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string ColorScrollbarForegroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorScrollbarForeground); }
@@ -166,7 +166,7 @@ namespace NGPluginParagraphCodeNS
         }
 
         public Color ColorScrollbarBackground { get; set; }
-        [NGObjectMappedProperty("colorscrollbarbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphCode)]
+        [NGObjectMappedProperty("colorscrollbarbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCode)]
         public string ColorScrollbarBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorScrollbarBackground); }

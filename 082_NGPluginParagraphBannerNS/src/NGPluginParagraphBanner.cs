@@ -31,11 +31,11 @@ namespace NGPluginParagraphBannerNS
         public NGPluginParagraphBanner()
         {
             PluginName = "NGPluginParagraphBanner";
-            ItemsSource = NGBouquet.ItemSources.Self;
-            SortMode = NGBouquet.SortModes.None;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
-            CropRatio = NGPicture.CropSetting.CropRatios.Preview;
+            CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by1;
             Gutter = 3;
             Delay = 5;
             ItemCount = 3;
@@ -48,54 +48,54 @@ namespace NGPluginParagraphBannerNS
         /// Enums are stored as strings; an unrecognised stored value falls back to the default
         /// passed to StringToEnum, which matches the constructor default.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.Ordinary, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBanner)]
         public string ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
-            set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Self); }
+            set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual); }
         }
-        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.Ordinary, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBanner)]
         public string SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
-            set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.None); }
+            set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural); }
         }
-        [NGObjectMappedPropertyAttribute("fademode", NGProperty.PropertyTypes.Ordinary, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("fademode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBanner)]
         public string FadeModeVerbose
         {
             get { return NG.EnumToString(FadeMode); }
             set { FadeMode = NG.StringToEnum(value, FadeModes.CrossFade); }
         }
-        [NGObjectMappedPropertyAttribute("cropratio", NGProperty.PropertyTypes.Ordinary, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBanner)]
         public string CropRatioVerbose                                             
         {                                                                          
             get { return NG.EnumToString(CropRatio); }                             
-            set { CropRatio = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Preview); }
+            set { CropRatio = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio3by1); }
         }
-        [NGObjectMappedPropertyAttribute("orientation", NGProperty.PropertyTypes.Ordinary, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("orientation", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBanner)]
         public string OrientationVerbose
         {
             get { return NG.EnumToString(Orientation); }
             set { Orientation = NG.StringToEnum(value, Orientations.Horizontal); }
         }
 
-        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphBanner)]
         public string ItemsParentUID { get; set; }
 
         /// <summary>
         /// Holds the bouquet item list as XML, passed through unchanged to and from
         /// NGBouquet.ItemsXML.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphBanner)]
         public string Items { get; set; }
 
-        [NGObjectMappedPropertyAttribute("gutter", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("gutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphBanner)]
         public int Gutter { get; set; }
-        [NGObjectMappedPropertyAttribute("delay", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphBanner)]
         public int Delay { get; set; }
-        [NGObjectMappedPropertyAttribute("shuffle", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("shuffle", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBanner)]
         public bool Shuffle { get; set; }
-        [NGObjectMappedPropertyAttribute("itemcount", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphBanner)]
+        [NGObjectMappedPropertyAttribute("itemcount", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphBanner)]
         public int ItemCount { get; set; }
 
         /// <summary>

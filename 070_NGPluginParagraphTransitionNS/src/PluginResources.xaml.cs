@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace NGPluginParagraphTransitionNS
+{
+    public partial class PluginResources : ResourceDictionary
+    {
+        public PluginResources()
+        {
+            InitializeComponent();
+        }
+    }
+}
