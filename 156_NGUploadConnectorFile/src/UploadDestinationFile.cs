@@ -1,4 +1,3 @@
-using NGUploadController;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,9 +23,9 @@ namespace NGUpload.ConnectorFile
 
         private string GetFullFilename(string fileName)
         {
-            // Upload paths use forward slashes; they become backslashes so Path.Combine sees
-            // Windows separators. A rooted fileName makes Path.Combine drop BaseUrl.
-            return Path.Combine(BaseUrl, fileName.Replace('/', '\\'));
+            // Upload paths use forward slashes; they become the system's separator (backslashes
+            // on Windows) so Path.Combine sees folders. A rooted fileName makes Path.Combine drop BaseUrl.
+            return Path.Combine(BaseUrl, fileName.Replace('/', Path.DirectorySeparatorChar));
         }
 
         public void Open()
@@ -55,8 +54,9 @@ namespace NGUpload.ConnectorFile
             using (FileStream fsDest = File.Create(fullFilename))
             {
                 // Rewinds the source so the whole stream is copied even if a caller already read
-                // it; the stream must be seekable.
-                fileStream.Seek(0, SeekOrigin.Begin);
+                // it; package part streams can't seek and are copied from where they stand (the start).
+                if (fileStream.CanSeek)
+                    fileStream.Seek(0, SeekOrigin.Begin);
                 fileStream.CopyTo(fsDest);
             }
         }
@@ -92,6 +92,31 @@ namespace NGUpload.ConnectorFile
 
         public void Close()
         {
+        }
+
+        // A folder has no session to move around in: the destination always stands at BaseUrl.
+        public void GotoBaseURL()
+        {
+        }
+
+        public string GetCurrentDirectory()
+        {
+            return BaseUrl;
+        }
+
+        public List<string> GetFolders()
+        {
+            List<string> result = new List<string>();
+            foreach (string folder in Directory.GetDirectories(BaseUrl))
+            {
+                result.Add(Path.GetFileName(folder));
+            }
+            return result;
+        }
+
+        public void CreateFolder(string folderName)
+        {
+            Directory.CreateDirectory(GetFullFilename(folderName));
         }
 
         public string SelectBaseURL(Window parentWindow)
