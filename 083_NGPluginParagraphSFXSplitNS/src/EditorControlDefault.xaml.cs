@@ -1,7 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.Connector;
-using ZalvaRo.Connector.ParagraphRepresentation;
-using ZalvaRo.Connector.Shortcodes;
 using System.Windows;
 using System.Windows.Controls;
 

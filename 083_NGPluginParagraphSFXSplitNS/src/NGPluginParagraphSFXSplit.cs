@@ -1,6 +1,5 @@
 using ZalvaRo;
-using ZalvaRo.Connector;
-using ZalvaRo.Connector.ParagraphRepresentation;
+using ZalvaRo.UI;
 using System;
 using System.Windows;
 using System.Windows.Data;
@@ -23,19 +22,19 @@ namespace NGPluginParagraphSFXSplitNS {
         /// Enum fields are stored as strings; an unknown or missing stored value reads back as the
         /// default given in each setter.
         /// </summary>
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXSplit)]
         public string ItemsSourceVerbose {
             get {
                 return NG.EnumToString(ItemsSource);
             }
             set {
-                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Single);
+                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual);
             }
         }
 
         public PicturePositions PicturePosition;
 
-        [NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXSplit)]
         public string PicturePositionVerbose {
             get {
                 return NG.EnumToString(PicturePosition);
@@ -47,29 +46,29 @@ namespace NGPluginParagraphSFXSplitNS {
 
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXSplit)]
         public string SortModeVerbose {
             get {
                 return NG.EnumToString(SortMode);
             }
             set {
-                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.None);
+                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural);
             }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.PictureParentBouquequ, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSFXSplit)]
         public string ItemsParentUID {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Paragraphs, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXSplit)]
         public string Items {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXSplit)]
         public int FontSize {
             get;
             set;
@@ -84,7 +83,7 @@ namespace NGPluginParagraphSFXSplitNS {
         /// Colours are stored as web colour strings; a value that cannot be parsed falls back to
         /// the same default the constructor sets.
         /// </summary>
-        [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXSplit)]
         public string BackgroundColorVerbose {
             get {
                 return NGColor.ConvertRGBToWebColor(BackgroundColor);
@@ -99,7 +98,7 @@ namespace NGPluginParagraphSFXSplitNS {
             set;
         }
 
-        [NGObjectMappedProperty("foregroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXSplit)]
+        [NGObjectMappedProperty("foregroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXSplit)]
         public string ForegroundColorVerbose {
             get {
                 return NGColor.ConvertRGBToWebColor(ForegroundColor);
@@ -113,7 +112,7 @@ namespace NGPluginParagraphSFXSplitNS {
         /// Marked localized, so the link label can differ per language; the constructor gives the
         /// German word as its starting value.
         /// </summary>
-        [NGObjectMappedProperty("more", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXSplit, Localized = true)]
+        [NGObjectMappedProperty("more", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXSplit, Localized = true)]
         public string More {
             get;
             set;
@@ -121,8 +120,8 @@ namespace NGPluginParagraphSFXSplitNS {
 
         public NGPluginParagraphSFXSplit() {
             PluginName = "NGPluginParagraphSFXSplit";
-            ItemsSource = NGBouquet.ItemSources.Single;
-            SortMode = NGBouquet.SortModes.None;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
             BackgroundColor = Color.FromRgb(68, 68, 68);

@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.Connector;
 using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Controls;

@@ -137,7 +137,7 @@ namespace NGPluginParagraphAudioChartsNS
                     string str = dataObject.GetData(DataFormatParagraphAudioItem) as string;
                     if (str != null)
                     {
-                        List<ListItemAudio> audios = NGPluginParagraphAudioCharts.StringToItems(str);
+                        IEnumerable<ListItemAudio> audios = NGPluginParagraphAudioCharts.StringToItems(str);
                         InsertItems(audios);
                     }
                 }

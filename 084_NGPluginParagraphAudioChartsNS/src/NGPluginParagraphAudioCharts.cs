@@ -31,11 +31,11 @@ namespace NGPluginParagraphAudioChartsNS
             ColorIcon = Color.FromRgb(85, 85, 85);
         }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.NGMLString, Domain = DomainParagraphAudioCharts, Localized = true)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphAudioCharts, Localized = true)]
         public string Items {
             get; set; }
 
-        [NGObjectMappedProperty("pluginstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphAudioCharts)]
+        [NGObjectMappedProperty("pluginstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphAudioCharts)]
         public string PluginStyle {
             get; set; }
 
@@ -48,7 +48,7 @@ namespace NGPluginParagraphAudioChartsNS
         /// Persisted form of ColorIcon; only this string is mapped, ColorIcon itself is derived
         /// from it on load.
         /// </summary>
-        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.String, Domain = DomainParagraphAudioCharts)]
+        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphAudioCharts)]
         public string ColorValueIcon
         {
             get 

@@ -10,7 +10,7 @@ namespace NGPluginParagraphAudioChartsNS
     public partial class Preview : UserControl
     {
         /// <summary>
-        /// Preview control; its layout holds an empty grid so far.
+        /// Preview control: a static picture of a title list.
         /// </summary>
         public Preview()
         {

@@ -146,7 +146,7 @@ namespace NGPluginParagraphAudioChartsNS
                 {
                     // Plays only when the file is present both in the local cache and on the
                     // server.
-                    if (result.Item.File.StateLocalCache == NGFileData.States.OK && result.Item.File.StateServer == NGFileData.States.OK)
+                    if (result.Item.File.StateLocalCache == NGFileData.States.Complete && result.Item.File.StateServer == NGFileData.States.Complete)
                     {
                         // One player is reused for the dialog's lifetime and released in
                         // Window_Closed.
@@ -162,7 +162,7 @@ namespace NGPluginParagraphAudioChartsNS
                         mediaPlayer.Open(new System.Uri(path));
                         mediaPlayer.Play();
                     }
-                    else if (result.Item.File.StateLocalCache == NGFileData.States.DoesNotExist && result.Item.File.StateServer == NGFileData.States.OK)
+                    else if (result.Item.File.StateLocalCache == NGFileData.States.Missing && result.Item.File.StateServer == NGFileData.States.Complete)
                     {
                         System.Windows.MessageBoxResult mr = System.Windows.MessageBox.Show((string)FindResource("NotInLocalCache"), (string)FindResource("ViewFile"), System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Question);
 

@@ -157,27 +157,27 @@ namespace NGPluginParagraphTileNS
                 // Example: a square tile gives a half-width picture RatioOne2 and a half-height
                 // picture RatioTwo1, each half of RatioOne1.
                 case NGPluginParagraphTileOne.Heights.Height1by1:
-                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioOne2;
-                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioTwo1;
-                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioOne1;
+                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
+                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
+                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height2by1:
-                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioOne1;
-                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree1;
-                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioTwo1;
+                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
+                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
+                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height3by1:
-                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree2;
-                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree1;
-                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree1;
+                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by2;
+                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
+                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height3by2:
-                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree4;
-                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree1;
-                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.RatioThree2;
+                    editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by4;
+                    editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
+                    editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by2;
                     break;
             }
         }

@@ -176,27 +176,27 @@ namespace NGPluginParagraphTileNS {
                 // For a given height the three equal columns use the same ratios as the narrow
                 // column of the two-tile editor.
                 case NGPluginParagraphTileOne.Heights.Height3by1:
-                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
-                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to1;
-                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
+                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
+                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
+                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height2by1:
-                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4to3;
-                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to3;
+                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
+                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by3;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height1by1:
-                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to3;
-                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
+                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by3;
+                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height3by2:
-                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
-                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
+                    this.editorTileOne.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    this.editorTileOne.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
+                    this.editorTileOne.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
                     break;
             }
 

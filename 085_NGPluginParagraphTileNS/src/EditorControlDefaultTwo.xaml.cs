@@ -188,27 +188,27 @@ namespace NGPluginParagraphTileNS {
         private void SetCropRatioEqual(EditorTile editor) {
             switch(this.settings.TileHeight) {
                 case NGPluginParagraphTileOne.Heights.Height3by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to4;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to2;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by4;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by2;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height2by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height1by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height3by2:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to2;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to4;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by2;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by4;
                     break;
             }
         }
@@ -221,27 +221,27 @@ namespace NGPluginParagraphTileNS {
         private void SetCropRatioNarrow(EditorTile editor) {
             switch(this.settings.TileHeight) {
                 case NGPluginParagraphTileOne.Heights.Height3by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height2by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4to3;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to3;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by3;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height1by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to3;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by3;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height3by2:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
                     break;
             }
         }
@@ -254,27 +254,27 @@ namespace NGPluginParagraphTileNS {
         private void SetCropRatioWide(EditorTile editor) {
             switch(this.settings.TileHeight) {
                 case NGPluginParagraphTileOne.Heights.Height3by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to1;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height2by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4to3;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio3by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height1by1:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to3;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4to3;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to3;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by3;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by3;
                     break;
 
                 case NGPluginParagraphTileOne.Heights.Height3by2:
-                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to2;
-                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2to1;
-                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1to1;
+                    editor.CropRatioHalfWidth = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by2;
+                    editor.CropRatioHalfHeight = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio2by1;
+                    editor.CropRatioFull = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio1by1;
                     break;
             }
         }

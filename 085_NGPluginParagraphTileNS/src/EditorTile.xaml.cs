@@ -1,4 +1,4 @@
-using ZalvaRo.NGPicture;
+using static ZalvaRo.NGPicture;
 using ZalvaRo;
 using System.Collections.Generic;
 using System.Windows;
@@ -24,7 +24,7 @@ namespace NGPluginParagraphTileNS
                 typeof(EditorTile),
                 new PropertyMetadata
                 (
-                    CropSetting.CropRatios.RatioOne1,
+                    CropSetting.CropRatios.Ratio1by1,
                     OnCropRatioChanged
                 )
             );
@@ -45,7 +45,7 @@ namespace NGPluginParagraphTileNS
                 typeof(EditorTile),
                 new PropertyMetadata
                 (
-                    CropSetting.CropRatios.RatioTwo1,
+                    CropSetting.CropRatios.Ratio2by1,
                     OnCropRatioChanged
                 )
             );
@@ -66,7 +66,7 @@ namespace NGPluginParagraphTileNS
                 typeof(EditorTile),
                 new PropertyMetadata
                 (
-                    CropSetting.CropRatios.RatioOne2,
+                    CropSetting.CropRatios.Ratio1by2,
                     OnCropRatioChanged
                 )
             );

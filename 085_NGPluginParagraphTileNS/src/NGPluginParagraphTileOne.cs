@@ -29,27 +29,27 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// UID of picture one.
     /// </summary>
-    [NGObjectMappedProperty("pictureuidone", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("pictureuidone", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string PictureUIDOne { get; set; }
 
     /// <summary>
     /// Caption one
     /// </summary>
-    [NGObjectMappedProperty("captionone", NGProperty.PropertyTypes.LOCALIZED_TEXT, Domain = DomainParagraphTile,
+    [NGObjectMappedProperty("captionone", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTile,
         Localized = true)]
     public string CaptionOne { get; set; }
 
     /// <summary>
     /// Summary one
     /// </summary>
-    [NGObjectMappedProperty("summaryone", NGProperty.PropertyTypes.LOCALIZED_TEXT, Domain = DomainParagraphTile,
+    [NGObjectMappedProperty("summaryone", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTile,
         Localized = true)]
     public string SummaryOne { get; set; }
 
     /// <summary>
     /// Buttons one
     /// </summary>
-    [NGObjectMappedProperty("buttonsone", NGProperty.PropertyTypes.LOCALIZED_TEXT, Domain = DomainParagraphTile,
+    [NGObjectMappedProperty("buttonsone", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTile,
         Localized = true)]
     public string ButtonsOne { get; set; }
 
@@ -61,7 +61,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Layout as string.
     /// </summary>
-    [NGObjectMappedProperty("layoutone", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("layoutone", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string LayoutVerboseOne { get => NG.EnumToString(LayoutOne); set => LayoutOne = NG.StringToEnum(value, Layouts.Text); }
 
     /// <summary>
@@ -72,43 +72,43 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Target of link one as string.
     /// </summary>
-    [NGObjectMappedProperty("linkone", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("linkone", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string LinkOneVerboseOne { get => LinkOne.ToString(); set => LinkOne = new NGLink(value); }
 
     /// <summary>
     /// Rounded corners of tile.
     /// </summary>
-    [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TileRoundedCorners { get; set; }
 
     /// <summary>
     /// Padding of tile.
     /// </summary>
-    [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TilePadding { get; set; }
 
     /// <summary>
     /// Shadow of tile.
     /// </summary>
-    [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TileShadow { get; set; }
 
     /// <summary>
     /// True if tile is panorama.
     /// </summary>
-    [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool Panorama { get; set; }
 
     /// <summary>
     /// Hover animation of tile.
     /// </summary>
-    [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileHover { get; set; }
 
     /// <summary>
     /// Mobile aspect ratio of tile.
     /// </summary>
-    [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileRatioMobileVerbose
     {
         // The enum is stored by name, so renaming a CropRatios member changes what is written and
@@ -116,7 +116,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
         get => NG.EnumToString(TileRatioMobile);
         // An unknown or empty stored ratio falls back to SixteenToNine, the same value the
         // constructor sets.
-        set => TileRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.SixteenToNine);
+        set => TileRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio16by9);
     }
 
     /// <summary>
@@ -127,7 +127,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Height of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tileheight", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tileheight", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileHeightVerbose { get => NG.EnumToString(TileHeight); set => TileHeight = NG.StringToEnum(value, Heights.Height3by1); }
 
     /// <summary>
@@ -138,7 +138,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Background color of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileBackgroundColorVerbose
     {
         get => NGColor.ConvertRGBToWebColor(TileBackgroundColor);
@@ -155,7 +155,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Background fade color of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileBackgroundColorFadeVerbose
     {
         get => NGColor.ConvertRGBToWebColor(TileBackgroundColorFade);
@@ -172,7 +172,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Vertical alignment of tile text as string.
     /// </summary>
-    [NGObjectMappedProperty("tiletextalignment", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tiletextalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileTextAlignmentVerbose { get => NG.EnumToString(TileTextAlignment); set => TileTextAlignment = NG.StringToEnum(value, VAlignments.Middle); }
 
     /// <summary>
@@ -183,7 +183,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Caption color of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileCaptionColorVerbose
     {
         get => NGColor.ConvertRGBToWebColor(TileCaptionColor);
@@ -194,19 +194,19 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Caption size of tile.
     /// </summary>
-    [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TileCaptionSize { get; set; }
 
     /// <summary>
     /// Caption bold in tile.
     /// </summary>
-    [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileCaptionBold { get; set; }
 
     /// <summary>
     /// Caption upper case letters in tile.
     /// </summary>
-    [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileCaptionUppercase { get; set; }
 
     /// <summary>
@@ -217,7 +217,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Caption alignment of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileCaptionAlignmentVerbose { get => NG.EnumToString(TileCaptionAlignment); set => TileCaptionAlignment = NG.StringToEnum(value, Alignments.Left); }
 
     /// <summary>
@@ -228,7 +228,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Link color of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilelinkcolor", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilelinkcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileLinkColorVerbose
     {
         get => NGColor.ConvertRGBToWebColor(TileLinkColor);
@@ -244,7 +244,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Background of link in tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilelinkbackground", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilelinkbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileLinkBackgroundVerbose
     {
         get => NGColor.ConvertRGBToWebColor(TileLinkBackground);
@@ -255,19 +255,19 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Size of font in tile.
     /// </summary>
-    [NGObjectMappedProperty("tilelinksize", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilelinksize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TileLinkSize { get; set; }
 
     /// <summary>
     /// Tile link bold.
     /// </summary>
-    [NGObjectMappedProperty("tilelinkbold", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilelinkbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileLinkBold { get; set; }
 
     /// <summary>
     /// Make link in tile uppercase.
     /// </summary>
-    [NGObjectMappedProperty("tilelinkuppercase", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilelinkuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileLinkUppercase { get; set; }
 
     /// <summary>
@@ -278,7 +278,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Link alignment of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilelinkalignment", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilelinkalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileLinkAlignmentVerbose { get => NG.EnumToString(TileLinkAlignment); set => TileLinkAlignment = NG.StringToEnum(value, Alignments.Left); }
 
     /// <summary>
@@ -289,25 +289,25 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Summary color of tile as string.
     /// </summary>
-    [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileSummaryColorVerbose { get => NGColor.ConvertRGBToWebColor(TileSummaryColor); set => TileSummaryColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
 
     /// <summary>
     /// Summary font size of tile.
     /// </summary>
-    [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TileSummarySize { get; set; }
 
     /// <summary>
     /// Summary font bold of tile.
     /// </summary>
-    [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileSummaryBold { get; set; }
 
     /// <summary>
     /// Tile summary font uppercase.
     /// </summary>
-    [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.BOOLEAN, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTile)]
     public bool TileSummaryUppercase { get; set; }
 
     /// <summary>
@@ -318,13 +318,13 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
     /// <summary>
     /// Tile summary alignment as string.
     /// </summary>
-    [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.REFERENCED_TEXT, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTile)]
     public string TileSummaryAlignmentVerbose { get => NG.EnumToString(TileSummaryAlignment); set => TileSummaryAlignment = NG.StringToEnum(value, Alignments.Left); }
 
     /// <summary>
     /// Gutter between Picture and Text
     /// </summary>
-    [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.INTEGER, Domain = DomainParagraphTile)]
+    [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTile)]
     public int TileGutter { get; set; }
 
     /// <summary>
@@ -381,7 +381,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
         // stored height give the same result.
         TileHeight = Heights.Height3by1;
         // This field is not mapped itself; it is saved through TileRatioMobileVerbose.
-        TileRatioMobile = NGPicture.CropSetting.CropRatios.SixteenToNine;
+        TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio16by9;
 
         //Background
         TileBackgroundColor = Color.FromRgb(31, 73, 125);

@@ -2,9 +2,7 @@ using ZalvaRo;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ZalvaRoConnector;
 using ZalvaRo.UI;
-using NGPluginParagraphTileNS.Graphics;
 
 namespace NGPluginParagraphTileNS
 {
@@ -19,16 +17,16 @@ namespace NGPluginParagraphTileNS
 
         #region NGPluginParagraph properties
 
-        [NGObjectMappedProperty("pictureuidtwo", ZalvaRo.NGProperty.PropertyTypes.String, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("pictureuidtwo", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string PictureUIDTwo { get; set; }
 
-        [NGObjectMappedProperty("captiontwo", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("captiontwo", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string CaptionTwo { get; set; }
 
-        [NGObjectMappedProperty("summarytwo", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("summarytwo", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string SummaryTwo { get; set; }
 
-        [NGObjectMappedProperty("buttonstwo", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("buttonstwo", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string ButtonsTwo { get; set; }
 
         public Layouts LayoutTwo { get; set; }
@@ -36,7 +34,7 @@ namespace NGPluginParagraphTileNS
         /// <summary>
         /// Stored as text; an unknown or missing value falls back to a text layout.
         /// </summary>
-        [NGObjectMappedProperty("layouttwo", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("layouttwo", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string LayoutVerboseTwo
         {
             get { return ZalvaRo.NG.EnumToString(LayoutTwo); }
@@ -49,7 +47,7 @@ namespace NGPluginParagraphTileNS
         /// The link is stored as its string form and rebuilt through the NGLink constructor when
         /// read.
         /// </summary>
-        [NGObjectMappedProperty("linktwo", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("linktwo", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string LinkTwoVerbose
         {
             get { return LinkTwo.ToString(); }
@@ -59,27 +57,27 @@ namespace NGPluginParagraphTileNS
 
         #region NGPluginParagraphThree properties
 
-        [NGObjectMappedProperty("pictureuidthree", ZalvaRo.NGProperty.PropertyTypes.String, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("pictureuidthree", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string PictureUIDThree { get; set; }
 
-        [NGObjectMappedProperty("captionthree", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("captionthree", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string CaptionThree { get; set; }
 
         /// <summary>
         /// Only tile three has a link caption property.
         /// </summary>
-        [NGObjectMappedProperty("linkcaptionthree", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("linkcaptionthree", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string LinkCaptionThree { get; set; }
 
-        [NGObjectMappedProperty("summarythree", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("summarythree", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string SummaryThree { get; set; }
 
-        [NGObjectMappedProperty("buttonsthree", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("buttonsthree", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string ButtonsThree { get; set; }
 
         public Layouts LayoutThree { get; set; }
 
-        [NGObjectMappedProperty("layoutthree", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("layoutthree", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string LayoutVerboseThree
         {
             get { return ZalvaRo.NG.EnumToString(LayoutThree); }
@@ -88,7 +86,7 @@ namespace NGPluginParagraphTileNS
 
         public NGLink LinkThree { get; set; }
 
-        [NGObjectMappedProperty("linkthree", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("linkthree", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string LinkThreeVerbose
         {
             get { return LinkThree.ToString(); }

@@ -3,9 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using ZalvaRoConnector;
 using ZalvaRo.UI;
-using NGPluginParagraphTileNS.Graphics;
 
 namespace NGPluginParagraphTileNS
 {
@@ -20,21 +18,21 @@ namespace NGPluginParagraphTileNS
 
         #region NGPluginParagraph properties
 
-        [NGObjectMappedProperty("pictureuidtwo", ZalvaRo.NGProperty.PropertyTypes.String, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("pictureuidtwo", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string PictureUIDTwo { get; set; }
 
-        [NGObjectMappedProperty("captiontwo", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("captiontwo", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string CaptionTwo { get; set; }
 
-        [NGObjectMappedProperty("summarytwo", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("summarytwo", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string SummaryTwo { get; set; }
 
-        [NGObjectMappedProperty("buttonstwo", ZalvaRo.NGProperty.PropertyTypes.Text, Localized = true, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("buttonstwo", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = "paragraphtile")]
         public string ButtonsTwo { get; set; }
 
         public Layouts LayoutTwo { get; set; }
 
-        [NGObjectMappedProperty("layouttwo", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("layouttwo", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string LayoutVerboseTwo
         {
             get { return ZalvaRo.NG.EnumToString(LayoutTwo); }
@@ -50,7 +48,7 @@ namespace NGPluginParagraphTileNS
         /// <summary>
         /// Stored as text; an unknown or missing value falls back to equal columns.
         /// </summary>
-        [NGObjectMappedProperty("tilecolumnratio", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("tilecolumnratio", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string ColumnRatioVerbose
         {
             get { return ZalvaRo.NG.EnumToString(TileColumnRatio); }
@@ -59,7 +57,7 @@ namespace NGPluginParagraphTileNS
 
         public NGLink LinkTwo { get; set; }
 
-        [NGObjectMappedProperty("linktwo", ZalvaRo.NGProperty.PropertyTypes.Enum, Domain = "paragraphtile")]
+        [NGObjectMappedProperty("linktwo", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = "paragraphtile")]
         public string LinkTwoVerbose
         {
             get { return LinkTwo.ToString(); }

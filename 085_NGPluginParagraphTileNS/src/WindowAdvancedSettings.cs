@@ -1,7 +1,7 @@
 namespace NGPluginParagraphTileNS
 {
-    using NGPluginParagraphTileOne;
-    using NGPluginParagraphTileTwo;
+    using static NGPluginParagraphTileOne;
+    using static NGPluginParagraphTileTwo;
 
     using System;
     using System.Xml.Linq;

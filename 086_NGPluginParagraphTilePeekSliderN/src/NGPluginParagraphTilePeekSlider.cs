@@ -20,8 +20,8 @@ namespace NGPluginParagraphTilePeekSliderNS
             // Must equal the factory's Name so the application can pair this paragraph with its
             // factory.
             PluginName = "NGPluginParagraphTilePeekSlider";
-            CropRatioDesktop = NGPicture.CropSetting.CropRatios._4_3;
-            CropRatioMobile = NGPicture.CropSetting.CropRatios.Square;
+            CropRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio4by3;
+            CropRatioMobile = NGPicture.CropSetting.CropRatios.Ratio1by1;
             Panorama = false;
             NavStyle = "chevron";
             NavWidth = 11;
@@ -37,20 +37,20 @@ namespace NGPluginParagraphTilePeekSliderNS
             NavColor = Color.FromRgb(255, 255, 255);
             BulletColor = Color.FromRgb(255, 255, 255);
             ItemsSource = NGBouquet.ItemSources.Manual;
-            SortMode = NGBouquet.SortModes.descend;
+            SortMode = NGBouquet.SortModes.NameDesc;
             // Empty strings rather than null, so the mapped string properties have a value before
             // anything is dragged or loaded.
             ItemsParentUID = "";
             Items = "";
         }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePeekSlider)]
         public int TileRoundedCorners { get; set; }
 
-        [NGObjectMappedProperty("tilemargin", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tilemargin", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePeekSlider)]
         public int TileMargin { get; set; }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePeekSlider)]
         public int TileShadow { get; set; }
 
         /// <summary>
@@ -59,27 +59,27 @@ namespace NGPluginParagraphTilePeekSliderNS
         /// </summary>
         public NGPicture.CropSetting.CropRatios CropRatioDesktop;
 
-        [NGObjectMappedProperty("cropratiodesktop", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("cropratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string CropRatioDesktopVerbose
         {
             get { return NG.EnumToString(CropRatioDesktop); }
             // An unreadable stored value falls back to 4:3, the same as the constructor default.
-            set { CropRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios._4_3); }
+            set { CropRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio4by3); }
         }
 
         public NGPicture.CropSetting.CropRatios CropRatioMobile;
 
-        [NGObjectMappedProperty("cropratiomobile", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("cropratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string CropRatioMobileVerbose
         {
             get { return NG.EnumToString(CropRatioMobile); }
             // An unreadable stored value falls back to square, matching the constructor default.
-            set { CropRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Square); }
+            set { CropRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio1by1); }
         }
 
         public NGBouquet.ItemSources ItemsSource;
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
@@ -88,36 +88,36 @@ namespace NGPluginParagraphTilePeekSliderNS
             set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, default(NGBouquet.ItemSources)); }
         }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePeekSlider)]
         public bool Panorama { get; set; }
 
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
             // This fallback is ascend while the constructor default is descend, so a missing or
             // unreadable stored value does not restore the new-paragraph order.
-            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.ascend); }
+            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.NameAsc); }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.LinkedUID, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTilePeekSlider)]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Binary, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTilePeekSlider)]
         public string Items { get; set; }
 
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string NavStyle { get; set; }
 
-        [NGObjectMappedProperty("navwidth", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("navwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePeekSlider)]
         public int NavWidth { get; set; }
 
-        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string BulletStyle { get; set; }
 
-        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string TileCaptionColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileCaptionColor); }
@@ -132,18 +132,18 @@ namespace NGPluginParagraphTilePeekSliderNS
         /// </summary>
         public Color TileCaptionColor { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTilePeekSlider)]
         public int TileCaptionSize { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePeekSlider)]
         public bool TileCaptionBold { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePeekSlider)]
         public bool TileCaptionUppercase { get; set; }        
 
         public Color NavColor { get; set; }
 
-        [NGObjectMappedProperty("navcolor", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("navcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string NavColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(NavColor); }
@@ -152,14 +152,14 @@ namespace NGPluginParagraphTilePeekSliderNS
 
         public Color BulletColor { get; set; }
 
-        [NGObjectMappedProperty("bulletcolor", NGProperty.PropertyTypes.NamedInt, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("bulletcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePeekSlider)]
         public string BulletColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(BulletColor); }
             set { BulletColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTilePeekSlider)]
+        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTilePeekSlider)]
         public bool ShowCaptions { get; set; }
 
         /// <summary>

@@ -398,8 +398,8 @@ namespace NGPluginParagraphTilePeekSliderNS
     /// </summary>
     public class Settings
     {
-      public ZalvaRo.NGPicture.CropSetting.CropRatios CropRatioDesktop = ZalvaRo.NGPicture.CropSetting.CropRatios.R16x9;
-      public ZalvaRo.NGPicture.CropSetting.CropRatios CropRatioMobile = ZalvaRo.NGPicture.CropSetting.CropRatios.R4x3;
+      public ZalvaRo.NGPicture.CropSetting.CropRatios CropRatioDesktop = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio16by9;
+      public ZalvaRo.NGPicture.CropSetting.CropRatios CropRatioMobile = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
       public bool Panorama = false;
       public string NavStyle = "chevron";
       public int NavWidth = 11;
@@ -451,8 +451,8 @@ namespace NGPluginParagraphTilePeekSliderNS
       {
         XElement root = XElement.Parse(data);
 
-        if (root.Element("TileRatio") != null) CropRatioDesktop = NG.StringToEnum<ZalvaRo.NGPicture.CropSetting.CropRatios>(root.Element("TileRatio").Value, ZalvaRo.NGPicture.CropSetting.CropRatios.R16x9);
-        if (root.Element("TileRatioMobile") != null) CropRatioMobile = NG.StringToEnum(root.Element("TileRatioMobile").Value, ZalvaRo.NGPicture.CropSetting.CropRatios.R4x3);
+        if (root.Element("TileRatio") != null) CropRatioDesktop = NG.StringToEnum<ZalvaRo.NGPicture.CropSetting.CropRatios>(root.Element("TileRatio").Value, ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio16by9);
+        if (root.Element("TileRatioMobile") != null) CropRatioMobile = NG.StringToEnum(root.Element("TileRatioMobile").Value, ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3);
         if (root.Element("Panorama") != null) Panorama = NG.StringToBool(root.Element("Panorama").Value);
         if (root.Element("ShowCaptions") != null) ShowCaptions = NG.StringToBool(root.Element("ShowCaptions").Value);
         // Style names are taken as written, with no check that the style exists.

@@ -25,16 +25,16 @@ namespace NGPluginParagraphShadowCopyNS
         /// saved values.
         /// </summary>
         public const string DomainParagraphShadowCopy = "paragraphshadowcopy";
-        [NGObjectMappedProperty("sourceuid", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphShadowCopy)]
+        [NGObjectMappedProperty("sourceuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphShadowCopy)]
         public string SourceUID { get; set; }
 
-        [NGObjectMappedProperty("synccaption", NGProperty.PropertyTypes.BOOL, Domain = DomainParagraphShadowCopy)]
+        [NGObjectMappedProperty("synccaption", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShadowCopy)]
         public bool SyncCaption { get; set; }
 
-        [NGObjectMappedProperty("syncadvanced", NGProperty.PropertyTypes.BOOL, Domain = DomainParagraphShadowCopy)]
+        [NGObjectMappedProperty("syncadvanced", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShadowCopy)]
         public bool SyncAdvanced { get; set; }
 
-        [NGObjectMappedProperty("syncvisibility", NGProperty.PropertyTypes.BOOL, Domain = DomainParagraphShadowCopy)]
+        [NGObjectMappedProperty("syncvisibility", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphShadowCopy)]
         public bool SyncVisibility { get; set; }
 
         public override NGObjectMapped Clone()

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.Extension;
 
 namespace NGPluginParagraphSitemapNS
 {
@@ -20,6 +19,7 @@ namespace NGPluginParagraphSitemapNS
             // Styles are looked up below this path; listBoxStyle stores the chosen style's UID
             // into MapStyle.
             StyleController = new NGStyleController(Session, "/classes/plugins/ngpluginparagraph/ngpluginparagraphsitemap/styles/");
+            listBoxStyle.StyleController = StyleController;
         }        
 
         /// <summary>

@@ -1,6 +1,5 @@
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.Extension;
 using System.IO;
 using System.Reflection;
 using System.Windows;

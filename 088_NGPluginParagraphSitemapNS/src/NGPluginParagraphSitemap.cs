@@ -15,16 +15,16 @@ namespace NGPluginParagraphSitemapNS
     {
         public const string DomainParagraphSitemap = "paragraphsitemap";
 
-        [NGObjectMappedProperty("mapparentuid", NGProperty.PropertyTypes.String, Domain = DomainParagraphSitemap)]
+        [NGObjectMappedProperty("mapparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSitemap)]
         public string MapParentUid { get; set; }
 
-        [NGObjectMappedProperty("mapstyle", NGProperty.PropertyTypes.Text, Domain = DomainParagraphSitemap)]
+        [NGObjectMappedProperty("mapstyle", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSitemap)]
         public string MapStyle { get; set; }
 
-        [NGObjectMappedProperty("dynamic", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphSitemap)]
+        [NGObjectMappedProperty("dynamic", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSitemap)]
         public bool Dynamic { get; set; }
 
-        [NGObjectMappedProperty("animate", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphSitemap)]
+        [NGObjectMappedProperty("animate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSitemap)]
         public bool Animate { get; set; }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace NGPluginParagraphSitemapNS
         /// </summary>
         public Color ColorIcon { get; set; }
 
-        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.Text, Domain = DomainParagraphSitemap)]
+        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSitemap)]
         public string ColorValueIcon
         {
             get { return NGColor.ConvertRGBToWebColor(ColorIcon); }

@@ -9,8 +9,7 @@ namespace NGPluginParagraphSitemapNS
     public partial class Preview : UserControl
     {
         /// <summary>
-        /// Static preview surface; the canvas is left empty and does not reflect the paragraph's
-        /// settings.
+        /// Static preview surface; the drawing does not reflect the paragraph's settings.
         /// </summary>
         public Preview()
         {

@@ -31,8 +31,8 @@ public class NGPluginParagraphKaleidoscope : NGPluginParagraph
   {
     PluginName   = "NGPluginParagraphKaleidoscope";
 
-    ItemsSource  = NGBouquet.ItemSources.GroupMembers;
-    SortMode     = NGBouquet.SortModes.NameInGroup;
+    ItemsSource  = NGBouquet.ItemSources.ChildPictures;
+    SortMode     = NGBouquet.SortModes.NameAsc;
 
     ItemsParentUID = "";
     Items         = "";
@@ -51,43 +51,43 @@ public class NGPluginParagraphKaleidoscope : NGPluginParagraph
 
   // So that we can display recently used formats in Blade
   // Proxy for ItemsSource, in English...
-  [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphKaleidoscope)]
-  public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.GroupMembers); } }
+  [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphKaleidoscope)]
+  public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.ChildPictures); } }
 
   // Proxy for SortMode, in English...
-  [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphKaleidoscope)]
-  public string SortModeVerbose { get { return NG.EnumToString(SortMode); } set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.NameInGroup); } }
+  [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphKaleidoscope)]
+  public string SortModeVerbose { get { return NG.EnumToString(SortMode); } set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.NameAsc); } }
 
 
   /// <summary>
   /// Parent of the picture group when the items come from group members; an empty string means none
   /// was chosen.
   /// </summary>
-  [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphKaleidoscope)]
   public string ItemsParentUID { get; set; }
 
   /// <summary>
   /// Picture list kept as XML text, passed unchanged to and from NGBouquet.
   /// </summary>
-  [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Xml, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphKaleidoscope)]
   public string Items { get; set; }
 
-  [NGObjectMappedProperty("maxitems", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("maxitems", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphKaleidoscope)]
   public int MaxItems { get; set; }
 
-  [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphKaleidoscope)]
   public int Delay { get; set; }
 
-  [NGObjectMappedProperty("reflection", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("reflection", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphKaleidoscope)]
   public bool Reflection { get; set; }
 
-  [NGObjectMappedProperty("shownav", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("shownav", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphKaleidoscope)]
   public bool ShowNav { get; set; }
 
-  [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphKaleidoscope)]
   public bool ShowCaptions { get; set; }
 
-  [NGObjectMappedProperty("show3d", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("show3d", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphKaleidoscope)]
   public bool Show3d { get; set; }
 
   /// <summary>
@@ -102,13 +102,13 @@ public class NGPluginParagraphKaleidoscope : NGPluginParagraph
   /// A colour string that cannot be read falls back to white for all three colours, not to the
   /// constructor defaults.
   /// </summary>
-  [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.String, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphKaleidoscope)]
   public string ColorAVerbose { get { return NGColor.ConvertRGBToWebColor(ColorA); } set { ColorA = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
-  [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphKaleidoscope)]
   public string ColorBVerbose { get { return NGColor.ConvertRGBToWebColor(ColorB); } set { ColorB = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
-  [NGObjectMappedProperty("colorc", NGProperty.PropertyTypes.String, Domain = DomainParagraphKaleidoscope)]
+  [NGObjectMappedProperty("colorc", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphKaleidoscope)]
   public string ColorCVerbose { get { return NGColor.ConvertRGBToWebColor(ColorC); } set { ColorC = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
   /// <summary>

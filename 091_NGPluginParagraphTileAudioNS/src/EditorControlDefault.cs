@@ -265,13 +265,13 @@ namespace NGPluginParagraphTileAudioNS
             // Applies only the elements that are present, and every control without a matching
             // element keeps its current value. An enum text that cannot be parsed falls back to
             // the default given in each line, for example PictureLeftTextRight for the layout or
-            // ThreeToTwo for the desktop ratio. An unreadable colour falls back to the RGB value
+            // Ratio3by2 for the desktop ratio. An unreadable colour falls back to the RGB value
             // given in that line.
             set
             {
                 if (value.Element("TileLayout") != null) this.comboBoxLayout.SelectedValue = NG.StringToEnum<NGPluginParagraphTileAudio.Layouts>(value.Element("TileLayout").Value, NGPluginParagraphTileAudio.Layouts.PictureLeftTextRight);
-                if (value.Element("TileRatio") != null) this.comboBoxRatioDesktop.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.ThreeToTwo);
-                if (value.Element("TileRatioMobile") != null) this.comboBoxRatioMobile.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.SevenToFive);
+                if (value.Element("TileRatio") != null) this.comboBoxRatioDesktop.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Ratio3by2);
+                if (value.Element("TileRatioMobile") != null) this.comboBoxRatioMobile.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value.Element("TileRatioMobile").Value, NGPicture.CropSetting.CropRatios.Ratio4by3);
                 if (value.Element("TileRoundedCorners") != null) this.textBoxRoundedCorners.Value = NG.StringToInt(value.Element("TileRoundedCorners").Value);
                 if (value.Element("TilePadding") != null) this.textBoxPadding.Value = NG.StringToInt(value.Element("TilePadding").Value);
                 if (value.Element("TileShadow") != null) this.sliderShadow.Value = NG.StringToInt(value.Element("TileShadow").Value);

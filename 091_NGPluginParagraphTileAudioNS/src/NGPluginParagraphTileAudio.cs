@@ -68,8 +68,8 @@ namespace NGPluginParagraphTileAudioNS
             TileRoundedCorners = 30;
             // These values are used only for new paragraphs. Loaded paragraphs take the stored
             // value, or the setter's fallback when the stored text doesn't parse.
-            TileRatioDesktop = NGPicture.CropSetting.CropRatios.SixteenToFive;
-            TileRatioMobile = NGPicture.CropSetting.CropRatios.SixtyFourToTen;
+            TileRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio3by1;
+            TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio3by1;
             TilePadding = 30;
 
             TileBackgroundColor = Color.FromRgb(57, 94, 138);
@@ -104,21 +104,21 @@ namespace NGPluginParagraphTileAudioNS
 
         // Persistable properties
 
-        [NGObjectMappedProperty("mp3", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("mp3", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileAudio)]
         public string MP3 { get; set; }
 
         /// <summary>
         /// Holds an object UID, not a file name. ApplyDraggedData fills it from a dragged .ogg
         /// download or from NGAudio data.
         /// </summary>
-        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileAudio)]
         public string Ogg { get; set; }
 
-        [NGObjectMappedProperty("loop", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("loop", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileAudio)]
         public bool Loop { get; set; }
 
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileAudio)]
         public string PictureUID { get; set; }
 
 
@@ -127,7 +127,7 @@ namespace NGPluginParagraphTileAudioNS
         /// </summary>
         public NGLink SelectedLink { get; set; }
 
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio, Localized = false)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio, Localized = false)]
         public string SelectedLinkVerbose
         {
             // Serialises the link to the stored string form. A null SelectedLink would throw here.
@@ -137,33 +137,33 @@ namespace NGPluginParagraphTileAudioNS
             set { SelectedLink.Parse(value); }
         }
 
-        [NGObjectMappedProperty("tilecaption", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio, Localized = true)]
+        [NGObjectMappedProperty("tilecaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio, Localized = true)]
         public string TileCaption { get; set; }
 
 
-        [NGObjectMappedProperty("tilesummary", NGProperty.PropertyTypes.MultilineString, Domain = DomainParagraphTileAudio, Localized = true)]
+        [NGObjectMappedProperty("tilesummary", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTileAudio, Localized = true)]
         public string TileSummary { get; set; }
 
-        [NGObjectMappedProperty("artist", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio, Localized = true)]
+        [NGObjectMappedProperty("artist", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio, Localized = true)]
         public string Artist { get; set; }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TileRoundedCorners { get; set; }
 
-        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TilePadding { get; set; }
 
-        [NGObjectMappedProperty("tilepicturewidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilepicturewidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TilePictureWidth { get; set; }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TileShadow { get; set; }
 
         /// <summary>
         /// Stored as text under "tilelayout" so the saved form is the enum name, not its number.
         /// </summary>
         public Layouts TileLayout { get; set; }
-        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileLayoutVerbose
         {
             get { return NG.EnumToString(TileLayout); }
@@ -172,7 +172,7 @@ namespace NGPluginParagraphTileAudioNS
         }
 
         public Color TileBackgroundColor { get; set; }
-        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileBackgroundColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileBackgroundColor); }
@@ -183,7 +183,7 @@ namespace NGPluginParagraphTileAudioNS
 
 
         public Color TileBackgroundColorFade { get; set; }
-        [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilebackgroundcolorfade", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileBackgroundColorFadeVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileBackgroundColorFade); }
@@ -193,7 +193,7 @@ namespace NGPluginParagraphTileAudioNS
 
 
         public Color TileCaptionColor { get; set; }
-        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileCaptionColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileCaptionColor); }
@@ -201,17 +201,17 @@ namespace NGPluginParagraphTileAudioNS
         }
 
 
-        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TileCaptionSize { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileAudio)]
         public bool TileCaptionBold { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileAudio)]
         public bool TileCaptionUppercase { get; set; }
 
         public Alignments TileCaptionAlignment { get; set; }
-        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileCaptionAlignmentVerbose
         {
             get { return NG.EnumToString(TileCaptionAlignment); }
@@ -219,7 +219,7 @@ namespace NGPluginParagraphTileAudioNS
         }
 
         public Color TileSummaryColor { get; set; }
-        [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilesummarycolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileSummaryColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileSummaryColor); }
@@ -227,17 +227,17 @@ namespace NGPluginParagraphTileAudioNS
         }
 
 
-        [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilesummarysize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TileSummarySize { get; set; }
 
-        [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilesummarybold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileAudio)]
         public bool TileSummaryBold { get; set; }
 
-        [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilesummaryuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileAudio)]
         public bool TileSummaryUppercase { get; set; }
 
         public Alignments TileSummaryAlignment { get; set; }
-        [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileSummaryAlignmentVerbose
         {
             get { return NG.EnumToString(TileSummaryAlignment); }
@@ -249,26 +249,26 @@ namespace NGPluginParagraphTileAudioNS
         /// TileRatioDesktopVerbose.
         /// </summary>
         public NGPicture.CropSetting.CropRatios TileRatioDesktop;
-        [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileRatioDesktopVerbose
         {
             get { return NG.EnumToString(TileRatioDesktop); }
             // An unparsable stored ratio becomes SixteenToNine.
-            set { TileRatioDesktop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.SixteenToNine); }
+            set { TileRatioDesktop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio16by9); }
         }
 
         public NGPicture.CropSetting.CropRatios TileRatioMobile;
-        [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileRatioMobileVerbose
         {
             get { return NG.EnumToString(TileRatioMobile); }
             // An unparsable stored ratio becomes SixteenToFive.
-            set { TileRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.SixteenToFive); }
+            set { TileRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio3by1); }
         }
 
 
         public Color TileControlColor { get; set; }
-        [NGObjectMappedProperty("tilecontrolcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecontrolcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileControlColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileControlColor); }
@@ -276,7 +276,7 @@ namespace NGPluginParagraphTileAudioNS
         }
 
         public Color TileControlBackground { get; set; }
-        [NGObjectMappedProperty("tilecontrolbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecontrolbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileControlBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileControlBackground); }
@@ -285,18 +285,18 @@ namespace NGPluginParagraphTileAudioNS
         }
 
 
-        [NGObjectMappedProperty("tilecontrolsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecontrolsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileAudio)]
         public int TileControlSize { get; set; }
 
         public Alignments TileControlAlignment { get; set; }
-        [NGObjectMappedProperty("tilecontrolalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilecontrolalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileAudio)]
         public string TileControlAlignmentVerbose
         {
             get { return NG.EnumToString(TileControlAlignment); }
             set { TileControlAlignment = NG.StringToEnum(value, Alignments.Right); }
         }
 
-        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphTileAudio)]
+        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileAudio)]
         public bool TileHover { get; set; }
 
 

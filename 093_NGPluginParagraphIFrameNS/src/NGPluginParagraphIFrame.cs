@@ -32,16 +32,16 @@ namespace NGPluginParagraphIFrameNS
             HeadCode = "";
         }
 
-        [NGObjectMappedProperty("url", NGProperty.PropertyTypes.TEXT, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("url", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphIFrame)]
         public string Url { get; set; }
 
-        [NGObjectMappedProperty("height", NGProperty.PropertyTypes.INT, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("height", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphIFrame)]
         public int Height { get; set; }
 
-        [NGObjectMappedProperty("cookieid", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("cookieid", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphIFrame)]
         public string CookieId { get; set; }
 
-        [NGObjectMappedProperty("showcookiemessage", NGProperty.PropertyTypes.BOOL, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("showcookiemessage", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphIFrame)]
         public bool ShowCookieMessage { get; set; }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace NGPluginParagraphIFrameNS
         /// </summary>
         public Color FrameBorderColor { get; set; }
 
-        [NGObjectMappedProperty("framebordercolor", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("framebordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphIFrame)]
         public string FrameBorderColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(FrameBorderColor); }
@@ -59,16 +59,16 @@ namespace NGPluginParagraphIFrameNS
             set { FrameBorderColor = NGColor.ConvertWebColorToRGB(value, Colors.LightGray); }
         }
 
-        [NGObjectMappedProperty("frameborderwidth", NGProperty.PropertyTypes.INT, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("frameborderwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphIFrame)]
         public int FrameBorderWidth { get; set; }
 
-        [NGObjectMappedProperty("scrolling", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("scrolling", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphIFrame)]
         public string Scrolling { get; set; }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphIFrame)]
         public string Panorama { get; set; }
 
-        [NGObjectMappedProperty("headcode", NGProperty.PropertyTypes.TEXT, Domain = DomainParagraphIFrame)]
+        [NGObjectMappedProperty("headcode", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphIFrame)]
         public string HeadCode { get; set; }
 
         public override NGObjectMapped Clone()

@@ -99,7 +99,7 @@ namespace NGPluginParagraphLogoutNS {
 		/// <summary>
 		/// Stored under the "setting" key in the paragraphlogout domain, one value per language.
 		/// </summary>
-		[NGObjectMappedProperty("setting", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogout, Localized = true)]
+		[NGObjectMappedProperty("setting", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogout, Localized = true)]
 		public string Setting { 
 			get; 
 			set; 

@@ -45,9 +45,11 @@ namespace NGPluginParagraphLoginNS
             login.SendPassword = radioButtonSendPassword.IsChecked == true;
 
             // Cleared and refilled in place instead of being replaced, so the paragraph keeps its
-            // own dictionary instance.
+            // own dictionary instance. The list box hands back that same instance until its realms
+            // have loaded, so a copy is taken before clearing.
+            Dictionary<string, DateTime> memberships = new Dictionary<string, DateTime>(listBoxRealmMemberships.RealmMemberships);
             login.RealmMemberships.Clear();
-            foreach (KeyValuePair<string, DateTime> membership in listBoxRealmMemberships.RealmMemberships)
+            foreach (KeyValuePair<string, DateTime> membership in memberships)
             {
                 login.RealmMemberships.Add(membership.Key, membership.Value);
             }
@@ -80,8 +82,8 @@ namespace NGPluginParagraphLoginNS
                 radioButtonChoosePassword.IsChecked = true;
             }
 
-            // Passes the paragraph's own dictionary to the list box; ReadFromControls later clears
-            // that same dictionary before copying from the list box.
+            // Passes the paragraph's own dictionary to the list box; ReadFromControls copies the
+            // list box's result before clearing that dictionary.
             listBoxRealmMemberships.RealmMemberships = login.RealmMemberships;
 
             paragraphUID = paragraph.ObjectUID;

@@ -58,64 +58,64 @@ namespace NGPluginParagraphLoginNS
 
         #region Properties
 
-        [NGObjectMappedProperty("forgotpassword", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("forgotpassword", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLogin)]
         public bool ForgotPassword { get; set; }
 
-        [NGObjectMappedProperty("changepassword", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("changepassword", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLogin)]
         public bool ChangePassword { get; set; }
 
-        [NGObjectMappedProperty("createaccount", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("createaccount", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLogin)]
         public bool CreateAccount { get; set; }
 
-        [NGObjectMappedProperty("createaccountpending", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("createaccountpending", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLogin)]
         public bool CreateAccountPending { get; set; }
 
-        [NGObjectMappedProperty("sendpassword", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("sendpassword", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLogin)]
         public bool SendPassword { get; set; }
 
         /// <summary>
         /// Maps realm keys to dates; stored as a dictionary of DateTime values.
         /// </summary>
-        [NGObjectMappedProperty("realmmemberships", NGProperty.PropertyTypes.DateTime, Domain = DomainParagraphLogin,
+        [NGObjectMappedProperty("realmmemberships", NGProperty.PropertyTypes.TypeDateTime, Domain = DomainParagraphLogin,
             Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary)]
         public Dictionary<string, DateTime> RealmMemberships { get; set; }
 
         /// <summary>
         /// Localized properties hold a value per site language; addresses are not localized.
         /// </summary>
-        [NGObjectMappedProperty("emailsendername", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("emailsendername", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin, Localized = true)]
         public string EmailSenderName { get; set; }
 
-        [NGObjectMappedProperty("emailsenderaddress", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("emailsenderaddress", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin)]
         public string EmailSenderAddress { get; set; }
 
-        [NGObjectMappedProperty("emailsubject", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("emailsubject", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin, Localized = true)]
         public string EmailSubject { get; set; }
         
-        [NGObjectMappedProperty("emailtext", NGProperty.PropertyTypes.Text, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("emailtext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphLogin, Localized = true)]
         public string EmailText { get; set; }
 
 
-        [NGObjectMappedProperty("alertrecipientaddress", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("alertrecipientaddress", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin)]
         public string AlertRecipientAddress { get; set; }
 
-        [NGObjectMappedProperty("alertsenderaddress", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("alertsenderaddress", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin)]
         public string AlertSenderAddress { get; set; }
 
-        [NGObjectMappedProperty("alertsendername", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("alertsendername", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin, Localized = true)]
         public string AlertSenderName { get; set; }
 
-        [NGObjectMappedProperty("alertsubject", NGProperty.PropertyTypes.String, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("alertsubject", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphLogin, Localized = true)]
         public string AlertSubject { get; set; }
 
-        [NGObjectMappedProperty("alerttext", NGProperty.PropertyTypes.Text, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("alerttext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphLogin, Localized = true)]
         public string AlertText { get; set; }
 
 
-        [NGObjectMappedProperty("privacyconsent", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphLogin)]
+        [NGObjectMappedProperty("privacyconsent", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphLogin)]
         public bool PrivacyConsent { get; set; }
 
-        [NGObjectMappedProperty("privacytext", NGProperty.PropertyTypes.Text, Domain = DomainParagraphLogin, Localized = true)]
+        [NGObjectMappedProperty("privacytext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphLogin, Localized = true)]
         public string PrivacyText { get; set; }
 
         #endregion Properties

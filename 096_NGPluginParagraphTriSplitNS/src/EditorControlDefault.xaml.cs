@@ -1,8 +1,5 @@
 using System.Windows;
-using ZalvaRoConnector;
-using ZalvaRoConnectorUI;
 using ZalvaRo;
-using ZalvaRoConnector.NGTools;
 
 namespace NGPluginParagraphTriSplitNS
 {

@@ -4,8 +4,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
-using ZalvaRoConnector;
-using ZalvaRoConnectorUI;
 
 namespace NGPluginParagraphTriSplitNS
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ZalvaRoConnector;
 using ZalvaRo;
-using ZalvaRo.NGObjects;
 using ZalvaRo.UI;
 
 namespace NGPluginParagraphTriSplitNS
@@ -53,7 +51,7 @@ namespace NGPluginParagraphTriSplitNS
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("picturelink", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit, Multiplicity = (NGObjectMappedPropertyAttribute.PropertyMultiplicity)1)]
+        [NGObjectMappedPropertyAttribute("picturelink", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit, Multiplicity = (NGObjectMappedPropertyAttribute.PropertyMultiplicity)1)]
         public List<string> PictureLink
         {
             get;
@@ -95,72 +93,72 @@ namespace NGPluginParagraphTriSplitNS
 
         // caption
         public Color CaptionColor { get; set; }
-        [NGObjectMappedPropertyAttribute("captioncolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("captioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string CaptionColorVerbose { get { return NGColor.ConvertRGBToWebColor(CaptionColor); } set { CaptionColor = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
-        [NGObjectMappedPropertyAttribute("captionsize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("captionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTriSplit)]
         public int CaptionSize { get; set; }
 
-        [NGObjectMappedPropertyAttribute("captionbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("captionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool CaptionBold { get; set; }
 
-        [NGObjectMappedPropertyAttribute("captionuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("captionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool CaptionUppercase { get; set; }
 
         // link
         public Color LinkColor { get; set; }
-        [NGObjectMappedPropertyAttribute("linkcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("linkcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string LinkColorVerbose { get { return NGColor.ConvertRGBToWebColor(LinkColor); } set { LinkColor = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
         public Color LinkBackground { get; set; }
-        [NGObjectMappedPropertyAttribute("linkbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("linkbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string LinkBackgroundVerbose { get { return NGColor.ConvertRGBToWebColor(LinkBackground); } set { LinkBackground = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(0x44, 0x44, 0x44)); } }
 
-        [NGObjectMappedPropertyAttribute("linksize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("linksize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTriSplit)]
         public int LinkSize { get; set; }
 
-        [NGObjectMappedPropertyAttribute("linkbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("linkbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool LinkBold { get; set; }
 
-        [NGObjectMappedPropertyAttribute("linkuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("linkuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool LinkUppercase { get; set; }
 
         // summary
         public Color SummaryColor { get; set; }
-        [NGObjectMappedPropertyAttribute("summarycolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("summarycolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string SummaryColorVerbose { get { return NGColor.ConvertRGBToWebColor(SummaryColor); } set { SummaryColor = NGColor.ConvertWebColorToRGB(value, Colors.White); } }
 
-        [NGObjectMappedPropertyAttribute("summarysize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("summarysize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTriSplit)]
         public int SummarySize { get; set; }
 
-        [NGObjectMappedPropertyAttribute("summarybold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("summarybold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool SummaryBold { get; set; }
 
-        [NGObjectMappedPropertyAttribute("summaryuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("summaryuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool SummaryUppercase { get; set; }
 
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool Panorama { get; set; }
 
-        [NGObjectMappedPropertyAttribute("sticky", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("sticky", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTriSplit)]
         public bool Sticky { get; set; }
 
         /// <summary>
         /// Persisted as its name through FadeModeVerbose below; an unknown name loads as Dark.
         /// </summary>
         public FadeModes FadeMode { get; set; }
-        [NGObjectMappedPropertyAttribute("fademode", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("fademode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string FadeModeVerbose { get { return NG.EnumToString(FadeMode); } set { FadeMode = NG.StringToEnum(value, FadeModes.Dark); } }
 
         public Color BackgroundColor { get; set; }
-        [NGObjectMappedPropertyAttribute("backgroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("backgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string BackgroundColorVerbose { get { return NGColor.ConvertRGBToWebColor(BackgroundColor); } set { BackgroundColor = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); } }
 
         public NGPicture.CropSetting.CropRatios BoxedRatio { get; set; }
         /// <summary>
         /// An unknown stored ratio falls back to the same ratio the constructor sets.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("boxedratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphTriSplit)]
+        [NGObjectMappedPropertyAttribute("boxedratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTriSplit)]
         public string BoxedRatioVerbose { get { return NG.EnumToString(BoxedRatio); } set { BoxedRatio = NG.StringToEnum(value, (NGPicture.CropSetting.CropRatios)2); } }
 
         /// <summary>

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ZalvaRoConnector;
-using ZalvaRoConnectorUI;
 
 namespace NGPluginParagraphTriSplitNS
 {
@@ -11,7 +9,7 @@ namespace NGPluginParagraphTriSplitNS
     public partial class Preview : UserControl
     {
         /// <summary>
-        /// Placeholder preview with an empty grid; the paragraph returns a new one each time.
+        /// Static preview of three picture columns; the paragraph returns a new one each time.
         /// </summary>
         public Preview()
         {

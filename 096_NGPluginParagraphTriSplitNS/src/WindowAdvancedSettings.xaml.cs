@@ -39,7 +39,7 @@ namespace NGPluginParagraphTriSplitNS
 		    public bool Sticky;
 		    public NGPluginParagraphTriSplit.FadeModes FadeMode;
 		    public Color BackgroundColor = Colors.Transparent;
-            public NGPicture.CropSetting.CropRatios BoxedRatio = NGPicture.CropSetting.CropRatios.R43;
+            public NGPicture.CropSetting.CropRatios BoxedRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
         }
 
         #endregion
@@ -139,13 +139,13 @@ namespace NGPluginParagraphTriSplitNS
 
 			// As with the fade mode, a ratio outside these four leaves every ratio button
 			// unchecked.
-			if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.R43)
+			if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.Ratio4by3)
 				RadioButton4by3.IsChecked = true;
-            if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.R32)
+            if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.Ratio3by2)
                 RadioButton3by2.IsChecked = true;
-            if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.R169)
+            if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.Ratio16by9)
                 RadioButton16by9.IsChecked = true;
-            if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.R21)
+            if (settings.BoxedRatio == NGPicture.CropSetting.CropRatios.Ratio2by1)
                 RadioButton2by1.IsChecked = true;
 
             colorSelectorBackground.SelectedColor = settings.BackgroundColor;
@@ -188,13 +188,13 @@ namespace NGPluginParagraphTriSplitNS
 
 			// If no ratio button is checked, BoxedRatio keeps its previous value.
 			if ((bool)RadioButton4by3.IsChecked)
-				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.R43;
+				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
 			if ((bool)RadioButton3by2.IsChecked)
-				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.R32;
+				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.Ratio3by2;
 			if ((bool)RadioButton16by9.IsChecked)
-				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.R169;
+				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
 			if ((bool)RadioButton2by1.IsChecked)
-				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.R21;
+				settings.BoxedRatio = NGPicture.CropSetting.CropRatios.Ratio2by1;
 
 			settings.BackgroundColor = colorSelectorBackground.SelectedColor;
         }

@@ -168,21 +168,21 @@ namespace NGPluginParagraphInfoBoxNS
         /// <summary>
         /// Localized, so each site language keeps its own text.
         /// </summary>
-        [NGObjectMappedProperty("infotext", NGProperty.PropertyTypes.String, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox, Localized = true)]
+        [NGObjectMappedProperty("infotext", NGProperty.PropertyTypes.TypeText, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox, Localized = true)]
         public string InfoText { set; get; }
 
         /// <summary>
         /// MappedProperty InfoLink
         /// </summary>
-        [NGObjectMappedProperty("infolink", NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty("infolink", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string InfoLink { get; set; }
 
-        [NGObjectMappedProperty("infolinktext", NGProperty.PropertyTypes.String, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox, Localized = true)]
+        [NGObjectMappedProperty("infolinktext", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox, Localized = true)]
         public string InfoLinkText { set; get; }
 
-        [NGObjectMappedProperty("infolinkalignment", NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty("infolinkalignment", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string InfoLinkAlignment { get; set; }
-        [NGObjectMappedProperty("infolinkicon", NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty("infolinkicon", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string InfoLinkIcon { get; set; }
         /// <summary>
         /// These names are the stored keys of the colour and radius properties; changing one leaves
@@ -195,7 +195,7 @@ namespace NGPluginParagraphInfoBoxNS
         public const string propNameBorderRadius = "borderradius";
 
 
-        [NGObjectMappedProperty(propNameBorderRadius, NGProperty.PropertyTypes.Number, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameBorderRadius, NGProperty.PropertyTypes.TypeInt, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public int BorderRadius { get; set; }
 
 
@@ -223,7 +223,7 @@ namespace NGPluginParagraphInfoBoxNS
             CloserForeground = System.Windows.Media.Color.FromRgb(95, 99, 104);
             CloserBackground = System.Windows.Media.Color.FromRgb(255, 255, 255);
         }
-        [NGObjectMappedProperty("closerstyle", NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty("closerstyle", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string CloserStyle { get; set; }
 
         public const string propNameCloserForeground = "closerforeground";
@@ -232,7 +232,7 @@ namespace NGPluginParagraphInfoBoxNS
         /// Only this web colour string is stored; CloserForeground itself carries no mapping and is
         /// filled through the setter.
         /// </summary>
-        [NGObjectMappedProperty(propNameCloserForeground, NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameCloserForeground, NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string CloserForegroundVerbose
         {
             get
@@ -248,7 +248,7 @@ namespace NGPluginParagraphInfoBoxNS
         public System.Windows.Media.Color CloserForeground { get; set; }
 
         public const string propNameCloserBackground = "closerbackground";
-        [NGObjectMappedProperty(propNameCloserBackground, NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameCloserBackground, NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string CloserBackgroundVerbose
         {
             get
@@ -263,7 +263,7 @@ namespace NGPluginParagraphInfoBoxNS
         }
         public System.Windows.Media.Color CloserBackground { get; set; }
 
-        [NGObjectMappedProperty(propNameCaptionForeground, NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameCaptionForeground, NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string CaptionForegroundVerbose
         {
             get
@@ -278,7 +278,7 @@ namespace NGPluginParagraphInfoBoxNS
         }
         public System.Windows.Media.Color CaptionForeground { get; set; }
        
-        [NGObjectMappedProperty(propNameTextForeground, NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameTextForeground, NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string TextForegroundVerbose
         {
             get
@@ -296,7 +296,7 @@ namespace NGPluginParagraphInfoBoxNS
         /// </summary>
         public System.Windows.Media.Color TextForeground { get; set; }
 
-        [NGObjectMappedProperty(propNameCaptionBackground, NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameCaptionBackground, NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string CaptionBackgroundVerbose
         {
             get
@@ -312,7 +312,7 @@ namespace NGPluginParagraphInfoBoxNS
         }
         public System.Windows.Media.Color CaptionBackground { get; set; }
 
-        [NGObjectMappedProperty(propNameTextBackground, NGProperty.PropertyTypes.Select, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
+        [NGObjectMappedProperty(propNameTextBackground, NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphInfoBox.DomainParagraphInfoBox)]
         public string TextBackgroundVerbose
         {
             get

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace NGPluginParagraphTilePeekSliderNS
+{
+    /// <summary>
+    /// Interaction logic for Preview.xaml: the paragraph's picture in the page list.
+    /// </summary>
+    public partial class Preview : UserControl
+    {
+        public Preview()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace NGPluginParagraphLogoutNS {
+	/// <summary>
+	/// String table the factory reads its captions from.
+	/// </summary>
+	public partial class PluginResources : ResourceDictionary {
+		public PluginResources() {
+			InitializeComponent();
+		}
+	}
+}
