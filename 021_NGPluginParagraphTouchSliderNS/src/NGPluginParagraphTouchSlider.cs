@@ -38,24 +38,24 @@ namespace NGPluginParagraphTouchSliderNS
         #region Properties (17)
 
 
-        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string CropVerbose
         {
-            // An unrecognised stored string falls back to fromContent instead of failing.
+            // An unrecognised stored string falls back to RatioUnknown instead of failing.
             get { return NG.EnumToString(Crop); }
-            set { Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.fromContent); }
+            set { Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.RatioUnknown); }
         }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTouchSlider)]
         public bool Panorama { get; set; }
 
-        [NGObjectMappedProperty("shownav", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("shownav", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTouchSlider)]
         public bool ShowNav { get; set; }
 
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string NavStyle { get; set; }
 
-        [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("colora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string ColorAVerbose
         {
             get
@@ -70,7 +70,7 @@ namespace NGPluginParagraphTouchSliderNS
             }
         }
 
-        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string ColorFrameVerbose
         {
             get
@@ -85,7 +85,7 @@ namespace NGPluginParagraphTouchSliderNS
             }
         }
 
-        [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("colorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string ColorBVerbose
         {
             get
@@ -98,29 +98,29 @@ namespace NGPluginParagraphTouchSliderNS
             }
         }
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
-            // An unknown source falls back to allPortals, which matches the constructor default.
-            set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.allPortals); }
+            // An unknown source falls back to Manual, which matches the constructor default.
+            set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual); }
         }
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTouchSlider)]
         public string SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
-            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.manual); }
+            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural); }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.Uid, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTouchSlider)]
         public string ItemsParentUID { get; set; }
 
         /// <summary>
         /// This holds the collection's items as XML text. It goes to and from NGBouquet.ItemsXML
         /// unchanged.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Collection, Domain = DomainParagraphTouchSlider)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTouchSlider)]
         public string Items { get; set; }
 
         #endregion
@@ -198,12 +198,12 @@ namespace NGPluginParagraphTouchSliderNS
         public NGPluginParagraphTouchSlider()
         {
             PluginName = "NGPluginParagraphTouchSlider";
-            ItemsSource = NGBouquet.ItemSources.allPortals;
-            SortMode = NGBouquet.SortModes.manual;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             // An empty UID and an empty item list mean no pictures have been chosen yet.
             ItemsParentUID = "";
             Items = "";
-            this.Crop = NGPicture.CropSetting.CropRatios.fromContent;
+            this.Crop = NGPicture.CropSetting.CropRatios.RatioUnknown;
             Panorama = false;
             ShowNav = true;
             NavStyle = "default";

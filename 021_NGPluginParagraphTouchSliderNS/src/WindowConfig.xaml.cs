@@ -5,7 +5,6 @@ using System.Windows.Media;
 
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.NGSiteService;
 
 namespace NGPluginParagraphTouchSliderNS
 {

@@ -40,34 +40,34 @@ namespace NGPluginParagraphSearchNS
             ShowResults = true;
         }
 
-        [NGObjectMappedProperty("searchfield", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("searchfield", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSearch)]
         public bool SearchField { get; set; }
 
-        [NGObjectMappedProperty("showresults", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("showresults", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSearch)]
         public bool ShowResults { get; set; }
 
-        [NGObjectMappedProperty("searchfts", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("searchfts", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSearch)]
         public bool SearchFTS { get; set; }
 
-        [NGObjectMappedProperty("searchkeywords", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("searchkeywords", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSearch)]
         public bool SearchKeywords { get; set; }
 
-        [NGObjectMappedProperty("suggestkeywords", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("suggestkeywords", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSearch)]
         public bool SuggestKeywords { get; set; }
 
-        [NGObjectMappedProperty("itemsperpage", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("itemsperpage", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSearch)]
         public int ItemsPerPage { get; set; }
 
-        [NGObjectMappedProperty("searchstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("searchstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSearch)]
         public string SearchStyle { get; set; }
 
-        [NGObjectMappedProperty("showpictures", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("showpictures", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSearch)]
         public bool ShowPictures { get; set; }
 
-        [NGObjectMappedProperty("pictureborderwidth", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("pictureborderwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSearch)]
         public int PictureBorderWidth { get; set; }
 
-        [NGObjectMappedProperty("picturewidth", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("picturewidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSearch)]
         public int PictureWidth { get; set; }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace NGPluginParagraphSearchNS
         /// </summary>
         public Color ColorIcon { get; set; }
 
-        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.String, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSearch)]
         public string ColorValueIcon
         {
             get { return NGColor.ConvertRGBToWebColor(ColorIcon); }
@@ -88,7 +88,7 @@ namespace NGPluginParagraphSearchNS
         /// Stored as a web colour string; values that cannot be converted fall back to gray,
         /// matching the constructor default.
         /// </summary>
-        [NGObjectMappedProperty("picturebordercolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphSearch)]
+        [NGObjectMappedProperty("picturebordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSearch)]
         public string PictureBorderColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(PictureBorderColor); }

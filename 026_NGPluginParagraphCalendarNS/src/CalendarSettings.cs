@@ -215,7 +215,7 @@ namespace NGPluginParagraphCalendarNS
         /// The *Verbose properties are what gets stored, as web colour strings in the
         /// "paragraphcalendar" domain; the Color properties are for binding only.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("backcolorday", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("backcolorday", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string BackColorDayVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.BackColorDay); }
@@ -224,91 +224,91 @@ namespace NGPluginParagraphCalendarNS
             set { this.BackColorDay = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("fontcolorday", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("fontcolorday", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string FontColorDayVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.FontColorDay); }
             set { this.FontColorDay = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("backcolorevent", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("backcolorevent", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string BackColorEventVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.BackColorEvent); }
             set { this.BackColorEvent = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("fontcolorevent", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("fontcolorevent", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string FontColorEventVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.FontColorEvent); }
             set { this.FontColorEvent = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("backcolorgreen", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("backcolorgreen", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string BackColorGreenVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.BackColorGreen); }
             set { this.BackColorGreen = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("fontcolorgreen", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("fontcolorgreen", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string FontColorGreenVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.FontColorGreen); }
             set { this.FontColorGreen = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("backcolororange", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("backcolororange", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string BackColorOrangeVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.BackColorOrange); }
             set { this.BackColorOrange = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("fontcolororange", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("fontcolororange", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string FontColorOrangeVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.FontColorOrange); }
             set { this.FontColorOrange = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("backcolorred", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("backcolorred", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string BackColorRedVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.BackColorRed); }
             set { this.BackColorRed = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("fontcolorred", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("fontcolorred", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string FontColorRedVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.FontColorRed); }
             set { this.FontColorRed = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("calendarbordercolor", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("calendarbordercolor", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string CalendarBorderColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.CalendarBorderColor); }
             set { this.CalendarBorderColor = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("colorinactive", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("colorinactive", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string ColorInactiveVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.ColorInactive); }
             set { this.ColorInactive = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("backcolorselected", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("backcolorselected", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string BackColorSelectedVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.BackColorSelected); }
             set { this.BackColorSelected = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedPropertyAttribute("fontcolorselected", NGProperty.PropertyTypes.String, Domain = "paragraphcalendar")]
+        [NGObjectMappedPropertyAttribute("fontcolorselected", NGProperty.PropertyTypes.TypeString, Domain = "paragraphcalendar")]
         public string FontColorSelectedVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.FontColorSelected); }

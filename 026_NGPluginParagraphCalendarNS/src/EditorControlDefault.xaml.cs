@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using ZalvaRo;
-using ZalvaRo.Text;
 using ZalvaRo.UI;
 
 namespace NGPluginParagraphCalendarNS

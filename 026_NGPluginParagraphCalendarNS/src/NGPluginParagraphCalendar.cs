@@ -40,67 +40,67 @@ namespace NGPluginParagraphCalendarNS
         /// <summary>
         /// Entries
         /// </summary>
-        [NGObjectMappedPropertyAttribute("events", NGProperty.PropertyTypes.ptList, Domain = DomainParagraphCalendar, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.N)]
+        [NGObjectMappedPropertyAttribute("events", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphCalendar, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary)]
         public Dictionary<string,string> CalendarEvents { get; set; }
 
         /// <summary>
         /// Captions
         /// </summary>
-        [NGObjectMappedPropertyAttribute("captions", NGProperty.PropertyTypes.ptString, Domain = DomainParagraphCalendar, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.N, Localized = true)]
+        [NGObjectMappedPropertyAttribute("captions", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCalendar, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Localized = true)]
         public Dictionary<string, string> Captions { get; set; }
 
         /// <summary>
         /// Summaries
         /// </summary>
-        [NGObjectMappedPropertyAttribute("summaries", NGProperty.PropertyTypes.ptHtml, Domain = DomainParagraphCalendar, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.N, Localized = true)]
+        [NGObjectMappedPropertyAttribute("summaries", NGProperty.PropertyTypes.TypeFullText, Domain = DomainParagraphCalendar, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Localized = true)]
         public Dictionary<string, string> Summaries { get; set; }
 
         /// <summary>
         /// Year
         /// </summary>
-        [NGObjectMappedPropertyAttribute("year", NGProperty.PropertyTypes.ptInt, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("year", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendar)]
         public int Year { get; set; }
 
         /// <summary>
         /// Month
         /// </summary>
-        [NGObjectMappedPropertyAttribute("month", NGProperty.PropertyTypes.ptInt, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("month", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendar)]
         public int Month { get; set; }
 
         /// <summary>
         /// Days
         /// </summary>
-        [NGObjectMappedPropertyAttribute("days", NGProperty.PropertyTypes.ptInt, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("days", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendar)]
         public int Days { get; set; }
 
         /// <summary>
         /// Columns
         /// </summary>
-        [NGObjectMappedPropertyAttribute("columns", NGProperty.PropertyTypes.ptInt, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendar)]
         public int Columns { get; set; }
 
         /// <summary>
         /// Rows
         /// </summary>
-        [NGObjectMappedPropertyAttribute("rows", NGProperty.PropertyTypes.ptInt, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("rows", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendar)]
         public int Rows { get; set; }
 
         /// <summary>
         /// BigPictures
         /// </summary>
-        [NGObjectMappedPropertyAttribute("bigpictures", NGProperty.PropertyTypes.ptBool, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("bigpictures", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCalendar)]
         public bool BigPictures { get; set; }
 
         /// <summary>
         /// Compact
         /// </summary>
-        [NGObjectMappedPropertyAttribute("compact", NGProperty.PropertyTypes.ptBool, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("compact", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCalendar)]
         public bool Compact { get; set; }
 
         /// <summary>
         /// Categories
         /// </summary>
-        [NGObjectMappedPropertyAttribute("categories", NGProperty.PropertyTypes.ptString, Domain = DomainParagraphCalendar)]
+        [NGObjectMappedPropertyAttribute("categories", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCalendar)]
         public string Categories { get; set; }
 
         /// <summary>

@@ -37,9 +37,9 @@ namespace NGPluginParagraphCalendarNS
             set { SetValue(SessionProperty, value); }
         }
 
-        private NGObject.LoadStates loadState = NGObject.LoadStates.LoadSuccess;
+        private NGObject.LoadStates loadState = NGObject.LoadStates.Normal;
         /// <summary>
-        /// Any state other than LoadSuccess shows the load chrome and disables the main panel, so
+        /// Any state other than Normal shows the load chrome and disables the main panel, so
         /// controls cannot be edited while a background load or save is running.
         /// </summary>
         private NGObject.LoadStates LoadState
@@ -53,8 +53,8 @@ namespace NGPluginParagraphCalendarNS
                 {
                     loadState = value;
                     loadStateChrome.LoadState = loadState;
-                    loadStateChrome.Visibility = loadState == NGObject.LoadStates.LoadSuccess ? Visibility.Collapsed : Visibility.Visible;
-                    stackPanelMain.IsEnabled = loadState == NGObject.LoadStates.LoadSuccess;
+                    loadStateChrome.Visibility = loadState == NGObject.LoadStates.Normal ? Visibility.Collapsed : Visibility.Visible;
+                    stackPanelMain.IsEnabled = loadState == NGObject.LoadStates.Normal;
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace NGPluginParagraphCalendarNS
         /// </summary>
         public static bool Show(NGSession session, CalendarSettingsLocal settings, Control owner)
         {
-            return Show(session, settings, owner.GetParentWindow());
+            return Show(session, settings, NGUI.GetParentWindow(owner));
         }
 
         public WindowSettings(NGSession session, CalendarSettingsLocal settings)
@@ -107,7 +107,7 @@ namespace NGPluginParagraphCalendarNS
             saveFileDialog.ValidateNames = true;
 
             // show dialog, re-read settings from controls and save to file
-            if (saveFileDialog.ShowDialog(this.GetParentWindow()) == true)
+            if (saveFileDialog.ShowDialog(NGUI.GetParentWindow(this)) == true)
             {
                 // The chosen folder is remembered as the next starting directory even if writing
                 // the file then fails.
@@ -145,7 +145,7 @@ namespace NGPluginParagraphCalendarNS
             openFileDialog.CheckFileExists = true;
 
             // show dialog and load settings from the selected file
-            if (openFileDialog.ShowDialog(this.GetParentWindow()) == true)
+            if (openFileDialog.ShowDialog(NGUI.GetParentWindow(this)) == true)
             {
                 // The folder is remembered even when loading then fails.
                 NGUserPaths.Instance["ngcalendar"] = System.IO.Path.GetDirectoryName(openFileDialog.FileName);
@@ -192,7 +192,7 @@ namespace NGPluginParagraphCalendarNS
 
         private void HandleSaveSuccess(NGObjectChange change)
         {
-            LoadState = NGObject.LoadStates.LoadSuccess;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
 
@@ -202,7 +202,7 @@ namespace NGPluginParagraphCalendarNS
         /// </summary>
         private void HandleSaveError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.LoadSuccess;
+            LoadState = NGObject.LoadStates.Normal;
             NGUI.HandleException(ex);
             DialogResult = false;
         }
@@ -426,7 +426,7 @@ namespace NGPluginParagraphCalendarNS
 
         public void HandleLoadSuccess(CalendarSettings loadedSettings)
         {
-            LoadState = NGObject.LoadStates.LoadSuccess;
+            LoadState = NGObject.LoadStates.Normal;
             WriteToControls();
         }
 
@@ -436,7 +436,7 @@ namespace NGPluginParagraphCalendarNS
         /// </summary>
         public void HandleLoadError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.LoadSuccess;
+            LoadState = NGObject.LoadStates.Normal;
             NGUI.HandleException(ex);
             WriteToControls();
         }
@@ -455,7 +455,7 @@ namespace NGPluginParagraphCalendarNS
         {
             // Prevents closing during a pending load or save, so no callback fires against a
             // closed window.
-            if (LoadState != NGObject.LoadStates.LoadSuccess)
+            if (LoadState != NGObject.LoadStates.Normal)
             {
                 e.Cancel = true;
             }

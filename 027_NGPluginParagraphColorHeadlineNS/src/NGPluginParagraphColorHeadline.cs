@@ -38,7 +38,7 @@ namespace NGPluginParagraphColorHeadlineNS
         /// Einbau der Font über String um durch die Properties für den Designer Klassen zu vermeiden
         /// String muss entsprechende Angaben enthalten: "Font-Name,Fontgröße,bold,italic,uppercase,FarbeHalbTrans (Bsp.: Arial,30,true,false,false,AAFFFFFF)
         /// </summary>
-        [NGObjectMappedProperty("headlinefont", NGProperty.PropertyTypes.String, Domain = DomainParagraphColorHeadline)]
+        [NGObjectMappedProperty("headlinefont", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphColorHeadline)]
         public string HeadlineFontVerbose { get; set; }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace NGPluginParagraphColorHeadlineNS
         /// der Farbverlauf der Headline, für Kompatibilität mit den Texdesignern über String,
         /// aber es wird die Farbe später gleich im get wieder umgewandelt
         /// </summary>
-        [NGObjectMappedProperty("headlinecolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphColorHeadline)]
+        [NGObjectMappedProperty("headlinecolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphColorHeadline)]
         public string HeadlineColorVerbose { get; set; }
 
         /// <summary>
@@ -81,20 +81,20 @@ namespace NGPluginParagraphColorHeadlineNS
         /// <summary>
         /// die Ausrichtung der Headline als String: links, mitte, rechts
         /// </summary>
-        [NGObjectMappedProperty("headlinealignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphColorHeadline)]
+        [NGObjectMappedProperty("headlinealignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphColorHeadline)]
         public string HeadlineAlignment { get; set; }
 
         /// <summary>
         /// die Laufrichtung des Farbverlaufs
         /// </summary>
-        [NGObjectMappedProperty("gradientdirection", NGProperty.PropertyTypes.String, Domain = DomainParagraphColorHeadline)]
+        [NGObjectMappedProperty("gradientdirection", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphColorHeadline)]
         public string GradientDirection { get; set; }
 
         /// <summary>
         /// gibt an, ob der Absatz automatisch über mehrere  
         /// Cover hinweg ausdehnt werden darf  
         /// </summary>
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphColorHeadline)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphColorHeadline)]
         public bool Panorama { get; set; }
 
         /// <summary>

@@ -31,13 +31,13 @@ namespace NGPluginParagraphMultiColumnTextNS {
 
         // Properties
 
-        [ZalvaRo.NGObjectMappedProperty("text", ZalvaRo.NGProperty.PropertyTypes.HTML, Domain = DomainParagraphMultiColumnText, Localized = true)]
+        [ZalvaRo.NGObjectMappedProperty("text", ZalvaRo.NGProperty.PropertyTypes.TypeFullText, Domain = DomainParagraphMultiColumnText, Localized = true)]
         public string Text { get; set; }
 
-        [ZalvaRo.NGObjectMappedProperty("columns", ZalvaRo.NGProperty.PropertyTypes.Integer, Domain = DomainParagraphMultiColumnText)]
+        [ZalvaRo.NGObjectMappedProperty("columns", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphMultiColumnText)]
         public Int32 Columns { get; set; }
 
-        [ZalvaRo.NGObjectMappedProperty("columngap", ZalvaRo.NGProperty.PropertyTypes.Integer, Domain = DomainParagraphMultiColumnText)]
+        [ZalvaRo.NGObjectMappedProperty("columngap", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphMultiColumnText)]
         public Int32 ColumnGap { get; set; }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace NGPluginParagraphMultiColumnTextNS {
         /// </summary>
         public Color SeparatorColor { get; set; }
 
-        [ZalvaRo.NGObjectMappedProperty("separatorcolor", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphMultiColumnText)]
+        [ZalvaRo.NGObjectMappedProperty("separatorcolor", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphMultiColumnText)]
         public string SeparatorColorVerbose {  // color is stored in web notation
             get {
                 return ZalvaRo.NGColor.ConvertRGBToWebColor(SeparatorColor);
@@ -58,7 +58,7 @@ namespace NGPluginParagraphMultiColumnTextNS {
             }
         }
 
-        [ZalvaRo.NGObjectMappedProperty("separatorwidth", ZalvaRo.NGProperty.PropertyTypes.Integer, Domain = DomainParagraphMultiColumnText)]
+        [ZalvaRo.NGObjectMappedProperty("separatorwidth", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphMultiColumnText)]
         public Int32 SeparatorWidth { get; set; }
 
         public override ZalvaRo.NGObjectMapped Clone() {

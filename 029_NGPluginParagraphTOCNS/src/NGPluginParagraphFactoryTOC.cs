@@ -15,12 +15,12 @@ namespace NGPluginParagraphTOCNS
         /// <summary>
         /// Zugriff auf den Anzeigenamen
         /// </summary>
-        public override string Caption { get { return pluginResources["factoryCaption"]; } }
+        public override string Caption { get { return (string)pluginResources["factoryCaption"]; } }
 
         /// <summary>
         /// Zugriff auf die Zusammenfassung
         /// </summary>
-        public override string Summary { get { return pluginResources["factorySummary"]; } }
+        public override string Summary { get { return (string)pluginResources["factorySummary"]; } }
 
         /// <summary>
         /// Zugriff auf den Plugin namen
@@ -30,7 +30,7 @@ namespace NGPluginParagraphTOCNS
         /// <summary>
         /// Zugriff auf die Anzeigetext der Kategorie
         /// </summary>
-        public override string CategoryCaption { get { return pluginResources["factoryCategoryCaption"]; } }
+        public override string CategoryCaption { get { return (string)pluginResources["factoryCategoryCaption"]; } }
 
         protected override String ImageRessourceURL
         {

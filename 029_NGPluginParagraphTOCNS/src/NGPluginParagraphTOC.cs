@@ -26,7 +26,7 @@ namespace NGPluginParagraphTOCNS
         /// Stored as an attribute in the paragraphtoc domain; renaming "pluginstyle" would orphan
         /// values in saved pages.
         /// </summary>
-        [NGObjectMappedProperty("pluginstyle", NGProperty.PropertyTypes.Attribute, Domain = NGPluginParagraphTOC.DomainParagraphTOC)]
+        [NGObjectMappedProperty("pluginstyle", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTOC.DomainParagraphTOC)]
         public string PluginStyle
         {
             get;
@@ -38,7 +38,7 @@ namespace NGPluginParagraphTOCNS
         /// get and set.
         /// </summary>
         public Color ColorIcon { get; set; }
-        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.Attribute, Domain = NGPluginParagraphTOC.DomainParagraphTOC)]
+        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTOC.DomainParagraphTOC)]
         public String ColorValueIcon
         {
             get { return NGColor.ConvertRGBToWebColor(ColorIcon); }

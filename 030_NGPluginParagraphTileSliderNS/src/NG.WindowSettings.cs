@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Xml.Linq;
 using NGPluginParagraphTileSliderNS.Properties;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
+using static ZalvaRo.NGPicture;
 using ZalvaRo.UI;
 
 
@@ -239,10 +239,10 @@ public partial class WindowSettings : Window {
 			XElement x = XElement.Parse(data);
 			if (x.Element("TileRatio") != null) {
 				// An unrecognised ratio name falls back to 16:9 on desktop and 1:1 on mobile.
-				CropRatioDesktop = NG.StringToEnum(x.Element("TileRatio").Value, CropSetting.CropRatios._16to9);
+				CropRatioDesktop = NG.StringToEnum(x.Element("TileRatio").Value, CropSetting.CropRatios.Ratio16by9);
 			}
 			if (x.Element("TileRatioMobile") != null) {
-				CropRatioMobile = NG.StringToEnum(x.Element("TileRatioMobile").Value, CropSetting.CropRatios._1to1);
+				CropRatioMobile = NG.StringToEnum(x.Element("TileRatioMobile").Value, CropSetting.CropRatios.Ratio1by1);
 			}
 			if (x.Element("Panorama") != null) {
 				Panorama = NG.StringToBool(x.Element("Panorama").Value);

@@ -20,8 +20,8 @@ namespace NGPluginParagraphTileSliderNS
         public NGPluginParagraphTileSlider()
         {
             base.PluginName = "NGPluginParagraphTileSlider";
-            CropRatioDesktop = NGPicture.CropSetting.CropRatios.WideTile;
-            CropRatioMobile = NGPicture.CropSetting.CropRatios.StandardTile;
+            CropRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio16by9;
+            CropRatioMobile = NGPicture.CropSetting.CropRatios.Ratio1by1;
             Panorama = false;
             NavStyle = "chevron";
             BulletStyle = "none";
@@ -30,34 +30,34 @@ namespace NGPluginParagraphTileSliderNS
             TileShadow = 0;
             UseLightbox = false;
             TouchGestures = true;
-            ItemsSource = NGBouquet.ItemSources.Children;
-            SortMode = NGBouquet.SortModes.None;
+            ItemsSource = NGBouquet.ItemSources.ChildPictures;
+            SortMode = NGBouquet.SortModes.Natural;
             // Empty strings rather than null, so the mapped UID and XML properties always have a
             // value to save.
             ItemsParentUID = "";
             Items = "";
         }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Number, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphtileslider")]
         public int TileRoundedCorners { get; set; }
 
-        [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.Number, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphtileslider")]
         public int TileGutter { get; set; }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Number, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphtileslider")]
         public int TileShadow { get; set; }
 
-        [NGObjectMappedProperty("uselightbox", NGProperty.PropertyTypes.Bool, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("uselightbox", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphtileslider")]
         public bool UseLightbox { get; set; }
 
-        [NGObjectMappedProperty("touchgestures", NGProperty.PropertyTypes.Bool, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("touchgestures", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphtileslider")]
         public bool TouchGestures { get; set; }
 
         /// <summary>
         /// The enum field itself is not mapped; only this string form is saved with the page, so
         /// renaming enum members changes what older pages load.
         /// </summary>
-        [NGObjectMappedProperty("cropratiodesktop", NGProperty.PropertyTypes.String, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("cropratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtileslider")]
         public string CropRatioDesktopVerbose
         {
             get
@@ -66,13 +66,13 @@ namespace NGPluginParagraphTileSliderNS
             }
             set
             {
-                // An unrecognised stored value falls back to WideTile, the same as the constructor
+                // An unrecognised stored value falls back to Ratio16by9, the same as the constructor
                 // default.
-                CropRatioDesktop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.WideTile);
+                CropRatioDesktop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio16by9);
             }
         }
 
-        [NGObjectMappedProperty("cropratiomobile", NGProperty.PropertyTypes.String, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("cropratiomobile", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtileslider")]
         public string CropRatioMobileVerbose
         {
             get
@@ -81,13 +81,13 @@ namespace NGPluginParagraphTileSliderNS
             }
             set
             {
-                // An unrecognised stored value falls back to StandardTile, matching the
+                // An unrecognised stored value falls back to Ratio1by1, matching the
                 // constructor default.
-                CropRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.StandardTile);
+                CropRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio1by1);
             }
         }
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtileslider")]
         public string ItemsSourceVerbose
         {
             get
@@ -96,17 +96,17 @@ namespace NGPluginParagraphTileSliderNS
             }
             set
             {
-                // Unknown or empty stored text falls back to Collection, while a freshly
-                // constructed paragraph starts with Children; loading and constructing therefore
+                // Unknown or empty stored text falls back to Manual, while a freshly
+                // constructed paragraph starts with ChildPictures; loading and constructing therefore
                 // disagree on the default.
-                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Collection);
+                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual);
             }
         }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Bool, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphtileslider")]
         public bool Panorama { get; set; }
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtileslider")]
         public string SortModeVerbose
         {
             get
@@ -115,21 +115,21 @@ namespace NGPluginParagraphTileSliderNS
             }
             set
             {
-                // An unrecognised stored value falls back to None.
-                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.None);
+                // An unrecognised stored value falls back to Natural.
+                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural);
             }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = "paragraphtileslider")]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XML, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = "paragraphtileslider")]
         public string Items { get; set; }
 
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.String, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtileslider")]
         public string NavStyle { get; set; }
 
-        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.String, Domain = "paragraphtileslider")]
+        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = "paragraphtileslider")]
         public string BulletStyle { get; set; }
 
         /// <summary>

@@ -40,10 +40,10 @@ namespace NGPluginParagraphSocialEmbedNS
       PreviewData = "";
     }
 
-    [NGObjectMappedProperty ("html", NGProperty.PropertyTypes.HTML, Domain = "paragraphsocialembed", Localized = true)]
+    [NGObjectMappedProperty ("html", NGProperty.PropertyTypes.TypeFullText, Domain = "paragraphsocialembed", Localized = true)]
     public string Html { get; set; }
 
-    [NGObjectMappedProperty ("network", NGProperty.PropertyTypes.String, Domain = DomainParagraphSocialEmbed)]
+    [NGObjectMappedProperty ("network", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSocialEmbed)]
     public string Network { get; set; }
 
     public override NGObjectMapped Clone ()

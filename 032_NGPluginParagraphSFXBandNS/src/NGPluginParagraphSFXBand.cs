@@ -26,8 +26,8 @@ namespace NGPluginParagraphSFXBandNS
 		{
 			PluginName = "NGPluginParagraphSFXBand";
 
-			ItemsSource = NGBouquet.ItemSources.Empty;
-			SortMode = NGBouquet.SortModes.None;
+			ItemsSource = NGBouquet.ItemSources.Manual;
+			SortMode = NGBouquet.SortModes.Natural;
 			ItemsParentUID = "";
 			Items = "";
 
@@ -45,35 +45,35 @@ namespace NGPluginParagraphSFXBandNS
 		#region Properties
 
 		#region ItemsSource, done
-		[NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.Enumeration, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXBand)]
 		public string ItemsSourceVerbose
 		{
 			get { return NG.EnumToString(ItemsSource); }
-			// Unknown or missing stored text falls back to Empty rather than throwing.
-			set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Empty); }
+			// Unknown or missing stored text falls back to Manual rather than throwing.
+			set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual); }
 		} 
 		#endregion ItemsSource
 
 
 		#region SortMode, done
-		[NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.Enumeration, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXBand)]
 		public string SortModeVerbose
 		{
 			get { return NG.EnumToString(SortMode); }
-			// Unknown stored text falls back to None.
-			set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.None); }
+			// Unknown stored text falls back to Natural.
+			set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural); }
 		} 
 		#endregion SortMode
 
 
 		#region ItemsParentUID, done
-		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.ObjectUID, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSFXBand)]
 		public string ItemsParentUID { get; set; }
 		#endregion ItemsParentUID
 
 
 		#region Items, done
-		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXBand)]
 		public string Items { get; set; }
 		#endregion Items
 
@@ -83,25 +83,25 @@ namespace NGPluginParagraphSFXBandNS
 		/// Signed: the sign selects the scroll direction and zero shows no arrow. The dialog allows
 		/// -100 to 100.
 		/// </summary>
-		[NGObjectMappedProperty("effect", NGProperty.PropertyTypes.Int, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("effect", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXBand)]
 		public int Effect { get; set; }
 		#endregion Effect
 
 
 		#region Size, done
-		[NGObjectMappedProperty("size", NGProperty.PropertyTypes.Int, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("size", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXBand)]
 		public int Size { get; set; }
 		#endregion Size
 
 
 		#region Gutter, done
-		[NGObjectMappedProperty("gutter", NGProperty.PropertyTypes.Int, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("gutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXBand)]
 		public int Gutter { get; set; }
 		#endregion Gutter
 
 
 		#region Inertia, done
-		[NGObjectMappedProperty("inertia", NGProperty.PropertyTypes.Int, Domain = DomainParagraphSFXBand)]
+		[NGObjectMappedProperty("inertia", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXBand)]
 		public int Inertia { get; set; }
 		#endregion Inertia 
 

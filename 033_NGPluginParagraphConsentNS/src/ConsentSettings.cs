@@ -46,7 +46,7 @@ namespace NGPluginParagraphConsentNS
         /// The Verbose string is what gets stored; the Color property is only its typed view for
         /// the editor.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("coloron", NGProperty.PropertyTypes.Color, Domain="paragraphconsent")]
+        [NGObjectMappedPropertyAttribute("coloron", NGProperty.PropertyTypes.TypeString, Domain="paragraphconsent")]
         public string ColorOnVerbose 
         { 
             get{ return NGColor.ConvertRGBToWebColor(ColorOn); }
@@ -73,7 +73,7 @@ namespace NGPluginParagraphConsentNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("coloroff", NGProperty.PropertyTypes.Color, Domain = "paragraphconsent")]
+        [NGObjectMappedPropertyAttribute("coloroff", NGProperty.PropertyTypes.TypeString, Domain = "paragraphconsent")]
         public string ColorOffVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorOff); }
@@ -98,7 +98,7 @@ namespace NGPluginParagraphConsentNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("coloressential", NGProperty.PropertyTypes.Color, Domain = "paragraphconsent")]
+        [NGObjectMappedPropertyAttribute("coloressential", NGProperty.PropertyTypes.TypeString, Domain = "paragraphconsent")]
         public string ColorEssentialVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorEssential); }
@@ -123,7 +123,7 @@ namespace NGPluginParagraphConsentNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("colorknob", NGProperty.PropertyTypes.Color, Domain = "paragraphconsent")]
+        [NGObjectMappedPropertyAttribute("colorknob", NGProperty.PropertyTypes.TypeString, Domain = "paragraphconsent")]
         public string ColorKnobVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorKnob); }

@@ -234,34 +234,34 @@ namespace NGPluginParagraphConsentNS
             // Marked handled so the container's own move handling does not override this state;
             // MoveToBottom shares this check.
             e.Handled = true;
-            e.CanExecute = innerListBox.CanMoveDown();
+            e.CanExecute = NGUI.CanMoveDown(innerListBox);
         }
 
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveToBottom<Item>();
+            NGUI.MoveToBottom<Item>(innerListBox);
         }
 
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             // Also serves MoveToTop, so both buttons enable together.
             e.Handled = true;
-            e.CanExecute = innerListBox.CanMoveUp();
+            e.CanExecute = NGUI.CanMoveUp(innerListBox);
         }
 
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveToTop<Item>();
+            NGUI.MoveToTop<Item>(innerListBox);
         }
 
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveDown<Item>();
+            NGUI.MoveDown<Item>(innerListBox);
         }
 
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            innerListBox.MoveUp<Item>();
+            NGUI.MoveUp<Item>(innerListBox);
         }
 
         private void AddItem(Item cookieItem)
@@ -315,7 +315,7 @@ namespace NGPluginParagraphConsentNS
         private void innerListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
            // item container?
-           ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
+           ListBoxItem container = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
            if (container != null)
            {
                EditItem();
@@ -337,7 +337,7 @@ namespace NGPluginParagraphConsentNS
             if ((data != null) && (data.InvokingControl == (sender as ListBox)))
             {
                 // item container?
-                ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
+                ListBoxItem container = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (container != null)
                 {
                     // don't display unless selected
@@ -347,12 +347,12 @@ namespace NGPluginParagraphConsentNS
                         // The marker goes below the target when dragging downward and above it
                         // when dragging upward, e.g. dragging index 1 onto index 3 marks below row
                         // 3.
-                        innerListBox.DrawDropMarker(container, (index > data.DragIndex));
+                        NGUI.DrawDropMarker(innerListBox, container, (index > data.DragIndex));
                         e.Effects = DragDropEffects.Move;
                     }
                     else
                     {
-                        innerListBox.DrawDropMarker(null, false);
+                        NGUI.DrawDropMarker(innerListBox, null, false);
                     }
                 }
             }                        
@@ -366,13 +366,13 @@ namespace NGPluginParagraphConsentNS
             if (data != null)
             {
                 // item container?
-                ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
+                ListBoxItem container = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 int index = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(container);
                 if (container != null)
                 {
                     // The same index > DragIndex rule as the marker decides whether the items land
                     // after or before the target.
-                    Items.ApplyManualSort(data.DraggedItems, index, (index > data.DragIndex));
+                    NGUI.ApplyManualSort<Item>(Items, data.DraggedItems, index, (index > data.DragIndex));
                 }
             }
         }
@@ -381,7 +381,7 @@ namespace NGPluginParagraphConsentNS
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
             // nothing selected?        
-            List<Item> itemsSelected = innerListBox.GetSelectedItems<Item>();
+            List<Item> itemsSelected = NGUI.GetSelectedItems<Item>(innerListBox);
 
             if (itemsSelected.Count > 0)
             {
@@ -391,7 +391,7 @@ namespace NGPluginParagraphConsentNS
                 // below run after the drop or cancel.
                 DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
 
-                innerListBox.DrawDropMarker(null, false);
+                NGUI.DrawDropMarker(innerListBox, null, false);
                 innerListBox.Dragging = false;
             }
         }

@@ -31,7 +31,7 @@ namespace NGPluginParagraphConsentNS
 
         #region Items
 
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphConsent, Localized = true)]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphConsent, Localized = true)]
         public string Items
         {
             get;

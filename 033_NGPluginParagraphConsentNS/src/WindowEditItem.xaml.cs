@@ -59,7 +59,7 @@ namespace NGPluginParagraphConsentNS
         public static bool Show(Item item, Items items, NGSession session, Control owner)
         {
             // Finds the control's window to use as owner, so the dialog centres over the editor.
-            return WindowEditItem.Show(item, items, session, owner.GetParentWindow() as Window);            
+            return WindowEditItem.Show(item, items, session, NGUI.GetParentWindow(owner));            
         }
 
         // returns true if data is accepted

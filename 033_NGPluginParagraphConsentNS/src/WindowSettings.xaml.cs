@@ -15,10 +15,10 @@ namespace NGPluginParagraphConsentNS
         NGSettingsController<ConsentSettings> settingsController;
 
         /// <summary>
-        /// Initialized means idle; any other state shows the wait cursor and disables the OK and
+        /// Normal means idle; any other state shows the wait cursor and disables the OK and
         /// Cancel row so a second load or save can't be queued.
         /// </summary>
-        NGObject.LoadStates loadState = NGObject.LoadStates.Initialized;
+        NGObject.LoadStates loadState = NGObject.LoadStates.Normal;
         NGObject.LoadStates LoadState
         {
             get => loadState;
@@ -28,8 +28,8 @@ namespace NGPluginParagraphConsentNS
                 {
                     loadState = value;
 
-                    Cursor = (loadState == NGObject.LoadStates.Initialized) ? null : Cursors.Wait;
-                    stackPanelMain.IsEnabled = (loadState == NGObject.LoadStates.Initialized);
+                    Cursor = (loadState == NGObject.LoadStates.Normal) ? null : Cursors.Wait;
+                    stackPanelMain.IsEnabled = (loadState == NGObject.LoadStates.Normal);
                 }
             }
         }
@@ -71,7 +71,7 @@ namespace NGPluginParagraphConsentNS
         /// </summary>
         public void HandleLoadSuccess(ConsentSettings loadedSettings)
         {
-            LoadState = NGObject.LoadStates.Initialized;
+            LoadState = NGObject.LoadStates.Normal;
 
             WriteToControls();
         }
@@ -82,7 +82,7 @@ namespace NGPluginParagraphConsentNS
         /// </summary>
         public void HandleLoadError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.Initialized;
+            LoadState = NGObject.LoadStates.Normal;
 
             NGUI.HandleException(ex);
 
@@ -111,7 +111,7 @@ namespace NGPluginParagraphConsentNS
 
         void HandleSaveSuccess(NGObjectChange change)
         {
-            LoadState = NGObject.LoadStates.Initialized;
+            LoadState = NGObject.LoadStates.Normal;
 
             DialogResult = true;
         }
@@ -122,7 +122,7 @@ namespace NGPluginParagraphConsentNS
         /// </summary>
         void HandleSaveError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.Initialized;
+            LoadState = NGObject.LoadStates.Normal;
 
             NGUI.HandleException(ex);
 

@@ -1,4 +1,3 @@
-using ZalvaRoConnector;
 using System.IO;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,3 @@
-using ZalvaRoConnector;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -34,8 +33,8 @@ namespace NGPluginParagraphPictureStretchNS
 			: base()
 		{
 			PluginName = @"NGPluginParagraphPictureStretch";
-			this.ItemsSource = ZalvaRo.NGBouquet.ItemSources.List;
-			this.SortMode = ZalvaRo.NGBouquet.SortModes.None;
+			this.ItemsSource = ZalvaRo.NGBouquet.ItemSources.Manual;
+			this.SortMode = ZalvaRo.NGBouquet.SortModes.Natural;
 			// Empty strings rather than null so the stored properties always have a value before
 			// any pictures are added.
 			this.ItemsParentUID = "";
@@ -46,7 +45,7 @@ namespace NGPluginParagraphPictureStretchNS
 			BackgroundColor = Colors.White;
 			ForegroundColor = Colors.Black;
 
-			CropRatio = ZalvaRo.NGPicture.CropSetting.CropRatios.SixteenToNine;
+			CropRatio = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio16by9;
 		}
 
 		/// <summary>
@@ -60,9 +59,9 @@ namespace NGPluginParagraphPictureStretchNS
 
 		/// <summary>
 		/// Only this string form is stored; an unknown or missing value falls back to
-		/// SixteenToNine, matching the constructor default.
+		/// Ratio16by9, matching the constructor default.
 		/// </summary>
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"cropratio", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"cropratio", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureStretch)]
 		public string CropRatioVerbose
 		{
 			get
@@ -71,14 +70,14 @@ namespace NGPluginParagraphPictureStretchNS
 			}
 			set
 			{
-				this.CropRatio = ZalvaRo.NG.StringToEnum<ZalvaRo.NGPicture.CropSetting.CropRatios>(value, ZalvaRo.NGPicture.CropSetting.CropRatios.SixteenToNine);
+				this.CropRatio = ZalvaRo.NG.StringToEnum<ZalvaRo.NGPicture.CropSetting.CropRatios>(value, ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio16by9);
 			}
 		}
 
 		/// <summary>
 		/// ItemsSourceVerbose.
 		/// </summary>
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"itemssource", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"itemssource", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureStretch)]
 		public string ItemsSourceVerbose
 		{
 			get
@@ -87,15 +86,15 @@ namespace NGPluginParagraphPictureStretchNS
 			}
 			set
 			{
-				// An unreadable stored value falls back to List, the constructor default.
-				this.ItemsSource = ZalvaRo.NG.StringToEnum<ZalvaRo.NGBouquet.ItemSources>(value, ZalvaRo.NGBouquet.ItemSources.List);
+				// An unreadable stored value falls back to Manual, the constructor default.
+				this.ItemsSource = ZalvaRo.NG.StringToEnum<ZalvaRo.NGBouquet.ItemSources>(value, ZalvaRo.NGBouquet.ItemSources.Manual);
 			}
 		}
 
 		/// <summary>
 		/// The sort mode for all the pictures;
 		/// </summary>
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"sortmode", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"sortmode", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureStretch)]
 		public string SortModeVerbose
 		{
 			get
@@ -104,15 +103,15 @@ namespace NGPluginParagraphPictureStretchNS
 			}
 			set
 			{
-				// An unreadable stored value falls back to None, the constructor default.
-				this.SortMode = ZalvaRo.NG.StringToEnum<ZalvaRo.NGBouquet.SortModes>(value, ZalvaRo.NGBouquet.SortModes.None);
+				// An unreadable stored value falls back to Natural, the constructor default.
+				this.SortMode = ZalvaRo.NG.StringToEnum<ZalvaRo.NGBouquet.SortModes>(value, ZalvaRo.NGBouquet.SortModes.Natural);
 			}
 		}
 
 		/// <summary>
 		/// The parent of the pictures displayed by this plugin, if they are manually added.
 		/// </summary>
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"itemsparentuid", ZalvaRo.NGProperty.PropertyTypes.Link, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"itemsparentuid", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureStretch)]
 		public string ItemsParentUID
 		{
 			get;
@@ -122,7 +121,7 @@ namespace NGPluginParagraphPictureStretchNS
 		/// <summary>
 		/// The list of pictures displayed by this plugin, if they are manually added.
 		/// </summary>
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"items", ZalvaRo.NGProperty.PropertyTypes.XML, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"items", ZalvaRo.NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPictureStretch)]
 		public string Items
 		{
 			get;
@@ -132,14 +131,14 @@ namespace NGPluginParagraphPictureStretchNS
 		/// <summary>
 		/// Localized, so each page language keeps its own caption.
 		/// </summary>
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"gallerycaption", ZalvaRo.NGProperty.PropertyTypes.XML, Domain = DomainParagraphPictureStretch, Localized = true)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"gallerycaption", ZalvaRo.NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPictureStretch, Localized = true)]
 		public string GalleryCaption
 		{
 			get;
 			set;
 		}
 
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"gallerysummary", ZalvaRo.NGProperty.PropertyTypes.XML, Domain = DomainParagraphPictureStretch, Localized = true)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"gallerysummary", ZalvaRo.NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPictureStretch, Localized = true)]
 		public string GallerySummary
 		{
 			get;
@@ -155,7 +154,7 @@ namespace NGPluginParagraphPictureStretchNS
 			set;
 		}
 
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"backgroundcolor", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"backgroundcolor", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureStretch)]
 		public string BackgroundColorVerbose
 		{
 			get { return ZalvaRo.NGColor.ConvertRGBToWebColor(this.BackgroundColor); }
@@ -169,7 +168,7 @@ namespace NGPluginParagraphPictureStretchNS
 			set;
 		}
 
-		[ZalvaRo.NGObjectMappedPropertyAttribute(@"foregroundcolor", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphPictureStretch)]
+		[ZalvaRo.NGObjectMappedPropertyAttribute(@"foregroundcolor", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPictureStretch)]
 		public string ForegroundColorVerbose
 		{
 			get { return ZalvaRo.NGColor.ConvertRGBToWebColor(this.ForegroundColor); }

@@ -32,8 +32,8 @@ namespace NGPluginParagraphPictureMatrixNS
         {
             PluginName = "NGPluginParagraphPictureMatrix";
 
-            ItemsSource = NGBouquet.ItemSources.folder;
-            SortMode = NGBouquet.SortModes.title;
+            ItemsSource = NGBouquet.ItemSources.ChildPictures;
+            SortMode = NGBouquet.SortModes.NameAsc;
             ItemsParentUID = "";
             Items = "";
             ColCount = 3;
@@ -49,7 +49,7 @@ namespace NGPluginParagraphPictureMatrixNS
         /// <summary>
         /// Verbose version of ItemsSource XML property for editor.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.typeString, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = "paragraphpicturematrix")]
         public string ItemsSourceVerbose
         {
             get
@@ -58,12 +58,12 @@ namespace NGPluginParagraphPictureMatrixNS
             }
             set
             {
-                ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.folder);
+                ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.ChildPictures);
             }
         }
 
 
-        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.typeString, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = "paragraphpicturematrix")]
         public string SortModeVerbose
         {
             get
@@ -72,30 +72,30 @@ namespace NGPluginParagraphPictureMatrixNS
             }
             set
             {
-                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.title);
+                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.NameAsc);
             }
         }
 
-        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.typeUID, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = "paragraphpicturematrix")]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.typeXML, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = "paragraphpicturematrix")]
         public string Items { get; set; }
 
-        [NGObjectMappedPropertyAttribute("colcount", NGProperty.PropertyTypes.typeInt, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("colcount", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphpicturematrix")]
         public int ColCount { get; set; }
 
-        [NGObjectMappedPropertyAttribute("maxrowcount", NGProperty.PropertyTypes.typeInt, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("maxrowcount", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphpicturematrix")]
         public int MaxRowCount { get; set; }
-        [NGObjectMappedPropertyAttribute("borderwidth", NGProperty.PropertyTypes.typeInt, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("borderwidth", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphpicturematrix")]
         public int BorderWidth { get; set; }
-        [NGObjectMappedPropertyAttribute("multipage", NGProperty.PropertyTypes.typeBool, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("multipage", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphpicturematrix")]
         public bool MultiPage { get; set; }
         /// <summary>
         /// Not mapped itself; persisted through MatrixBorderColorVerbose as a web color string.
         /// </summary>
         public System.Windows.Media.Color MatrixBorderColor { get; set; }
-        [NGObjectMappedPropertyAttribute("bordercolor", NGProperty.PropertyTypes.typeString, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("bordercolor", NGProperty.PropertyTypes.TypeString, Domain = "paragraphpicturematrix")]
         public string MatrixBorderColorVerbose
         {
             get
@@ -109,7 +109,7 @@ namespace NGPluginParagraphPictureMatrixNS
             }
         }
         public System.Windows.Media.Color MultipageColorA { get; set; }
-        [NGObjectMappedPropertyAttribute("multipagecolora", NGProperty.PropertyTypes.typeString, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("multipagecolora", NGProperty.PropertyTypes.TypeString, Domain = "paragraphpicturematrix")]
         public string MultipageColorAVerbose
         {
             get
@@ -122,7 +122,7 @@ namespace NGPluginParagraphPictureMatrixNS
             }
         }
         public System.Windows.Media.Color MultipageColorB { get; set; }
-        [NGObjectMappedPropertyAttribute("multipagecolorb", NGProperty.PropertyTypes.typeString, Domain = "paragraphpicturematrix")]
+        [NGObjectMappedPropertyAttribute("multipagecolorb", NGProperty.PropertyTypes.TypeString, Domain = "paragraphpicturematrix")]
         public string MultipageColorBVerbose
         {
             get
@@ -212,7 +212,7 @@ namespace NGPluginParagraphPictureMatrixNS
             NGBouquet bouquet = new NGBouquet();
             bouquet.ItemsXML = Items;
             int items = 0;
-            if (ItemsSource == NGBouquet.ItemSources.items)
+            if (ItemsSource == NGBouquet.ItemSources.Manual)
             {
                 items = bouquet.Items.Count;
             }

@@ -20,8 +20,8 @@ public class NGPluginParagraphTeaser : NGPluginParagraph {
 	/// </summary>
 	public NGPluginParagraphTeaser() {
 	    PluginName = "NGPluginParagraphTeaser";
-	    ItemsSource = NGBouquet.ItemSources.Direct;
-	    SortMode = NGBouquet.SortModes.positionRel;
+	    ItemsSource = NGBouquet.ItemSources.ChildPages;
+	    SortMode = NGBouquet.SortModes.Natural;
 	    ItemsParentUID = "";
 	    Items = "";
 	    TeaserStyle = "NGPluginTeaserCaption";
@@ -36,28 +36,28 @@ public class NGPluginParagraphTeaser : NGPluginParagraph {
 	/// <summary>
 	/// Stored as text; an unreadable value falls back to Direct instead of failing the load.
 	/// </summary>
-	[NGObjectMappedProperty("itemssource", ZalvaRo.NGProperty.PropertyTypes.StringType, Domain = DomainParagraphTeaser)]
-	public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Direct); } }
+	[NGObjectMappedProperty("itemssource", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTeaser)]
+	public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.ChildPages); } }
 	public NGBouquet.SortModes SortMode;
 	/// <summary>
 	/// An unknown stored sort mode falls back to positionRel.
 	/// </summary>
-	[NGObjectMappedProperty("sortmode", ZalvaRo.NGProperty.PropertyTypes.StringType, Domain = DomainParagraphTeaser)]
-	public string SortModeVerbose { get { return NG.EnumToString(SortMode); } set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.positionRel); } }
-	[NGObjectMappedProperty("itemsparentuid", ZalvaRo.NGProperty.PropertyTypes.UIDType, Domain = DomainParagraphTeaser)]
+	[NGObjectMappedProperty("sortmode", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTeaser)]
+	public string SortModeVerbose { get { return NG.EnumToString(SortMode); } set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural); } }
+	[NGObjectMappedProperty("itemsparentuid", ZalvaRo.NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTeaser)]
 	public string ItemsParentUID { get; set; }
-	[NGObjectMappedProperty("items", ZalvaRo.NGProperty.PropertyTypes.XMLType, Domain = DomainParagraphTeaser)]
+	[NGObjectMappedProperty("items", ZalvaRo.NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTeaser)]
 	public string Items { get; set; }
-	[NGObjectMappedProperty("teaserstyle", ZalvaRo.NGProperty.PropertyTypes.StringType, Domain = DomainParagraphTeaser)]
+	[NGObjectMappedProperty("teaserstyle", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTeaser)]
 	public string TeaserStyle { get; set; }
-	[NGObjectMappedProperty("maxitems", ZalvaRo.NGProperty.PropertyTypes.IntegerType, Domain = DomainParagraphTeaser)]
+	[NGObjectMappedProperty("maxitems", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTeaser)]
 	public int MaxItems { get; set; }
-	[NGObjectMappedProperty("skipitems", ZalvaRo.NGProperty.PropertyTypes.IntegerType, Domain = DomainParagraphTeaser)]
+	[NGObjectMappedProperty("skipitems", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTeaser)]
 	public int SkipItems { get; set; }
 	/// <summary>
 	/// Stored as an unordered set, so only the key-to-value pairs are kept, not their order.
 	/// </summary>
-	[NGObjectMappedProperty("configuration", ZalvaRo.NGProperty.PropertyTypes.XMLType, Multiplicity = ZalvaRo.NGObjectMappedPropertyAttribute.PropertyMultiplicity.MultipleUnordered, Domain = DomainParagraphTeaser)]
+	[NGObjectMappedProperty("configuration", ZalvaRo.NGProperty.PropertyTypes.TypeText, Multiplicity = ZalvaRo.NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary, Domain = DomainParagraphTeaser)]
 	public Dictionary<string, string> Configuration { get; set; }
 
 	public override FrameworkElement CreatePreview() {
@@ -81,9 +81,9 @@ public class NGPluginParagraphTeaser : NGPluginParagraph {
 			DragDataMovable dataMovable = draggedObject.GetData(typeof(DragDataMovable)) as DragDataMovable;
 			if (dataMovable != null) {
 				if (dataMovable.MovedObject is NGTopic) {
-						// ItemsSource is set to Direct here as well, before the dropped section's
+						// ItemsSource is set to ChildPages here as well, before the dropped section's
 						// UID is stored.
-						ItemsSource = NGBouquet.ItemSources.Direct;
+						ItemsSource = NGBouquet.ItemSources.ChildPages;
 				ItemsParentUID = ((NGTopic)dataMovable.MovedObject).ObjectUID;
 				}
 			}

@@ -44,7 +44,7 @@ namespace NGPluginParagraphTwoInOneGalleryNS
         /// The enum is stored by name; an unknown or missing name falls back to the enum's default
         /// value rather than failing.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.enumeration, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwoInOneGallery)]
         public string ItemsSourceVerbose
         {
             get
@@ -57,7 +57,7 @@ namespace NGPluginParagraphTwoInOneGalleryNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.enumeration, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwoInOneGallery)]
         public string SortModeVerbose
         {
             get
@@ -70,13 +70,13 @@ namespace NGPluginParagraphTwoInOneGalleryNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.referencedObject, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTwoInOneGallery)]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.longText, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTwoInOneGallery)]
         public string Items { get; set; }
 
-        [NGObjectMappedPropertyAttribute("columns", NGProperty.PropertyTypes.integer, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTwoInOneGallery)]
         public int Columns { get; set; }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace NGPluginParagraphTwoInOneGalleryNS
         /// but transparent for border and background, unlike the constructor defaults of light gray
         /// and white.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("colorcontrols", NGProperty.PropertyTypes.enumeration, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("colorcontrols", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwoInOneGallery)]
         public string ColorControlsVerbose
         {
             get
@@ -97,7 +97,7 @@ namespace NGPluginParagraphTwoInOneGalleryNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("colorborder", NGProperty.PropertyTypes.enumeration, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("colorborder", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwoInOneGallery)]
         public string ColorBorderVerbose
         {
             get
@@ -110,7 +110,7 @@ namespace NGPluginParagraphTwoInOneGalleryNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.enumeration, Domain = DomainParagraphTwoInOneGallery)]
+        [NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTwoInOneGallery)]
         public string ColorBackgroundVerbose
         {
             get

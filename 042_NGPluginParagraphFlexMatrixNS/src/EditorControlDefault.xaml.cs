@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
 using ZalvaRo.UI;
-using SIQUANDO.Resources.Localization;
 
 
 namespace NGPluginParagraphFlexMatrixNS
@@ -78,7 +77,7 @@ namespace NGPluginParagraphFlexMatrixNS
 			editorBouqet.ShowDragSource = factory.ShowDragSource;
 			// Emphasis turns on square cropping, so that the enlarged first picture and the cells
 			// around it line up.
-			editorBouqet.CropRatio = layoutSettings.EmphasizeFirst ? NGPicture.CropSetting.CropRatios.Square1x1 : NGPicture.CropSetting.CropRatios.Free;
+			editorBouqet.CropRatio = layoutSettings.EmphasizeFirst ? NGPicture.CropSetting.CropRatios.Ratio1by1 : NGPicture.CropSetting.CropRatios.RatioUnknown;
 			
 			// Kept so the control knows which paragraph it operates on; the bouquet is set last,
 			// after the crop ratio is in place.
@@ -92,7 +91,7 @@ namespace NGPluginParagraphFlexMatrixNS
 			// dialog changes the object only after validation on OK.
 			WindowConfig.Show(Session, layoutSettings, (Control)this);
 			// Applied again because the dialog may have switched EmphasizeFirst.
-			editorBouqet.CropRatio = layoutSettings.EmphasizeFirst ? NGPicture.CropSetting.CropRatios.Square1x1 : NGPicture.CropSetting.CropRatios.Free;
+			editorBouqet.CropRatio = layoutSettings.EmphasizeFirst ? NGPicture.CropSetting.CropRatios.Ratio1by1 : NGPicture.CropSetting.CropRatios.RatioUnknown;
 		}
 		
 	}

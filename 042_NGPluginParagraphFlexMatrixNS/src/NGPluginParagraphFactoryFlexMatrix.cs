@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
 using ZalvaRo.UI;
-using SIQUANDO.Resources.Localization;
 
 namespace NGPluginParagraphFlexMatrixNS
 {

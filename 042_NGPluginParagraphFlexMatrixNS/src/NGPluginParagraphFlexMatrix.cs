@@ -2,7 +2,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Media;
 using ZalvaRo;
-using SIQUANDO.Resources.Localization;
+using ZalvaRo.UI;
 
 namespace NGPluginParagraphFlexMatrixNS
 {
@@ -27,11 +27,11 @@ namespace NGPluginParagraphFlexMatrixNS
 		/// Stored as a string so the enum survives serialization; an unreadable value falls back to
 		/// marked items.
 		/// </summary>
-		[NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.eString, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFlexMatrix)]
 		public string ItemsSourceVerbose
 		{
 			get { return NG.EnumToString(ItemsSource); }
-			set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.eMarked); }
+			set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual); }
 		}
 
 
@@ -41,19 +41,19 @@ namespace NGPluginParagraphFlexMatrixNS
 		/// <summary>
 		/// An unreadable stored value falls back to unsorted.
 		/// </summary>
-		[NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.eString, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFlexMatrix)]
 		public string SortModeVerbose
 		{
 			get { return NG.EnumToString(SortMode); }
-			set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.eUnsorted); }
+			set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural); }
 		}
 
 
-		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.eUID, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphFlexMatrix)]
 		public string ItemsParentUID { get; set; }
 
 
-		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.eXML, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFlexMatrix)]
 		public string Items { get; set; }
 
 
@@ -61,25 +61,25 @@ namespace NGPluginParagraphFlexMatrixNS
 		/// The settings dialog refuses 1 while EmphasizeFirst is set, because an enlarged first
 		/// picture needs at least two rows.
 		/// </summary>
-		[NGObjectMappedProperty("maxrowcount", NGProperty.PropertyTypes.eInt32, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedProperty("maxrowcount", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFlexMatrix)]
 		public int MaxRowCount { get; set; }
 
 		/// <summary>
 		/// Abstand zwischen den Bildern
 		/// </summary>
-		[NGObjectMappedProperty("gutter", NGProperty.PropertyTypes.eInt32, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedProperty("gutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFlexMatrix)]
 		public int Gutter { get; set; }
 
 		/// <summary>
 		/// Gibt das erste Bild als 2x2 Bild aus
 		/// </summary>
-		[NGObjectMappedProperty("emphasizefirst", NGProperty.PropertyTypes.eBool, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedProperty("emphasizefirst", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlexMatrix)]
 		public bool EmphasizeFirst { get; set; }
 
         /// <summary>
 		/// Ob Bildunterschriften angezeigt werden sollen
 		/// </summary>
-		[NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.eBool, Domain = DomainParagraphFlexMatrix)]
+		[NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlexMatrix)]
 		public bool ShowCaptions { get; set; }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace NGPluginParagraphFlexMatrixNS
         public Color MatrixBorderColor { get; set; }
 
         // Bildraster Farbe des Rahmes
-        [NGObjectMappedPropertyAttribute("matrixbordercolor", NGProperty.PropertyTypes.eString, Domain = DomainParagraphFlexMatrix)]
+        [NGObjectMappedPropertyAttribute("matrixbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFlexMatrix)]
         public string MatrixBorderColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(MatrixBorderColor); }
@@ -104,8 +104,8 @@ namespace NGPluginParagraphFlexMatrixNS
         public NGPluginParagraphFlexMatrix()
 		{
 			PluginName = "NGPluginParagraphFlexMatrix";
-			ItemsSource = NGBouquet.ItemSources.eMarked;
-			SortMode = NGBouquet.SortModes.eUnsorted;
+			ItemsSource = NGBouquet.ItemSources.Manual;
+			SortMode = NGBouquet.SortModes.Natural;
 			ItemsParentUID = "";
 			Items = "";
 			MaxRowCount = 5;

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using ZalvaRo;
 using System.Windows.Input;
 using ZalvaRo.UI;
-using SIQUANDO.Resources.Localization;
 
 namespace NGPluginParagraphFlexMatrixNS
 {

@@ -37,9 +37,9 @@ namespace NGPluginParagraphPanoramaNS
 			FrameColor = Colors.Transparent;
 			FadeMode = NGPluginParagraphPanoramaNS.WindowConfig.FadeModes.Dark;
 			CaptionPosition = NGPluginParagraphPanoramaNS.WindowConfig.CaptionPositions.BottomLeft;
-			// A new paragraph starts with importantTLBR, but an unreadable stored crop string
-			// falls back to cropOff.
-			Crop = NGPicture.CropSetting.CropRatios.importantTLBR;
+			// A new paragraph starts without a fixed crop ratio, and an unreadable stored crop
+			// string falls back to the same.
+			Crop = NGPicture.CropSetting.CropRatios.RatioUnknown;
 			Link = "";
 			LinkTitle = "";
         }
@@ -47,7 +47,7 @@ namespace NGPluginParagraphPanoramaNS
         // 
         // Picture UID
         // 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.uid, Domain = DomainParagraphPanorama, Localized = false)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphPanorama, Localized = false)]
         public string PictureUID { get; set; }
 
 		// 
@@ -59,7 +59,7 @@ namespace NGPluginParagraphPanoramaNS
 		/// Enums are persisted as their names through these string wrappers; only the wrapper
 		/// carries the mapping attribute.
 		/// </summary>
-		[NGObjectMappedProperty("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama, Localized = false)]
+		[NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama, Localized = false)]
 		public string CropVerbose
 		{
 			get
@@ -68,7 +68,7 @@ namespace NGPluginParagraphPanoramaNS
 			}
 			set
 			{
-				Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.cropOff);
+				Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.RatioUnknown);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace NGPluginParagraphPanoramaNS
 		/// <summary>
 		/// Unknown stored names fall back to BottomLeft, the same as the constructor default.
 		/// </summary>
-		[NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama, Localized = false)]
+		[NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama, Localized = false)]
 		public string CaptionPositionVerbose
 		{
 			get
@@ -102,7 +102,7 @@ namespace NGPluginParagraphPanoramaNS
 		/// Colours are stored as web colour strings; an unparsable value falls back to white. This
 		/// property has no Localized flag, unlike the enum ones.
 		/// </summary>
-		[NGObjectMappedProperty("captioncolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama)]
+		[NGObjectMappedProperty("captioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama)]
 		public string CaptionColorVerbose
 		{
 			get
@@ -123,7 +123,7 @@ namespace NGPluginParagraphPanoramaNS
 		/// <summary>
 		/// An unparsable stored frame colour becomes transparent, matching the default.
 		/// </summary>
-		[NGObjectMappedProperty("framecolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama)]
+		[NGObjectMappedProperty("framecolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama)]
 		public string FrameColorVerbose
 		{
 			get
@@ -141,7 +141,7 @@ namespace NGPluginParagraphPanoramaNS
 		// 
 		public NGPluginParagraphPanoramaNS.WindowConfig.FadeModes FadeMode { get; set; }
 
-		[NGObjectMappedProperty("fademode", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama, Localized = false)]
+		[NGObjectMappedProperty("fademode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama, Localized = false)]
 		public string FadeModeVerbose
 		{
 			get
@@ -156,31 +156,31 @@ namespace NGPluginParagraphPanoramaNS
 
 		// 
 		// Picture Locals
-		[NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.boolean, Domain = DomainParagraphPanorama, Localized = false)]
+		[NGObjectMappedProperty("uselocalcaption", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPanorama, Localized = false)]
 		public bool UseLocalCaption { get; set; }
 
 		// 
 		// Picture Caption
 		// 
-		[NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama, Localized = true)]
+		[NGObjectMappedProperty("localcaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama, Localized = true)]
 		public string LocalCaption { get; set; }
 
 		// 
 		// Picture Summary
 		// 
-		[NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.text_localized, Domain = DomainParagraphPanorama, Localized = true)]
+		[NGObjectMappedProperty("localsummary", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPanorama, Localized = true)]
 		public string LocalSummary { get; set; }
 
 		// 
 		// Picture Link
 		// 
-		[NGObjectMappedProperty("link", NGProperty.PropertyTypes.String, Domain = DomainParagraphPanorama)]
+		[NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanorama)]
 		public string Link { get; set; }
 
 		// 
 		// Picture LinkTitle
 		// 
-		[NGObjectMappedProperty("linktitle", NGProperty.PropertyTypes.text_localized, Domain = DomainParagraphPanorama, Localized = true)]
+		[NGObjectMappedProperty("linktitle", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPanorama, Localized = true)]
 		public string LinkTitle { get; set; }
 
 		// 
@@ -222,7 +222,7 @@ namespace NGPluginParagraphPanoramaNS
             var bouquet = new NGBouquet();
             // The bouquet always holds exactly one item, even when PictureUID is empty.
             bouquet.Items.Add(new NGBouquetItem(PictureUID, "", "NGPicture"));
-            bouquet.ItemSource = NGBouquet.ItemSources.local;
+            bouquet.ItemSource = NGBouquet.ItemSources.Manual;
             data.SetData("NGPictureBouquet", bouquet);
             
              // Set single picture for drop targets

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
 
 
 namespace NGPluginParagraphTileSliderNS.Properties {
