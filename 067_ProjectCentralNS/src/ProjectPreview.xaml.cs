@@ -22,13 +22,11 @@ namespace ProjectCentralNS
     public partial class ProjectPreview : UserControl
     {
         /// <summary>
-        /// Editor and converter executables are looked up next to this assembly, with a separate
-        /// file for 64-bit processes.
+        /// Editor and converter executables are looked up next to this assembly; the build makes
+        /// one program of each name for 32 and 64 bit alike.
         /// </summary>
         private const string AppFilename = "TalnoLin.exe";
         private const string ConverterAppFilename = "LegacyImporterApp.exe";
-        private const string AppFilename64 = "TalnoLin64.exe";
-        private const string ConverterAppFilename64 = "LegacyImporterApp64.exe";
 
         #region Routed events
 
@@ -418,7 +416,7 @@ namespace ProjectCentralNS
         public void EditProject()
         {
             // When the executable is missing, nothing happens and no message is shown.
-            string filename = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Environment.Is64BitProcess? AppFilename64 : AppFilename);
+            string filename = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), AppFilename);
             if (File.Exists(filename))
             {
                 Process.Start(filename, QuoteArgument(Project.Url));
@@ -431,7 +429,7 @@ namespace ProjectCentralNS
             // Saves the project list first so the separate converter process reads the current
             // state from disk.
             NGProjectController.Instance.SaveProjects();
-            string filename = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Environment.Is64BitProcess ? ConverterAppFilename64 : ConverterAppFilename);
+            string filename = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), ConverterAppFilename);
             if (File.Exists(filename))
             {
                 // pass the url as a command line argument

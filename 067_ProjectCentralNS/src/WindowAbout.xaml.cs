@@ -94,15 +94,15 @@ namespace ProjectCentralNS
       // directory, so a library missing from this list never appears in the version list.
       string[] checkedAssemblies = new string[]
       {
-        "NGUploadController.dll",
+        "NGUpload.dll",
         "NGUploadConnectorSFTP.dll",
         "NGUploadConnectorFTP.dll",
         "NGUploadConnectorFile.dll",
-        "DrabeTec.dll",
-        "NGBackupController.dll",
+        "SoltaTia.dll",
+        "NGBackup.dll",
         "NGBackupConnectorServer.dll",
         "NGBackupConnectorFile.dll",
-        "NGAppPermissions.dll",
+        "ZalvaRoAppPermissions.dll",
         "ZalvaRoConnector.dll",
         "ZalvaRoConnectorUI.dll",
       };

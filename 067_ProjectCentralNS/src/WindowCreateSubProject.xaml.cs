@@ -212,7 +212,7 @@ namespace ProjectCentralNS
         /// </summary>
         private NGUpload.IUploadDestination GetFtpConnector()
         {
-            if (this.project.FTPConnectionType == NGProject.ConnectionModes.SFtp)
+            if (this.project.FTPConnectionType == NGProject.ConnectionModes.SSHFTP)
             {
                 var connector = new UploadDestinationSFTP();
                 connector.Hostname = this.project.FTPHostName;
@@ -222,7 +222,7 @@ namespace ProjectCentralNS
                 connector.BaseUrl = this.textBoxFTPBaseURL.Text;
                 return connector;
             }
-            if (this.project.FTPConnectionType == NGProject.ConnectionModes.LocalFile)
+            if (this.project.FTPConnectionType == NGProject.ConnectionModes.FileSystem)
             {
                 var connector = new UploadDestinationFile();
                 connector.BaseUrl = this.textBoxFTPBaseURL.Text;
@@ -238,15 +238,15 @@ namespace ProjectCentralNS
                 connector.BaseUrl = this.textBoxFTPBaseURL.Text;
                 switch (this.project.FTPConnectionType)
                 {
-                    case NGProject.ConnectionModes.FtpImplicitSsl:
-                        connector.ConnectionMode = UploadDestinationFTP.ConnectionModes.ImplicitSSL;
+                    case NGProject.ConnectionModes.SSLImplicit:
+                        connector.ConnectionMode = UploadDestinationFTP.ConnectionModes.SSLImplicit;
                         break;
-                    case NGProject.ConnectionModes.FtpExplicitSsl:
-                        connector.ConnectionMode = UploadDestinationFTP.ConnectionModes.ExplicitSSL;
+                    case NGProject.ConnectionModes.SSLExplicit:
+                        connector.ConnectionMode = UploadDestinationFTP.ConnectionModes.SSLExplicit;
                         break;
                     // Any unknown FTP mode falls back to plain text.
                     default:
-                        connector.ConnectionMode = UploadDestinationFTP.ConnectionModes.PlainTextFTP;
+                        connector.ConnectionMode = UploadDestinationFTP.ConnectionModes.Standard;
                         break;
                 }
                 connector.Passive = this.project.FTPPassive;

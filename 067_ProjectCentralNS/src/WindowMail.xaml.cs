@@ -50,7 +50,7 @@ namespace ProjectCentralNS
             // Items pair each mode with its label. The XAML binds SelectedValuePath to Key, so
             // SelectedValue is the SmtpSecureModes value itself.
             comboBoxSecure.ItemsSource = new KeyValuePair<NGProject.SmtpSecureModes, String>[] {
-                new KeyValuePair<NGProject.SmtpSecureModes, string>(NGProject.SmtpSecureModes.NONE, (String)Resources["none"]),
+                new KeyValuePair<NGProject.SmtpSecureModes, string>(NGProject.SmtpSecureModes.None, (String)Resources["none"]),
                 new KeyValuePair<NGProject.SmtpSecureModes, string>(NGProject.SmtpSecureModes.SSL, (String)Resources["ssl"]),
                 new KeyValuePair<NGProject.SmtpSecureModes, string>(NGProject.SmtpSecureModes.TLS, (String)Resources["tls"]) };
         }

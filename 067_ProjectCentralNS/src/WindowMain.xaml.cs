@@ -363,7 +363,7 @@ namespace ProjectCentralNS
             // with a matching mode.
             if (settings.UploadMode != InstallSettings.UploadModes.NoUpload)
             {
-                if (settings.Project.FTPConnectionType == NGProject.ConnectionModes.SFTP)
+                if (settings.Project.FTPConnectionType == NGProject.ConnectionModes.SSHFTP)
                 {
                     UploadDestinationSFTP u = new UploadDestinationSFTP();
                     u.Hostname = settings.Project.FTPHostName;
@@ -373,7 +373,7 @@ namespace ProjectCentralNS
                     u.BaseUrl = settings.Project.FTPBaseUrl;
                     settings.UploadConnector = u;
                 }
-                else if (settings.Project.FTPConnectionType == NGProject.ConnectionModes.File)
+                else if (settings.Project.FTPConnectionType == NGProject.ConnectionModes.FileSystem)
                 {
                     UploadDestinationFile u = new UploadDestinationFile();
                     u.BaseUrl = settings.Project.FTPBaseUrl;
@@ -389,8 +389,8 @@ namespace ProjectCentralNS
                     u.BaseUrl = settings.Project.FTPBaseUrl;
                     switch (settings.Project.FTPConnectionType)
                     {
-                        case NGProject.ConnectionModes.Explicit: u.ConnectionMode = UploadDestinationFTP.ConnectionModes.Explicit; break;
-                        case NGProject.ConnectionModes.Implicit: u.ConnectionMode = UploadDestinationFTP.ConnectionModes.Implicit; break;
+                        case NGProject.ConnectionModes.SSLExplicit: u.ConnectionMode = UploadDestinationFTP.ConnectionModes.SSLExplicit; break;
+                        case NGProject.ConnectionModes.SSLImplicit: u.ConnectionMode = UploadDestinationFTP.ConnectionModes.SSLImplicit; break;
                         // Any other project mode falls back to the FTP enum's default value.
                         default: u.ConnectionMode = default(UploadDestinationFTP.ConnectionModes); break;
                     }
@@ -579,10 +579,10 @@ namespace ProjectCentralNS
                         // Both flags true forces a fresh install on the server. InstallIfNecessary
                         // passes false for both, and NeverInstall makes no server call at all.
                         case InstallSettings.InstallModes.ForceInstall:
-                            NGRestInstall.Install(s.Project.SystemPassword, NGRestInstall.InstallLevels.Exclusive, true, true, s.Project.Url);
+                            NGRestInstall.Install(s.Project.SystemPassword, NGRestInstall.InstallLevels.BasicPages, true, true, s.Project.Url);
                             break;
                         case InstallSettings.InstallModes.InstallIfNecessary:
-                            NGRestInstall.Install(s.Project.SystemPassword, NGRestInstall.InstallLevels.Exclusive, false, false, s.Project.Url);
+                            NGRestInstall.Install(s.Project.SystemPassword, NGRestInstall.InstallLevels.BasicPages, false, false, s.Project.Url);
                             break;
                         default:
                             break;
@@ -1358,7 +1358,7 @@ namespace ProjectCentralNS
                 // WaitForExit blocks the UI thread while the licence manager runs, so the window
                 // is hidden until it exits.
                 Process p = new Process();
-                p.StartInfo = new ProcessStartInfo(Environment.Is64BitProcess ? "LicenseManager64.exe" : "LicenseManager.exe");
+                p.StartInfo = new ProcessStartInfo("LicenseManager.exe");
                 p.Start();
                 Hide();
 

@@ -81,14 +81,14 @@ namespace ProjectCentralNS
 					busy = value;
 					if (busy)
 					{
-						loadStateVerify.LoadState = NGObject.LoadStates.Running;
+						loadStateVerify.LoadState = NGObject.LoadStates.Loading;
 						loadStateVerify.Visibility = Visibility.Visible;
 						stackPanelAccept.IsEnabled = false;
 						Cursor = Cursors.Wait;
 					}
 					else
 					{
-						loadStateVerify.LoadState = NGObject.LoadStates.Idle;
+						loadStateVerify.LoadState = NGObject.LoadStates.Normal;
 						loadStateVerify.Visibility = Visibility.Collapsed;
 						stackPanelAccept.IsEnabled = true;
 						Cursor = null;
@@ -568,7 +568,7 @@ namespace ProjectCentralNS
 		/// </summary>
 		private bool ValidateFTP(bool displayErrors)
 		{
-			if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.FileCopy)
+			if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.FileSystem)
 			{
 				// FileCopy
 				if (!ValidateTextBox(textBoxFTPBaseURL, displayErrors))
@@ -601,7 +601,7 @@ namespace ProjectCentralNS
 				if (displayErrors)
 				{
 					int iPort = NG.StringToInt(textBoxFTPPort.Text);
-					if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SFTP && iPort != 22)
+					if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SSHFTP && iPort != 22)
 					{
 						// The port question is asked only with displayErrors. Yes sets 22, No
 						// keeps the typed port, and Cancel fails validation.
@@ -872,7 +872,7 @@ namespace ProjectCentralNS
 
 		private void SelectBaseURL()
 		{
-			if (comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy)
+			if (comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem)
 			{
 				// If not cpfile, validate the ftp connection first
 				if (!ValidateFTP(true))
@@ -895,7 +895,7 @@ namespace ProjectCentralNS
 
 		private IUploadDestination CreateUploadDestination()
 		{
-			if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SFTP)
+			if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SSHFTP)
 			{
 				// SFTP
 
@@ -908,7 +908,7 @@ namespace ProjectCentralNS
 					BaseUrl = textBoxFTPBaseURL.Text
 				};
 			}
-			else if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.FileCopy)
+			else if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.FileSystem)
 			{
 				// FileCopy
 
@@ -928,7 +928,7 @@ namespace ProjectCentralNS
 					Login = textBoxFTPLogin.Text,
 					Password = passwordBoxFTPPassword.Password,
 					BaseUrl = textBoxFTPBaseURL.Text,
-					ConnectionMode = comboBoxFTPConnectionType.SelectedIndex == 1 ? UploadDestinationFTP.ConnectionModes.Foreground : comboBoxFTPConnectionType.SelectedIndex == 2 ? UploadDestinationFTP.ConnectionModes.Background : UploadDestinationFTP.ConnectionModes.Try,
+					ConnectionMode = comboBoxFTPConnectionType.SelectedIndex == 1 ? UploadDestinationFTP.ConnectionModes.SSLImplicit : comboBoxFTPConnectionType.SelectedIndex == 2 ? UploadDestinationFTP.ConnectionModes.SSLExplicit : UploadDestinationFTP.ConnectionModes.Standard,
 					Passive = radioButtonFTPPassive.IsChecked == true
 				};
 			}
@@ -1300,7 +1300,7 @@ namespace ProjectCentralNS
 
 		private void buttonResetServerPort_Click(object sender, RoutedEventArgs e)
 		{
-			if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SFTP)
+			if (comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SSHFTP)
 			{
 				textBoxFTPPort.Text = 22.ToString();
 			}
@@ -1468,31 +1468,31 @@ namespace ProjectCentralNS
 			// these fields.
 			if (radioButtonFTPActive != null)
 			{
-				radioButtonFTPActive.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.SFTP && comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				radioButtonFTPActive.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.SSHFTP && comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 			if (radioButtonFTPPassive != null)
 			{
-				radioButtonFTPPassive.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.SFTP && comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				radioButtonFTPPassive.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.SSHFTP && comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 			if (checkBoxFTPCHMOD != null)
 			{
-				checkBoxFTPCHMOD.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				checkBoxFTPCHMOD.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 			if (textBoxFTPHostName != null)
 			{
-				textBoxFTPHostName.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				textBoxFTPHostName.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 			if (textBoxFTPPort != null)
 			{
-				textBoxFTPPort.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				textBoxFTPPort.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 			if (textBoxFTPLogin != null)
 			{
-				textBoxFTPLogin.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				textBoxFTPLogin.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 			if (passwordBoxFTPPassword != null)
 			{
-				passwordBoxFTPPassword.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileCopy;
+				passwordBoxFTPPassword.IsEnabled = comboBoxFTPConnectionType.SelectedIndex != (int)NGProject.ConnectionModes.FileSystem;
 			}
 		}
 

@@ -74,7 +74,7 @@ namespace ProjectCentralNS
                     }
                     else
                     {
-                        this.loadStateChrome.LoadState = NGObject.LoadStates.HasData;
+                        this.loadStateChrome.LoadState = NGObject.LoadStates.Normal;
                         this.loadStateChrome.Visibility = Visibility.Hidden;
                         this.stackPanelAccept.IsEnabled = true;
                     }
