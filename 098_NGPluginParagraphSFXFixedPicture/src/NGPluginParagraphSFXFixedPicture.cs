@@ -1,10 +1,10 @@
 using System;
 using ZalvaRo;
+using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.ComponentModel;
-using ZalvaRo.Workflow;
 using System.Windows.Threading;
 
 
@@ -29,14 +29,14 @@ namespace NGPluginParagraphSFXFixedPictureNS
         /// Used for dynamic XML creation/parsing.
         /// </summary>
         /// <value>The caption position verbose.</value>
-        [NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.Plaintext, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public string CaptionPositionVerbose
         {
             get { return NG.EnumToString(this.CaptionPosition); }
             // Any unrecognised or missing name falls back to TopLeft.
             set { this.CaptionPosition = NG.StringToEnum<CaptionPositions>(value, CaptionPositions.TopLeft); }
         }
-        [NGObjectMappedProperty("picturecaption", NGProperty.PropertyTypes.Text, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture, Localized = true)]
+        [NGObjectMappedProperty("picturecaption", NGProperty.PropertyTypes.TypeText, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture, Localized = true)]
         public string PictureCaption { get; set; }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace NGPluginParagraphSFXFixedPictureNS
         /// Used for dynamic XML creation/parsing.
         /// </summary>
         /// <value>The caption color verbose.</value>
-        [NGObjectMappedProperty("captioncolor", NGProperty.PropertyTypes.Plaintext, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("captioncolor", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public string CaptionColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(this.CaptionColor); }
@@ -57,22 +57,22 @@ namespace NGPluginParagraphSFXFixedPictureNS
             set { this.CaptionColor = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(255, 255, 255)); }
         }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.PictureReference, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public string PictureUID { get; set; }
 
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.Plaintext, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public string Link { get; set; }
 
-        [NGObjectMappedProperty("height", NGProperty.PropertyTypes.Integer, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("height", NGProperty.PropertyTypes.TypeInt, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public int Height { get; set; }
 
-        [NGObjectMappedProperty("dropshadow", NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("dropshadow", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public bool DropShadow { get; set; }
 
-        [NGObjectMappedProperty("textshadow", NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("textshadow", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public bool TextShadow { get; set; }
 
-        [NGObjectMappedProperty("fadeeffect", NGProperty.PropertyTypes.Boolean, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
+        [NGObjectMappedProperty("fadeeffect", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphSFXFixedPicture.DomainParagraphSFXFixedPicture)]
         public bool FadeEffect { get; set; }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace NGPluginParagraphSFXFixedPictureNS
             NGBouquet bouquet = new NGBouquet();
             // The bouquet is built but is not attached to the returned data object.
             bouquet.Items.Add(new NGBouquetItem(this.PictureUID, "", "NGPicture"));
-            bouquet.ItemSource = NGBouquet.ItemSources.Plugin;
+            bouquet.ItemSource = NGBouquet.ItemSources.Manual;
 
             // PictureUID may be an empty string, and it is passed on unchanged in that case.
             data.SetData("NGPicture", this.PictureUID);

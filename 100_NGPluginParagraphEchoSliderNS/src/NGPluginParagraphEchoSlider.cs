@@ -202,10 +202,10 @@ namespace NGPluginParagraphEchoSliderNS
             PluginName = "NGPluginParagraphEchoSlider";
 
             // The crop-ratio fallbacks in the setters differ from these defaults for desktop
-            // (R16x9 there), so a missing or unreadable stored value does not yield a new
+            // (Ratio16by9 there), so a missing or unreadable stored value does not yield a new
             // paragraph's ratio.
-            CropRatioDesktop = NGPicture.CropSetting.CropRatios.R21x9;
-            CropRatioMobile = NGPicture.CropSetting.CropRatios.R3x1;
+            CropRatioDesktop = NGPicture.CropSetting.CropRatios.Ratio2by1;
+            CropRatioMobile = NGPicture.CropSetting.CropRatios.Ratio3by1;
 
             Panorama = true;
             NavStyle = "default";
@@ -224,8 +224,8 @@ namespace NGPluginParagraphEchoSliderNS
             CaptionSize = 26;
             CaptionColor = Color.FromRgb(255, 255, 255);
 
-            ItemsSource = NGBouquet.ItemSources.FromChildren;
-            SortMode = NGBouquet.SortModes.AsItems;
+            ItemsSource = NGBouquet.ItemSources.ChildPictures;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
         }
@@ -242,7 +242,7 @@ namespace NGPluginParagraphEchoSliderNS
         /// </summary>
         public EchoEffects EchoEffect { get; set; }
 
-        [NGObjectMappedPropertyAttribute("echoeffect", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("echoeffect", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         public string EchoEffectVerbose
         {
             get
@@ -254,16 +254,16 @@ namespace NGPluginParagraphEchoSliderNS
                 EchoEffect = NG.StringToEnum(value, EchoEffects.None);
             }
         }
-        [NGObjectMappedPropertyAttribute("captionbold", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("captionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEchoSlider)]
         public bool CaptionBold { get; set; }
 
-        [NGObjectMappedPropertyAttribute("captionitalic", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("captionitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEchoSlider)]
         public bool CaptionItalic { get; set; }
 
-        [NGObjectMappedPropertyAttribute("captionuppercase", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("captionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEchoSlider)]
         public bool CaptionUppercase { get; set; }
 
-        [NGObjectMappedPropertyAttribute("captionletterspacing", NGProperty.PropertyTypes.Int, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("captionletterspacing", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphEchoSlider)]
         public int CaptionLetterSpacing { get; set; }
         /// <summary>
         /// Stored only through CaptionColorVerbose as a web colour string; an unparsable value
@@ -271,7 +271,7 @@ namespace NGPluginParagraphEchoSliderNS
         /// </summary>
         public Color CaptionColor { get; set; }
 
-        [NGObjectMappedPropertyAttribute("captioncolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("captioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         public string CaptionColorVerbose
         {
             get
@@ -284,22 +284,22 @@ namespace NGPluginParagraphEchoSliderNS
             }
         }
 
-        [NGObjectMappedPropertyAttribute("captionsize", NGProperty.PropertyTypes.Int, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("captionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphEchoSlider)]
         public int CaptionSize { get; set; }
 
-        [NGObjectMappedPropertyAttribute("autochange", NGProperty.PropertyTypes.Int, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("autochange", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// Time between a  change of images 0 = auto change deactivated
         /// </summary>
         public int AutoChange { get; set; }
 
-        [NGObjectMappedPropertyAttribute("uselightbox", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("uselightbox", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// Using the full size pictures for lightbox
         /// </summary>
         public bool UseLightbox { get; set; }
 
-        [NGObjectMappedPropertyAttribute("cropratiodesktop", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("cropratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// crop ratio for desktop pictures
         /// </summary>
@@ -311,7 +311,7 @@ namespace NGPluginParagraphEchoSliderNS
             }
             set
             {
-                CropRatioDesktop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.R16x9);
+                CropRatioDesktop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio16by9);
             }
         }
         /// <summary>
@@ -319,7 +319,7 @@ namespace NGPluginParagraphEchoSliderNS
         /// </summary>
         public NGPicture.CropSetting.CropRatios CropRatioDesktop;
 
-        [NGObjectMappedPropertyAttribute("cropratiomobile", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("cropratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// crop ratio for mobile pictures
         /// </summary>
@@ -331,7 +331,7 @@ namespace NGPluginParagraphEchoSliderNS
             }
             set
             {
-                CropRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.R3x1);
+                CropRatioMobile = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio3by1);
             }
         }
 
@@ -340,7 +340,7 @@ namespace NGPluginParagraphEchoSliderNS
         /// </summary>
         public NGPicture.CropSetting.CropRatios CropRatioMobile;
 
-        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// source of the slider items
         /// </summary>
@@ -352,20 +352,20 @@ namespace NGPluginParagraphEchoSliderNS
             }
             set
             {
-                // An unparsable stored value gives ItemSources.None, not the constructor default
-                // FromChildren.
-                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.None);
+                // An unparsable stored value gives ItemSources.Manual, not the constructor default
+                // ChildPictures.
+                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual);
             }
         }
         public NGBouquet.ItemSources ItemsSource;
 
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// Use panorama pictures as slider
         /// </summary>
         public bool Panorama { get; set; }
 
-        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         public string SortModeVerbose
         {
             get
@@ -374,24 +374,24 @@ namespace NGPluginParagraphEchoSliderNS
             }
             set
             {
-                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.AsItems);
+                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural);
             }
         }
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphEchoSlider)]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphEchoSlider)]
         public string Items { get; set; }
 
-        [NGObjectMappedPropertyAttribute("navstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// Navigation View Data
         /// </summary>
         public string NavStyle { get; set; }
 
-        [NGObjectMappedPropertyAttribute("bulletstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphEchoSlider)]
+        [NGObjectMappedPropertyAttribute("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEchoSlider)]
         /// <summary>
         /// Bullet View Data
         /// </summary>

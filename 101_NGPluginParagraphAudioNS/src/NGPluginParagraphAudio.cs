@@ -36,42 +36,42 @@ namespace NGPluginParagraphAudioNS
         /// The string keys "mp3", "ogg" and so on, together with the domain, are the stored names;
         /// renaming them would leave already saved values unread.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("mp3", NGProperty.PropertyTypes.NGString, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
+        [NGObjectMappedPropertyAttribute("mp3", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
         public string MP3
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("ogg", NGProperty.PropertyTypes.NGString, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
+        [NGObjectMappedPropertyAttribute("ogg", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
         public string Ogg
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("autoplay", NGProperty.PropertyTypes.NGBool, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
+        [NGObjectMappedPropertyAttribute("autoplay", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
         public bool AutoPlay
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("loop", NGProperty.PropertyTypes.NGBool, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
+        [NGObjectMappedPropertyAttribute("loop", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
         public bool Loop
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("controls", NGProperty.PropertyTypes.NGBool, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
+        [NGObjectMappedPropertyAttribute("controls", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
         public bool Controls
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("boilerplate", NGProperty.PropertyTypes.NGRawText, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
+        [NGObjectMappedPropertyAttribute("boilerplate", NGProperty.PropertyTypes.TypeText, Domain = NGPluginParagraphAudio.DomainParagraphAudio)]
         public string BoilerPlate
         {
             get;

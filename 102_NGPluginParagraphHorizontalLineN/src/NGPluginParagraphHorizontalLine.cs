@@ -1,6 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.Database;
-using ZalvaRo.Paginations;
 using System.Windows;
 using System.Windows.Media;
 

@@ -38,7 +38,7 @@ namespace NGPluginParagraphButtonsNS
         /// <summary>
         /// Stored as one XML string per language because the property is localized.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.multilinestring, Domain = DomainParagraphButtons, Localized = true)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphButtons, Localized = true)]
         public string Items { get; set; }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace NGPluginParagraphButtonsNS
         /// </summary>
         public Justification JustifyItems { get; set; }
 
-        [NGObjectMappedProperty("justifyitems", NGProperty.PropertyTypes.singlelinestring, Domain = DomainParagraphButtons)]
+        [NGObjectMappedProperty("justifyitems", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphButtons)]
         public string JustifyItemsVebose
         {
             get

@@ -266,7 +266,7 @@ namespace NGPluginParagraphCollageNS
                         {
                             item.Text = topic.Summary;
                         }
-                        item.Link = new ZalvaRo.NGLink(ZalvaRo.NGLink.LinkTypes.ExternalMain, topic.ObjectUID);
+                        item.Link = new ZalvaRo.NGLink(ZalvaRo.NGLink.LinkTypes.Topic, topic.ObjectUID);
                     }
                 }
             }

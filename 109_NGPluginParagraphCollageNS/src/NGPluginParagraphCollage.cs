@@ -33,13 +33,13 @@ namespace NGPluginParagraphCollageNS
         /// mode="..."&gt;&lt;item/&gt;...&lt;/tile&gt;...&lt;/tiles&gt;; it is stored per language,
         /// while the grid size and border are shared.
         /// </summary>
-        [ZalvaRo.NGObjectMappedProperty("data", ZalvaRo.NGProperty.PropertyTypes.Xml, Localized = true, Domain = DomainParagraphCollage)]
+        [ZalvaRo.NGObjectMappedProperty("data", ZalvaRo.NGProperty.PropertyTypes.TypeText, Localized = true, Domain = DomainParagraphCollage)]
         public string Data { get; set; }
 
-        [ZalvaRo.NGObjectMappedProperty("columns", ZalvaRo.NGProperty.PropertyTypes.Int, Domain = DomainParagraphCollage)]
+        [ZalvaRo.NGObjectMappedProperty("columns", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCollage)]
         public int Columns { get; set; }
 
-        [ZalvaRo.NGObjectMappedProperty("rows", ZalvaRo.NGProperty.PropertyTypes.Int, Domain = DomainParagraphCollage)]
+        [ZalvaRo.NGObjectMappedProperty("rows", ZalvaRo.NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCollage)]
         public int Rows { get; set; }
 
         /// <summary>
@@ -49,14 +49,14 @@ namespace NGPluginParagraphCollageNS
         /// <summary>
         /// Reading back an unparsable colour falls back to transparent instead of failing.
         /// </summary>
-        [ZalvaRo.NGObjectMappedProperty("bordercolor", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphCollage)]
+        [ZalvaRo.NGObjectMappedProperty("bordercolor", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCollage)]
         public string CellBorderColorVerbose { get { return ZalvaRo.NGColor.ConvertRGBToWebColor(CellBorderColor); } set { CellBorderColor = ZalvaRo.NGColor.ConvertWebColorToRGB(value, System.Windows.Media.Colors.Transparent); } }
 
         public TransEffects TransEffect { get; set; }
         /// <summary>
         /// An unknown or empty stored name falls back to UpDown, matching the constructor default.
         /// </summary>
-        [ZalvaRo.NGObjectMappedProperty("transeffect", ZalvaRo.NGProperty.PropertyTypes.String, Domain = DomainParagraphCollage)]
+        [ZalvaRo.NGObjectMappedProperty("transeffect", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCollage)]
         public string TransEffectVerbose { get { return ZalvaRo.NG.EnumToString(TransEffect); } set { TransEffect = ZalvaRo.NG.StringToEnum<TransEffects>(value, TransEffects.UpDown); } }
 
         #region ICloneable Members
@@ -162,7 +162,7 @@ namespace NGPluginParagraphCollageNS
                 item.Add(new System.Xml.Linq.XElement("text", text));
             }
 
-            if (link.LinkType != ZalvaRo.NGLink.LinkTypes.None)
+            if (link.LinkType != ZalvaRo.NGLink.LinkTypes.Undefined)
             {
                 item.Add(new System.Xml.Linq.XElement("link", link.ToString()));
                 if (link.Properties.Title != "")

@@ -64,11 +64,11 @@ namespace NGPluginParagraphTouchSliderXXLNS
 
         public override string Caption
         {
-            get { return pluginResources["factoryCaption"]; }
+            get { return (string)pluginResources["factoryCaption"]; }
         }
         public override string Summary
         {
-            get { return pluginResources["factorySummary"]; }
+            get { return (string)pluginResources["factorySummary"]; }
         }
         public override string Name
         {
@@ -76,7 +76,7 @@ namespace NGPluginParagraphTouchSliderXXLNS
         }
         public override string CategoryCaption
         {
-            get { return pluginResources["factoryCategoryCaption"]; }
+            get { return (string)pluginResources["factoryCategoryCaption"]; }
         }
         protected override string ImageRessourceURL
         {

@@ -5,7 +5,7 @@ using System.Windows.Media;
 
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.NGProperty;
+using static ZalvaRo.NGProperty;
 
 namespace NGPluginParagraphTouchSliderXXLNS
 {
@@ -28,7 +28,7 @@ namespace NGPluginParagraphTouchSliderXXLNS
         public NGBouquet.SortModes SortMode;
 
         /// <summary>
-        /// Defaults for a new paragraph: no item source or sort mode, no items, stage height 90,
+        /// Defaults for a new paragraph: manual items in natural order, no items, stage height 90,
         /// transparent frame, fade "up", white navigation.
         /// </summary>
         public NGPluginParagraphTouchSliderXXL()
@@ -36,8 +36,8 @@ namespace NGPluginParagraphTouchSliderXXLNS
             PluginName = "NGPluginParagraphTouchSliderXXL";
 
             // Initialize variables
-            ItemsSource = NGBouquet.ItemSources.NotSpecified;
-            SortMode = NGBouquet.SortModes.NotSpecified;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
             StageHeight = 90;
@@ -46,42 +46,42 @@ namespace NGPluginParagraphTouchSliderXXLNS
             BlackNav = false;
         }
 
-        [NGObjectMappedProperty("blacknav", PropertyTypes.Bool, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("blacknav", PropertyTypes.TypeBool, Domain = DomainParagraphTouchSliderXXL)]
         public Boolean BlackNav { get; set; }
-        [NGObjectMappedProperty("fadeeffect", PropertyTypes.String, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("fadeeffect", PropertyTypes.TypeString, Domain = DomainParagraphTouchSliderXXL)]
         public String FadeEffect { get; set; }
-        [NGObjectMappedProperty("stageheight", PropertyTypes.Int, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("stageheight", PropertyTypes.TypeInt, Domain = DomainParagraphTouchSliderXXL)]
         public Int32 StageHeight { get; set; }
         /// <summary>
         /// An unreadable stored value falls back to transparent instead of failing.
         /// </summary>
-        [NGObjectMappedProperty("colorframe", PropertyTypes.String, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("colorframe", PropertyTypes.TypeString, Domain = DomainParagraphTouchSliderXXL)]
         public String ColorFrameVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorFrame); }
             set { ColorFrame = NGColor.ConvertWebColorToRGB(value, Colors.Transparent); }
         }
         /// <summary>
-        /// Enums are saved as strings; an unknown string reads back as NotSpecified.
+        /// Enums are saved as strings; an unknown string reads back as Manual / Natural.
         /// </summary>
-        [NGObjectMappedProperty("itemssource", PropertyTypes.String, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("itemssource", PropertyTypes.TypeString, Domain = DomainParagraphTouchSliderXXL)]
         public String ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
-            set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.NotSpecified); }
+            set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual); }
         }
-        [NGObjectMappedProperty("sortmode", PropertyTypes.String, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("sortmode", PropertyTypes.TypeString, Domain = DomainParagraphTouchSliderXXL)]
         public String SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
-            set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.NotSpecified); }
+            set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural); }
         }
-        [NGObjectMappedProperty("itemsparentuid", PropertyTypes.Link, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("itemsparentuid", PropertyTypes.TypeUID, Domain = DomainParagraphTouchSliderXXL)]
         public String ItemsParentUID { get; set; }
         /// <summary>
         /// Holds the bouquet's item list as XML text, exactly as NGBouquet.ItemsXML produces it.
         /// </summary>
-        [NGObjectMappedProperty("items", PropertyTypes.Bag, Domain = DomainParagraphTouchSliderXXL)]
+        [NGObjectMappedProperty("items", PropertyTypes.TypeText, Domain = DomainParagraphTouchSliderXXL)]
         public String Items { get; set; }
 
         // Clone (= create a copy of a plug-in)

@@ -7,7 +7,6 @@ using System.Windows.Media;
 
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.NGProperty;
 
 namespace NGPluginParagraphTouchSliderXXLNS
 {

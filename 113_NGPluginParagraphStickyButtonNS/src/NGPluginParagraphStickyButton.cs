@@ -42,34 +42,34 @@ namespace NGPluginParagraphStickyButtonNS
             IconStyle = "";
         }
 
-        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.FormattedText, Domain = DomainParagraphStickyButton, Localized = true)]
+        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphStickyButton, Localized = true)]
         public string Text { get; set; }
         
-        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphStickyButton)]
         public int Delay { get; set; }
 
-        [NGObjectMappedProperty("iconstyle", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("iconstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string IconStyle { get; set; }
 
-        [NGObjectMappedProperty("fontfamily", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("fontfamily", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string FontFamily { get; set; }
 
-        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphStickyButton)]
         public int FontSize { get; set; }
 
-        [NGObjectMappedProperty("round", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("round", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphStickyButton)]
         public int Round { get; set; }
 
-        [NGObjectMappedProperty("verticalspacing", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("verticalspacing", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphStickyButton)]
         public int VerticalSpacing { get; set; }
 
-        [NGObjectMappedProperty("horizontalspacing", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("horizontalspacing", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphStickyButton)]
         public int HorizontalSpacing { get; set; }
 
-        [NGObjectMappedProperty("fontbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("fontbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphStickyButton)]
         public bool FontBold { get; set; }
 
-        [NGObjectMappedProperty("fontitalic", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("fontitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphStickyButton)]
         public bool FontItalic { get; set; }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace NGPluginParagraphStickyButtonNS
         /// </summary>
         public Color FontColor { get; set; }
 
-        [NGObjectMappedProperty("fontcolor", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("fontcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string FontColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(FontColor); }
@@ -89,7 +89,7 @@ namespace NGPluginParagraphStickyButtonNS
 
         public Color BackColor { get; set; }
 
-        [NGObjectMappedProperty("backcolor", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("backcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string BackColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(BackColor); }
@@ -100,7 +100,7 @@ namespace NGPluginParagraphStickyButtonNS
 
         public Color FrameColor { get; set; }
 
-        [NGObjectMappedProperty("framecolor", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("framecolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string FrameColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(FrameColor); }
@@ -108,16 +108,16 @@ namespace NGPluginParagraphStickyButtonNS
             set { FrameColor = NGColor.ConvertWebColorToRGB(value, Colors.Black); }
         }
 
-        [NGObjectMappedProperty("framewidth", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("framewidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphStickyButton)]
         public int FrameWidth { get; set; }
 
-        [NGObjectMappedProperty("dropshadow", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("dropshadow", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphStickyButton)]
         public bool DropShadow { get; set; }
 
-        [NGObjectMappedProperty("position", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("position", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string Position { get; set; }
 
-        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.Text, Domain = DomainParagraphStickyButton)]
+        [NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphStickyButton)]
         public string Link { get; set; }
 
         public override NGObjectMapped Clone()

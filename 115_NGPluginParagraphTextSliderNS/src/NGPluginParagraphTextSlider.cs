@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using ZalvaRo;
-using ZalvaRo.Database;
-using ZalvaRo.Exceptions;
-using ZalvaRo.Portal;
 using System.Windows;
 using System.Windows.Media;
 using NGPluginParagraphTextSliderNS;
@@ -70,62 +67,62 @@ namespace NGPluginParagraphTextSliderNS
         /// <summary>
         /// Items
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Array, Domain=DomainParagraphTextSlider, Localized=true, Multiplicity=NGObjectMappedPropertyAttribute.PropertyMultiplicity.Oneormore)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain=DomainParagraphTextSlider, Localized=true, Multiplicity=NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<string> Items { set; get; }
 
         /// <summary>
         /// Pictures
         /// </summary>
-        [NGObjectMappedProperty("pictures", NGProperty.PropertyTypes.Binarydata, Domain = DomainParagraphTextSlider, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Oneormore)]
+        [NGObjectMappedProperty("pictures", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTextSlider, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<string> Pictures { set; get; }
 
         /// <summary>
         /// the navigation style
         /// </summary>
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.Text, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextSlider)]
         public string NavStyle { set; get; }
 
         /// <summary>
         /// padding above and below text
         /// </summary>
-        [NGObjectMappedProperty("paddingtopbottom", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("paddingtopbottom", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTextSlider)]
         public int PaddingTopBottom { set; get; }
 
         /// <summary>
         /// padding right and left of text
         /// </summary>
-        [NGObjectMappedProperty("paddingleftright", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("paddingleftright", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTextSlider)]
         public int PaddingLeftRight { set; get; }
 
         /// <summary>
         /// decide if background fits text height or remains single line height
         /// </summary>
-        [NGObjectMappedProperty("dynamicheight", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("dynamicheight", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTextSlider)]
         public bool DynamicHeight { set; get; }
 
         /// <summary>
         /// size of the square picture
         /// </summary>
-        [NGObjectMappedProperty("picturesize", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("picturesize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTextSlider)]
         public int PictureSize { set; get; }
 
 
         /// <summary>
         /// render the picture as circle instead of square
         /// </summary>
-        [NGObjectMappedProperty("roundpicture", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("roundpicture", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTextSlider)]
         public bool RoundPicture { set; get; }
 
         /// <summary>
         /// time to automatically switch pages
         /// </summary>
-        [NGObjectMappedProperty("autochange", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("autochange", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTextSlider)]
         public int AutoChange { set; get; }
 
         /// <summary>
         /// conversion of background color to web color
         /// </summary>
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.Text, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextSlider)]
         public string ColorBackgroundVerbose
         {
             get
@@ -143,7 +140,7 @@ namespace NGPluginParagraphTextSliderNS
         /// <summary>
         /// conversion of foreground color to web color
         /// </summary>
-        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.Text, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextSlider)]
         public string ColorForegroundVerbose
         {
             get
@@ -161,7 +158,7 @@ namespace NGPluginParagraphTextSliderNS
         /// <summary>
         /// conversion of frame color to web color
         /// </summary>
-        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.Text, Domain = DomainParagraphTextSlider)]
+        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTextSlider)]
         public string ColorFrameVerbose
         {
             get

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
 using ZalvaRo.UI;
-using ZalvaRo.NgSql;
 using System.Windows.Controls;
 using System.Windows;
 

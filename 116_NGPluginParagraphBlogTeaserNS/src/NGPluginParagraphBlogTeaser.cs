@@ -1,7 +1,6 @@
 using System;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
-using ZalvaRo.NgSql;
+using static ZalvaRo.NGPicture;
 using System.Windows;
 
 namespace NGPluginParagraphBlogTeaserNS
@@ -35,7 +34,7 @@ namespace NGPluginParagraphBlogTeaserNS
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("searchmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("searchmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogTeaser)]
         public string SearchModeVerbose
         {
             get
@@ -55,42 +54,42 @@ namespace NGPluginParagraphBlogTeaserNS
         /// Only filled for Pages and Topics modes; the editor writes an empty string for the child
         /// modes.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("parentfolder", NGProperty.PropertyTypes.Guid, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("parentfolder", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphBlogTeaser)]
         public string ParentFolder
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("showpicture", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showpicture", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowPicture
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("showissuedate", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showissuedate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowIssueDate
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("showauthor", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showauthor", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowAuthor
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("showauthorpicture", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showauthorpicture", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowAuthorPicture
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("showintro", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showintro", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowIntro
         {
             get;
@@ -101,14 +100,14 @@ namespace NGPluginParagraphBlogTeaserNS
         /// Stored under "showreadmore" despite the property name, so renaming the property keeps
         /// saved data intact.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showreadmore", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showreadmore", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowReadmode
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("showcaptions", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool ShowCaptions
         {
             get;
@@ -118,7 +117,7 @@ namespace NGPluginParagraphBlogTeaserNS
         /// <summary>
         /// Holds a combo box index, so 0 means skip none and n means skip n entries, up to 50.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("skipitems", NGProperty.PropertyTypes.Int, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("skipitems", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphBlogTeaser)]
         public int SkipItems
         {
             get;
@@ -129,21 +128,21 @@ namespace NGPluginParagraphBlogTeaserNS
         /// Holds a combo box index where 0 means no limit ("All"), 1 means one entry and n means n
         /// entries, up to 50.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("maxitems", NGProperty.PropertyTypes.Int, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("maxitems", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphBlogTeaser)]
         public int MaxItems
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("twocols", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("twocols", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool TwoCols
         {
             get;
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("animate", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("animate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogTeaser)]
         public bool Animate
         {
             get;
@@ -156,7 +155,7 @@ namespace NGPluginParagraphBlogTeaserNS
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("cropratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogTeaser)]
         public string CropRatioVerbose
         {
             get
@@ -166,8 +165,8 @@ namespace NGPluginParagraphBlogTeaserNS
 
             set
             {
-                // Unknown stored text falls back to R8_5, matching the constructor default.
-                CropRatio = NG.StringToEnum<CropSetting.CropRatios>(value, CropSetting.CropRatios.R8_5);
+                // Unknown stored text falls back to Ratio3by2, matching the constructor default.
+                CropRatio = NG.StringToEnum<CropSetting.CropRatios>(value, CropSetting.CropRatios.Ratio3by2);
             }
         }
 
@@ -177,7 +176,7 @@ namespace NGPluginParagraphBlogTeaserNS
             set;
         }
 
-        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogTeaser)]
+        [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogTeaser)]
         public string SortModeVerbose
         {
             get
@@ -209,7 +208,7 @@ namespace NGPluginParagraphBlogTeaserNS
         {
             base.PluginName = "NGPluginParagraphBlogTeaser";
             SearchMode = BlogTeaserSearchModes.ChildPages;
-            CropRatio = CropSetting.CropRatios.R8_5;
+            CropRatio = CropSetting.CropRatios.Ratio3by2;
             SortMode = BlogTeaserSortModes.DateDescending;
             ParentFolder = "";
             ShowAuthor = true;

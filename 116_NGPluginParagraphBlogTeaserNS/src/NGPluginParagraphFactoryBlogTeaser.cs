@@ -1,8 +1,6 @@
 using System.Reflection;
 using System.IO;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
-using ZalvaRo.NgSql;
 
 namespace NGPluginParagraphBlogTeaserNS
 {

@@ -58,7 +58,7 @@ namespace NGPluginParagraphTableNS
                     FlexTableCell cell =  flexTable.Cell(j, i);
 
                     // Empty cells are skipped; a missing key reads back as an untouched cell.
-                    if (cell.CellType != FlexTableCell.CellTypes.Nothing)
+                    if (cell.CellType != CellTypes.Empty)
                     {
                         paragraphTable.Cells.Add(CreateCellDescriptor(i, j), cell.Value);
                     }

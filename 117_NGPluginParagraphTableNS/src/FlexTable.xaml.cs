@@ -615,7 +615,7 @@ namespace NGPluginParagraphTableNS
 
 		private void EditTableProperties()
 		{
-			WindowEditTableProperties.EditTableProperties(this, forceColumns: false, this);
+			WindowEditTableProperties.EditTableProperties(this, newTable: false, this);
 			UpdateWarning();
 		}
 

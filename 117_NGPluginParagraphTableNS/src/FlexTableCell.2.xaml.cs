@@ -47,9 +47,9 @@ namespace NGPluginParagraphTableNS
 		internal void UpdateTypography()
 		{
 			if(htmlViewerText != null)
-				htmlViewerText.TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.Header : ZalvaRo.UI.HTMLEditor.TypographyContexts.Table;
+				htmlViewerText.TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.TableHeader : ZalvaRo.UI.HTMLEditor.TypographyContexts.TableCell;
 			if(stackPanelList != null)
-				stackPanelList.TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.Header : ZalvaRo.UI.HTMLEditor.TypographyContexts.Table;
+				stackPanelList.TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.TableHeader : ZalvaRo.UI.HTMLEditor.TypographyContexts.TableCell;
 		}
 	}
 }

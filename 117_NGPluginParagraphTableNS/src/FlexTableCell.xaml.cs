@@ -46,7 +46,7 @@ namespace NGPluginParagraphTableNS
 		private bool valueBoolean;
 		private NGPictureCell valuePictureUID = new NGPictureCell
 		{
-			ClickBehaviour = ZalvaRo.NGPicture.PictureClickBehaviours.DirectLinkNewWindow,
+			ClickBehaviour = ZalvaRo.NGPicture.PictureClickBehaviours.Link,
 			Link = "",
 			LinkTitle = "",
 			PictureUID = ""
@@ -228,7 +228,7 @@ namespace NGPluginParagraphTableNS
 					htmlViewerText.ContextMenu = null;
 					htmlViewerText.Cursor = null;
 					htmlViewerText.IsHitTestVisible = false;
-					htmlViewerText.TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.Header : ZalvaRo.UI.HTMLEditor.TypographyContexts.Table;
+					htmlViewerText.TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.TableHeader : ZalvaRo.UI.HTMLEditor.TypographyContexts.TableCell;
 					// OwnerTable must be set before the first text, picture, icon or list view is
 					// built, since each reads OwnerTable.Session.
 					htmlViewerText.Session = OwnerTable.Session;
@@ -380,7 +380,7 @@ namespace NGPluginParagraphTableNS
 				{
 					stackPanelList = new StackPanelList
 					{
-						TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.Header : ZalvaRo.UI.HTMLEditor.TypographyContexts.Table,
+						TypographyContext = IsHeader ? ZalvaRo.UI.HTMLEditor.TypographyContexts.TableHeader : ZalvaRo.UI.HTMLEditor.TypographyContexts.TableCell,
 						Session = OwnerTable.Session,
 						HTML = valueList
 					};

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text;
-using ZalvaRo.UI.HTMLEditor;
+using static ZalvaRo.UI.HTMLEditor;
 using System.Xml.Linq;
 
 namespace NGPluginParagraphTableNS
@@ -36,7 +36,7 @@ namespace NGPluginParagraphTableNS
 
 		public static readonly DependencyProperty TypographyContextProperty =
 			DependencyProperty.Register("TypographyContext", typeof(TypographyContexts),
-				typeof(ListBoxEditableList), new UIPropertyMetadata(TypographyContexts.Body));
+				typeof(ListBoxEditableList), new UIPropertyMetadata(TypographyContexts.Default));
 
 		public TypographyContexts TypographyContext {
 			get { return (TypographyContexts)GetValue(TypographyContextProperty); }

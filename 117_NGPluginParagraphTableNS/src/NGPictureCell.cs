@@ -33,7 +33,7 @@ namespace NGPluginParagraphTableNS
 					PictureUID = dataParts[0];
 					Link = "";
 					LinkTitle = "";
-					ClickBehaviour = NGPicture.PictureClickBehaviours.None;
+					ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
 					ScaleMode = ScaleModes.Fill;
 
 					break;
@@ -45,7 +45,7 @@ namespace NGPluginParagraphTableNS
                     ScaleMode = ZalvaRo.NG.StringToEnum(dataParts[1], ScaleModes.Fill);
                     Link = "";
                     LinkTitle = "";
-                    ClickBehaviour = NGPicture.PictureClickBehaviours.None;
+                    ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
 
                     break;
 
@@ -53,7 +53,7 @@ namespace NGPluginParagraphTableNS
                 case 4:
 
 					PictureUID = dataParts[0];
-					ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(dataParts[1], NGPicture.PictureClickBehaviours.None);
+					ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(dataParts[1], NGPicture.PictureClickBehaviours.DoNothing);
 					// Link and title are escaped on write so their own pipes do not change the
 					// part count.
 					Link = NG.UnEscapePipe(dataParts[2]);
@@ -66,7 +66,7 @@ namespace NGPluginParagraphTableNS
                 case 5:
 
                     PictureUID = dataParts[0];
-                    ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(dataParts[1], NGPicture.PictureClickBehaviours.None);
+                    ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(dataParts[1], NGPicture.PictureClickBehaviours.DoNothing);
                     Link = NG.UnEscapePipe(dataParts[2]);
                     LinkTitle = NG.UnEscapePipe(dataParts[3]);
                     ScaleMode = NG.StringToEnum<ScaleModes>(dataParts[4], ScaleModes.Fill);
@@ -78,7 +78,7 @@ namespace NGPluginParagraphTableNS
 					PictureUID = "";
 					Link = "";
 					LinkTitle = "";
-					ClickBehaviour = NGPicture.PictureClickBehaviours.None;
+					ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
                     ScaleMode = NG.StringToEnum<ScaleModes>(dataParts[1], ScaleModes.Fill);
 
                     break;
@@ -99,7 +99,7 @@ namespace NGPluginParagraphTableNS
         {
 			// The short form is used when there is no click action, or a zoom with no link; link
 			// and title are not stored then.
-			if (ClickBehaviour == NGPicture.PictureClickBehaviours.None || (ClickBehaviour == NGPicture.PictureClickBehaviours.Zoom && Link == "")) 
+			if (ClickBehaviour == NGPicture.PictureClickBehaviours.DoNothing || (ClickBehaviour == NGPicture.PictureClickBehaviours.Enlarge && Link == "")) 
 			{
 				return PictureUID + "|" + ZalvaRo.NG.EnumToString(ScaleMode);
 			}

@@ -34,7 +34,7 @@ namespace NGPluginParagraphTableNS
 		/// <summary>
 		/// Persisted string form of AltMode; unknown values read back as None.
 		/// </summary>
-		[NGObjectMappedProperty("altmode", NGProperty.PropertyTypes.Enum, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("altmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTable)]
 		public string AltmodeVerbose {
 			get {
 				return NG.EnumToString(AltMode);
@@ -50,7 +50,7 @@ namespace NGPluginParagraphTableNS
 		/// Stored as a web colour. A value that cannot be parsed falls back to the same default as
 		/// the constructor.
 		/// </summary>
-		[NGObjectMappedProperty("bulletcolor", NGProperty.PropertyTypes.Enum, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("bulletcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTable)]
 		public string BulletColorVerbose
 		{
 			get
@@ -63,47 +63,47 @@ namespace NGPluginParagraphTableNS
 			}
 		}
 
-		[NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.Enum, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTable)]
 		public string BulletStyle { get; set; }
 
-		[NGObjectMappedProperty("sortstyle", NGProperty.PropertyTypes.Enum, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("sortstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTable)]
 		public string SortStyle { get; set; }
 
-		[NGObjectMappedProperty("columns", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTable)]
 		public int Columns { get; set; }
 
-		[NGObjectMappedProperty("rows", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("rows", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTable)]
 		public int Rows { get; set; }
         
 		/// <summary>
 		/// Keyed "column:row" and stored per language, e.g. "2:0" is the third column of the first
 		/// row. Empty cells have no entry.
 		/// </summary>
-		[NGObjectMappedProperty("cells", NGProperty.PropertyTypes.Image, Domain = DomainParagraphTable, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary)]
+		[NGObjectMappedProperty("cells", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTable, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary)]
 		public Dictionary<string, string> Cells { get; set; }
 
 		/// <summary>
 		/// One entry per column, holding a step from -3 to 3 relative to the default width.
 		/// </summary>
-		[NGObjectMappedProperty("columnwidth", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
+		[NGObjectMappedProperty("columnwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
 		public List<int> ColumnWidth { get; set; }
 
-		[NGObjectMappedProperty("columnsortable", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
+		[NGObjectMappedProperty("columnsortable", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
 		public List<bool> ColumnSortable { get; set; }
 
-        [NGObjectMappedProperty("columnfilterable", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
+        [NGObjectMappedProperty("columnfilterable", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<bool> ColumnFilterable { get; set; }
 
-        [NGObjectMappedProperty("columnsearchable", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
+        [NGObjectMappedProperty("columnsearchable", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTable, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<bool> ColumnSearchable { get; set; }
 
-        [NGObjectMappedProperty("columnheaders", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTable)]
+        [NGObjectMappedProperty("columnheaders", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTable)]
 		public bool ColumnHeaders { get; set; }
 
-		[NGObjectMappedProperty("rowheaders", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("rowheaders", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTable)]
 		public bool RowHeaders { get; set; }
 
-		[NGObjectMappedProperty("pivot", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTable)]
+		[NGObjectMappedProperty("pivot", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTable)]
 		public bool Pivot { get; set; }
 		#endregion
 

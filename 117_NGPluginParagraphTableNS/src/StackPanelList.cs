@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using ZalvaRo.UI;
 using System.Windows.Markup;
 using ZalvaRo;
-using ZalvaRo.UI.HTMLEditor;
+using static ZalvaRo.UI.HTMLEditor;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
@@ -18,7 +18,7 @@ namespace NGPluginParagraphTableNS
 	/// </summary>
 	public class StackPanelList : StackPanel
 	{
-		private TypographyContexts typographyContext = TypographyContexts.Body;
+		private TypographyContexts typographyContext = TypographyContexts.Default;
 		public NGSession Session { get; set; }
 
 		public TypographyContexts TypographyContext {

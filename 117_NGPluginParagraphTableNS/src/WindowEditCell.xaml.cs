@@ -73,7 +73,7 @@ namespace NGPluginParagraphTableNS
         }
         public static bool EditCell(FlexTableCell cell, System.Windows.Controls.Control owner)
         {
-            return EditCell(cell, owner.GetParentWindow());
+            return EditCell(cell, NGUI.GetParentWindow(owner));
         }
 
         private bool Accept()
@@ -93,13 +93,13 @@ namespace NGPluginParagraphTableNS
         private void WriteToControls()
         {
             // Help the templates figure out their context
-            htmlEditorText.TypographyContext = Cell.IsHeader ? HTMLEditor.TypographyContexts.TableCellHeader : HTMLEditor.TypographyContexts.TableCellRow;
+            htmlEditorText.TypographyContext = Cell.IsHeader ? HTMLEditor.TypographyContexts.TableHeader : HTMLEditor.TypographyContexts.TableCell;
 
             // Session and typography context are set before any value is written, so the editors
             // interpret the HTML in the right context.
             htmlEditorText.Session = Cell.OwnerTable.Session;
             listBoxList.Session = Cell.OwnerTable.Session;
-            listBoxList.TypographyContext = Cell.IsHeader ? HTMLEditor.TypographyContexts.TableCellHeader : HTMLEditor.TypographyContexts.TableCellRow;
+            listBoxList.TypographyContext = Cell.IsHeader ? HTMLEditor.TypographyContexts.TableHeader : HTMLEditor.TypographyContexts.TableCell;
 
             switch (Cell.CellType)
             {
@@ -451,7 +451,7 @@ namespace NGPluginParagraphTableNS
                 return false;
             }
             // Here focus stays where it was, because the link selector has no text to select.
-            if (linkSelectorButton.SelectedLink.LinkType == NGLink.LinkTypes.None)
+            if (linkSelectorButton.SelectedLink.LinkType == NGLink.LinkTypes.Undefined)
             {
                 MessageBox.Show((string)this.Resources["invalidLink"], Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return false;

@@ -76,7 +76,7 @@ namespace NGPluginParagraphSlideShowNS
         /// Stored as a string rather than a number so saved pages survive reordering the enum;
         /// unknown or empty text falls back to Bullet.
         /// </summary>
-        [NGObjectMappedProperty("navigationstyle", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("navigationstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string NavigationStyleVerbose
         {
             get { return NG.EnumToString(NavigationStyle); }
@@ -86,40 +86,40 @@ namespace NGPluginParagraphSlideShowNS
         }
                        
         // Items and related
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
-            // Unreadable stored text falls back to XML, meaning the picture list is taken from
+            // Unreadable stored text falls back to Manual, meaning the picture list is taken from
             // Items rather than from a parent.
-            set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.XML); }
+            set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual); }
         }
 
 
         public NGBouquet.ItemSources ItemsSource;
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
-            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.ArrangementPosition); }
+            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural); }
         }
 
         
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSlideShow)]
         public string ItemsParentUID { get; set; }
 
         /// <summary>
         /// Serialized picture list as XML; used together with ItemsSource, SortMode and
         /// ItemsParentUID, which must always be set as a group.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XML, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSlideShow)]
         public string Items { get; set; }
 
         // Layout
-        [NGObjectMappedProperty("navigationalignment", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("navigationalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string NavigationAlignmentVerbose
         {
             get { return NG.EnumToString(NavigationAlignment); }
@@ -129,7 +129,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public NavigationAlignments NavigationAlignment;
 
-        [NGObjectMappedProperty("changeeffect", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("changeeffect", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ChangeEffectVerbose
         {
             get { return NG.EnumToString(ChangeEffect); }
@@ -138,35 +138,35 @@ namespace NGPluginParagraphSlideShowNS
 
         public ChangeEffects ChangeEffect;
 
-        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.BOOL, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSlideShow)]
         public bool ShowCaptions { get; set; }
 
         /// <summary>
         /// Delay between automatic slide changes; the constructor default is 4.
         /// </summary>
-        [NGObjectMappedProperty("autochangedelay", NGProperty.PropertyTypes.INT, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("autochangedelay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSlideShow)]
         public int AutoChangeDelay { get; set; }
 
         // Advanced Layout
-        [NGObjectMappedProperty("cropratiomain", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("cropratiomain", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string CropRatioMainVerbose
         {
             get { return NG.EnumToString(CropRatioMain); }
-            set { CropRatioMain = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios._16_9_Landscape); }
+            set { CropRatioMain = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio16by9); }
         }
 
         public NGPicture.CropSetting.CropRatios CropRatioMain;
 
-        [NGObjectMappedProperty("cropratiothumbnails", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("cropratiothumbnails", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string CropRatioThumbnailsVerbose
         {
             get { return NG.EnumToString(CropRatioThumbnails); }
-            set { CropRatioThumbnails = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios._16_9_Portrait); }
+            set { CropRatioThumbnails = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio1by2); }
         }
 
         public NGPicture.CropSetting.CropRatios CropRatioThumbnails;
 
-        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorFrameVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorFrame); }
@@ -177,7 +177,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorFrame;
 
-        [NGObjectMappedProperty("colorframehover", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorframehover", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorFrameHoverVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorFrameHover); }
@@ -186,7 +186,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorFrameHover;
 
-        [NGObjectMappedProperty("colorframeselected", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorframeselected", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorFrameSelectedVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorFrameSelected); }
@@ -195,7 +195,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorFrameSelected;
 
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorBackground); }
@@ -204,7 +204,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorBackground;
 
-        [NGObjectMappedProperty("colorbackgroundhover", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorbackgroundhover", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorBackgroundHoverVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorBackgroundHover); }
@@ -213,7 +213,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorBackgroundHover;
 
-        [NGObjectMappedProperty("colorbackgroundselected", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorbackgroundselected", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorBackgroundSelectedVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorBackgroundSelected); }
@@ -222,7 +222,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorBackgroundSelected;
 
-        [NGObjectMappedProperty("colortext", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colortext", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorTextNavigationVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorText); }
@@ -231,7 +231,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorText;
 
-        [NGObjectMappedProperty("colortexthover", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colortexthover", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorTextHoverNavigationVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorTextHover); }
@@ -240,7 +240,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorTextHover;
 
-        [NGObjectMappedProperty("colortextselected", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colortextselected", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorTextSelectedNavigationVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorTextSelected); }
@@ -249,7 +249,7 @@ namespace NGPluginParagraphSlideShowNS
 
         public Color ColorTextSelected;
 
-        [NGObjectMappedProperty("colorschemecaption", NGProperty.PropertyTypes.STRING, Domain = DomainParagraphSlideShow)]
+        [NGObjectMappedProperty("colorschemecaption", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlideShow)]
         public string ColorSchemeCaptionVerbose
         {
             get { return NG.EnumToString(ColorSchemeCaption); }
@@ -270,8 +270,8 @@ namespace NGPluginParagraphSlideShowNS
             // Layout            
             NavigationStyle = NavigationStyles.Bullet;
 
-            ItemsSource = NGBouquet.ItemSources.XML;
-            SortMode = NGBouquet.SortModes.ArrangementPosition;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
 
@@ -280,8 +280,8 @@ namespace NGPluginParagraphSlideShowNS
             ShowCaptions = false;
             AutoChangeDelay = 4;
 
-            CropRatioMain = NGPicture.CropSetting.CropRatios._16_9_Landscape;
-            CropRatioThumbnails = NGPicture.CropSetting.CropRatios._16_9_Portrait;
+            CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio16by9;
+            CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio1by2;
 
             ColorFrame = Color.FromRgb(215, 215, 215);
             ColorFrameHover = Color.FromRgb(215, 215, 215);

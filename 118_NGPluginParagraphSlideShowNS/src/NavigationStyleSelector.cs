@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
-using NGPluginParagraphSlideShow;
+using static NGPluginParagraphSlideShowNS.NGPluginParagraphSlideShow;
 
 namespace NGPluginParagraphSlideShowNS
 {

@@ -6,7 +6,7 @@ using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using ZalvaRo;
-using NGPluginParagraphSlideShow;
+using static NGPluginParagraphSlideShowNS.NGPluginParagraphSlideShow;
 using ZalvaRo.UI;
 
 namespace NGPluginParagraphSlideShowNS

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace NGPluginParagraphEchoSliderNS
+{
+    /// <summary>
+    /// The paragraph's preview in the page editor, returned by CreatePreview.
+    /// </summary>
+    public partial class Preview : UserControl
+    {
+        public Preview()
+        {
+            InitializeComponent();
+        }
+    }
+}

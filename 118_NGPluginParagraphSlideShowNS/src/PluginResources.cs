@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace NGPluginParagraphSlideShowNS
+{
+    public partial class PluginResources : ResourceDictionary
+    {
+        /// <summary>
+        /// Loads the strings declared in PluginResources.xaml.
+        /// </summary>
+        public PluginResources()
+        {
+            InitializeComponent();
+        }
+    }
+}
