@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
-using ZalvaRo.IO;
 
 namespace NGPluginParagraphEndlessSliderNS
 {

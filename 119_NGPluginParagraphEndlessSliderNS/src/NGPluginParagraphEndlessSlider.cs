@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using ZalvaRo;
-using ZalvaRo.IO;
 
 namespace NGPluginParagraphEndlessSliderNS
 {
@@ -30,8 +29,8 @@ namespace NGPluginParagraphEndlessSliderNS
     {
       this.PluginName = "NGPluginParagraphEndlessSlider";
 
-      this.ItemsSource = NGBouquet.ItemSources.Ask;
-      this.SortMode = NGBouquet.SortModes.None;
+      this.ItemsSource = NGBouquet.ItemSources.Manual;
+      this.SortMode = NGBouquet.SortModes.Natural;
       this.ItemsParentUID = "";
       this.Items = "";
       // Seconds between automatic changes; 0 means no automatic change, and the settings dialog
@@ -54,9 +53,9 @@ namespace NGPluginParagraphEndlessSliderNS
     }
 
     /// <summary>
-    /// Stored as text so that an unknown or missing value falls back to Ask when loaded.
+    /// Stored as text so that an unknown or missing value falls back to Manual when loaded.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEndlessSlider)]
     public string ItemsSourceVerbose
     {
       get
@@ -65,14 +64,14 @@ namespace NGPluginParagraphEndlessSliderNS
       }
       set
       {
-        this.ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Ask);
+        this.ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual);
       }
     }
 
     /// <summary>
-    /// An unknown or missing stored value falls back to None.
+    /// An unknown or missing stored value falls back to Natural.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEndlessSlider)]
     public string SortModeVerbose
     {
       get
@@ -81,7 +80,7 @@ namespace NGPluginParagraphEndlessSliderNS
       }
       set
       {
-        this.SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.None);
+        this.SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural);
       }
     }
 
@@ -89,46 +88,46 @@ namespace NGPluginParagraphEndlessSliderNS
     /// Together with Items, the ItemsSource and the SortMode this forms the bouquet, and the four
     /// are always copied together to and from NGBouquet.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.Element, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphEndlessSlider)]
     public string ItemsParentUID { get; set; }
 
     /// <summary>
     /// Holds the bouquet's item list as XML text, not a list of objects.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.Value, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphEndlessSlider)]
     public string Items { get; set; }
 
-    [NGObjectMappedPropertyAttribute("autochange", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("autochange", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphEndlessSlider)]
     public int Autochange { get; set; }
 
-    [NGObjectMappedPropertyAttribute("sliderheight", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("sliderheight", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphEndlessSlider)]
     public int SliderHeight { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionsupper", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionsupper", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEndlessSlider)]
     public bool CaptionsUpper { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionsbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionsbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEndlessSlider)]
     public bool CaptionsBold { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionsitalic", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionsitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEndlessSlider)]
     public bool CaptionsItalic { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionswide", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionswide", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEndlessSlider)]
     public bool CaptionsWide { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionsshadow", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionsshadow", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEndlessSlider)]
     public bool CaptionsShadow { get; set; }
 
     /// <summary>
     /// Not set in the constructor, so a new paragraph starts with Panorama off.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphEndlessSlider)]
     public bool Panorama { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionssize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionssize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphEndlessSlider)]
     public int CaptionsSize { get; set; }
 
-    [NGObjectMappedPropertyAttribute("captionscolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("captionscolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEndlessSlider)]
     public string CaptionsColorVerbose
     {
       get
@@ -145,7 +144,7 @@ namespace NGPluginParagraphEndlessSliderNS
 
     public Color CaptionsColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("bulletcolora", NGProperty.PropertyTypes.String, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("bulletcolora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEndlessSlider)]
     public string BulletColorAVerbose
     {
       get
@@ -161,7 +160,7 @@ namespace NGPluginParagraphEndlessSliderNS
     }
     public Color BulletColorA { get; set; }
 
-    [NGObjectMappedPropertyAttribute("bulletcolorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("bulletcolorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEndlessSlider)]
     public string BulletColorBVerbose
     {
       get
@@ -177,7 +176,7 @@ namespace NGPluginParagraphEndlessSliderNS
     }
     public Color BulletColorB { get; set; }
 
-    [NGObjectMappedPropertyAttribute("bulletstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphEndlessSlider)]
+    [NGObjectMappedPropertyAttribute("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphEndlessSlider)]
     public string BulletStyle { get; set; }
 
     // Clone the object:

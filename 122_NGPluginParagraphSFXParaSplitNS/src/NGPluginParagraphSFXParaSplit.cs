@@ -48,13 +48,13 @@ namespace NGPluginParagraphSFXParaSplitNS
 		/// </summary>
 		public const string DomainParagraphSFXParaSplit = "paragraphsfxparasplit";
 
-		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.Picturelink, Domain = DomainParagraphSFXParaSplit, Localized = false)]
+		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSFXParaSplit, Localized = false)]
 		public string PictureUID { get; set; }
 
-		[NGObjectMappedProperty("text", NGProperty.PropertyTypes.Text, Domain = DomainParagraphSFXParaSplit, Localized = true)]
+		[NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXParaSplit, Localized = true)]
 		public string Text { get; set; }
 
-		[NGObjectMappedProperty("linktext", NGProperty.PropertyTypes.Text, Domain = DomainParagraphSFXParaSplit, Localized = true)]
+		[NGObjectMappedProperty("linktext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXParaSplit, Localized = true)]
 		public string LinkText { get; set; }
 
 		/// <summary>
@@ -62,7 +62,7 @@ namespace NGPluginParagraphSFXParaSplitNS
 		/// </summary>
 		public PicturePositions PicturePosition { get; set; }
 
-		[NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.EnumPlain, Domain = DomainParagraphSFXParaSplit, Localized = false)]
+		[NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXParaSplit, Localized = false)]
 		public string PicturePositionVerbose
 		{
 			get { return NG.EnumToString(PicturePosition); }
@@ -77,14 +77,14 @@ namespace NGPluginParagraphSFXParaSplitNS
 		/// The link is stored as its string form and parsed back into the existing SelectedLink
 		/// instance.
 		/// </summary>
-		[NGObjectMappedProperty("link", NGProperty.PropertyTypes.EnumPlain, Domain = DomainParagraphSFXParaSplit, Localized = false)]
+		[NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXParaSplit, Localized = false)]
 		public string SelectedLinkVerbose
 		{
 			get { return SelectedLink.ToString(); }
 			set { SelectedLink.Parse(value); }
 		}
 
-		[NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.EnumPlain, Domain = DomainParagraphSFXParaSplit)]
+		[NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXParaSplit)]
 		public string ColorForegroundVerbose
 		{
 			get { return NGColor.ConvertRGBToWebColor(ColorForeground); }
@@ -92,7 +92,7 @@ namespace NGPluginParagraphSFXParaSplitNS
 			set { ColorForeground = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(30, 30, 30)); }
 		}
 
-		[NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.EnumPlain, Domain = DomainParagraphSFXParaSplit)]
+		[NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXParaSplit)]
 		public string ColorBackgroundVerbose
 		{
 			get { return NGColor.ConvertRGBToWebColor(ColorBackground); }
@@ -156,7 +156,7 @@ namespace NGPluginParagraphSFXParaSplitNS
 			NGBouquet newBouquet = new NGBouquet();
 			// Exposes the picture as a single-item bouquet so other editors can reuse it.
 			newBouquet.Items.Add(new NGBouquetItem(PictureUID, "", "NGPicture"));
-			newBouquet.ItemSource = NGBouquet.ItemSources.None;
+			newBouquet.ItemSource = NGBouquet.ItemSources.Manual;
 			ngData.SetData("NGPictureBouquet", newBouquet);
 
 			// NGPicture provided for the text editor:

@@ -16,9 +16,9 @@ namespace NGPluginParagraphUltraSliderNS
         public const string DomainParagraphUltraSlider = "paragraphultraslider";
 
         /// <summary>
-        /// Persisted as text; an unknown stored string falls back to flags.
+        /// Persisted as text; an unknown stored string falls back to Manual.
         /// </summary>
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = "paragraphultraslider")]
         public string ItemsSourceVerbose
         {
             get
@@ -27,15 +27,15 @@ namespace NGPluginParagraphUltraSliderNS
             }
             set
             {
-                this.ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.flags);
+                this.ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual);
             }
         }
 
         /// <summary>
-        /// Persisted as text; an unknown stored string falls back to random, whereas a new
-        /// paragraph starts with name.
+        /// Persisted as text; an unknown stored string falls back to Shuffle, whereas a new
+        /// paragraph starts with NameAsc.
         /// </summary>
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = "paragraphultraslider")]
         public string SortModeVerbose
         {
             get
@@ -44,60 +44,60 @@ namespace NGPluginParagraphUltraSliderNS
             }
             set
             {
-                this.SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.random);
+                this.SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Shuffle);
             }
         }
 
         public NGBouquet.ItemSources ItemsSource;
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.String, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeString, Domain = "paragraphultraslider")]
         public string ItemsParentUID { get; set; }
 
         /// <summary>
         /// XML text of the picture set as produced by NGBouquet; empty until pictures are assigned.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XMLDocument, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = "paragraphultraslider")]
         public string Items { get; set; }
 
 
-        [NGObjectMappedProperty("darkmode", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("darkmode", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool Darkmode { get; set; }
 
-        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool ShowCaptions { get; set; }
 
-        [NGObjectMappedProperty("sticky", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("sticky", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool Sticky { get; set; }
 
-        [NGObjectMappedProperty("captionbold", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("captionbold", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool CaptionBold { get; set; }
 
-        [NGObjectMappedProperty("captionitalic", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("captionitalic", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool CaptionItalic { get; set; }
 
-        [NGObjectMappedProperty("captionupper", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("captionupper", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool CaptionUpper { get; set; }
 
-        [NGObjectMappedProperty("captionspaced", NGProperty.PropertyTypes.Bool, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("captionspaced", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphultraslider")]
         public bool CaptionSpaced { get; set; }
 
         /// <summary>
         /// Edited through a slider that snaps to whole values from 1 to 20.
         /// </summary>
-        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Int, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphultraslider")]
         public int Delay { get; set; }
 
         /// <summary>
         /// Edited through a slider from 100 to 150 in steps of 5.
         /// </summary>
-        [NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.Int, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("zoom", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphultraslider")]
         public int Zoom { get; set; }
 
         /// <summary>
         /// Holds one of the keys offered in the settings dialog's icon list, e.g. "arrow".
         /// </summary>
-        [NGObjectMappedProperty("linkicon", NGProperty.PropertyTypes.StringEnum, Domain = "paragraphultraslider")]
+        [NGObjectMappedProperty("linkicon", NGProperty.PropertyTypes.TypeString, Domain = "paragraphultraslider")]
         public string LinkIcon { get; set; }
 
 
@@ -154,14 +154,14 @@ namespace NGPluginParagraphUltraSliderNS
         }
 
         /// <summary>
-        /// Defaults for a new paragraph: both sources, sorted by name, dark scheme, captions on,
+        /// Defaults for a new paragraph: manual pictures, sorted by name, dark scheme, captions on,
         /// sticky, 5 delay, 110 zoom, arrow icon.
         /// </summary>
         public NGPluginParagraphUltraSlider()
         {
             this.PluginName = "NGPluginParagraphUltraSlider";
-            this.ItemsSource = NGBouquet.ItemSources.both;
-            this.SortMode = NGBouquet.SortModes.name;
+            this.ItemsSource = NGBouquet.ItemSources.Manual;
+            this.SortMode = NGBouquet.SortModes.NameAsc;
             this.ItemsParentUID = string.Empty;
             this.Items = string.Empty;
             this.Darkmode = true;

@@ -97,7 +97,7 @@ namespace NGPluginParagraphHTMLNS
 				{
 					// A failed read shows only a message, and the HTML text box keeps its previous
 					// content.
-					MessageBox.Show(string.Format((string)this.FindResource("errorOpenHTML"), Path.GetFileNameWithoutExtension(dialog.FileName)), (string)this.FindResource("openLanguageResources"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+					MessageBox.Show(string.Format((string)this.FindResource("errorOpenHTML"), Path.GetFileNameWithoutExtension(dialog.FileName)), (string)this.FindResource("openHTML"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				}
 
 			}

@@ -23,19 +23,19 @@ namespace NGPluginParagraphHTMLNS
 			this.CookieId = "";
 			this.ShowCookieMessage = true;
 		}
-		[NGObjectMappedProperty("html", NGProperty.PropertyTypes.TYPE_STRING_ML, Domain = "paragraphhtml", Localized = true)]
+		[NGObjectMappedProperty("html", NGProperty.PropertyTypes.TypeText, Domain = "paragraphhtml", Localized = true)]
 		public string HTML { get; set; }
 
-		[NGObjectMappedProperty("headcode", NGProperty.PropertyTypes.TYPE_STRING_ML, Domain = "paragraphhtml", Localized = true)]
+		[NGObjectMappedProperty("headcode", NGProperty.PropertyTypes.TypeText, Domain = "paragraphhtml", Localized = true)]
 		public string HeadCode { get; set; }
 
-		[NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TYPE_STRING, Domain = "paragraphhtml")]
+		[NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeString, Domain = "paragraphhtml")]
 		public string Panorama { get; set; }
 
-		[NGObjectMappedProperty("cookieid", NGProperty.PropertyTypes.TYPE_STRING, Domain = "paragraphhtml")]
+		[NGObjectMappedProperty("cookieid", NGProperty.PropertyTypes.TypeString, Domain = "paragraphhtml")]
 		public string CookieId { get; set; }
 
-		[NGObjectMappedProperty("showcookiemessage", NGProperty.PropertyTypes.TYPE_BOOL, Domain = "paragraphhtml")]
+		[NGObjectMappedProperty("showcookiemessage", NGProperty.PropertyTypes.TypeBool, Domain = "paragraphhtml")]
 		public bool ShowCookieMessage { get; set; }
 
 		/// <summary>

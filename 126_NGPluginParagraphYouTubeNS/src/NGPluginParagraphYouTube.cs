@@ -26,40 +26,40 @@ namespace NGPluginParagraphYouTubeNS
 
         public const string DomainParagraphYouTube = "paragraphyoutube";
 
-        [NGObjectMappedProperty("url", NGProperty.PropertyTypes.Text, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("url", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphYouTube)]
         public string URL { get; set; }
 
-        [NGObjectMappedProperty("id", NGProperty.PropertyTypes.Text, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("id", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphYouTube)]
         public string ID { get; set; }
 
-        [NGObjectMappedProperty("width", NGProperty.PropertyTypes.Int, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("width", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphYouTube)]
         public int Width { get; set; }
 
-        [NGObjectMappedProperty("height", NGProperty.PropertyTypes.Int, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("height", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphYouTube)]
         public int Height { get; set; }
 
-        [NGObjectMappedProperty("popup", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("popup", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool Popup { get; set; }
         
-        [NGObjectMappedProperty("autoplay", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("autoplay", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool AutoPlay { get; set; }
         
-        [NGObjectMappedProperty("controls", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("controls", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool Controls { get; set; }
 
-        [NGObjectMappedProperty("loop", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("loop", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool Loop { get; set; }
 
-        [NGObjectMappedProperty("modestbranding", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("modestbranding", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool ModestBranding { get; set; }
 
-        [NGObjectMappedProperty("requestallwaysfullwidth", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("requestallwaysfullwidth", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool RequestAllwaysFullWidth { get; set; }
 
-        [NGObjectMappedProperty("nocookie", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("nocookie", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphYouTube)]
         public bool NoCookie { get; set; }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.PictureGet, Domain = DomainParagraphYouTube)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphYouTube)]
         public string PictureUID { get; set; }
 
         public override void ApplyDraggedData(IDataObject draggedObject)

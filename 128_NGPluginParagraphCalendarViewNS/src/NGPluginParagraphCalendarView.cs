@@ -43,7 +43,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the CalendarUID.
         /// </summary>
-        [NGObjectMappedProperty("calendaruid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("calendaruid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphCalendarView)]
         public string CalendarUID
         {
             get;
@@ -53,7 +53,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the year.
         /// </summary>
-        [NGObjectMappedProperty("year", NGProperty.PropertyTypes.p_int, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("year", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendarView)]
         public int Year
         {
             get;
@@ -63,7 +63,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the month.
         /// </summary>
-        [NGObjectMappedProperty("month", NGProperty.PropertyTypes.p_int, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("month", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendarView)]
         public int Month
         {
             get;
@@ -73,7 +73,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the days.
         /// </summary>
-        [NGObjectMappedProperty("days", NGProperty.PropertyTypes.p_int, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("days", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendarView)]
         public int Days
         {
             get;
@@ -83,7 +83,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the columns.
         /// </summary>
-        [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.p_int, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendarView)]
         public int Columns
         {
             get;
@@ -93,7 +93,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the rows.
         /// </summary>
-        [NGObjectMappedProperty("rows", NGProperty.PropertyTypes.p_int, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("rows", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCalendarView)]
         public int Rows
         {
             get;
@@ -103,7 +103,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the bigpictures.
         /// </summary>
-        [NGObjectMappedProperty("bigpictures", NGProperty.PropertyTypes.p_BOOL, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("bigpictures", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCalendarView)]
         public bool BigPictures
         {
             get;
@@ -113,7 +113,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the compact.
         /// </summary>
-        [NGObjectMappedProperty("compact", NGProperty.PropertyTypes.p_BOOL, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("compact", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCalendarView)]
         public bool Compact
         {
             get;
@@ -123,7 +123,7 @@ namespace NGPluginParagraphCalendarViewNS
         /// <summary>
         /// Get or set the categories.
         /// </summary>
-        [NGObjectMappedProperty("categories", NGProperty.PropertyTypes.p_string, Domain = DomainParagraphCalendarView)]
+        [NGObjectMappedProperty("categories", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCalendarView)]
         public string Categories
         {
             get;

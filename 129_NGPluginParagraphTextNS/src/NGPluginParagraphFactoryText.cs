@@ -1,5 +1,3 @@
-using NGLocalisationManager;
-using Siquando_Core;
 using ZalvaRo;
 using System.IO;
 using System.Reflection;

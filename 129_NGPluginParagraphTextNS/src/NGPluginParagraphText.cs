@@ -1,4 +1,3 @@
-using Siquando_Core;
 using ZalvaRo;
 using System;
 using System.Windows;
@@ -94,7 +93,7 @@ namespace NGPluginParagraphTextNS
             // The link object must exist before SidebarPictureSelectedLinkVerbose is set, because
             // its setter parses into this instance.
             SidebarPictureSelectedLink = new NGLink();
-            SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.OpenLightbox;
+            SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.Enlarge;
             SidebarPictureUseLocalCaption = false;
             SidebarPictureLocalCaption = "";
             SidebarPictureLocalSummary = "";
@@ -103,13 +102,13 @@ namespace NGPluginParagraphTextNS
             SidebarWidth = SidebarWidths.Medium;
             SidebarFlow = false;
             SidebarPictureNoText = false;
-            SidebarPictureCrop = NGPicture.CropSetting.CropRatios.NoRatio;
+            SidebarPictureCrop = NGPicture.CropSetting.CropRatios.RatioUnknown;
 
             // The border settings are created before any mapped setter runs, since all the sidebar
             // border properties forward to this object.
             settingsSidebarBorder = new NGSettingsBorder();
             // A new paragraph starts with the sidebar border switched off.
-            settingsSidebarBorder.BorderStyle = NGSettingsBorder.BorderStyles.Off;
+            settingsSidebarBorder.BorderStyle = NGSettingsBorder.BorderStyles.None;
         }
 
         /// <summary>
@@ -120,7 +119,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Shows the text provided by the plugin.
         /// </summary>
-        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.String, Domain = DomainParagraphText, Localized = true)]
+        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphText, Localized = true)]
         public string Text
         {
             get;
@@ -139,7 +138,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar mode string.
         /// </summary>
-        [NGObjectMappedProperty("sidebarmode", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarmode", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = false)]
         public string SidebarModeVerbode
         {
             get
@@ -168,7 +167,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selected picture cropping ratio.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpicturecrop", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarpicturecrop", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = false)]
         public string SidebarPictureCropVerbose
         {
             get
@@ -177,8 +176,8 @@ namespace NGPluginParagraphTextNS
             }
             set
             {
-                // Unreadable values fall back to NoRatio, the same value the constructor sets.
-                SidebarPictureCrop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.NoRatio);
+                // Unreadable values fall back to RatioUnknown, the same value the constructor sets.
+                SidebarPictureCrop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.RatioUnknown);
             }
         }
 
@@ -194,7 +193,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selected placement.
         /// </summary>
-        [NGObjectMappedProperty("sidebarplacement", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarplacement", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = false)]
         public string SidebarPlacementVerbose
         {
             get
@@ -220,7 +219,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selected width.
         /// </summary>
-        [NGObjectMappedProperty("sidebarwidth", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarwidth", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = false)]
         public string SidebarWidthVerbose
         {
             get
@@ -237,7 +236,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar flow setting.
         /// </summary>
-        [NGObjectMappedProperty("sidebarflow", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarflow", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphText, Localized = false)]
         public bool SidebarFlow
         {
             get;
@@ -247,7 +246,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar text.
         /// </summary>
-        [NGObjectMappedProperty("sidebartext", NGProperty.PropertyTypes.String, Domain = DomainParagraphText, Localized = true)]
+        [NGObjectMappedProperty("sidebartext", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphText, Localized = true)]
         public string SidebarText
         {
             get;
@@ -257,7 +256,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Picture to show in the sidebar.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpictureuid", NGProperty.PropertyTypes.Picture, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarpictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphText, Localized = false)]
         public string SidebarPictureUID
         {
             get;
@@ -276,7 +275,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selected picture click behaviour.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpictureclick", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarpictureclick", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = false)]
         public string SidebarPictureClickBehaviourVerbose
         {
             get
@@ -285,8 +284,8 @@ namespace NGPluginParagraphTextNS
             }
             set
             {
-                // Unreadable values fall back to OpenLightbox, matching the constructor default.
-                SidebarPictureClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.OpenLightbox);
+                // Unreadable values fall back to Enlarge, matching the constructor default.
+                SidebarPictureClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.Enlarge);
             }
         }
 
@@ -302,7 +301,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selected picture target.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpicturelink", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarpicturelink", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = false)]
         public string SidebarPictureSelectedLinkVerbose
         {
             get
@@ -320,7 +319,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selects of a local caption should be used.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpictureuselocalcaption", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarpictureuselocalcaption", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphText, Localized = false)]
         public bool SidebarPictureUseLocalCaption
         {
             get;
@@ -330,7 +329,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// The picture caption to use, if local caption should be used.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpicturelocalcaption", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText, Localized = true)]
+        [NGObjectMappedProperty("sidebarpicturelocalcaption", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText, Localized = true)]
         public string SidebarPictureLocalCaption
         {
             get;
@@ -340,7 +339,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// The picture local summary/text to use.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpicturelocalsummary", NGProperty.PropertyTypes.String, Domain = DomainParagraphText, Localized = true)]
+        [NGObjectMappedProperty("sidebarpicturelocalsummary", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphText, Localized = true)]
         public string SidebarPictureLocalSummary
         {
             get;
@@ -350,7 +349,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Selects if the sidebar picture is shown without text.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpicturenotext", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphText, Localized = false)]
+        [NGObjectMappedProperty("sidebarpicturenotext", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphText, Localized = false)]
         public bool SidebarPictureNoText
         {
             get;
@@ -360,7 +359,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border style.
         /// </summary>
-        [NGObjectMappedProperty("sidebarborderstyle", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarborderstyle", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarBorderStyleVerbose
         {
             get
@@ -369,16 +368,16 @@ namespace NGPluginParagraphTextNS
             }
             set
             {
-                // The fallback here is Default, whereas a new instance starts with Off, so an
+                // The fallback here is GlobalStandard, whereas a new instance starts with None, so an
                 // unreadable stored style does not give the same result as a new paragraph.
-                settingsSidebarBorder.BorderStyle = ZalvaRo.NG.StringToEnum<NGSettingsBorder.BorderStyles>(value, NGSettingsBorder.BorderStyles.Default);
+                settingsSidebarBorder.BorderStyle = ZalvaRo.NG.StringToEnum<NGSettingsBorder.BorderStyles>(value, NGSettingsBorder.BorderStyles.GlobalStandard);
             }
         }
 
         /// <summary>
         /// Sidebar FX style.
         /// </summary>
-        [NGObjectMappedProperty("sidebarfxstyle", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarfxstyle", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarFXStyle
         {
             get
@@ -397,7 +396,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Border background setting.
         /// </summary>
-        [NGObjectMappedProperty("sidebarbackground", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarbackground", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarBackgroundVerbose
         {
             get
@@ -413,7 +412,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border width setting.
         /// </summary>
-        [NGObjectMappedProperty("sidebarborderwidth", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarborderwidth", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarBorderWidthVerbose
         {
             get
@@ -429,7 +428,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border color.
         /// </summary>
-        [NGObjectMappedProperty("sidebarbordercolor", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarbordercolor", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarBorderColorVerbose
         {
             get
@@ -445,7 +444,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border margin.
         /// </summary>
-        [NGObjectMappedProperty("sidebarmargin", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarmargin", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarMarginVerbose
         {
             get
@@ -461,7 +460,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border padding.
         /// </summary>
-        [NGObjectMappedProperty("sidebarpadding", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarpadding", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarPaddingVerbose
         {
             get
@@ -477,7 +476,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border shadow.
         /// </summary>
-        [NGObjectMappedProperty("sidebarshadow", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarshadow", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarShadow
         {
             get
@@ -493,7 +492,7 @@ namespace NGPluginParagraphTextNS
         /// <summary>
         /// Sidebar border rounded corners.
         /// </summary>
-        [NGObjectMappedProperty("sidebarroundedcorners", NGProperty.PropertyTypes.Text, Domain = DomainParagraphText)]
+        [NGObjectMappedProperty("sidebarroundedcorners", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphText)]
         public string SidebarRoundedCorners
         {
             get

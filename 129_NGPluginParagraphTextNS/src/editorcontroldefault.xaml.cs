@@ -178,8 +178,8 @@ namespace NGPluginParagraphTextNS {
 					textParagraph.SidebarFlow = false;
 					textParagraph.SidebarText = "";
 					textParagraph.SidebarPictureUID = "";
-					textParagraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.Nothing;
-					textParagraph.SidebarPictureCrop = NGPicture.CropSetting.CropRatios.NoCrop;
+					textParagraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
+					textParagraph.SidebarPictureCrop = NGPicture.CropSetting.CropRatios.RatioUnknown;
 					textParagraph.SidebarPictureSelectedLink = new NGLink();
 					textParagraph.SidebarPictureUseLocalCaption = false;
 					textParagraph.SidebarPictureLocalCaption = "";
@@ -194,8 +194,8 @@ namespace NGPluginParagraphTextNS {
 					textParagraph.SidebarFlow = (checkBoxFlow.IsChecked == true);
 					textParagraph.SidebarText = htmlEditorSidebar.HTML;
 					textParagraph.SidebarPictureUID = "";
-					textParagraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.Nothing;
-					textParagraph.SidebarPictureCrop = NGPicture.CropSetting.CropRatios.NoCrop;
+					textParagraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
+					textParagraph.SidebarPictureCrop = NGPicture.CropSetting.CropRatios.RatioUnknown;
 					textParagraph.SidebarPictureSelectedLink = new NGLink();
 					textParagraph.SidebarPictureUseLocalCaption = false;
 					textParagraph.SidebarPictureLocalCaption = "";
@@ -268,7 +268,7 @@ namespace NGPluginParagraphTextNS {
 			originalKeywords = textParagraph.Keywords;
 			// Border settings are cloned in, and in ReadFromControls cloned out, so edits in the
 			// selector do not touch the paragraph until it is read back.
-			this.borderStyleSelector.BorderSettings = textParagraph.SettingsSidebarBorder.Clone();
+			this.borderStyleSelector.BorderSettings = (NGSettingsBorder)textParagraph.SettingsSidebarBorder.Clone();
 			// The mode is set first because the SidebarMode setter calls AlignControls. The
 			// SidebarPlacement setter then realigns the sidebar for the stored side.
 			switch(textParagraph.SidebarMode) {
@@ -280,12 +280,12 @@ namespace NGPluginParagraphTextNS {
 					this.checkBoxFlow.IsChecked = false;
 					htmlEditorSidebar.HTML = "";
 					this.pictureSelectorSidebar.PictureUID = "";
-					this.pictureSelectorSidebar.ClickBehaviour = NGPicture.PictureClickBehaviours.Nothing;
+					this.pictureSelectorSidebar.ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
 					this.pictureSelectorSidebar.SelectedLink = new NGLink();
 					this.pictureSelectorSidebar.UseLocalCaption = false;
 					this.pictureSelectorSidebar.LocalCaption = "";
 					this.pictureSelectorSidebar.LocalSummary = "";
-					this.pictureSelectorSidebar.CropRatio = NGPicture.CropSetting.CropRatios.NoCrop;
+					this.pictureSelectorSidebar.CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
 					checkBoxPictureNoText.IsChecked = false;
 					break;
 
@@ -296,12 +296,12 @@ namespace NGPluginParagraphTextNS {
 					checkBoxFlow.IsChecked = textParagraph.SidebarFlow;
 					htmlEditorSidebar.HTML = textParagraph.SidebarText;
 					this.pictureSelectorSidebar.PictureUID = "";
-					this.pictureSelectorSidebar.ClickBehaviour = NGPicture.PictureClickBehaviours.Nothing;
+					this.pictureSelectorSidebar.ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
 					this.pictureSelectorSidebar.SelectedLink = new NGLink();
 					this.pictureSelectorSidebar.UseLocalCaption = false;
 					this.pictureSelectorSidebar.LocalCaption = "";
 					this.pictureSelectorSidebar.LocalSummary = "";
-					this.pictureSelectorSidebar.CropRatio = NGPicture.CropSetting.CropRatios.NoCrop;
+					this.pictureSelectorSidebar.CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
 					checkBoxPictureNoText.IsChecked = false;
 					break;
 

@@ -22,11 +22,11 @@ namespace NGPluginParagraphFlowSliderNS
         public NGPluginParagraphFlowSlider() : base()
         {
             PluginName = "NGPluginParagraphFlowSlider";
-            ItemsSource = NGBouquet.ItemSources.Siblings;
-            SortMode = NGBouquet.SortModes.RelatedOrder;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
-            Crop = NGPicture.CropSetting.CropRatios.Normal43;
+            Crop = NGPicture.CropSetting.CropRatios.Ratio4by3;
             SizeToScreen = true;
             Panorama = true;
             ShowNav = true;
@@ -41,12 +41,12 @@ namespace NGPluginParagraphFlowSliderNS
 
         /// <summary>
         /// This is stored through CropVerbose as a string. An unknown or empty string loads as
-        /// Normal43.
+        /// Ratio4by3.
         /// </summary>
         public NGPicture.CropSetting.CropRatios Crop;
         
 
-        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFlowSlider)]
         public string CropVerbose
         {
             get
@@ -55,49 +55,49 @@ namespace NGPluginParagraphFlowSliderNS
             }
             set
             {
-                // Unparseable values fall back to Normal43, the same value the constructor sets,
+                // Unparseable values fall back to Ratio4by3, the same value the constructor sets,
                 // so a missing setting and a bad one behave the same.
-                Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Normal43);
+                Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio4by3);
             }
         }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlowSlider)]
         public bool Panorama { get; set; }
 
-        [NGObjectMappedProperty("shownav", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("shownav", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlowSlider)]
         public bool ShowNav { get; set; }
 
-        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("showcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlowSlider)]
         public bool ShowCaptions { get; set; }
 
 
-        [NGObjectMappedProperty("showbullets", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("showbullets", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlowSlider)]
         public bool ShowBullets { get; set; }
 
-        [NGObjectMappedProperty("darkmode", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("darkmode", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlowSlider)]
         public bool DarkMode { get; set; }
 
-        [NGObjectMappedProperty("sizetoscreen", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("sizetoscreen", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFlowSlider)]
         public bool SizeToScreen { get; set; }
 
 
         /// <summary>
         /// The value is in seconds, and 0 means no automatic change, as the settings window shows.
         /// </summary>
-        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFlowSlider)]
         public int Delay { get; set; }
 
         /// <summary>
         /// The settings slider limits this to 20 through 100 in steps of 5. Values loaded from a
         /// document are not clamped here.
         /// </summary>
-        [NGObjectMappedProperty("heightpercent", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("heightpercent", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFlowSlider)]
         public int HeightPercent { get; set; }
 
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFlowSlider)]
         public string NavStyle { get; set; }
 
-        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.String, Domain = DomainParagraphFlowSlider)]
+        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFlowSlider)]
         public string ColorFrameVerbose
         {
             get
@@ -117,7 +117,7 @@ namespace NGPluginParagraphFlowSliderNS
         /// </summary>
         public Color ColorFrame;
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = "paragraphflowslider")]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = "paragraphflowslider")]
         public string ItemsSourceVerbose
         {
             get
@@ -126,13 +126,13 @@ namespace NGPluginParagraphFlowSliderNS
             }
             set
             {
-                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Siblings);
+                ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual);
             }
         }
         public NGBouquet.ItemSources ItemsSource;
 
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = "paragraphflowslider")]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = "paragraphflowslider")]
         public string SortModeVerbose
         {
             get
@@ -141,15 +141,15 @@ namespace NGPluginParagraphFlowSliderNS
             }
             set
             {
-                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.RelatedOrder);
+                SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural);
             }
         }
         public NGBouquet.SortModes SortMode;
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.NGDataUID, Domain = "paragraphflowslider")]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = "paragraphflowslider")]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.NGXmlString, Domain = "paragraphflowslider")]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = "paragraphflowslider")]
         public string Items { get; set; }
 
         #endregion "Constructor"

@@ -22,14 +22,14 @@ namespace NGPluginParagraphSFXPopNS
 			this.BorderRadius = 25;
 		}
 
-		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.String, Domain = "paragraphsfxpop")]
+		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeString, Domain = "paragraphsfxpop")]
 		public string PictureUID
 		{
 			get;
 			set;
 		}
 
-		[NGObjectMappedProperty("borderradius", NGProperty.PropertyTypes.Integer, Domain = "paragraphsfxpop")]
+		[NGObjectMappedProperty("borderradius", NGProperty.PropertyTypes.TypeInt, Domain = "paragraphsfxpop")]
 		public int BorderRadius
 		{
 			get;
@@ -56,7 +56,7 @@ namespace NGPluginParagraphSFXPopNS
 			// The picture is offered both as a bouquet and as a plain UID string, so targets that
 			// read either format can accept it.
 			nGBouquet.Items.Add(new NGBouquetItem(this.PictureUID, "", "NGPicture"));
-			nGBouquet.ItemSource = NGBouquet.ItemSources.Custom;
+			nGBouquet.ItemSource = NGBouquet.ItemSources.Manual;
 			dataObject.SetData("NGPictureBouquet", nGBouquet);
 			dataObject.SetData("NGPicture", this.PictureUID);
 			return dataObject;

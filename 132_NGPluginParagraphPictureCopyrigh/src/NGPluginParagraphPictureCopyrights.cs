@@ -25,14 +25,14 @@ namespace NGPluginParagraphPictureCopyrightsNS
 
     [NGObjectMappedPropertyAttribute(
         "columns",
-        NGProperty.PropertyTypes.Integer,
+        NGProperty.PropertyTypes.TypeInt,
         Domain = NGPluginParagraphPictureCopyrights.DomainParagraphPictureCopyrights
     )]
     public int Columns { get; set; }
 
     [NGObjectMappedPropertyAttribute(
         "showlinks",
-        NGProperty.PropertyTypes.Boolean,
+        NGProperty.PropertyTypes.TypeBool,
         Domain = NGPluginParagraphPictureCopyrights.DomainParagraphPictureCopyrights
     )]
     public bool ShowLinks { get; set; }

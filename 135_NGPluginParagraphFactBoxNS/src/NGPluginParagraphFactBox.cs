@@ -47,23 +47,23 @@ namespace NGPluginParagraphFactBoxNS
             RoundIcon = false;
         }
 
-        [NGObjectMappedProperty("facttext", NGProperty.PropertyTypes.Text, Domain = DomainParagraphFactBox, Localized = true)]
+        [NGObjectMappedProperty("facttext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFactBox, Localized = true)]
         public string FactText { get; set; }
 
         /// <summary>
         /// FactLink gets no default here and stays null until it is loaded or set.
         /// </summary>
-        [NGObjectMappedProperty("factlink", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("factlink", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string FactLink { get; set; }
 
-        [NGObjectMappedProperty("factlinktext", NGProperty.PropertyTypes.Text, Domain = DomainParagraphFactBox, Localized = true)]
+        [NGObjectMappedProperty("factlinktext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFactBox, Localized = true)]
         public string FactLinkText { get; set; }
 
         /// <summary>
         /// Colors are stored as web color strings through these Verbose wrappers; the Color
         /// property beside each one is the value the editor uses and the one that is not mapped.
         /// </summary>
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ColorBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorBackground); }
@@ -72,7 +72,7 @@ namespace NGPluginParagraphFactBoxNS
         }
         public Color ColorBackground { get; set; }
 
-        [NGObjectMappedProperty("colortext", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("colortext", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ColorTextVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorText); }
@@ -80,7 +80,7 @@ namespace NGPluginParagraphFactBoxNS
         }
         public Color ColorText { get; set; }
 
-        [NGObjectMappedProperty("colorbuttonbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("colorbuttonbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ColorButtonBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorButtonBackground); }
@@ -88,7 +88,7 @@ namespace NGPluginParagraphFactBoxNS
         }
         public Color ColorButtonBackground { get; set; }
 
-        [NGObjectMappedProperty("colorbuttontext", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("colorbuttontext", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ColorButtonTextVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorButtonText); }
@@ -96,7 +96,7 @@ namespace NGPluginParagraphFactBoxNS
         }
         public Color ColorButtonText { get; set; }
 
-        [NGObjectMappedProperty("colorbuttonhover", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("colorbuttonhover", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ColorButtonHoverVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorButtonHover); }
@@ -104,32 +104,32 @@ namespace NGPluginParagraphFactBoxNS
         }
         public Color ColorButtonHover { get; set; }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFactBox)]
         public bool Panorama { get; set; }
 
-        [NGObjectMappedProperty("maxwidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("maxwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactBox)]
         public int MaxWidth { get; set; }
 
-        [NGObjectMappedProperty("buttonalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("buttonalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ButtonAlignment { get; set; }
 
-        [NGObjectMappedProperty("backgroundstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("backgroundstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string BackgroundStyle { get; set; }
 
         /// <summary>
         /// Percentage from 0 to 100, as limited by the editor slider; the editor divides it by 100
         /// for the preview opacity.
         /// </summary>
-        [NGObjectMappedProperty("backgroundopacity", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("backgroundopacity", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactBox)]
         public int BackgroundOpacity { get; set; }
 
-        [NGObjectMappedProperty("icon", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("icon", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string Icon { get; set; }
 
-        [NGObjectMappedProperty("buttonicon", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("buttonicon", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ButtonIcon { get; set; }
 
-        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string ColorIconVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorIcon); }
@@ -137,21 +137,21 @@ namespace NGPluginParagraphFactBoxNS
         }
         public Color ColorIcon { get; set; }
 
-        [NGObjectMappedProperty("iconwidth", NGProperty.PropertyTypes.Int, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("iconwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactBox)]
         public int IconWidth { get; set; }
 
-        [NGObjectMappedProperty("iconalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("iconalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string IconAlignment { get; set; }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string PictureUID { get; set; }
 
 
-        [NGObjectMappedProperty("iconuid", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("iconuid", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactBox)]
         public string IconUID { get; set; }
 
 
-        [NGObjectMappedProperty("roundicon", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphFactBox)]
+        [NGObjectMappedProperty("roundicon", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphFactBox)]
         public bool RoundIcon { get; set; }
 
 

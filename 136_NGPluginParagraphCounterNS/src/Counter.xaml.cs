@@ -68,7 +68,7 @@ namespace NGPluginParagraphCounterNS
 
         public void LoadSuccess(NGPluginParagraphCounterViews result)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
 
             this.result = result;
 
@@ -99,7 +99,7 @@ namespace NGPluginParagraphCounterNS
         {
             // Reset needs a loaded result and explicit user confirmation before anything is
             // changed.
-            if (LoadState == NGObject.LoadStates.Loaded && result != null && MessageBox.Show((string)FindResource("confirmReset"),(string)FindResource("counter"), MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
+            if (LoadState == NGObject.LoadStates.Normal && result != null && MessageBox.Show((string)FindResource("confirmReset"),(string)FindResource("counter"), MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
             {
                 LoadState = NGObject.LoadStates.Saving;
                 // The local object is zeroed before the save is queued, so the display reads zero
@@ -114,7 +114,7 @@ namespace NGPluginParagraphCounterNS
 
         public void SaveSuccess(NGObjectChange change)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             UpdateCounter();
         }
 
@@ -123,7 +123,7 @@ namespace NGPluginParagraphCounterNS
         {
             // Marked handled so the request does not bubble to outer command bindings.
             e.Handled = true;
-            e.CanExecute = LoadState == NGObject.LoadStates.Loaded;
+            e.CanExecute = LoadState == NGObject.LoadStates.Normal;
         }
 
         private void CommandBindingReset_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -146,7 +146,7 @@ namespace NGPluginParagraphCounterNS
         private void CommandBindingCopy_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = LoadState == NGObject.LoadStates.Loaded;
+            e.CanExecute = LoadState == NGObject.LoadStates.Normal;
         }
 
         private void CommandBindingCopy_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -17,11 +17,11 @@ namespace NGPluginParagraphCounterNS
 		// Properties
 		//############################
 
-		[NGObjectMappedProperty("offset", NGProperty.PropertyTypes.VarInt, Domain = DomainParagraphCounter)]
+		[NGObjectMappedProperty("offset", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCounter)]
 		public int Offset { get; set; }
-		[NGObjectMappedProperty("digits", NGProperty.PropertyTypes.VarInt, Domain = DomainParagraphCounter)]
+		[NGObjectMappedProperty("digits", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCounter)]
 		public int Digits { get; set; }
-		[NGObjectMappedProperty("style", NGProperty.PropertyTypes.VarText, Domain = DomainParagraphCounter)]
+		[NGObjectMappedProperty("style", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphCounter)]
 		public string Style { get; set; }
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace NGPluginParagraphCounterNS
 		/// </summary>
 		public Color ColorIcon { get; set; }
 
-		[NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.VarText, Domain = DomainParagraphCounter)]
+		[NGObjectMappedProperty("coloricon", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphCounter)]
 		public string ColorValueIcon
 		{
 			get

@@ -14,7 +14,7 @@ namespace NGPluginParagraphCounterNS
 		//############################
 		// Properties
 		//############################
-		[NGObjectMappedProperty("views", NGProperty.PropertyTypes.VarInt, Domain = DomainParagraphCounterViews)]
+		[NGObjectMappedProperty("views", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCounterViews)]
 		public int Views { get; set; }
 
 		//############################

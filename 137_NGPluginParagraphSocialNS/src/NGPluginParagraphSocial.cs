@@ -35,22 +35,22 @@ namespace NGPluginParagraphSocialNS
 
 
         #region Properties
-        [NGObjectMappedProperty("showfacebook", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSocial)]
+        [NGObjectMappedProperty("showfacebook", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSocial)]
         public bool ShowFacebook { get; set; }
        
-        [NGObjectMappedProperty("showtwitter", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSocial)]
+        [NGObjectMappedProperty("showtwitter", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSocial)]
         public bool ShowTwitter { get; set; }
 
-        [NGObjectMappedProperty("showgoogleplus", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSocial)]
+        [NGObjectMappedProperty("showgoogleplus", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSocial)]
         public bool ShowGooglePlus { get; set; }
 
-        [NGObjectMappedProperty("permfacebook", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSocial)]
+        [NGObjectMappedProperty("permfacebook", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSocial)]
         public bool PermFacebook { get; set; }
 
-        [NGObjectMappedProperty("permtwitter", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSocial)]
+        [NGObjectMappedProperty("permtwitter", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSocial)]
         public bool PermTwitter { get; set; }
         
-        [NGObjectMappedProperty("permgoogleplus", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSocial)]
+        [NGObjectMappedProperty("permgoogleplus", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSocial)]
         public bool PermGooglePlus { get; set; }
 
         public const String DomainParagraphSocial = "paragraphsocial";

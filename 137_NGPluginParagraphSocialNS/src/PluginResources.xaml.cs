@@ -7,7 +7,7 @@ namespace NGPluginParagraphSocialNS
         public PluginResources()
         {
 
-            // Loads the XAML dictionary, which holds no entries of its own.
+            // Loads the XAML dictionary with the factory captions.
             InitializeComponent();
         }
 

@@ -22,45 +22,45 @@ namespace NGPluginParagraphSFXStackNS {
       PluginName = "NGPluginParagraphSFXStack";
       // Defaults apply to a new paragraph; mapped values loaded afterwards overwrite them through
       // the setters below.
-      ItemsSource = NGBouquet.ItemSources.DirectoryCouplings;
-      SortMode = NGBouquet.SortModes.ByFileName;
+      ItemsSource = NGBouquet.ItemSources.Manual;
+      SortMode = NGBouquet.SortModes.NameAsc;
 
       // Empty rather than null so serialization and the editor bouquet always receive a string.
       ItemsParentUID = "";
       Items = "";
       Round = true;
-      Crop = NGPicture.CropSetting.CropRatios.Square;
+      Crop = NGPicture.CropSetting.CropRatios.Ratio1by1;
     }
 
-    [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.Combobox, Domain = DomainParagraphSFXStack)]
+    [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXStack)]
     public string ItemsSourceVerbose {
       get { return NG.EnumToString(ItemsSource); }
-      // An unrecognised stored value falls back to Unknown, while sort mode and crop fall back to
+      // An unrecognised stored value falls back to Manual, and sort mode and crop fall back to
       // usable defaults.
-      set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Unknown); }
+      set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual); }
     }
 
-    [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.Combobox, Domain = DomainParagraphSFXStack)]
+    [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXStack)]
     public string SortModeVerbose {
       get { return NG.EnumToString(SortMode); }
-      set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.ByFileName); }
+      set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.NameAsc); }
     }
 
-    [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.Parent, Domain = DomainParagraphSFXStack)]
+    [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSFXStack)]
     public string ItemsParentUID { get; set; }
 
-    [NGObjectMappedProperty("items", NGProperty.PropertyTypes.UID, Domain = DomainParagraphSFXStack)]
+    [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXStack)]
     public string Items { get; set; }
 
-    [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.Combobox, Domain = DomainParagraphSFXStack)]
+    [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXStack)]
     public string CropVerbose {
       get { return NG.EnumToString(Crop); }
-      // Defaults to Square, matching the constructor, because the editor combo box offers no
+      // Defaults to Ratio1by1, matching the constructor, because the editor combo box offers no
       // "none" ratio.
-      set { Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Square); }
+      set { Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio1by1); }
     }
 
-    [NGObjectMappedProperty("round", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphSFXStack)]
+    [NGObjectMappedProperty("round", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSFXStack)]
     public bool Round { get; set; }
 
     public override NGObjectMapped Clone() {

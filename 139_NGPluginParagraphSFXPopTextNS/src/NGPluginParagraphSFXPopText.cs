@@ -45,7 +45,7 @@ namespace NGPluginParagraphSFXPopTextNS
             Blur = 0;
         }
 
-        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.typeRichText, Domain = DomainParagraphSFXPopText, Localized = true)]
+        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXPopText, Localized = true)]
         public string Text { get; set; } 
        
 
@@ -53,7 +53,7 @@ namespace NGPluginParagraphSFXPopTextNS
         /// Not mapped itself; it is persisted through StartColorVerbose as a web colour string.
         /// </summary>
         public Color StartColor { get; set; }
-        [NGObjectMappedProperty("startcolor", NGProperty.PropertyTypes.typeColor, Domain = DomainParagraphSFXPopText)]
+        [NGObjectMappedProperty("startcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXPopText)]
         public string StartColorVerbose
         {
             get
@@ -69,7 +69,7 @@ namespace NGPluginParagraphSFXPopTextNS
         }
 
         public Color EndColor { get; set; }
-        [NGObjectMappedProperty("endcolor", NGProperty.PropertyTypes.typeColor, Domain = DomainParagraphSFXPopText)]
+        [NGObjectMappedProperty("endcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXPopText)]
         public string EndColorVerbose
         {
             get
@@ -89,16 +89,16 @@ namespace NGPluginParagraphSFXPopTextNS
         /// The int properties are marked Localized, so each language of the project can hold its
         /// own value.
         /// </summary>
-        [NGObjectMappedProperty("offset", NGProperty.PropertyTypes.typeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
+        [NGObjectMappedProperty("offset", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
         public int Offset { get; set; }
 
-        [NGObjectMappedProperty("blur", NGProperty.PropertyTypes.typeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
+        [NGObjectMappedProperty("blur", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
         public int Blur { get; set; }
 
-        [NGObjectMappedProperty("fontsizepercent", NGProperty.PropertyTypes.typeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
+        [NGObjectMappedProperty("fontsizepercent", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
         public int FontSizePercent { get; set; }
 
-        [NGObjectMappedProperty("duration", NGProperty.PropertyTypes.typeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
+        [NGObjectMappedProperty("duration", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXPopText, Localized = true)]
         public int Duration { get; set; }
 
         /// <summary>

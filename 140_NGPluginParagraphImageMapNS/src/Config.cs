@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.UI.XClasses;
 
 namespace NGPluginParagraphImageMapNS
 {
@@ -170,7 +169,7 @@ namespace NGPluginParagraphImageMapNS
         private const string NodeStyle = "style";
         private const string NodePreview = "preview";
 
-        private NGObject.LoadStates loadState = NGObject.LoadStates.NotLoaded;
+        private NGObject.LoadStates loadState = NGObject.LoadStates.NotInitialized;
         private Exception loadError = null;
         private NGSession session;
         private List<PinStyle> items = null;
@@ -202,20 +201,20 @@ namespace NGPluginParagraphImageMapNS
         {
             switch (loadState)
             {
-                case NGObject.LoadStates.NotLoaded:
+                case NGObject.LoadStates.NotInitialized:
                     loadState = NGObject.LoadStates.Loading;
                     // The load runs on the session's tertiary queue. Its callbacks store the
                     // result before notifying, so calls that were requeued see the final state.
                     session.TertiaryQueue.Add(new NGQueuedTask<string, string, List<PinStyle>>(Load, session.ServerURL, serverPath,
                     r =>
                     {
-                        loadState = NGObject.LoadStates.Loaded;
+                        loadState = NGObject.LoadStates.Normal;
                         items = r;
                         success?.Invoke(r);
                     },
                     x =>
                     {
-                        loadState = NGObject.LoadStates.LoadError;
+                        loadState = NGObject.LoadStates.Error;
                         loadError = x;
                         error?.Invoke(x);
                     }));
@@ -227,11 +226,11 @@ namespace NGPluginParagraphImageMapNS
                     session.TertiaryQueue.Add(new NGSimpleQueuedTask<NGQueuedTask.SuccessDelegate<List<PinStyle>>, NGQueuedTask.ErrorDelegate>(ReQueueLoad, success, error));
                     break;
 
-                case NGObject.LoadStates.Loaded:
+                case NGObject.LoadStates.Normal:
                     success?.Invoke(items);
                     break;
 
-                case NGObject.LoadStates.LoadError:
+                case NGObject.LoadStates.Error:
                     error?.Invoke(loadError);
                     break;
             }
@@ -246,11 +245,11 @@ namespace NGPluginParagraphImageMapNS
                 case NGObject.LoadStates.Loading:
                     break;
 
-                case NGObject.LoadStates.Loaded:
+                case NGObject.LoadStates.Normal:
                     success?.Invoke(items);
                     break;
 
-                case NGObject.LoadStates.LoadError:
+                case NGObject.LoadStates.Error:
                     error?.Invoke(loadError);
                     break;
             }

@@ -20,18 +20,18 @@ namespace NGPluginParagraphImageMapNS
 			this.PluginName = "NGPluginParagraphImageMap";
 			PictureUID = "";
 			Data = "";
-			// New paragraphs default to a solid border.
-			this.SettingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.Solid;
+			// New paragraphs default to the global standard border.
+			this.SettingsBorder.BorderStyle = NGSettingsBorder.BorderStyles.GlobalStandard;
 		}
 
 		#region auto generated properties
-		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.NGObjectUID, Domain = "paragraphpicture")]
+		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = "paragraphpicture")]
 		public string PictureUID { get; set; }
 		/// <summary>
 		/// Data is localized, so every language can keep its own set of markers over the same
 		/// picture.
 		/// </summary>
-		[NGObjectMappedProperty("data", NGProperty.PropertyTypes.Text, Domain = DomainParagraphImageMap, Localized = true)]
+		[NGObjectMappedProperty("data", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphImageMap, Localized = true)]
 		public string Data { get; set; }
 		#endregion auto generated properties
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRoConnectorUI;
 
 namespace NGPluginParagraphCarouselNS {
     /// <summary>

@@ -12,13 +12,13 @@ namespace NGPluginParagraphCarouselNS {
         public NGBouquet.SortModes SortMode;
 
         /// <summary>
-        /// These defaults are what a new paragraph starts with: children as item source, unsorted,
+        /// These defaults are what a new paragraph starts with: child pictures as item source, natural order,
         /// 5 delay, 10 items, reflection on.
         /// </summary>
         public NGPluginParagraphCarousel() {
             PluginName = "NGPluginParagraphCarousel";
-            ItemsSource = NGBouquet.ItemSources.Children;
-            SortMode = NGBouquet.SortModes.NoSort;
+            ItemsSource = NGBouquet.ItemSources.ChildPictures;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
             Delay = 5;
@@ -27,39 +27,39 @@ namespace NGPluginParagraphCarouselNS {
         }
 
         /// <summary>
-        /// Stores the enum as text. A value that does not parse falls back to Children instead of
+        /// Stores the enum as text. A value that does not parse falls back to ChildPictures instead of
         /// failing the load.
         /// </summary>
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.Atom, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCarousel)]
         public string ItemsSourceVerbose {
             get {
                 return NG.EnumToString(ItemsSource);
             } set {
-                ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Children);
+                ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.ChildPictures);
             }
         }
 
         /// <summary>
-        /// A sort mode that does not parse falls back to NoSort.
+        /// A sort mode that does not parse falls back to Natural.
         /// </summary>
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.Atom, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphCarousel)]
         public string SortModeVerbose {
             get {
                 return NG.EnumToString(SortMode);
             } set {
-                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.NoSort);
+                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural);
             }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.Reference, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphCarousel)]
         public string ItemsParentUID { get; set; }
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Collection, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphCarousel)]
         public string Items { get; set; }
-        [NGObjectMappedProperty("maxitems", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("maxitems", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCarousel)]
         public int MaxItems { get; set; }
-        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphCarousel)]
         public int Delay { get; set; }
-        [NGObjectMappedProperty("reflection", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphCarousel)]
+        [NGObjectMappedProperty("reflection", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphCarousel)]
         public bool Reflection { get; set; }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRoConnectorUI;
 
 namespace NGPluginParagraphCarouselNS {
     /// <summary>

@@ -31,8 +31,8 @@ namespace NGPluginParagraphTileMatrixNS
         {
             PluginName = "NGPluginParagraphTileMatrix";
 
-            ItemsSource = NGBouquet.ItemSources.Picture;
-            SortMode = NGBouquet.SortModes.PictureAuthor;
+            ItemsSource = NGBouquet.ItemSources.ChildPictures;
+            SortMode = NGBouquet.SortModes.Natural;
             ItemsParentUID = "";
             Items = "";
 
@@ -41,7 +41,7 @@ namespace NGPluginParagraphTileMatrixNS
             FullRows = false;
             TileRoundedCorners = 15;
 
-            TileRatio = NGPicture.CropSetting.CropRatios.Square;
+            TileRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
             TileCaptionPadding = 10;
             TileBackgroundColor = Color.FromRgb(31, 73, 125);
             TileShowCaptions = false;
@@ -60,22 +60,22 @@ namespace NGPluginParagraphTileMatrixNS
             PreviewData = "3";
         }
 
-        [NGObjectMappedProperty("tilecaptionpadding", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilecaptionpadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileMatrix)]
         public int TileCaptionPadding { get; set; }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileMatrix)]
         public int TileRoundedCorners { get; set; }
 
-        [NGObjectMappedProperty("fullrows", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("fullrows", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool FullRows { get; set; }
 
-        [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileMatrix)]
         public int TileGutter { get; set; }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileMatrix)]
         public int TileShadow { get; set; }
 
-        [NGObjectMappedProperty("tileshowcaptions", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tileshowcaptions", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool TileShowCaptions { get; set; }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace NGPluginParagraphTileMatrixNS
         /// </summary>
         public Color TileBackgroundColor { get; set; }
 
-        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilebackgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileMatrix)]
         public string TileBackgroundColorVerbose
         {
             get
@@ -102,7 +102,7 @@ namespace NGPluginParagraphTileMatrixNS
 
         public Color TileCaptionColor { get; set; }
 
-        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilecaptioncolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileMatrix)]
         public string TileCaptionColorVerbose
         {
             get
@@ -115,13 +115,13 @@ namespace NGPluginParagraphTileMatrixNS
             }
         }
 
-        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilecaptionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileMatrix)]
         public int TileCaptionSize { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilecaptionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool TileCaptionBold { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilecaptionuppercase", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool TileCaptionUppercase { get; set; }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace NGPluginParagraphTileMatrixNS
         /// </summary>
         public Alignments TileCaptionAlignment { get; set; }
 
-        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileMatrix)]
         public string TileCaptionAlignmentVerbose
         {
             get
@@ -142,21 +142,21 @@ namespace NGPluginParagraphTileMatrixNS
             }
         }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool Panorama { get; set; }
 
-        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tilehover", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool TileHover { get; set; }
 
-        [NGObjectMappedProperty("uselightbox", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("uselightbox", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileMatrix)]
         public bool UseLightbox { get; set; }
 
-        [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.Number, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("columns", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileMatrix)]
         public int Columns { get; set; }
 
 
 
-        [NGObjectMappedProperty("tileratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("tileratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileMatrix)]
         public string TileRatioVerbose
         {
             get
@@ -165,14 +165,14 @@ namespace NGPluginParagraphTileMatrixNS
             }
             set
             {
-                TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Square);
+                TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio1by1);
             }
         }
 
 
         
 
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileMatrix)]
         public string ItemsSourceVerbose
         {
             get
@@ -182,12 +182,12 @@ namespace NGPluginParagraphTileMatrixNS
             set
             {
                 // Unlike the other enums this falls back to the enum's default value, not to the
-                // constructor's Picture setting.
+                // constructor's ChildPictures setting.
                 ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, default(NGBouquet.ItemSources));
             }
         }
 
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileMatrix)]
         public string SortModeVerbose
         {
             get
@@ -196,16 +196,16 @@ namespace NGPluginParagraphTileMatrixNS
             }
             set
             {
-                // An unknown stored sort mode becomes Undefined rather than the constructor's
-                // PictureAuthor.
-                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Undefined);
+                // An unknown stored sort mode becomes Natural, the same as the constructor's
+                // default.
+                SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Natural);
             }
         }
 
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileMatrix)]
         public string ItemsParentUID { get; set; }
 
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.Xml, Domain = DomainParagraphTileMatrix)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTileMatrix)]
         public string Items { get; set; }
 
         /// <summary>

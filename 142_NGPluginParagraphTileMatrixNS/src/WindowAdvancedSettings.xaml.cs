@@ -24,7 +24,7 @@ namespace NGPluginParagraphTileMatrixNS
 			public int TileGutter = 30;
 			public bool FullRows = false;
 			public int TileShadow = 0;
-			public NGPicture.CropSetting.CropRatios TileRatio = NGPicture.CropSetting.CropRatios.Square;
+			public NGPicture.CropSetting.CropRatios TileRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
 			public int Columns = 3;
 			public bool Panorama = false;
 			public bool TileHover = true;
@@ -91,7 +91,7 @@ namespace NGPluginParagraphTileMatrixNS
 					TileShadow = NG.StringToInt(dataElement.Element("TileShadow").Value);
 
 				if (dataElement.Element("TileRatio") != null)
-					TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(dataElement.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Square);
+					TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(dataElement.Element("TileRatio").Value, NGPicture.CropSetting.CropRatios.Ratio1by1);
 
 				if (dataElement.Element("Columns") != null)
 					Columns = NG.StringToInt(dataElement.Element("Columns").Value);
