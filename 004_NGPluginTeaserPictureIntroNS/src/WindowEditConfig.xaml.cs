@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using NGPluginTeaserPictureIntroNS.Properties;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
 using ZalvaRo.UI;
 
 namespace NGPluginTeaserPictureIntroNS
@@ -114,11 +113,11 @@ namespace NGPluginTeaserPictureIntroNS
             {
                 // An unrecognised crop name falls back to the 4:3 ratio, the same as when the key
                 // is absent.
-                cropSelector.SelectedRatio = NG.StringToEnum<global::ZalvaRo.NGPicture.CropSetting.CropRatios>(configuration[IDCrop], global::ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio_4_3);
+                cropSelector.SelectedRatio = NG.StringToEnum<global::ZalvaRo.NGPicture.CropSetting.CropRatios>(configuration[IDCrop], global::ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3);
             }
             else
             {
-                cropSelector.SelectedRatio = global::ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio_4_3;
+                cropSelector.SelectedRatio = global::ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
 
             if (configuration.ContainsKey(IDShowCaptions))
@@ -213,7 +212,7 @@ namespace NGPluginTeaserPictureIntroNS
         {
             comboboxColumnCount.SelectedValue = 4;
             comboboxPictureMargin.SelectedValue = 4;
-            cropSelector.SelectedRatio = global::ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio_4_3;
+            cropSelector.SelectedRatio = global::ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3;
             checkBoxShowCaptions.IsChecked = true;
             checkBoxShowHover.IsChecked = true;
             checkBoxPanorama.IsChecked = false;

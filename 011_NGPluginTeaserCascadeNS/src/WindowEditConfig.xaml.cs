@@ -220,7 +220,7 @@ namespace NGPluginTeaserCascadeNS {
             if (rowIndex >= 0 && rowIndex <= 5)
                 configuration [IDRows] = rowIndex.ToString (System.Globalization.CultureInfo.InvariantCulture);
             else
-                configuration [IDColumns] = "0";
+                configuration [IDRows] = "0";
 
             configuration [IDBackground] = NGColor.ConvertRGBToWebColor (colorBackground.SelectedColor);
             configuration [IDBackgroundFill] = NGColor.ConvertRGBToWebColor (colorBackgroundFill.SelectedColor);

@@ -110,9 +110,9 @@ namespace NGPluginTeaserWowNS
 
 			// Crop
 			if (configuration.ContainsKey(IDCrop))
-				cropSelector.SelectedRatio = NG.StringToEnum(configuration[IDCrop], NGPicture.CropSetting.CropRatios.OneToOne);
+				cropSelector.SelectedRatio = NG.StringToEnum(configuration[IDCrop], NGPicture.CropSetting.CropRatios.Ratio1by1);
 			else
-				cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios.OneToOne;
+				cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
 
 			// Circle
 			if (configuration.ContainsKey(IDCircle))
@@ -130,7 +130,7 @@ namespace NGPluginTeaserWowNS
 			colorForeground.SelectedColor = Color.FromRgb(255, 255, 255);
 			colorBackground.SelectedColor = Color.FromRgb(85, 85, 85);
 			colorFade.SelectedColor = Color.FromRgb(0, 0, 0);
-			cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios.OneToOne;
+			cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
 			checkBoxCircle.IsChecked = false;
 		}
 
@@ -194,7 +194,7 @@ namespace NGPluginTeaserWowNS
 		{
 			// A circle needs a 1:1 ratio. For any other ratio the box is unchecked as well as
 			// disabled, so a circle is not saved with that ratio.
-			if (cropSelector.SelectedRatio == NGPicture.CropSetting.CropRatios.OneToOne)
+			if (cropSelector.SelectedRatio == NGPicture.CropSetting.CropRatios.Ratio1by1)
 			{
 				checkBoxCircle.IsEnabled = true;
 			}

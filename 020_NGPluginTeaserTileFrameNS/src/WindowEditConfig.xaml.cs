@@ -221,8 +221,8 @@ namespace NGPluginTeaserTileFrameNS
             // a stored 0 as 1. Text that is not an integer gives 3.
             comboBoxColumns.SelectedValue = GetConfigValue(IDTileColumns, comboBoxColumns.MinValue, comboBoxColumns.MaxValue, 3);
 
-            comboBoxRatioDesktop.SelectedRatio = GetConfigValue(IDTileRatio, NGPicture.CropSetting.CropRatios.Ratio1_1);
-            comboBoxRatioMobile.SelectedRatio = GetConfigValue(IDTileRatioMobile, NGPicture.CropSetting.CropRatios.Ratio1_1);
+            comboBoxRatioDesktop.SelectedRatio = GetConfigValue(IDTileRatio, NGPicture.CropSetting.CropRatios.Ratio1by1);
+            comboBoxRatioMobile.SelectedRatio = GetConfigValue(IDTileRatioMobile, NGPicture.CropSetting.CropRatios.Ratio1by1);
 
             textBoxRoundedCorners.Value = GetConfigValue(IDTileRoundedCorners, textBoxRoundedCorners.MinValue, textBoxRoundedCorners.MaxValue, 15);
             textBoxPadding.Value = GetConfigValue(IDTilePadding, textBoxPadding.MinValue, textBoxPadding.MaxValue, 30);
@@ -293,8 +293,8 @@ namespace NGPluginTeaserTileFrameNS
         public class Settings
         {
             public int TileColumns = 3;
-            public NGPicture.CropSetting.CropRatios TileRatio = NGPicture.CropSetting.CropRatios.Ratio1_1;
-            public NGPicture.CropSetting.CropRatios TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio1_1;
+            public NGPicture.CropSetting.CropRatios TileRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
+            public NGPicture.CropSetting.CropRatios TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio1by1;
             public int TileRoundedCorners = 15;
             public int TilePadding = 30;
             public int TileMargin = 30;
@@ -406,8 +406,8 @@ namespace NGPluginTeaserTileFrameNS
                 if (element.Element(IDTileShadow) != null) { TileShadow = NG.StringToInt(element.Element(IDTileShadow).Value); }
                 // The desktop ratio fallback for text that cannot be parsed is 4:3 here, while the
                 // default elsewhere is 1:1.
-                if (element.Element(IDTileRatio) != null) { TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatio).Value, NGPicture.CropSetting.CropRatios.Ratio4_3); }
-                if (element.Element(IDTileRatioMobile) != null) { TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatioMobile).Value, NGPicture.CropSetting.CropRatios.Ratio1_1); }
+                if (element.Element(IDTileRatio) != null) { TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatio).Value, NGPicture.CropSetting.CropRatios.Ratio4by3); }
+                if (element.Element(IDTileRatioMobile) != null) { TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatioMobile).Value, NGPicture.CropSetting.CropRatios.Ratio1by1); }
 
                 if (element.Element(IDTileHover) != null) { TileHover = NG.StringToBool(element.Element(IDTileHover).Value); }
 

@@ -25,6 +25,8 @@ namespace NGPluginEyecatcherPictureTextNS
         public EditControl(PropertyItemEyecatcher propertyItem): this()
         {
             this.PropertyItem = propertyItem;
+            // The picture selector needs the session to load and pick pictures.
+            pictureSelector.Session = propertyItem.Session;
             // The value can be changed from outside, so the controls reload whenever it changes.
             propertyItem.ValueChanged += new PropertyItem.ValueChangedDelegate(propertyItem_ValueChanged);
             Update();
@@ -48,11 +50,11 @@ namespace NGPluginEyecatcherPictureTextNS
                 {
                     case "fill31":
                         pictureSelector.ShowCrop = true;
-                        pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.n31;
+                        pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by1;
                         break;
                     case "fill43":
                         pictureSelector.ShowCrop = true;
-                        pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.n43;
+                        pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
                         break;
                     default:
                         pictureSelector.ShowCrop = false;

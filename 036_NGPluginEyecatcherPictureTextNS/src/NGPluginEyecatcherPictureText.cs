@@ -192,11 +192,12 @@ namespace NGPluginEyecatcherPictureTextNS
                         changed = true;
                         break;
                     }
-                    else if (dependencyProperty == prefix + PrefixSearchBackground + "." + i.ToString())
+                    else if (dependencyProperty.StartsWith(prefix + PrefixSearchBackground + "." + i.ToString() + "."))
                     {
                         NGBackground background = new NGBackground(parts[6]);
-                        // The background gets the full dependency key, the same key its own
-                        // entries were listed under.
+                        // The background keys carry a suffix (".color", ".picture", ...), so the
+                        // key is matched by its prefix; the background gets the full key and picks
+                        // the part by that suffix.
                         background.ApplyDependency(dependencyProperty, newValue);
                         parts[6] = background.ToString();
                         items[i] = string.Join("|", parts);

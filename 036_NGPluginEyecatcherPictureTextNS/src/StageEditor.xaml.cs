@@ -291,7 +291,7 @@ namespace NGPluginEyecatcherPictureTextNS {
 			stageWithPicture.StageItems.Add(text);
 			listBoxItems.SelectedItem = text;
 			Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(delegate {
-				StageItemTextEditor.FocusEx();
+				StageItemBoxEditor.FocusEx();
 			} ));
 		}
 

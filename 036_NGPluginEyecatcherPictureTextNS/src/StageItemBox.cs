@@ -141,7 +141,7 @@ namespace NGPluginEyecatcherPictureTextNS
             // call Equals on the current value and use BindableBackground, which is not yet
             // created.
             background = NGBackground.CreateSolidColor(System.Windows.Media.Colors.White);
-            shadow = new NGShadow(0, 3, 3, NGShadow.Directions.BottomRight);
+            shadow = new NGShadow(0, 3, 3, NGShadow.Directions.SE);
             opacity = 100;
             Session = session;
 

@@ -4,7 +4,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Threading;
 using ZalvaRo;
-using ZalvaRo.NGWebService;
+
 using ZalvaRo.UI;
 
 namespace NGPluginEyecatcherPictureTextNS

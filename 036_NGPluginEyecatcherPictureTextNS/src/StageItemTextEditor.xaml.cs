@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using ZalvaRo;
-using ZalvaRo.NGWebService;
+
 using ZalvaRo.UI;
 
 namespace NGPluginEyecatcherPictureTextNS

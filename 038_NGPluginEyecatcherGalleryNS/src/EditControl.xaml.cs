@@ -24,6 +24,10 @@ namespace NGPluginEyecatcherGalleryNS {
         /// </summary>
         public EditControl(PropertyItemEyecatcher propertyItem) : this() { 
             PropertyItem = propertyItem;
+            // The colour selectors need the session for the colour dialog.
+            colorSelectorColor.Session = propertyItem.Session;
+            colorSelectorColorHover.Session = propertyItem.Session;
+            colorSelectorColorSelected.Session = propertyItem.Session;
             propertyItem.ValueChanged += new ZalvaRo.UI.PropertyItem.ValueChangedDelegate(propertyItem_ValueChanged);
             Update();
         }

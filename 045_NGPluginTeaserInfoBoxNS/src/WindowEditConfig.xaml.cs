@@ -239,7 +239,7 @@ namespace NGPluginTeaserInfoBoxNS
             // Item count
             if (configuration.ContainsKey(IDInfoCount))
             {
-                // The combo box allows 1 to 5 (FromMin/ToMax in XAML); the stored count is
+                // The combo box allows 1 to 5 (MinValue/MaxValue in XAML); the stored count is
                 // assigned as read.
                 comboBoxItemCount.SelectedValue = NG.StringToInt(configuration[IDInfoCount]);
             }

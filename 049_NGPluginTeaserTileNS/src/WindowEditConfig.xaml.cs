@@ -103,20 +103,20 @@ namespace NGPluginTeaserTileNS
             if (configuration.ContainsKey(IDCropPicture))
             {
                 cropSelectorPicture.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(configuration[IDCropPicture],
-                    NGPicture.CropSetting.CropRatios.Ratio4x3);
+                    NGPicture.CropSetting.CropRatios.Ratio4by3);
             }
             else
             {
-                cropSelectorPicture.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4x3;
+                cropSelectorPicture.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (configuration.ContainsKey(IDCropText))
             {
                 cropSelectorText.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(configuration[IDCropText],
-                    NGPicture.CropSetting.CropRatios.Ratio4x3);
+                    NGPicture.CropSetting.CropRatios.Ratio4by3);
             }
             else
             {
-                cropSelectorText.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4x3;
+                cropSelectorText.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (configuration.ContainsKey(IDBackgroundColor))
             {
@@ -190,8 +190,8 @@ namespace NGPluginTeaserTileNS
         private void ResetToDefaults()
         {
             comboboxColumnCount.SelectedValue = 3;
-            cropSelectorPicture.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4x3;
-            cropSelectorText.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4x3;
+            cropSelectorPicture.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
+            cropSelectorText.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
             colorSelectorBackground.SelectedColor = Colors.White;
             colorSelectorForeground.SelectedColor = Colors.Black;
             sliderPadding.Value = 20;

@@ -23,6 +23,8 @@ namespace NGPluginEyecatcherCaptionNS
       : this()
     {
       PropertyItem = propertyItem;
+      // The picture selector needs the session to load and pick the logo.
+      this.pictureSelectorLogo.Session = propertyItem.Session;
       this.PropertyItem.ValueChanged += new PropertyItem.ValueChangedDelegate(propertyItem_ValueChanged);
       Update();
     }

@@ -49,7 +49,7 @@ namespace NGPluginEyecatcherCaptionNS
         CaptionPadding = new NGMargin(0);
         Logo = "";
         LogoPadding = new NGMargin(0);
-        CaptionShadow = new NGShadow(100, 3, 3, NGShadow.Directions.Northwest | NGShadow.Directions.Southeast);
+        CaptionShadow = new NGShadow(100, 3, 3, NGShadow.Directions.NW | NGShadow.Directions.SE);
       }
     }
 
@@ -76,8 +76,8 @@ namespace NGPluginEyecatcherCaptionNS
       return string.Join(",", new string[]
       {
         NGPluginEyecatcherCaption.ID,
-        Caption.EscapeComma(),
-        Font.ToString().EscapeComma(),
+        NG.EscapeComma(Caption),
+        NG.EscapeComma(Font.ToString()),
         CaptionPadding.ToString(),
         Logo,
         LogoPadding.ToString(),

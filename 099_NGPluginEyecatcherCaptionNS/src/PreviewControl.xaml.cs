@@ -23,6 +23,8 @@ namespace NGPluginEyecatcherCaptionNS
       // DataContext is the control itself, so bindings in the markup resolve against its members.
       this.DataContext = this;
       PropertyItem = propertyItem;
+      // The viewer needs the session before a picture UID is assigned in Update.
+      this.pictureViewer.Session = propertyItem.Session;
       this.PropertyItem.ValueChanged += new PropertyItem.ValueChangedDelegate(propertyItem_ValueChanged);
       Update();
     }

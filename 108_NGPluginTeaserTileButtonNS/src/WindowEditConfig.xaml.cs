@@ -30,8 +30,8 @@ namespace NGPluginTeaserTileButtonNS
             /// changing one here changes what the Defaults button shows.
             /// </summary>
             public int TileColumns = 2;
-            public NGPicture.CropSetting.CropRatios TileRatio = NGPicture.CropSetting.CropRatios.Widescreen_16_9;
-            public NGPicture.CropSetting.CropRatios TileRatioMobile = NGPicture.CropSetting.CropRatios.Square_1_1;
+            public NGPicture.CropSetting.CropRatios TileRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
+            public NGPicture.CropSetting.CropRatios TileRatioMobile = NGPicture.CropSetting.CropRatios.Ratio1by1;
             public int TileRoundedCorners = 15;
             public int TilePadding = 30;
             public int TileMargin = 30;
@@ -127,9 +127,9 @@ namespace NGPluginTeaserTileButtonNS
                 if (element.Element(IDTileShadow) != null)
                     TileShadow = NG.StringToInt(element.Element(IDTileShadow).Value);
                 if (element.Element(IDTileRatio) != null)
-                    TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatio).Value, NGPicture.CropSetting.CropRatios.Widescreen_16_9);
+                    TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatio).Value, NGPicture.CropSetting.CropRatios.Ratio16by9);
                 if (element.Element(IDTileRatioMobile) != null)
-                    TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatioMobile).Value, NGPicture.CropSetting.CropRatios.Standard_4_3);
+                    TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element(IDTileRatioMobile).Value, NGPicture.CropSetting.CropRatios.Ratio4by3);
                 if (element.Element(IDTileHover) != null)
                     TileHover = NG.StringToBool(element.Element(IDTileHover).Value);
                 if (element.Element(IDTileTextWidth) != null)
@@ -380,8 +380,8 @@ namespace NGPluginTeaserTileButtonNS
             // The column range comes from the control's own MinValue and MaxValue, set to 1..6 in
             // XAML, so stored values stay selectable.
             comboBoxColumns.SelectedValue = GetConfigValue(IDTileColumns, comboBoxColumns.MinValue, comboBoxColumns.MaxValue, 2);
-            comboBoxRatioDesktop.SelectedRatio = GetConfigValue(IDTileRatio, NGPicture.CropSetting.CropRatios.Widescreen_16_9);
-            comboBoxRatioMobile.SelectedRatio = GetConfigValue(IDTileRatioMobile, NGPicture.CropSetting.CropRatios.Square_1_1);
+            comboBoxRatioDesktop.SelectedRatio = GetConfigValue(IDTileRatio, NGPicture.CropSetting.CropRatios.Ratio16by9);
+            comboBoxRatioMobile.SelectedRatio = GetConfigValue(IDTileRatioMobile, NGPicture.CropSetting.CropRatios.Ratio1by1);
             textBoxRoundedCorners.Value = GetConfigValue(IDTileRoundedCorners, textBoxRoundedCorners.MinValue, textBoxRoundedCorners.MaxValue, 15);
             textBoxPadding.Value = GetConfigValue(IDTilePadding, textBoxPadding.MinValue, textBoxPadding.MaxValue, 30);
             textBoxMargin.Value = GetConfigValue(IDTileMargin, textBoxMargin.MinValue, textBoxMargin.MaxValue, 30);

@@ -4,9 +4,6 @@ using System.Windows.Controls;
 
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.UI.Images;
-using ZalvaRo.UI.Icons;
-using ZalvaRo.UI.Controls;
 using System.CodeDom;
 
 namespace NGPluginEyecatcherPictureNS
@@ -25,6 +22,8 @@ namespace NGPluginEyecatcherPictureNS
         public EditControl(PropertyItemEyecatcher propertyItem) : this()
         {
             this.PropertyItem = propertyItem;
+            // The picture selector needs the session to load and pick pictures.
+            this.pictureSelector.Session = propertyItem.Session;
 
             propertyItem.ValueChanged += propertyItem_ValueChanged;
 
@@ -53,11 +52,11 @@ namespace NGPluginEyecatcherPictureNS
                 {
                     case "fill31":
                         this.pictureSelector.ShowCrop = true;
-                        this.pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio31;
+                        this.pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by1;
                         break;
                     case "fill43":
                         this.pictureSelector.ShowCrop = true;
-                        this.pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio43;
+                        this.pictureSelector.CropRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
                         break;
                     default:
                         this.pictureSelector.ShowCrop = false;

@@ -55,28 +55,28 @@ namespace NGPluginEyecatcherPictureNS
                         // NaN clears any fixed height set earlier by left or right, so the control
                         // sizes to its content.
                         this.Height = Double.NaN;
-                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Ratio31;
+                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by1;
                         this.pictureViewer.HorizontalAlignment = HorizontalAlignment.Stretch;
                         break;
                     case "fill43":
                         this.Height = Double.NaN;
-                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Ratio43;
+                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
                         this.pictureViewer.HorizontalAlignment = HorizontalAlignment.Stretch;
                         break;
                     case "fit":
                         this.Height = Double.NaN;
-                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Orig;
+                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
                         this.pictureViewer.HorizontalAlignment = HorizontalAlignment.Stretch;
                         break;
                     case "left":
                         // Left and right show the picture uncropped at the stored height, aligned
                         // to one side.
-                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Orig;
+                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
                         this.Height = currentValue.Height;
                         this.pictureViewer.HorizontalAlignment = HorizontalAlignment.Left;
                         break;
                     case "right":
-                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.Orig;
+                        this.pictureViewer.CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
                         this.Height = currentValue.Height;
                         this.pictureViewer.HorizontalAlignment = HorizontalAlignment.Right;
                         break;

@@ -171,11 +171,11 @@ namespace NGPluginTeaserPictureBandNS
 			if(configuration.ContainsKey(IDCropRatio))
 			{
 				// An unknown or unparseable stored ratio falls back to 16:9.
-				comboboxCropRatio.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(configuration[IDCropRatio], NGPicture.CropSetting.CropRatios.Ratio_16_9);
+				comboboxCropRatio.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(configuration[IDCropRatio], NGPicture.CropSetting.CropRatios.Ratio16by9);
 			}
 			else
 			{
-				comboboxCropRatio.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio_16_9;
+				comboboxCropRatio.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
 			}
 
 			if(configuration.ContainsKey(IDColorBorder))
@@ -261,7 +261,7 @@ namespace NGPluginTeaserPictureBandNS
 			// These values are what a fresh teaser gets after "Standard". They only change the
 			// controls. The configuration changes only when OK is pressed.
 			this.comboboxPictureCount.SelectedValue = 3;
-			this.comboboxCropRatio.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio_16_9;
+			this.comboboxCropRatio.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
 
 			this.colorSelectorBorder.SelectedColor = Color.FromRgb(0xE0, 0xE0, 0xE0);
 			this.colorSelectorButtons.SelectedColor = Color.FromRgb(0xE0, 0xE0, 0xE0);

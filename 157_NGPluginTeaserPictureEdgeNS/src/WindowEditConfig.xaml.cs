@@ -118,11 +118,11 @@ namespace NGPluginTeaserPictureEdgeNS
 
             if (configuration.ContainsKey(IDCrop))
             {
-                cropSelector.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(configuration[IDCrop], NGPicture.CropSetting.CropRatios._1to1);
+                cropSelector.SelectedRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(configuration[IDCrop], NGPicture.CropSetting.CropRatios.Ratio1by1);
             }
             else
             {
-                cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios._1to1;
+                cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
             }
 
             if (configuration.ContainsKey(IDBackgroundColor))
@@ -203,7 +203,7 @@ namespace NGPluginTeaserPictureEdgeNS
         private void ResetToDefaults()
         {
             comboboxColumnCount.SelectedValue = 4;
-            cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios._1to1;
+            cropSelector.SelectedRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
             colorSelectorBackground.SelectedColor = Color.FromRgb(0, 0, 0);
             colorSelectorForeground.SelectedColor = Color.FromRgb(255, 255, 255);
             sliderPadding.Value = 10;
