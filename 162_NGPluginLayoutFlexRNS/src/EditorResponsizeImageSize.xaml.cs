@@ -23,8 +23,8 @@ namespace NGPluginLayoutFlexRNS
         {
             InitializeComponent();
             backupHeight = new NGResponsiveImageSize(50);
-            // Crop-mode fallback until the user has chosen ratios: desktop 1x1, mobile 4x3.
-            backupCropRatio = new NGResponsiveImageSize(NGPicture.CropSetting.CropRatios.Ratio1x1, NGPicture.CropSetting.CropRatios.Ratio4x3);
+            // Crop-mode fallback until the user has chosen ratios: desktop 1by1, mobile 4by3.
+            backupCropRatio = new NGResponsiveImageSize(NGPicture.CropSetting.CropRatios.Ratio1by1, NGPicture.CropSetting.CropRatios.Ratio4by3);
             Update();
         }
 
@@ -48,12 +48,12 @@ namespace NGPluginLayoutFlexRNS
         }
 
         /// <summary>
-        /// The mode follows the desktop ratio alone: None means fixed height, anything else means
+        /// The mode follows the desktop ratio alone: RatioUnknown means fixed height, anything else means
         /// crop ratios.
         /// </summary>
         public void Update()
         {
-            if (selectedResponsiveImageSize.CropRatioDektop == NGPicture.CropSetting.CropRatios.None)
+            if (selectedResponsiveImageSize.CropRatioDektop == NGPicture.CropSetting.CropRatios.RatioUnknown)
             {
                 radioButtonHeight.IsChecked = true;
                 textBoxHeight.Visibility = Visibility.Visible;
@@ -85,7 +85,7 @@ namespace NGPluginLayoutFlexRNS
         {
             // Acts only on a real mode change; clicking the already checked button keeps the
             // current value.
-            if (SelectedResponsiveImageSize.CropRatioDektop != NGPicture.CropSetting.CropRatios.None)
+            if (SelectedResponsiveImageSize.CropRatioDektop != NGPicture.CropSetting.CropRatios.RatioUnknown)
             {
                 BackupSetting();
                 SelectedResponsiveImageSize = backupHeight;
@@ -98,7 +98,7 @@ namespace NGPluginLayoutFlexRNS
         /// </summary>
         private void BackupSetting()
         {
-            if (SelectedResponsiveImageSize.CropRatioDektop == NGPicture.CropSetting.CropRatios.None)
+            if (SelectedResponsiveImageSize.CropRatioDektop == NGPicture.CropSetting.CropRatios.RatioUnknown)
                 backupHeight = SelectedResponsiveImageSize;
             else
                 backupCropRatio = SelectedResponsiveImageSize;
@@ -107,7 +107,7 @@ namespace NGPluginLayoutFlexRNS
         private void RadioButtonCropRatio_Click(object sender, RoutedEventArgs e)
         {
             // Mirror of the height click: switches only when currently in height mode.
-            if (SelectedResponsiveImageSize.CropRatioDektop == NGPicture.CropSetting.CropRatios.None)
+            if (SelectedResponsiveImageSize.CropRatioDektop == NGPicture.CropSetting.CropRatios.RatioUnknown)
             {
                 BackupSetting();
                 SelectedResponsiveImageSize = backupCropRatio;

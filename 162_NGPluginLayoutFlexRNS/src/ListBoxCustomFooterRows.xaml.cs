@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using ZalvaRo;
-using ZalvaRo.Packaging;
 using ZalvaRo.UI;
 using System;
 using System.Collections.Generic;

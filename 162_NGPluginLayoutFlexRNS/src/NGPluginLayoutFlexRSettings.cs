@@ -1,6 +1,5 @@
 using System;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
 
 namespace NGPluginLayoutFlexRNS
 {
@@ -39,8 +38,8 @@ namespace NGPluginLayoutFlexRNS
             Breadcrumbs = true;
             BreadcrumbsAlignment="left";
             ToTopStyle = "none";
-            // Options mapped with the Hsba style dependency hold a bare six-digit hex colour with
-            // no "solid" prefix. Only the Direct backgrounds and fills carry the kind word.
+            // Options mapped with the Color style dependency hold a bare six-digit hex colour with
+            // no "solid" prefix. Only the Background-dependent backgrounds and fills carry the kind word.
             ToTopColor = "c3c3c3";
             // An empty theme colour means none is set. Nothing here substitutes a fallback for it.
             ThemeColor = "";
@@ -141,8 +140,8 @@ namespace NGPluginLayoutFlexRNS
             NavPaddingPri = "15";
             NavBackgroundPri = "";
             NavFontPri = "Open Sans,15,false,false,false,ebebeb";
-            // The open-state background uses the "solid" prefix because it is a Direct value. The
-            // open colour on the next line is Hsba and so is bare hex.
+            // The open-state background uses the "solid" prefix because it is a Background value. The
+            // open colour on the next line is a Color value and so is bare hex.
             NavBackgroundPriOpen = "solid fcfcfc";
             NavColorPriOpen = "828282";
             NavPaddingSec = "15";
@@ -275,7 +274,7 @@ namespace NGPluginLayoutFlexRNS
             SearchBoxStyle = "searchdefault";
             SearchBoxSuggest = true;
             SearchBoxFont = "Open Sans,15,false,false,false,444444";
-            // The search button colours are Hsba, so they are bare hex with no "solid" prefix,
+            // The search button colours are Color values, so they are bare hex with no "solid" prefix,
             // unlike SearchBoxBackground just above.
             SearchButtonBackground = "5a5a5a";
             SearchButtonForeground = "ffffff";
@@ -296,12 +295,12 @@ namespace NGPluginLayoutFlexRNS
             // The crop ratio is stored as the text form of the enum value produced by
             // NG.EnumToString. Renaming a CropRatios member therefore changes what is saved and
             // what earlier saved text maps to.
-            EyecatcherCropRatioDesktop = NG.EnumToString(CropSetting.CropRatios.Original);
-            EyecatcherCropRatioMobile = NG.EnumToString(CropSetting.CropRatios.Original);
+            EyecatcherCropRatioDesktop = NG.EnumToString(NGPicture.CropSetting.CropRatios.RatioUnknown);
+            EyecatcherCropRatioMobile = NG.EnumToString(NGPicture.CropSetting.CropRatios.RatioUnknown);
             EyecatcherInheritance = true;
             EyecatcherMuteVideo = true;
             EyecatcherBulletStyle = "bulletdefault";
-            // The two bullet colours are Hsba hex values, default white and black.
+            // The two bullet colours are Color hex values, default white and black.
             EyecatcherBulletColorA = "ffffff";
             EyecatcherBulletColorB = "000000";
             #endregion
@@ -382,7 +381,7 @@ namespace NGPluginLayoutFlexRNS
             // The HTML and custom footer texts are Localized, so each language keeps its own
             // value. An empty string means no content.
             CommonHtml = "";
-            // The custom footer is Text with the DuplicateElement style dependency, which no other
+            // The custom footer is Text with the CustomFooter style dependency, which no other
             // option here uses.
             CommonCustomFooter = "";
             #endregion
@@ -401,871 +400,871 @@ namespace NGPluginLayoutFlexRNS
         /// Each attribute's first argument is the stored key, written in lowercase. Changing a key
         /// detaches values saved under the old one even if the property name stays the same.
         /// </summary>
-        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string Background { get; set; }
 
-        [NGObjectMappedProperty("filltop", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("filltop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string FillTop { get; set; }
 
-        [NGObjectMappedProperty("fillbottom", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("fillbottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string FillBottom { get; set; }
 
         /// <summary>
-        /// Int-mapped properties must stay typed as int to match NGProperty.PropertyTypes.Int.
+        /// Int-mapped properties must stay typed as int to match NGProperty.PropertyTypes.TypeInt.
         /// </summary>
-        [NGObjectMappedProperty("width", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("width", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int Width { get; set; }
 
-        [NGObjectMappedProperty("mobilewidth", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("mobilewidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int MobileWidth { get; set; }
 
-        [NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CaptionPosition { get; set; }
 
-        [NGObjectMappedProperty("breadcrumbs", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("breadcrumbs", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool Breadcrumbs { get; set; }
 
-        [NGObjectMappedProperty("breadcrumbsalignment", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("breadcrumbsalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string BreadcrumbsAlignment { get; set; }
 
         /// <summary>
-        /// The Hsba dependency marks colours the style handles as colour values. Direct marks
+        /// The Color dependency marks colours the style handles as colour values. Background marks
         /// backgrounds and fills, Font marks six-field font strings, and FontStyle marks four-field
         /// hover and link styles.
         /// </summary>
-        [NGObjectMappedProperty("themecolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("themecolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ThemeColor { get; set; }
 
-        [NGObjectMappedProperty("totopstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("totopstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string ToTopStyle { get; set; }
 
-        [NGObjectMappedProperty("totopcolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("totopcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ToTopColor { get; set; }
 
         /// <summary>
         /// The secondary navigation options are declared in this region, but their defaults are set
         /// in the "Secondary Nav Settings" block of the constructor.
         /// </summary>
-        [NGObjectMappedProperty("secnavbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("secnavbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SecNavBackground { get; set; }
 
-        [NGObjectMappedProperty("secnavpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SecNavPadding { get; set; }
 
-        [NGObjectMappedProperty("secnavvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SecNavVisible { get; set; }
 
-        [NGObjectMappedProperty("secnavhidemobile", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavhidemobile", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SecNavHideMobile { get; set; }
 
-        [NGObjectMappedProperty("secnavpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SecNavPanorama { get; set; }
 
-        [NGObjectMappedProperty("secnavfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("secnavfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SecNavFill { get; set; }
 
-        [NGObjectMappedProperty("secnavmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SecNavMargin { get; set; }
 
-        [NGObjectMappedProperty("secnavitempadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavitempadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SecNavItemPadding { get; set; }
 
-        [NGObjectMappedProperty("secnavfont", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("secnavfont", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string SecNavFont { get; set; }
 
-        [NGObjectMappedProperty("secnavlevel", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavlevel", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int SecNavLevel { get; set; }
 
-        [NGObjectMappedProperty("secnavcenter", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavcenter", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SecNavCenter { get; set; }
 
-        [NGObjectMappedProperty("secnavhover", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavhover", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SecNavHover { get; set; }
 
-        [NGObjectMappedProperty("secnavmarkactive", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("secnavmarkactive", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SecNavMarkActive { get; set; }
         #endregion
 
         #region Alert Properties
 
-        [NGObjectMappedProperty("alertbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("alertbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string AlertBackground { get; set; }
 
-        [NGObjectMappedProperty("alerttext", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("alerttext", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string AlertText { get; set; }
 
-        [NGObjectMappedProperty("alertpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alertpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string AlertPadding { get; set; }
 
-        [NGObjectMappedProperty("alertvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alertvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool AlertVisible { get; set; }
 
-        [NGObjectMappedProperty("alerthidemobile", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alerthidemobile", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool AlertHideMobile { get; set; }
 
-        [NGObjectMappedProperty("alertpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alertpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool AlertPanorama { get; set; }
 
-        [NGObjectMappedProperty("alertfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("alertfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string AlertFill { get; set; }
 
-        [NGObjectMappedProperty("alertmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alertmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string AlertMargin { get; set; }
 
         /// <summary>
         /// Html-typed and Localized: each language holds its own markup.
         /// </summary>
-        [NGObjectMappedProperty("alerthtml", NGProperty.PropertyTypes.Html, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("alerthtml", NGProperty.PropertyTypes.TypeFullText, Domain = DomainLayoutFlexR, Localized = true)]
         public string AlertHtml { get; set; }
 
-        [NGObjectMappedProperty("alertlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alertlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string AlertLink { get; set; }
 
         /// <summary>
         /// The link text is Localized, but the link target on the line above is a plain String
         /// shared by all languages.
         /// </summary>
-        [NGObjectMappedProperty("alertlinktext", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("alertlinktext", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, Localized = true)]
         public string AlertLinkText { get; set; }
 
-        [NGObjectMappedProperty("alertlinkpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("alertlinkpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string AlertLinkPadding { get; set; }
         #endregion
 
         #region Common Top Properties
 
-        [NGObjectMappedProperty("commontopbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("commontopbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string CommonTopBackground { get; set; }
 
-        [NGObjectMappedProperty("commontoppadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commontoppadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonTopPadding { get; set; }
 
-        [NGObjectMappedProperty("commontopvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commontopvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonTopVisible { get; set; }
 
-        [NGObjectMappedProperty("commontoppanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commontoppanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonTopPanorama { get; set; }
 
-        [NGObjectMappedProperty("commontopfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("commontopfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string CommonTopFill { get; set; }
 
-        [NGObjectMappedProperty("commontopmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commontopmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonTopMargin { get; set; }
 
-        [NGObjectMappedProperty("commontoppages", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("commontoppages", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string CommonTopPages { get; set; }
 
         /// <summary>
         /// A FontStyle value, with no family or size, that pairs with the CommonTopPages font
         /// above.
         /// </summary>
-        [NGObjectMappedProperty("commontoppageshover", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
+        [NGObjectMappedProperty("commontoppageshover", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
         public string CommonTopPagesHover { get; set; }
 
-        [NGObjectMappedProperty("commontopalignment", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commontopalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonTopAlignment { get; set; }
 
-        [NGObjectMappedProperty("commontophidemobile", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commontophidemobile", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonTopHideMobile { get; set; }
         #endregion
 
         #region Contact Properties
 
-        [NGObjectMappedProperty("contactbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("contactbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContactBackground { get; set; }
 
-        [NGObjectMappedProperty("contactpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contactpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string ContactPadding { get; set; }
 
-        [NGObjectMappedProperty("contactvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contactvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool ContactVisible { get; set; }
 
-        [NGObjectMappedProperty("contactpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contactpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool ContactPanorama { get; set; }
 
-        [NGObjectMappedProperty("contactfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("contactfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContactFill { get; set; }
 
-        [NGObjectMappedProperty("contactmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contactmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string ContactMargin { get; set; }
 
-        [NGObjectMappedProperty("contacttext", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("contacttext", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string ContactText { get; set; }
 
-        [NGObjectMappedProperty("contacttexthover", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
+        [NGObjectMappedProperty("contacttexthover", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
         public string ContactTextHover { get; set; }
 
-        [NGObjectMappedProperty("contactalignment", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contactalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string ContactAlignment { get; set; }
 
-        [NGObjectMappedProperty("contacthidemobile", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contacthidemobile", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool ContactHideMobile { get; set; }
 
         /// <summary>
         /// The contact entries are Text, not String, and are all Localized.
         /// </summary>
-        [NGObjectMappedProperty("contactphone", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactphone", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactPhone { get; set; }
 
-        [NGObjectMappedProperty("contactphoneiso", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactphoneiso", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactPhoneIso { get; set; }
 
-        [NGObjectMappedProperty("contactaddress", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactaddress", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactAddress { get; set; }
 
-        [NGObjectMappedProperty("contactmail", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactmail", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactMail { get; set; }
 
-        [NGObjectMappedProperty("contactfacebook", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactfacebook", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactFacebook { get; set; }
 
-        [NGObjectMappedProperty("contacttwitter", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contacttwitter", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactTwitter { get; set; }
 
-        [NGObjectMappedProperty("contactgoogleplus", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactgoogleplus", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactGooglePlus { get; set; }
 
-        [NGObjectMappedProperty("contactlinkedin", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactlinkedin", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactLinkedIn { get; set; }
 
-        [NGObjectMappedProperty("contactinstagram", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactinstagram", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactInstagram { get; set; }
 
-        [NGObjectMappedProperty("contactxing", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactxing", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactXing { get; set; }
 
-        [NGObjectMappedProperty("contactyoutube", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactyoutube", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactYouTube { get; set; }
 
-        [NGObjectMappedProperty("contactpinterest", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactpinterest", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactPinterest { get; set; }
 
-        [NGObjectMappedProperty("contacttiktok", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contacttiktok", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactTikTok { get; set; }
 
-        [NGObjectMappedProperty("contactsoundcloud", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactsoundcloud", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactSoundCloud { get; set; }
 
-        [NGObjectMappedProperty("contactreddit", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactreddit", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactReddit { get; set; }
 
-        [NGObjectMappedProperty("contactdiscord", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactdiscord", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactDiscord { get; set; }
 
-        [NGObjectMappedProperty("contactwhatsapp", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactwhatsapp", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactWhatsApp { get; set; }
 
-        [NGObjectMappedProperty("contactnavigation", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactnavigation", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactNavigation { get; set; }
 
-        [NGObjectMappedProperty("contactinternationalsites", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("contactinternationalsites", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, Localized = true)]
         public string ContactInternationalSites { get; set; }
         #endregion
 
         #region Logo Properties
 
-        [NGObjectMappedProperty("logobackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("logobackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string LogoBackground { get; set; }
 
-        [NGObjectMappedProperty("logopadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("logopadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string LogoPadding { get; set; }
 
-        [NGObjectMappedProperty("logovisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("logovisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool LogoVisible { get; set; }
 
-        [NGObjectMappedProperty("logopanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("logopanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool LogoPanorama { get; set; }
 
-        [NGObjectMappedProperty("logofill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("logofill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string LogoFill { get; set; }
 
-        [NGObjectMappedProperty("logomargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("logomargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string LogoMargin { get; set; }
 
         /// <summary>
         /// The Picture dependency marks a picture reference. It defaults to empty, meaning no
         /// picture is chosen.
         /// </summary>
-        [NGObjectMappedProperty("logologo", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
+        [NGObjectMappedProperty("logologo", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
         public string LogoLogo { get; set; }
 
-        [NGObjectMappedProperty("logowidth", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("logowidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int LogoWidth { get; set; }
 
-        [NGObjectMappedProperty("logoalignment", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("logoalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string LogoAlignment { get; set; }
         #endregion
 
         #region Nav Properties
 
-        [NGObjectMappedProperty("navbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackground { get; set; }
 
-        [NGObjectMappedProperty("navpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPadding { get; set; }
 
-        [NGObjectMappedProperty("navmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavMargin { get; set; }
 
-        [NGObjectMappedProperty("navvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavVisible { get; set; }
 
-        [NGObjectMappedProperty("navpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavPanorama { get; set; }
 
-        [NGObjectMappedProperty("navfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavFill { get; set; }
 
-        [NGObjectMappedProperty("navpaddingpri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpaddingpri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPaddingPri { get; set; }
 
-        [NGObjectMappedProperty("navbackgroundpri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navbackgroundpri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackgroundPri { get; set; }
 
-        [NGObjectMappedProperty("navfontpri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("navfontpri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string NavFontPri { get; set; }
 
-        [NGObjectMappedProperty("navbackgroundpriopen", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navbackgroundpriopen", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackgroundPriOpen { get; set; }
 
-        [NGObjectMappedProperty("navcolorpriopen", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("navcolorpriopen", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavColorPriOpen { get; set; }
 
-        [NGObjectMappedProperty("navpaddingsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpaddingsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPaddingSec { get; set; }
 
-        [NGObjectMappedProperty("navbackgroundsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navbackgroundsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackgroundSec { get; set; }
 
-        [NGObjectMappedProperty("navfontsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("navfontsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string NavFontSec { get; set; }
 
-        [NGObjectMappedProperty("navdivider", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navdivider", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavDivider { get; set; }
 
-        [NGObjectMappedProperty("navhover", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navhover", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavHover { get; set; }
 
-        [NGObjectMappedProperty("navanimate", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navanimate", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavAnimate { get; set; }
 
         /// <summary>
         /// A second picture slot, for the navigation bar, separate from LogoLogo.
         /// </summary>
-        [NGObjectMappedProperty("navlogo", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
+        [NGObjectMappedProperty("navlogo", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
         public string NavLogo { get; set; }
 
-        [NGObjectMappedProperty("navstylemore", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navstylemore", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavStyleMore { get; set; }
 
-        [NGObjectMappedProperty("navstylehome", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navstylehome", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavStyleHome { get; set; }
 
-        [NGObjectMappedProperty("navstylemenu", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navstylemenu", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavStyleMenu { get; set; }
 
-        [NGObjectMappedProperty("navstylecart", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navstylecart", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavStyleCart { get; set; }
 
-        [NGObjectMappedProperty("navstyleaccount", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navstyleaccount", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavStyleAccount { get; set; }
 
-        [NGObjectMappedProperty("navpaddingsearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpaddingsearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPaddingSearch { get; set; }
 
-        [NGObjectMappedProperty("navbackgroundsearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navbackgroundsearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackgroundSearch { get; set; }
 
-        [NGObjectMappedProperty("navstylesearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navstylesearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavStyleSearch { get; set; }
 
-        [NGObjectMappedProperty("navfontsearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("navfontsearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string NavFontSearch { get; set; }
 
-        [NGObjectMappedProperty("navshowsearch", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navshowsearch", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavShowSearch { get; set; }
 
-        [NGObjectMappedProperty("navsearchsuggestkeywords", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navsearchsuggestkeywords", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavSearchSuggestKeywords { get; set; }
 
-        [NGObjectMappedProperty("navincludehome", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navincludehome", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavIncludeHome { get; set; }
 
-        [NGObjectMappedProperty("navmarkactive", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navmarkactive", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavMarkActive { get; set; }
 
-        [NGObjectMappedProperty("navshadow", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navshadow", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavShadow { get; set; }
 
-        [NGObjectMappedProperty("navfixed", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navfixed", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavFixed { get; set; }
 
-        [NGObjectMappedProperty("navautohide", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navautohide", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavAutohide { get; set; }
 
-        [NGObjectMappedProperty("navtotopstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navtotopstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavToTopStyle { get; set; }
 
-        [NGObjectMappedProperty("navtotopcolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("navtotopcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavToTopColor { get; set; }
 
-        [NGObjectMappedProperty("navcenter", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navcenter", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavCenter { get; set; }
 
-        [NGObjectMappedProperty("navcolorbubble", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("navcolorbubble", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavColorBubble { get; set; }
 
-        [NGObjectMappedProperty("navbackgroundbubble", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navbackgroundbubble", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackgroundBubble { get; set; }
 
-        [NGObjectMappedProperty("navsuper", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navsuper", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavSuper { get; set; }
 
-        [NGObjectMappedProperty("navsimple", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navsimple", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavSimple { get; set; }
 
-        [NGObjectMappedProperty("navonepage", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navonepage", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavOnePage { get; set; }
 
-        [NGObjectMappedProperty("navhidesimple", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navhidesimple", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavHideSimple { get; set; }
 
-        [NGObjectMappedProperty("navhamburgerdesktop", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navhamburgerdesktop", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavHamburgerDesktop { get; set; }
 
-        [NGObjectMappedProperty("navhamburgerposition", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navhamburgerposition", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavHamburgerPosition { get; set; }
 
-        [NGObjectMappedProperty("navhamburgerwidth", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navhamburgerwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int NavHamburgerWidth { get; set; }
 
         /// <summary>
         /// An integer column count, default 4, set in the constructor.
         /// </summary>
-        [NGObjectMappedProperty("navcolumns", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navcolumns", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int NavColumns { get; set; }
 
-        [NGObjectMappedProperty("navhovercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("navhovercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavHoverColor { get; set; }
 
-        [NGObjectMappedProperty("navpaddingter", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpaddingter", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPaddingTer { get; set; }
 
-        [NGObjectMappedProperty("navfontter", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("navfontter", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string NavFontTer { get; set; }
 
-        [NGObjectMappedProperty("navpicturespri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpicturespri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPicturesPri { get; set; }
 
-        [NGObjectMappedProperty("navpicturessec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpicturessec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPicturesSec { get; set; }
 
-        [NGObjectMappedProperty("navpicturester", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navpicturester", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string NavPicturesTer { get; set; }
 
-        [NGObjectMappedProperty("navsummarypri", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navsummarypri", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavSummaryPri { get; set; }
 
-        [NGObjectMappedProperty("navsummarysec", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navsummarysec", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavSummarySec { get; set; }
 
-        [NGObjectMappedProperty("navsummaryter", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("navsummaryter", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool NavSummaryTer { get; set; }
 
-        [NGObjectMappedProperty("navfillsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("navfillsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavFillSec { get; set; }
         #endregion
 
         #region Vertical Nav Properties
 
-        [NGObjectMappedProperty("verticalnavbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackground { get; set; }
 
-        [NGObjectMappedProperty("verticalnavvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavVisible { get; set; }
 
-        [NGObjectMappedProperty("verticalnavposition", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavposition", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavPosition { get; set; }
 
-        [NGObjectMappedProperty("verticalnavpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavPadding { get; set; }
 
         /// <summary>
         /// This width is a keyword string ("medium"), not a number like NavHamburgerWidth.
         /// </summary>
-        [NGObjectMappedProperty("verticalnavwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavWidth { get; set; }
 
-        [NGObjectMappedProperty("verticalnavstyleexpander", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavstyleexpander", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavStyleExpander { get; set; }
 
-        [NGObjectMappedProperty("verticalnavstylecart", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavstylecart", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavStyleCart { get; set; }
 
-        [NGObjectMappedProperty("verticalnavincludehome", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavincludehome", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavIncludeHome { get; set; }
 
-        [NGObjectMappedProperty("verticalnavfontpri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("verticalnavfontpri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string VerticalNavFontPri { get; set; }
 
-        [NGObjectMappedProperty("verticalnavfontsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("verticalnavfontsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string VerticalNavFontSec { get; set; }
 
-        [NGObjectMappedProperty("verticalnavfontter", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("verticalnavfontter", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string VerticalNavFontTer { get; set; }
 
-        [NGObjectMappedProperty("verticalnavfontqua", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("verticalnavfontqua", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string VerticalNavFontQua { get; set; }
 
-        [NGObjectMappedProperty("verticalnavpaddingpri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavpaddingpri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavPaddingPri { get; set; }
 
-        [NGObjectMappedProperty("verticalnavpaddingsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavpaddingsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavPaddingSec { get; set; }
 
-        [NGObjectMappedProperty("verticalnavpaddingter", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavpaddingter", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavPaddingTer { get; set; }
 
-        [NGObjectMappedProperty("verticalnavpaddingqua", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavpaddingqua", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavPaddingQua { get; set; }
 
-        [NGObjectMappedProperty("verticalnavbackgroundpri", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackgroundpri", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackgroundPri { get; set; }
 
-        [NGObjectMappedProperty("verticalnavbackgroundsec", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackgroundsec", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackgroundSec { get; set; }
 
-        [NGObjectMappedProperty("verticalnavbackgroundter", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackgroundter", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackgroundTer { get; set; }
 
-        [NGObjectMappedProperty("verticalnavbackgroundqua", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackgroundqua", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackgroundQua { get; set; }
 
-        [NGObjectMappedProperty("verticalnavdivider", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavdivider", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavDivider { get; set; }
 
-        [NGObjectMappedProperty("verticalnavhover", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavhover", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavHover { get; set; }
 
-        [NGObjectMappedProperty("verticalnavbackgroundsearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackgroundsearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackgroundSearch { get; set; }
 
-        [NGObjectMappedProperty("verticalnavstylesearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavstylesearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavStyleSearch { get; set; }
 
-        [NGObjectMappedProperty("verticalnavfontsearch", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("verticalnavfontsearch", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string VerticalNavFontSearch { get; set; }
 
-        [NGObjectMappedProperty("verticalnavshowsearch", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavshowsearch", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavShowSearch { get; set; }
 
-        [NGObjectMappedProperty("verticalnavsearchsuggestkeywords", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavsearchsuggestkeywords", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavSearchSuggestKeywords { get; set; }
 
-        [NGObjectMappedProperty("verticalnavstylemenu", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavstylemenu", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string VerticalNavStyleMenu { get; set; }
 
-        [NGObjectMappedProperty("verticalnavmarkactive", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavmarkactive", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavMarkActive { get; set; }
 
-        [NGObjectMappedProperty("verticalnavlogo", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
+        [NGObjectMappedProperty("verticalnavlogo", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
         public string VerticalNavLogo { get; set; }
 
-        [NGObjectMappedProperty("verticalnavcolorbubble", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("verticalnavcolorbubble", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string VerticalNavColorBubble { get; set; }
 
-        [NGObjectMappedProperty("verticalnavbackgroundbubble", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("verticalnavbackgroundbubble", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string VerticalNavBackgroundBubble { get; set; }
 
         /// <summary>
         /// An integer level, default 1.
         /// </summary>
-        [NGObjectMappedProperty("verticalnavlevel", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavlevel", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int VerticalNavLevel { get; set; }
 
-        [NGObjectMappedProperty("verticalnavhidemobile", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavhidemobile", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavHideMobile { get; set; }
 
-        [NGObjectMappedProperty("verticalnavsticky", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("verticalnavsticky", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool VerticalNavSticky { get; set; }
         #endregion
 
         #region Search Properties
 
-        [NGObjectMappedProperty("searchbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("searchbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchBackground { get; set; }
 
-        [NGObjectMappedProperty("searchpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SearchPadding { get; set; }
 
-        [NGObjectMappedProperty("searchvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SearchVisible { get; set; }
 
-        [NGObjectMappedProperty("searchpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SearchPanorama { get; set; }
 
-        [NGObjectMappedProperty("searchfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("searchfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchFill { get; set; }
 
-        [NGObjectMappedProperty("searchmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SearchMargin { get; set; }
 
-        [NGObjectMappedProperty("searchboxbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("searchboxbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchBoxBackground { get; set; }
 
-        [NGObjectMappedProperty("searchboxpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchboxpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SearchBoxPadding { get; set; }
 
-        [NGObjectMappedProperty("searchboxstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchboxstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string SearchBoxStyle { get; set; }
 
-        [NGObjectMappedProperty("searchboxsuggest", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("searchboxsuggest", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool SearchBoxSuggest { get; set; }
 
-        [NGObjectMappedProperty("searchboxfont", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("searchboxfont", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string SearchBoxFont { get; set; }
 
-        [NGObjectMappedProperty("searchbuttonforeground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("searchbuttonforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchButtonForeground { get; set; }
 
-        [NGObjectMappedProperty("searchbuttonbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("searchbuttonbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchButtonBackground { get; set; }
         #endregion
 
         #region Eyecatcher Properties
 
-        [NGObjectMappedProperty("eyecatcherbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("eyecatcherbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string EyecatcherBackground { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatcherpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string EyecatcherPadding { get; set; }
 
-        [NGObjectMappedProperty("eyecatchermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatchermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string EyecatcherMargin { get; set; }
 
-        [NGObjectMappedProperty("eyecatchervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatchervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool EyecatcherVisible { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatcherpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool EyecatcherPanorama { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("eyecatcherfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string EyecatcherFill { get; set; }
 
         /// <summary>
         /// A Picture-dependent reference. An empty default means no picture is chosen.
         /// </summary>
-        [NGObjectMappedProperty("eyecatcherpicture", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
+        [NGObjectMappedProperty("eyecatcherpicture", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
         public string EyecatcherPicture { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherautoprogress", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatcherautoprogress", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int EyecatcherAutoprogress { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherheight", NGProperty.PropertyTypes.Int, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatcherheight", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlexR)]
         public int EyecatcherHeight { get; set; }
 
         /// <summary>
         /// Holds the enum's text form, as written by NG.EnumToString in the constructor.
         /// </summary>
-        [NGObjectMappedProperty("eyecatchercropratiodesktop", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatchercropratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string EyecatcherCropRatioDesktop { get; set; }
 
-        [NGObjectMappedProperty("eyecatchercropratiomobile", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatchercropratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string EyecatcherCropRatioMobile { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherinheritance", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatcherinheritance", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool EyecatcherInheritance { get; set; }
 
-        [NGObjectMappedProperty("eyecatchermutevideo", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatchermutevideo", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool EyecatcherMuteVideo { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherbulletstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("eyecatcherbulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string EyecatcherBulletStyle { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherbulletcolora", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("eyecatcherbulletcolora", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string EyecatcherBulletColorA { get; set; }
 
-        [NGObjectMappedProperty("eyecatcherbulletcolorb", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Hsba)]
+        [NGObjectMappedProperty("eyecatcherbulletcolorb", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string EyecatcherBulletColorB { get; set; }
         #endregion
 
         #region Header Properties
 
-        [NGObjectMappedProperty("headerbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("headerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string HeaderBackground { get; set; }
 
-        [NGObjectMappedProperty("headerpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("headerpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string HeaderPadding { get; set; }
 
-        [NGObjectMappedProperty("headermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("headermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string HeaderMargin { get; set; }
 
-        [NGObjectMappedProperty("headervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("headervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool HeaderVisible { get; set; }
 
-        [NGObjectMappedProperty("headerpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("headerpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool HeaderPanorama { get; set; }
 
-        [NGObjectMappedProperty("headerfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("headerfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string HeaderFill { get; set; }
         #endregion
 
         #region Main Properties
 
-        [NGObjectMappedProperty("mainpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("mainpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool MainPanorama { get; set; }
 
-        [NGObjectMappedProperty("mainbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("mainbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string MainBackground { get; set; }
 
-        [NGObjectMappedProperty("mainfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("mainfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string MainFill { get; set; }
 
         /// <summary>
         /// A keyword string, default "medium".
         /// </summary>
-        [NGObjectMappedProperty("mainsidebarmode", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("mainsidebarmode", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string MainSidebarMode { get; set; }
 
-        [NGObjectMappedProperty("mainmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("mainmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string MainMargin { get; set; }
         #endregion
 
         #region Content Container Properties
 
-        [NGObjectMappedProperty("contentcontainerpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contentcontainerpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool ContentContainerPanorama { get; set; }
 
-        [NGObjectMappedProperty("contentcontainerbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("contentcontainerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContentContainerBackground { get; set; }
 
-        [NGObjectMappedProperty("contentcontainermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contentcontainermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string ContentContainerMargin { get; set; }
         #endregion
 
         #region Left Properties
 
-        [NGObjectMappedProperty("leftbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("leftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string LeftBackground { get; set; }
 
-        [NGObjectMappedProperty("leftpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("leftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string LeftPadding { get; set; }
 
-        [NGObjectMappedProperty("leftvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("leftvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool LeftVisible { get; set; }
 
-        [NGObjectMappedProperty("leftsticky", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("leftsticky", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool LeftSticky { get; set; }
         #endregion
 
         #region Content Properties
 
-        [NGObjectMappedProperty("contentbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("contentbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContentBackground { get; set; }
 
-        [NGObjectMappedProperty("contentpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("contentpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string ContentPadding { get; set; }
         #endregion
 
         #region Right Properties
 
-        [NGObjectMappedProperty("rightbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("rightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string RightBackground { get; set; }
 
-        [NGObjectMappedProperty("rightpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("rightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string RightPadding { get; set; }
 
-        [NGObjectMappedProperty("rightvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("rightvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool RightVisible { get; set; }
 
-        [NGObjectMappedProperty("rightsticky", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("rightsticky", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool RightSticky { get; set; }
         #endregion
 
         #region Footer Properties
 
-        [NGObjectMappedProperty("footerbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("footerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string FooterBackground { get; set; }
 
-        [NGObjectMappedProperty("footerpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("footerpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string FooterPadding { get; set; }
 
-        [NGObjectMappedProperty("footervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("footervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool FooterVisible { get; set; }
 
-        [NGObjectMappedProperty("footerpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("footerpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool FooterPanorama { get; set; }
 
-        [NGObjectMappedProperty("footerfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("footerfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string FooterFill { get; set; }
 
-        [NGObjectMappedProperty("footermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("footermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string FooterMargin { get; set; }
         #endregion
 
         #region Common Bottom Properties
-        [NGObjectMappedProperty("commonbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("commonbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string CommonBackground { get; set; }
 
-        [NGObjectMappedProperty("commonpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonPadding { get; set; }
 
-        [NGObjectMappedProperty("commonvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonVisible { get; set; }
 
-        [NGObjectMappedProperty("commonpanorama", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonpanorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonPanorama { get; set; }
 
-        [NGObjectMappedProperty("commonfill", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Direct)]
+        [NGObjectMappedProperty("commonfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string CommonFill { get; set; }
 
-        [NGObjectMappedProperty("commonmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonMargin { get; set; }
 
-        [NGObjectMappedProperty("commonshowpages", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonshowpages", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonShowPages { get; set; }
 
-        [NGObjectMappedProperty("commonshowfolders", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonshowfolders", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonShowFolders { get; set; }
 
-        [NGObjectMappedProperty("commonshowcontact", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonshowcontact", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlexR)]
         public bool CommonShowContact { get; set; }
 
-        [NGObjectMappedProperty("commonfolders", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("commonfolders", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string CommonFolders { get; set; }
 
-        [NGObjectMappedProperty("commonpages", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("commonpages", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string CommonPages { get; set; }
 
-        [NGObjectMappedProperty("commonpageshover", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
+        [NGObjectMappedProperty("commonpageshover", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
         public string CommonPagesHover { get; set; }
 
-        [NGObjectMappedProperty("commontext", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
+        [NGObjectMappedProperty("commontext", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Font)]
         public string CommonText { get; set; }
 
         /// <summary>
-        /// The only option here with the DuplicateElement dependency. It is Text, not Html like
+        /// The only option here with the CustomFooter dependency. It is Text, not Html like
         /// CommonHtml, and is also Localized.
         /// </summary>
-        [NGObjectMappedProperty("commoncustomfooter", NGProperty.PropertyTypes.Text, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.DuplicateElement, Localized = true)]
+        [NGObjectMappedProperty("commoncustomfooter", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.CustomFooter, Localized = true)]
         public string CommonCustomFooter { get; set; }
 
-        [NGObjectMappedProperty("commonlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
+        [NGObjectMappedProperty("commonlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
         public string CommonLink { get; set; }
 
-        [NGObjectMappedProperty("commonhover", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
+        [NGObjectMappedProperty("commonhover", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.FontStyle)]
         public string CommonHover { get; set; }
 
         /// <summary>
         /// Html-typed and Localized, like AlertHtml.
         /// </summary>
-        [NGObjectMappedProperty("commonhtml", NGProperty.PropertyTypes.Html, Domain = DomainLayoutFlexR, Localized = true)]
+        [NGObjectMappedProperty("commonhtml", NGProperty.PropertyTypes.TypeFullText, Domain = DomainLayoutFlexR, Localized = true)]
         public string CommonHtml { get; set; }
 
-        [NGObjectMappedProperty("commonpagesalignment", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commonpagesalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonPagesAlignment { get; set; }
 
-        [NGObjectMappedProperty("commoncontactalignment", NGProperty.PropertyTypes.String, Domain = DomainLayoutFlexR)]
+        [NGObjectMappedProperty("commoncontactalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlexR)]
         public string CommonContactAlignment { get; set; }
         #endregion
         #endregion

@@ -17,8 +17,8 @@ namespace NGPluginLayoutFlexRNS
         public NGResponsiveImageSize(int height)
         {
             this.Height = height;
-            this.CropRatioDektop = NGPicture.CropSetting.CropRatios.None;
-            this.CropRatioMobile = NGPicture.CropSetting.CropRatios.None;
+            this.CropRatioDektop = NGPicture.CropSetting.CropRatios.RatioUnknown;
+            this.CropRatioMobile = NGPicture.CropSetting.CropRatios.RatioUnknown;
         }
 
         public NGResponsiveImageSize(NGPicture.CropSetting.CropRatios cropRatioDesktop, NGPicture.CropSetting.CropRatios cropRatioMobile)

@@ -19,6 +19,8 @@ namespace NGPluginLayoutFlexRNS
 		{
 			PropertyItem = propertyItem;
 			textBlockCaption.Text = propertyItem.Caption;
+			// The editor hands the item's session on to its colour and picture selectors.
+			editorBackground.SetBinding(EditorBackgroundNoFixed.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 
 			// Subscribes only while loaded; Update here also catches values changed while the
 			// control was out of the tree.

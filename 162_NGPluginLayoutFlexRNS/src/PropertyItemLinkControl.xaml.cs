@@ -19,6 +19,8 @@ namespace NGPluginLayoutFlexRNS
 		{
 			PropertyItem = propertyItem;
 			textBlockCaption.Text = propertyItem.Caption;
+			// The link selector needs the session of the item to list pages and files.
+			linkSelector.SetBinding(LinkSelectorSmall.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 
 			Loaded += (s, e) =>
 			{

@@ -131,22 +131,23 @@ namespace NGPluginLayoutFlexRNS
 
             // Each preview brush binds its Session to the property item. The border background
             // binds to the brush's Brush, so setting Background in Update refreshes the preview.
-            backgroundBrushPri.SetBinding(BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
+            System.Windows.Data.BindingOperations.SetBinding(backgroundBrushPri, BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             borderPri.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushPri });
             borderSearch.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushPri });
 
-            backgroundBrushSec.SetBinding(BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
+            System.Windows.Data.BindingOperations.SetBinding(backgroundBrushSec, BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             borderSec.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushSec });
 
-            backgroundBrushTer.SetBinding(BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
+            System.Windows.Data.BindingOperations.SetBinding(backgroundBrushTer, BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             borderTer.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushTer });
 
-            backgroundBrushQua.SetBinding(BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
+            System.Windows.Data.BindingOperations.SetBinding(backgroundBrushQua, BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             borderQua.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushQua });
 
+            System.Windows.Data.BindingOperations.SetBinding(backgroundBrushSearch, BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             borderSearchInner.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushSearch });
 
-            backgroundBrushBubble.SetBinding(BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
+            System.Windows.Data.BindingOperations.SetBinding(backgroundBrushBubble, BackgroundBrush.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             borderBubble.SetBinding(Border.BackgroundProperty, new System.Windows.Data.Binding("Brush") { Source = backgroundBrushBubble });
 
             propertyItemContainerCommon = new PropertyItemContainer

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRoConnector.Nodes;
 
 namespace NGPluginLayoutFlexRNS
 {

@@ -47,7 +47,7 @@ namespace NGPluginLayoutFlexRNS
 
                 switch (value)
                 {
-                    case ZalvaRo.NGObject.LoadStates.Ready:
+                    case ZalvaRo.NGObject.LoadStates.Normal:
                         loadStateChrome.Visibility = Visibility.Hidden;
                         stackPanelAccept.IsEnabled = true;
                         break;
@@ -130,7 +130,7 @@ namespace NGPluginLayoutFlexRNS
 
         private void HandleApplySuccess(ZalvaRo.NGObjectChange result)
         {
-            LoadState = ZalvaRo.NGObject.LoadStates.Ready;
+            LoadState = ZalvaRo.NGObject.LoadStates.Normal;
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace NGPluginLayoutFlexRNS
         private void HandleException(Exception ex)
         {
             NGUI.HandleException(ex);
-            LoadState = ZalvaRo.NGObject.LoadStates.Ready;
+            LoadState = ZalvaRo.NGObject.LoadStates.Normal;
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace NGPluginLayoutFlexRNS
 
         private void HandleError(Exception ex)
         {
-            LoadState = ZalvaRo.NGObject.LoadStates.Ready;
+            LoadState = ZalvaRo.NGObject.LoadStates.Normal;
 
             NGUI.HandleException(ex, this);
         }
@@ -178,7 +178,7 @@ namespace NGPluginLayoutFlexRNS
         {
             // The layout is filled only after the state is Ready again. On error, the layout keeps
             // whatever it held before.
-            LoadState = ZalvaRo.NGObject.LoadStates.Ready;
+            LoadState = ZalvaRo.NGObject.LoadStates.Normal;
 
             layout.LoadFromSettings(result);
         }
@@ -189,7 +189,7 @@ namespace NGPluginLayoutFlexRNS
         /// </summary>
         private void HandleSaveSuccess(ZalvaRo.NGObjectChange result)
         {
-            LoadState = ZalvaRo.NGObject.LoadStates.Ready;
+            LoadState = ZalvaRo.NGObject.LoadStates.Normal;
 
             this.DialogResult = true;
         }
