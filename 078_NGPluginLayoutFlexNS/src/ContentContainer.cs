@@ -202,7 +202,7 @@ namespace NGPluginLayoutFlexNS
                 NGBackground.CreateSolidColor(Colors.Transparent), OnValueChanged, this, true, false);
 
             PropertyItemBorderColor = new PropertyItemColor("bordercolor", (string)pluginResources["bordercolor"], (string)pluginResources["categoryCommon"],
-                Colors.LightGray, OnValueChanged, this, false);
+                Colors.LightGray, OnValueChanged, this, false, "");
 
             PropertyItemBorderWidth = new PropertyItemMargin("borderwidth", (string)pluginResources["borderwidth"], (string)pluginResources["categoryCommon"],
                  new NGMargin(0), OnValueChanged);
@@ -218,13 +218,13 @@ namespace NGPluginLayoutFlexNS
 
             // Shadow defaults to opacity 0, so no effect is applied until the user raises it.
             PropertyItemShadow = new PropertyItemShadow("shadow", (string)pluginResources["shadow"], (string)pluginResources["categoryCommon"],
-                 new NGShadow(0, 3, 3, NGShadow.Directions.SouthEast), OnValueChanged);
+                 new NGShadow(0, 3, 3, NGShadow.Directions.SE), OnValueChanged);
 
             PropertyItemFillColor = new PropertyItemColor("fillcolor", (string)pluginResources["fillcolor"], (string)pluginResources["categoryColumn"],
-                Colors.Transparent, OnValueChanged, this, true);
+                Colors.Transparent, OnValueChanged, this, true, "");
 
             PropertyItemEdgeColor = new PropertyItemColor("edgecolor", (string)pluginResources["edgecolor"], (string)pluginResources["categoryColumn"],
-                Colors.Transparent, OnValueChanged, this, true);
+                Colors.Transparent, OnValueChanged, this, true, "");
 
             PropertyItemFill = new PropertyItemBackground("fill", (string)pluginResources["fillcolor"], 
                 (string)pluginResources["categoryPanorama"],

@@ -1,4 +1,4 @@
-using Selectable;
+using static NGPluginLayoutFlexNS.Selectable;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -260,7 +260,7 @@ namespace NGPluginLayoutFlexNS {
             PropertyItemMargin = new PropertyItemMargin("margin", (string)pluginResources["margin"], (string)pluginResources["categoryCommon"], new NGMargin(10), new PropertyItem.ValueChangedDelegate(OnValueChanged));
             PropertyItemPadding = new PropertyItemMargin("padding", (string)pluginResources["padding"], (string)pluginResources["categoryCommon"], new NGMargin(10), new PropertyItem.ValueChangedDelegate(OnValueChanged));
             PropertyItemEyecatcher = new PropertyItemEyecatcher("eyecatcher", (string)pluginResources["eyecatcherstyle"], (string)pluginResources["categoryCommon"], "", new PropertyItem.ValueChangedDelegate(OnValueChanged), this);
-            PropertyItemShadow = new PropertyItemShadow("shadow", (string)pluginResources["shadow"], (string)pluginResources["categoryCommon"], new NGShadow(0, 3, 3, NGShadow.Directions.BottomLeft), new PropertyItem.ValueChangedDelegate(OnValueChanged));
+            PropertyItemShadow = new PropertyItemShadow("shadow", (string)pluginResources["shadow"], (string)pluginResources["categoryCommon"], new NGShadow(0, 3, 3, NGShadow.Directions.SW), new PropertyItem.ValueChangedDelegate(OnValueChanged));
 
             PropertyItemShowBreadcrumbs = new PropertyItemBoolean("showbreadcrumbs", (string)pluginResources["showBreadcrumbs"], (string)pluginResources["categoryContent"], false, new PropertyItem.ValueChangedDelegate(OnValueChanged));
             PropertyItemBorderBreadcrumbs = new PropertyItemColor("borderbreadcrumbs", (string)pluginResources["borderBreadcrumbs"], (string)pluginResources["categoryContent"], Colors.Transparent, new PropertyItem.ValueChangedDelegate(OnValueChanged), this, true, "");

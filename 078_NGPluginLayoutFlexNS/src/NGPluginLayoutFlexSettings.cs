@@ -57,7 +57,7 @@ namespace NGPluginLayoutFlexNS
             ContentSubNav = "";
             // Breadcrumbs are off by default, matching the "0=no" note.
             ContentShowBreadcrumbs = false;
-            // The breadcrumb border starts empty and is marked with the _var style dependency,
+            // The breadcrumb border starts empty and is marked with the Color style dependency,
             // like the other colour values.
             ContentBorderBreadcrumbs = "";
 
@@ -127,7 +127,7 @@ namespace NGPluginLayoutFlexNS
             // example 200 + 200 of 960.
             LeftWidth = 200;
 
-            // An empty logo is the default. The property is marked with the Content style
+            // An empty logo is the default. The property is marked with the Picture style
             // dependency, which no other property in this class uses.
             LogoLeftLogo = "";
             LogoLeftBackground = "";
@@ -262,8 +262,8 @@ namespace NGPluginLayoutFlexNS
             ContainerMainPadding = "0";
             ContainerMainRoundedCorners = "0";
             ContainerMainShadow = "3 3 0 SE";
-            // ContainerMainFill is marked Declaration, while the left and right container fills
-            // are marked _var. The two groups are mapped differently.
+            // ContainerMainFill is marked Background, while the left and right container fills
+            // are marked Color. The two groups are mapped differently.
             ContainerMainFill = "";
             ContainerMainLineTop = "0 d3d3d3";
             ContainerMainLineBottom = "0 d3d3d3";
@@ -275,7 +275,7 @@ namespace NGPluginLayoutFlexNS
             ContainerLeftPadding = "0";
             ContainerLeftRoundedCorners = "0";
             ContainerLeftShadow = "3 3 0 SE";
-            // This fill and the edge below are marked _var, unlike ContainerMainFill.
+            // This fill and the edge below are marked Color, unlike ContainerMainFill.
             ContainerLeftFill = "";
             // ContainerLeftEdge has no counterpart on the main container. Only the left and right
             // containers carry an edge value.
@@ -317,955 +317,955 @@ namespace NGPluginLayoutFlexNS
         
         // background
         // 0=solid ffffff
-        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string Background { get; set; }
         
         // center
         // 0=1
         // e=boolean
-        [NGObjectMappedProperty("center", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("center", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool Center { get; set; }
         
         // width
         // 0=960
         // e=numeric
-        [NGObjectMappedProperty("width", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("width", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int Width { get; set; }
         
         // margin
         // 0=0
-        [NGObjectMappedProperty("margin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("margin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string Margin { get; set; }
         
         // captionposition
         // 0=content
-        [NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("captionposition", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string CaptionPosition { get; set; }
         
         // navposition
         // 0=above
-        [NGObjectMappedProperty("navposition", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navposition", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavPosition { get; set; }
         
         // navbackground
         // 0=solid ffffff
-        [NGObjectMappedProperty("navbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("navbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavBackground { get; set; }
         
         // navbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("navbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("navbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavBorderColor { get; set; }
         
         // navborderwidth
         // 0=1
-        [NGObjectMappedProperty("navborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavBorderWidth { get; set; }
         
         // navmargin
         // 0=10 0 10 0
-        [NGObjectMappedProperty("navmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavMargin { get; set; }
         
         // navpadding
         // 0=0
-        [NGObjectMappedProperty("navpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavPadding { get; set; }
         
         // navroundedcorners
         // 0=0
-        [NGObjectMappedProperty("navroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavRoundedCorners { get; set; }
         
         // navshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("navshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavShadow { get; set; }
         
         // navvisible
         // 0=yes
-        [NGObjectMappedProperty("navvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool NavVisible { get; set; }
         
         // navnavigationhorizontal
         // 0=NGPluginNavigationDropDown
-        [NGObjectMappedProperty("navnavigationhorizontal", NGProperty.PropertyTypes.LocalizedColor, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Structural)]
+        [NGObjectMappedProperty("navnavigationhorizontal", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Navigation)]
         public string NavNavigationHorizontal { get; set; }
         
         // navfill
         // 0=
-        [NGObjectMappedProperty("navfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("navfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavFill { get; set; }
         
         // navlinetop
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("navlinetop", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("navlinetop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string NavLineTop { get; set; }
         
         // navlinebottom
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("navlinebottom", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("navlinebottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string NavLineBottom { get; set; }
         
         // eyecatcherbackground
         // 0=
-        [NGObjectMappedProperty("eyecatcherbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("eyecatcherbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string EyecatcherBackground { get; set; }
         
         // eyecatcherbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("eyecatcherbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("eyecatcherbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string EyecatcherBorderColor { get; set; }
         
         // eyecatcherborderwidth
         // 0=1
-        [NGObjectMappedProperty("eyecatcherborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("eyecatcherborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string EyecatcherBorderWidth { get; set; }
         
         // eyecatchermargin
         // 0=0 0 10 0
-        [NGObjectMappedProperty("eyecatchermargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("eyecatchermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string EyecatcherMargin { get; set; }
         
         // eyecatcherpadding
         // 0=10
-        [NGObjectMappedProperty("eyecatcherpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("eyecatcherpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string EyecatcherPadding { get; set; }
         
         // eyecatcherroundedcorners
         // 0=0
-        [NGObjectMappedProperty("eyecatcherroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("eyecatcherroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string EyecatcherRoundedCorners { get; set; }
         
         // eyecatchershadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("eyecatchershadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("eyecatchershadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string EyecatcherShadow { get; set; }
         
         // eyecatchervisible
         // 0=yes
-        [NGObjectMappedProperty("eyecatchervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("eyecatchervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool EyecatcherVisible { get; set; }
         
         // eyecatchereyecatcher
         // 0=NGPluginEyecatcherPicture
-        [NGObjectMappedProperty("eyecatchereyecatcher", NGProperty.PropertyTypes.LocalizedColor, Domain = DomainLayoutFlex, Localized = true, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Media)]
+        [NGObjectMappedProperty("eyecatchereyecatcher", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlex, Localized = true, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Eyecatcher)]
         public string EyecatcherEyecatcher { get; set; }
         
         // eyecatcherfill
         // 0=
-        [NGObjectMappedProperty("eyecatcherfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("eyecatcherfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string EyecatcherFill { get; set; }
         
         // eyecatcherlinetop
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("eyecatcherlinetop", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("eyecatcherlinetop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string EyecatcherLineTop { get; set; }
         
         // eyecatcherlinebottom
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("eyecatcherlinebottom", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("eyecatcherlinebottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string EyecatcherLineBottom { get; set; }
         
         // headerbackground
         // 0=
-        [NGObjectMappedProperty("headerbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("headerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string HeaderBackground { get; set; }
         
         // headerbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("headerbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("headerbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string HeaderBorderColor { get; set; }
         
         // headerborderwidth
         // 0=1
-        [NGObjectMappedProperty("headerborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("headerborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string HeaderBorderWidth { get; set; }
         
         // headermargin
         // 0=0 0 10 0
-        [NGObjectMappedProperty("headermargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("headermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string HeaderMargin { get; set; }
         
         // headerpadding
         // 0=10
-        [NGObjectMappedProperty("headerpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("headerpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string HeaderPadding { get; set; }
         
         // headerroundedcorners
         // 0=0
-        [NGObjectMappedProperty("headerroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("headerroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string HeaderRoundedCorners { get; set; }
         
         // headershadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("headershadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("headershadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string HeaderShadow { get; set; }
         
         // headervisible
         // 0=yes
         // e=boolean
-        [NGObjectMappedProperty("headervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("headervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool HeaderVisible { get; set; }
         
         // headerfill
         // 0=
-        [NGObjectMappedProperty("headerfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("headerfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string HeaderFill { get; set; }
         
         // headerlinetop
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("headerlinetop", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("headerlinetop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string HeaderLineTop { get; set; }
         
         // headerlinebottom
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("headerlinebottom", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("headerlinebottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string HeaderLineBottom { get; set; }
         
         // leftbackground
         // 0=
-        [NGObjectMappedProperty("leftbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("leftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string LeftBackground { get; set; }
         
         // leftbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("leftbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("leftbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string LeftBorderColor { get; set; }
         
         // leftborderwidth
         // 0=1
-        [NGObjectMappedProperty("leftborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LeftBorderWidth { get; set; }
         
         // leftmargin
         // 0=0 10 0 0
-        [NGObjectMappedProperty("leftmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LeftMargin { get; set; }
         
         // leftpadding
         // 0=10
-        [NGObjectMappedProperty("leftpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LeftPadding { get; set; }
         
         // leftroundedcorners
         // 0=0
-        [NGObjectMappedProperty("leftroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LeftRoundedCorners { get; set; }
         
         // leftshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("leftshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LeftShadow { get; set; }
         
         // leftvisible
         // 0=yes
-        [NGObjectMappedProperty("leftvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool LeftVisible { get; set; }
         
         // leftwidth
         // 0=200
-        [NGObjectMappedProperty("leftwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("leftwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int LeftWidth { get; set; }
         
         // logoleftlogo
         // 0=
-        [NGObjectMappedProperty("logoleftlogo", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Content)]
+        [NGObjectMappedProperty("logoleftlogo", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
         public string LogoLeftLogo { get; set; }
         
         // logoleftbackground
         // 0=
-        [NGObjectMappedProperty("logoleftbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("logoleftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string LogoLeftBackground { get; set; }
         
         // logoleftbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("logoleftbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("logoleftbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string LogoLeftBorderColor { get; set; }
         
         // logoleftborderwidth
         // 0=1
-        [NGObjectMappedProperty("logoleftborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoLeftBorderWidth { get; set; }
         
         // logoleftmargin
         // 0=0 10 10 0
-        [NGObjectMappedProperty("logoleftmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoLeftMargin { get; set; }
         
         // logoleftpadding
         // 0=10
-        [NGObjectMappedProperty("logoleftpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoLeftPadding { get; set; }
         
         // logoleftroundedcorners
         // 0=0
-        [NGObjectMappedProperty("logoleftroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoLeftRoundedCorners { get; set; }
         
         // logoleftshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("logoleftshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoLeftShadow { get; set; }
         
         // logoleftvisible
         // 0=no
-        [NGObjectMappedProperty("logoleftvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool LogoLeftVisible { get; set; }
         
         // logoleftwidth
         // 0=200
-        [NGObjectMappedProperty("logoleftwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logoleftwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int LogoLeftWidth { get; set; }
         
         // navleftbackground
         // 0=
-        [NGObjectMappedProperty("navleftbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("navleftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavLeftBackground { get; set; }
         
         // navleftbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("navleftbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("navleftbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavLeftBorderColor { get; set; }
         
         // navleftborderwidth
         // 0=1
-        [NGObjectMappedProperty("navleftborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavLeftBorderWidth { get; set; }
         
         // navleftmargin
         // 0=0 10 10 0
-        [NGObjectMappedProperty("navleftmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavLeftMargin { get; set; }
         
         // navleftpadding
         // 0=10
-        [NGObjectMappedProperty("navleftpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavLeftPadding { get; set; }
         
         // navleftroundedcorners
         // 0=0
-        [NGObjectMappedProperty("navleftroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavLeftRoundedCorners { get; set; }
         
         // navleftshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("navleftshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavLeftShadow { get; set; }
         
         // navleftvisible
         // 0=no
-        [NGObjectMappedProperty("navleftvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool NavLeftVisible { get; set; }
         
         // navleftwidth
         // 0=200
-        [NGObjectMappedProperty("navleftwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navleftwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int NavLeftWidth { get; set; }
         
         // navleftnavigationvertical
         // 0=NGPluginNavigationVertical
-        [NGObjectMappedProperty("navleftnavigationvertical", NGProperty.PropertyTypes.LocalizedColor, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Structural)]
+        [NGObjectMappedProperty("navleftnavigationvertical", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Navigation)]
         public string NavLeftNavigationVertical { get; set; }
         
         // searchleftbackground
         // 0=
-        [NGObjectMappedProperty("searchleftbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("searchleftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchLeftBackground { get; set; }
         
         // searchleftbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("searchleftbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("searchleftbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchLeftBorderColor { get; set; }
         
         // searchleftborderwidth
         // 0=1
-        [NGObjectMappedProperty("searchleftborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftBorderWidth { get; set; }
         
         // searchleftmargin
         // 0=0 10 10 0
-        [NGObjectMappedProperty("searchleftmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftMargin { get; set; }
         
         // searchleftpadding
         // 0=10
-        [NGObjectMappedProperty("searchleftpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftPadding { get; set; }
         
         // searchleftroundedcorners
         // 0=0
-        [NGObjectMappedProperty("searchleftroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftRoundedCorners { get; set; }
         
         // searchleftshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("searchleftshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftShadow { get; set; }
         
         // searchleftvisible
         // 0=no
-        [NGObjectMappedProperty("searchleftvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool SearchLeftVisible { get; set; }
         
         // searchleftwidth
         // 0=200
-        [NGObjectMappedProperty("searchleftwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int SearchLeftWidth { get; set; }
         
         // searchleftsearchborderwidth
         // 0=1
-        [NGObjectMappedProperty("searchleftsearchborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftsearchborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftSearchBorderWidth { get; set; }
         
         // searchleftsearchroundedcorners
         // 0=0
-        [NGObjectMappedProperty("searchleftsearchroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftsearchroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftSearchRoundedCorners { get; set; }
         
         // searchleftsearchcolor
         // 0=444444
-        [NGObjectMappedProperty("searchleftsearchcolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("searchleftsearchcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchLeftSearchColor { get; set; }
         
         // searchleftsearchbackground
         // 0=solid ffffff
-        [NGObjectMappedProperty("searchleftsearchbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("searchleftsearchbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchLeftSearchBackground { get; set; }
         
         // searchleftsearchbordercolor
         // 0=eeeeee
-        [NGObjectMappedProperty("searchleftsearchbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("searchleftsearchbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchLeftSearchBorderColor { get; set; }
         
         // searchleftsearchstyle
         // 0=default
-        [NGObjectMappedProperty("searchleftsearchstyle", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchleftsearchstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchLeftSearchStyle { get; set; }
         
         // contentbackground
         // 0=
-        [NGObjectMappedProperty("contentbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("contentbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContentBackground { get; set; }
         
         // contentbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("contentbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("contentbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContentBorderColor { get; set; }
         
         // contentborderwidth
         // 0=0
-        [NGObjectMappedProperty("contentborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContentBorderWidth { get; set; }
         
         // contentmargin
         // 0=0
-        [NGObjectMappedProperty("contentmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContentMargin { get; set; }
         
         // contentpadding
         // 0=0
-        [NGObjectMappedProperty("contentpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContentPadding { get; set; }
         
         // contentroundedcorners
         // 0=0
-        [NGObjectMappedProperty("contentroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContentRoundedCorners { get; set; }
         
         // contentshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("contentshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContentShadow { get; set; }
         
         // contentsubnav
         // 0=
-        [NGObjectMappedProperty("contentsubnav", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentsubnav", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContentSubNav { get; set; }
         
         // contentshowbreadcrumbs
         // 0=no
-        [NGObjectMappedProperty("contentshowbreadcrumbs", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("contentshowbreadcrumbs", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool ContentShowBreadcrumbs { get; set; }
         
         // contentborderbreadcrumbs
         // 0=
-        [NGObjectMappedProperty("contentborderbreadcrumbs", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("contentborderbreadcrumbs", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContentBorderBreadcrumbs { get; set; }
         
         // rightbackground
         // 0=
-        [NGObjectMappedProperty("rightbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("rightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string RightBackground { get; set; }
         
         // rightbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("rightbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("rightbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string RightBorderColor { get; set; }
         
         // rightborderwidth
         // 0=1
-        [NGObjectMappedProperty("rightborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string RightBorderWidth { get; set; }
         
         // rightmargin
         // 0=0 0 0 10
-        [NGObjectMappedProperty("rightmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string RightMargin { get; set; }
         
         // rightpadding
         // 0=10
-        [NGObjectMappedProperty("rightpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string RightPadding { get; set; }
         
         // rightroundedcorners
         // 0=0
-        [NGObjectMappedProperty("rightroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string RightRoundedCorners { get; set; }
         
         // rightshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("rightshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string RightShadow { get; set; }
         
         // rightvisible
         // 0=yes
-        [NGObjectMappedProperty("rightvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool RightVisible { get; set; }
         
         // rightwidth
         // 0=200
-        [NGObjectMappedProperty("rightwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("rightwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int RightWidth { get; set; }
         
         // logorightlogo
         // 0=
-        [NGObjectMappedProperty("logorightlogo", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Content)]
+        [NGObjectMappedProperty("logorightlogo", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Picture)]
         public string LogoRightLogo { get; set; }
         
         // logorightbackground
         // 0=
-        [NGObjectMappedProperty("logorightbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("logorightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string LogoRightBackground { get; set; }
         
         // logorightbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("logorightbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("logorightbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string LogoRightBorderColor { get; set; }
         
         // logorightborderwidth
         // 0=1
-        [NGObjectMappedProperty("logorightborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoRightBorderWidth { get; set; }
         
         // logorightmargin
         // 0=0 0 10 10
-        [NGObjectMappedProperty("logorightmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoRightMargin { get; set; }
         
         // logorightpadding
         // 0=10
-        [NGObjectMappedProperty("logorightpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoRightPadding { get; set; }
         
         // logorightroundedcorners
         // 0=0
-        [NGObjectMappedProperty("logorightroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoRightRoundedCorners { get; set; }
         
         // logorightshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("logorightshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string LogoRightShadow { get; set; }
         
         // logorightvisible
         // 0=no
-        [NGObjectMappedProperty("logorightvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool LogoRightVisible { get; set; }
         
         // logorightwidth
         // 0=200
-        [NGObjectMappedProperty("logorightwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("logorightwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int LogoRightWidth { get; set; }
         
         // navrightbackground
         // 0=
-        [NGObjectMappedProperty("navrightbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("navrightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string NavRightBackground { get; set; }
         
         // navrightbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("navrightbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("navrightbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string NavRightBorderColor { get; set; }
         
         // navrightborderwidth
         // 0=1
-        [NGObjectMappedProperty("navrightborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavRightBorderWidth { get; set; }
         
         // navrightmargin
         // 0=0 0 10 10
-        [NGObjectMappedProperty("navrightmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavRightMargin { get; set; }
         
         // navrightpadding
         // 0=10
-        [NGObjectMappedProperty("navrightpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavRightPadding { get; set; }
         
         // navrightroundedcorners
         // 0=0
-        [NGObjectMappedProperty("navrightroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavRightRoundedCorners { get; set; }
         
         // navrightshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("navrightshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string NavRightShadow { get; set; }
         
         // navrightvisible
         // 0=no
-        [NGObjectMappedProperty("navrightvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool NavRightVisible { get; set; }
         
         // navrightwidth
         // 0=200
-        [NGObjectMappedProperty("navrightwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("navrightwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int NavRightWidth { get; set; }
         
         // navrightnavigationvertical
         // 0=NGPluginNavigationVertical
-        [NGObjectMappedProperty("navrightnavigationvertical", NGProperty.PropertyTypes.LocalizedColor, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Structural)]
+        [NGObjectMappedProperty("navrightnavigationvertical", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Navigation)]
         public string NavRightNavigationVertical { get; set; }
         
         // searchrightbackground
         // 0=
-        [NGObjectMappedProperty("searchrightbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("searchrightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchRightBackground { get; set; }
         
         // searchrightbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("searchrightbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("searchrightbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchRightBorderColor { get; set; }
         
         // searchrightborderwidth
         // 0=1
-        [NGObjectMappedProperty("searchrightborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightBorderWidth { get; set; }
         
         // searchrightmargin
         // 0=0 0 10 10
-        [NGObjectMappedProperty("searchrightmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightMargin { get; set; }
         
         // searchrightpadding
         // 0=10
-        [NGObjectMappedProperty("searchrightpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightPadding { get; set; }
         
         // searchrightroundedcorners
         // 0=0
-        [NGObjectMappedProperty("searchrightroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightRoundedCorners { get; set; }
         
         // searchrightshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("searchrightshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightShadow { get; set; }
         
         // searchrightvisible
         // 0=no
-        [NGObjectMappedProperty("searchrightvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool SearchRightVisible { get; set; }
         
         // searchrightwidth
         // 0=200
-        [NGObjectMappedProperty("searchrightwidth", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightwidth", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutFlex)]
         public int SearchRightWidth { get; set; }
         
         // searchrightsearchcolor
         // 0=444444
-        [NGObjectMappedProperty("searchrightsearchcolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("searchrightsearchcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchRightSearchColor { get; set; }
         
         // searchrightsearchbackground
         // 0=solid ffffff
-        [NGObjectMappedProperty("searchrightsearchbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("searchrightsearchbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string SearchRightSearchBackground { get; set; }
         
         // searchrightsearchbordercolor
         // 0=eeeeee
-        [NGObjectMappedProperty("searchrightsearchbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("searchrightsearchbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string SearchRightSearchBorderColor { get; set; }
         
         // searchrightsearchborderwidth
         // 0=1
-        [NGObjectMappedProperty("searchrightsearchborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightsearchborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightSearchBorderWidth { get; set; }
         
         // searchrightsearchroundedcorners
         // 0=0
-        [NGObjectMappedProperty("searchrightsearchroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightsearchroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightSearchRoundedCorners { get; set; }
         
         // searchrightsearchstyle
         // 0=default
-        [NGObjectMappedProperty("searchrightsearchstyle", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("searchrightsearchstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string SearchRightSearchStyle { get; set; }
         
         // footerbackground
         // 0=
-        [NGObjectMappedProperty("footerbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("footerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string FooterBackground { get; set; }
         
         // footerbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("footerbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("footerbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string FooterBorderColor { get; set; }
         
         // footerborderwidth
         // 0=1
-        [NGObjectMappedProperty("footerborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("footerborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string FooterBorderWidth { get; set; }
         
         // footermargin
         // 0=10 0 10 0
-        [NGObjectMappedProperty("footermargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("footermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string FooterMargin { get; set; }
         
         // footerpadding
         // 0=10
-        [NGObjectMappedProperty("footerpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("footerpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string FooterPadding { get; set; }
         
         // footerroundedcorners
         // 0=0
-        [NGObjectMappedProperty("footerroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("footerroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string FooterRoundedCorners { get; set; }
         
         // footershadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("footershadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("footershadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string FooterShadow { get; set; }
         
         // footervisible
         // 0=yes
-        [NGObjectMappedProperty("footervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("footervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool FooterVisible { get; set; }
         
         // footerfill
         // 0=
-        [NGObjectMappedProperty("footerfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("footerfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string FooterFill { get; set; }
         
         // footerlinetop
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("footerlinetop", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("footerlinetop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string FooterLineTop { get; set; }
         
         // footerlinebottom
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("footerlinebottom", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("footerlinebottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string FooterLineBottom { get; set; }
         
         // containermainbackground
         // 0=
-        [NGObjectMappedProperty("containermainbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("containermainbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContainerMainBackground { get; set; }
         
         // containermainbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("containermainbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containermainbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerMainBorderColor { get; set; }
         
         // containermainborderwidth
         // 0=0
-        [NGObjectMappedProperty("containermainborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containermainborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerMainBorderWidth { get; set; }
         
         // containermainmargin
         // 0=0
-        [NGObjectMappedProperty("containermainmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containermainmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerMainMargin { get; set; }
         
         // containermainpadding
         // 0=0
-        [NGObjectMappedProperty("containermainpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containermainpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerMainPadding { get; set; }
         
         // containermainroundedcorners
         // 0=0
-        [NGObjectMappedProperty("containermainroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containermainroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerMainRoundedCorners { get; set; }
         
         // containermainshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("containermainshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containermainshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerMainShadow { get; set; }
         
         // containermainfill
         // 0=
-        [NGObjectMappedProperty("containermainfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("containermainfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContainerMainFill { get; set; }
         
         // containermainlinetop
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("containermainlinetop", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("containermainlinetop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string ContainerMainLineTop { get; set; }
         
         // containermainlinebottom
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("containermainlinebottom", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("containermainlinebottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string ContainerMainLineBottom { get; set; }
         
         // containerleftbackground
         // 0=
-        [NGObjectMappedProperty("containerleftbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("containerleftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContainerLeftBackground { get; set; }
         
         // containerleftbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("containerleftbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containerleftbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerLeftBorderColor { get; set; }
         
         // containerleftborderwidth
         // 0=0
-        [NGObjectMappedProperty("containerleftborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerleftborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerLeftBorderWidth { get; set; }
         
         // containerleftmargin
         // 0=0
-        [NGObjectMappedProperty("containerleftmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerleftmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerLeftMargin { get; set; }
         
         // containerleftpadding
         // 0=0
-        [NGObjectMappedProperty("containerleftpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerleftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerLeftPadding { get; set; }
         
         // containerleftroundedcorners
         // 0=0
-        [NGObjectMappedProperty("containerleftroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerleftroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerLeftRoundedCorners { get; set; }
         
         // containerleftshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("containerleftshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerleftshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerLeftShadow { get; set; }
         
         // containerleftfill
         // 0=
-        [NGObjectMappedProperty("containerleftfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containerleftfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerLeftFill { get; set; }
         
         // containerleftedge
         // 0=
-        [NGObjectMappedProperty("containerleftedge", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containerleftedge", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerLeftEdge { get; set; }
         
         // containerrightbackground
         // 0=
-        [NGObjectMappedProperty("containerrightbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("containerrightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string ContainerRightBackground { get; set; }
         
         // containerrightbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("containerrightbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containerrightbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerRightBorderColor { get; set; }
         
         // containerrightborderwidth
         // 0=0
-        [NGObjectMappedProperty("containerrightborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerrightborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerRightBorderWidth { get; set; }
         
         // containerrightmargin
         // 0=0
-        [NGObjectMappedProperty("containerrightmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerrightmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerRightMargin { get; set; }
         
         // containerrightpadding
         // 0=0
-        [NGObjectMappedProperty("containerrightpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerrightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerRightPadding { get; set; }
         
         // containerrightroundedcorners
         // 0=0
-        [NGObjectMappedProperty("containerrightroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerrightroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerRightRoundedCorners { get; set; }
         
         // containerrightshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("containerrightshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("containerrightshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string ContainerRightShadow { get; set; }
         
         // containerrightfill
         // 0=
-        [NGObjectMappedProperty("containerrightfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containerrightfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerRightFill { get; set; }
         
         // containerrightedge
         // 0=
-        [NGObjectMappedProperty("containerrightedge", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("containerrightedge", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string ContainerRightEdge { get; set; }
         
         // commonbackground
         // 0=solid ffffff
-        [NGObjectMappedProperty("commonbackground", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("commonbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string CommonBackground { get; set; }
         
         // commonbordercolor
         // 0=d3d3d3
-        [NGObjectMappedProperty("commonbordercolor", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency._var)]
+        [NGObjectMappedProperty("commonbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Color)]
         public string CommonBorderColor { get; set; }
         
         // commonborderwidth
         // 0=0
-        [NGObjectMappedProperty("commonborderwidth", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("commonborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string CommonBorderWidth { get; set; }
         
         // commonmargin
         // 0=10 0 10 0
-        [NGObjectMappedProperty("commonmargin", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("commonmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string CommonMargin { get; set; }
         
         // commonpadding
         // 0=0
-        [NGObjectMappedProperty("commonpadding", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("commonpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string CommonPadding { get; set; }
         
         // commonroundedcorners
         // 0=0
-        [NGObjectMappedProperty("commonroundedcorners", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("commonroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string CommonRoundedCorners { get; set; }
         
         // commonshadow
         // 0=3 3 0 SE
-        [NGObjectMappedProperty("commonshadow", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("commonshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex)]
         public string CommonShadow { get; set; }
         
         // commonvisible
         // 0=yes
-        [NGObjectMappedProperty("commonvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutFlex)]
+        [NGObjectMappedProperty("commonvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutFlex)]
         public bool CommonVisible { get; set; }
         
         // commonnavigationcommon
         // 0=NGPluginNavigationCommon
-        [NGObjectMappedProperty("commonnavigationcommon", NGProperty.PropertyTypes.LocalizedColor, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Structural)]
+        [NGObjectMappedProperty("commonnavigationcommon", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Navigation)]
         public string CommonNavigationCommon { get; set; }
         
         // commonfill
         // 0=
-        [NGObjectMappedProperty("commonfill", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Declaration)]
+        [NGObjectMappedProperty("commonfill", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Background)]
         public string CommonFill { get; set; }
         
         // commonlinetop
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("commonlinetop", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("commonlinetop", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string CommonLineTop { get; set; }
         
         // commonlinebottom
         // 0=0 d3d3d3
-        [NGObjectMappedProperty("commonlinebottom", NGProperty.PropertyTypes.Color, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Nested)]
+        [NGObjectMappedProperty("commonlinebottom", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutFlex, StyleDependency = NGObjectMappedPropertyAttribute.PropertyStyleDependency.Line)]
         public string CommonLineBottom { get; set; }
         #endregion
     }

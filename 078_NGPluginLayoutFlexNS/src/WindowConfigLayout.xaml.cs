@@ -50,7 +50,7 @@ namespace NGPluginLayoutFlexNS
 
 
         /// <summary>
-        /// Only Loaded, Loading and Saving change the overlay; any other state is passed to the
+        /// Only Normal, Loading and Saving change the overlay; any other state is passed to the
         /// chrome but leaves visibility and the accept buttons as they were.
         /// </summary>
         public NGObject.LoadStates LoadState
@@ -61,7 +61,7 @@ namespace NGPluginLayoutFlexNS
                 loadStateChrome.LoadState = value;
                 switch (value)
                 {
-                    case NGObject.LoadStates.Loaded:
+                    case NGObject.LoadStates.Normal:
                         this.loadStateChrome.Visibility = Visibility.Collapsed;
                         this.stackPanelAccept.IsEnabled = true;
                         break;
@@ -160,7 +160,7 @@ namespace NGPluginLayoutFlexNS
         private void HandleException(Exception ex)
         {
             NGUI.HandleException(ex);
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace NGPluginLayoutFlexNS
 
         private void HandleError(Exception ex)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             // Unlike HandleException this passes the window, so the error is shown relative to
             // this dialog.
             NGUI.HandleException(ex, this);
@@ -198,19 +198,19 @@ namespace NGPluginLayoutFlexNS
         {
             // LoadState is set back before filling the layout; the controls are populated after
             // the overlay is removed.
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             this.layout.LoadFromSettings(result);
         }
 
         private void HandleSaveSuccess(NGObjectChange result)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
             this.DialogResult = true; // close window if save was successful
         }
 
         private void HandleApplySuccess(NGObjectChange result)
         {
-            this.LoadState = NGObject.LoadStates.Loaded;
+            this.LoadState = NGObject.LoadStates.Normal;
         }
 
         #endregion

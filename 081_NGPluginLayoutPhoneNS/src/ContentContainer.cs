@@ -262,7 +262,7 @@ namespace NGPluginLayoutPhoneNS
                    "shadow",
                 (string)pluginResources["shadow"],
                 (string)pluginResources["categoryCommon"],
-                new NGShadow(0, 3, 3, NGShadow.Directions.southEast),
+                new NGShadow(0, 3, 3, NGShadow.Directions.SE),
                 new PropertyItem.ValueChangedDelegate(OnValueChanged)
             );
 

@@ -4,9 +4,7 @@ using System.Windows.Controls;
 
 
 using ZalvaRo;
-using ZalvaRo.Connector;
 using ZalvaRo.UI;
-using ZalvaRo.NGPlugin;
 
 
 namespace NGPluginLayoutPhoneNS
@@ -38,7 +36,7 @@ namespace NGPluginLayoutPhoneNS
       // Backgrounds are written as a kind followed by a six-digit hex colour, for example "solid
       // ffffff". An empty string is used where an area gets no background of its own.
       Background = "solid ffffff";
-      // This is the only integer setting, and its attribute declares PropertyTypes.Integer to
+      // This is the only integer setting, and its attribute declares PropertyTypes.TypeInt to
       // match. The type in each attribute must agree with the C# type of its property.
       Width = 320;
       Padding = "0";
@@ -173,353 +171,353 @@ namespace NGPluginLayoutPhoneNS
     /// Each property is mapped under its lower-case key in the layout phone domain. The declared
     /// PropertyTypes value must stay in line with the C# type.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("background",NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("background",NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string Background { get; set; }
 
     /// <summary>
     /// Width is declared as Integer, which matches the int property. Changing one without the other
     /// would break that agreement.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("width", NGProperty.PropertyTypes.Integer, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("width", NGProperty.PropertyTypes.TypeInt, Domain = DomainLayoutPhone)]
     public int Width { get; set; }
 
-    [NGObjectMappedPropertyAttribute("padding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("padding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string Padding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosebackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosebackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosebordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosebordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("chooseborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("chooseborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosemargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosemargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosepadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosepadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChoosePadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("chooseroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("chooseroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("chooseshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("chooseshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseShadow { get; set; }
 
     /// <summary>
     /// Visibility flags are declared as Boolean and are bool properties. Every area has one, except
     /// content.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("choosevisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosevisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool ChooseVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosefonttext", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosefonttext", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseFontText { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosefontlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosefontlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseFontLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosemarginlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosemarginlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseMarginLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosepaddinglink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosepaddinglink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChoosePaddingLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosebackgroundlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosebackgroundlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseBackgroundLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("choosebordercolorlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("choosebordercolorlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseBorderColorLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("chooseborderwidthlink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("chooseborderwidthlink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseBorderWidthLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("chooseroundedcornerslink", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("chooseroundedcornerslink", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ChooseRoundedCornersLink { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool NavVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavStyle { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navfont", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navfont", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavFont { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navnavpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navnavpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavNavPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navseparator", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navseparator", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavSeparator { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navshownav", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navshownav", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool NavShowNav { get; set; }
 
-    [NGObjectMappedPropertyAttribute("navshownavstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("navshownavstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string NavShowNavStyle { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatcherbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatcherbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatcherbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatcherbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatcherborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatcherborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatchermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatchermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatcherpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatcherpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatcherroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatcherroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatchershadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatchershadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("eyecatchervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatchervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool EyecatcherVisible { get; set; }
 
     /// <summary>
     /// The picture is empty by default, so the eyecatcher starts with no image even though it is
     /// visible.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("eyecatcherpicture", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("eyecatcherpicture", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string EyecatcherPicture { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headerbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headerbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headerbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headerborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headerborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headerpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headerpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headerroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headerroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headershadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headershadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string HeaderShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("headervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("headervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool HeaderVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentShadow { get; set; }
 
     /// <summary>
     /// The sub-navigation setting is empty by default.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("contentsubnav", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentsubnav", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentSubNav { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentshowbreadcrumbs", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentshowbreadcrumbs", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool ContentShowBreadcrumbs { get; set; }
 
-    [NGObjectMappedPropertyAttribute("contentborderbreadcrumbs", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("contentborderbreadcrumbs", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string ContentBorderBreadcrumbs { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string LeftShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("leftvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("leftvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool LeftVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string RightShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("rightvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("rightvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool RightVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool SearchVisible { get; set; }
 
     /// <summary>
     /// The SearchSearch properties style the search field itself. The Search properties above style
     /// the area that holds it.
     /// </summary>
-    [NGObjectMappedPropertyAttribute("searchsearchcolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchsearchcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchSearchColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchsearchbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchsearchbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchSearchBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchsearchbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchsearchbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchSearchBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchsearchborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchsearchborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchSearchBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchsearchroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchsearchroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchSearchRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("searchsearchstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("searchsearchstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string SearchSearchStyle { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footerbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footerbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footerbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footerbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footerborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footerborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footermargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footermargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footerpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footerpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footerroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footerroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footershadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footershadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string FooterShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("footervisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("footervisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool FooterVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonbackground", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonBackground { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonbordercolor", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonbordercolor", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonBorderColor { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonborderwidth", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonborderwidth", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonBorderWidth { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonmargin", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonmargin", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonMargin { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonroundedcorners", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonroundedcorners", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonRoundedCorners { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonshadow", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonshadow", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonShadow { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonvisible", NGProperty.PropertyTypes.Boolean, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonvisible", NGProperty.PropertyTypes.TypeBool, Domain = DomainLayoutPhone)]
     public bool CommonVisible { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonfontpages", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonfontpages", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonFontPages { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonfontfolders", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonfontfolders", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonFontFolders { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonnavpadding", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonnavpadding", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonNavPadding { get; set; }
 
-    [NGObjectMappedPropertyAttribute("commonstyle", NGProperty.PropertyTypes.String, Domain = DomainLayoutPhone)]
+    [NGObjectMappedPropertyAttribute("commonstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLayoutPhone)]
     public string CommonStyle { get; set; }
 
   }

@@ -39,7 +39,7 @@ namespace NGPluginLayoutPhoneNS
             set { SetValue(SettingsControllerProperty, value); }
         }
         /// <summary>
-        /// Only Loading, Saving and Loaded change the chrome and buttons; any other state is passed
+        /// Only Loading, Saving and Normal change the chrome and buttons; any other state is passed
         /// to the chrome but leaves visibility and the accept panel as they were.
         /// </summary>
         public NGObject.LoadStates LoadState
@@ -58,7 +58,7 @@ namespace NGPluginLayoutPhoneNS
                     // the first finishes.
                     stackPanelAccept.IsEnabled = false;
                 }
-                else if (value == NGObject.LoadStates.Loaded)
+                else if (value == NGObject.LoadStates.Normal)
                 {
                     this.loadStateChrome.Visibility = System.Windows.Visibility.Collapsed;
                     stackPanelAccept.IsEnabled = true;
@@ -144,15 +144,15 @@ namespace NGPluginLayoutPhoneNS
         }
         private void HandleApplySuccess(NGObjectChange result)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
         }
         /// <summary>
-        /// Resets to Loaded so the accept buttons re-enable after a failed save.
+        /// Resets to Normal so the accept buttons re-enable after a failed save.
         /// </summary>
         private void HandleException(Exception ex)
         {
             NGUI.HandleException(ex);
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
         }
         /// <summary>
         /// Compares a fresh settings object filled from the controls against the stored settings;
@@ -172,18 +172,18 @@ namespace NGPluginLayoutPhoneNS
             SettingsController.QueueLoad(HandleLoadSuccess, HandleError);
         }
         /// <summary>
-        /// Load failures also return to Loaded, so the controls become usable even though nothing
+        /// Load failures also return to Normal, so the controls become usable even though nothing
         /// was loaded.
         /// </summary>
         private void HandleError(Exception ex)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             NGUI.HandleException(ex, this);
         }
         private void HandleLoadSuccess(NGPluginLayoutPhoneSettings result)
         {
             // The chrome is cleared before the layout is filled from the loaded settings.
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             layout.LoadFromSettings(result);
         }
         /// <summary>
@@ -192,7 +192,7 @@ namespace NGPluginLayoutPhoneNS
         /// </summary>
         private void HandleSaveSuccess(NGObjectChange result)
         {
-            LoadState = NGObject.LoadStates.Loaded;
+            LoadState = NGObject.LoadStates.Normal;
             DialogResult = true;
         }
         #endregion

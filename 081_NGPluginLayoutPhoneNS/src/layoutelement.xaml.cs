@@ -465,7 +465,7 @@ namespace NGPluginLayoutPhoneNS
 			PropertyItemMargin = new PropertyItemMargin("margin", (string)pluginResources["margin"], (string)pluginResources["categoryCommon"], new NGMargin(10), OnValueChanged);
 			PropertyItemPadding = new PropertyItemMargin("padding", (string)pluginResources["padding"], (string)pluginResources["categoryCommon"], new NGMargin(10), OnValueChanged);
 			PropertyItemPicture = new PropertyItemPicture("picture", (string)pluginResources["picture"], (string)pluginResources["categoryCommon"], "", OnValueChanged, this);
-			PropertyItemShadow = new PropertyItemShadow("shadow", (string)pluginResources["shadow"], (string)pluginResources["categoryCommon"], new NGShadow(0, 3, 3, NGShadow.Directions.BottomRight), OnValueChanged);
+			PropertyItemShadow = new PropertyItemShadow("shadow", (string)pluginResources["shadow"], (string)pluginResources["categoryCommon"], new NGShadow(0, 3, 3, NGShadow.Directions.SE), OnValueChanged);
 
 			PropertyItemShowBreadcrumbs = new PropertyItemBoolean("showbreadcrumbs", (string)pluginResources["showBreadcrumbs"], (string)pluginResources["categoryContent"],false, OnValueChanged);
 			PropertyItemBorderBreadcrumbs = new PropertyItemColor("borderbreadcrumbs", (string)pluginResources["borderBreadcrumbs"], (string)pluginResources["categoryContent"], Colors.Transparent, OnValueChanged, this, true, "");
@@ -507,13 +507,13 @@ namespace NGPluginLayoutPhoneNS
 			// that depend on the session resolve once Session is set, even if that happens after
 			// construction.
 			BackgroundBrush = new BackgroundBrush();
-			BackgroundBrush.SetBinding(BackgroundBrush.SessionProperty, new Binding("Session") { Source = this });
+			BindingOperations.SetBinding(BackgroundBrush, BackgroundBrush.SessionProperty, new Binding("Session") { Source = this });
 			// The border's background follows the helper's Brush. Assigning a new background to
 			// the helper is therefore enough to repaint the border.
 			borderMain.SetBinding(Border.BackgroundProperty, new Binding("Brush") { Source = BackgroundBrush });
 
 			BackgroundBrushSearch = new BackgroundBrush();
-			BackgroundBrushSearch.SetBinding(BackgroundBrush.SessionProperty, new Binding("Session") { Source = this });
+			BindingOperations.SetBinding(BackgroundBrushSearch, BackgroundBrush.SessionProperty, new Binding("Session") { Source = this });
 			// The search box has its own helper, so its background is independent of the element
 			// background.
 			borderSearch.SetBinding(Border.BackgroundProperty, new Binding("Brush") { Source = BackgroundBrushSearch });

@@ -16,7 +16,7 @@ namespace NGPluginLayoutConfigPictureNS
             ShowTitle = false;
             ShowLink = false;
             ShowOverride = false;
-            AspectRatio = NGPicture.CropSetting.CropRatios.None;
+            AspectRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
             this.InitializeComponent();
         }
 
@@ -98,20 +98,20 @@ namespace NGPluginLayoutConfigPictureNS
         private void LayoutConfigControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Cropping is shown only for a set ratio; None keeps the plain selector.
-            if (AspectRatio != NGPicture.CropSetting.CropRatios.None)
+            if (AspectRatio != NGPicture.CropSetting.CropRatios.RatioUnknown)
             {
                 pictureSelector.CropRatio = AspectRatio;
                 pictureSelector.ShowCrop = true;
             }
 
-            labelLink.Visibility = ShowLink.BoolToVisibilty();
-            linkSelector.Visibility = ShowLink.BoolToVisibilty();
+            labelLink.Visibility = NGUI.BoolToVisibilty(ShowLink);
+            linkSelector.Visibility = NGUI.BoolToVisibilty(ShowLink);
 
-            labelTitle.Visibility = ShowTitle.BoolToVisibilty();
-            textBoxTitle.Visibility = ShowTitle.BoolToVisibilty();
+            labelTitle.Visibility = NGUI.BoolToVisibilty(ShowTitle);
+            textBoxTitle.Visibility = NGUI.BoolToVisibilty(ShowTitle);
 
-            checkBoxOverride.Visibility = ShowOverride.BoolToVisibilty();
-            labelOverride.Visibility = ShowOverride.BoolToVisibilty();
+            checkBoxOverride.Visibility = NGUI.BoolToVisibilty(ShowOverride);
+            labelOverride.Visibility = NGUI.BoolToVisibilty(ShowOverride);
         }
     }
 }

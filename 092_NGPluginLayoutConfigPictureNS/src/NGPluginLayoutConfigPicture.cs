@@ -61,7 +61,7 @@ namespace NGPluginLayoutConfigPictureNS
                            session = session,
                            Caption = element.SafeAttribute("caption", ""),
                            id = element.SafeAttribute ("id", ""),
-                           aspectRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element ("aspectratio").SafeValue (""), NGPicture.CropSetting.CropRatios.None),
+                           aspectRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(element.Element ("aspectratio").SafeValue (""), NGPicture.CropSetting.CropRatios.RatioUnknown),
                            showLink = element.Element ("showlink").SafeValue (false),
                            showTitle = element.Element ("showtitle").SafeValue (false),
                            showOverride = element.Element("showoverride").SafeValue(false)

@@ -19,14 +19,14 @@ namespace NGPluginLayoutProNS
 			Template = "";
 		}
 
-		[NGObjectMappedProperty("template", NGProperty.PropertyTypes.Text, Domain = DomainLayoutPro)]
+		[NGObjectMappedProperty("template", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutPro)]
 		public string Template
 		{
 			get;
 			set;
 		}
 
-		[NGObjectMappedProperty("config", NGProperty.PropertyTypes.RawMap, Domain = DomainLayoutPro, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.EnumeratedMultipleTypes)]
+		[NGObjectMappedProperty("config", NGProperty.PropertyTypes.TypeText, Domain = DomainLayoutPro, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Dictionary)]
 		public Dictionary<string, string> Config
 		{
 			get;

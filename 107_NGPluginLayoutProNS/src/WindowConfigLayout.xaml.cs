@@ -36,7 +36,7 @@ namespace NGPluginLayoutProNS
 
 				// While loading or saving, the buttons are disabled and Window_Closing blocks
 				// closing, so the dialog cannot end mid-operation.
-				if (value == NGObject.LoadStates.Waiting || value == NGObject.LoadStates.Saving)
+				if (value == NGObject.LoadStates.Loading || value == NGObject.LoadStates.Saving)
 				{
 					loadStateChrome.Visibility = Visibility.Visible;
 					stackPanelCommand.IsEnabled = false;
@@ -85,7 +85,7 @@ namespace NGPluginLayoutProNS
 
 		private void WriteToControls()
 		{
-			LoadState = NGObject.LoadStates.Waiting;
+			LoadState = NGObject.LoadStates.Loading;
 			SettingsController.QueueLoad(HandleLoadSettingsSuccess, HandleError);
 		}
 
@@ -199,7 +199,7 @@ namespace NGPluginLayoutProNS
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// Closing, including Cancel via IsCancel, is refused while state is Waiting or Saving.
+			// Closing, including Cancel via IsCancel, is refused while state is Loading or Saving.
 			if (LoadState != NGObject.LoadStates.Normal)
 			{
 				e.Cancel = true;

@@ -1,5 +1,5 @@
 using ZalvaRo;
-using ZalvaRo.NGPicture;
+using static ZalvaRo.NGPicture;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -13,7 +13,7 @@ namespace NGPluginLayoutConfigOptionsNS
         /// into the combo through UpdateRatio.
         /// </summary>
         public static readonly DependencyProperty SelectedRatioBindableProperty = DependencyProperty.Register("SelectedRatioBindable", typeof(CropSetting.CropRatios), typeof(ComboBoxCropRatioBindable),
-            new UIPropertyMetadata(CropSetting.CropRatios.RECTANDARD, (s, e) =>
+            new UIPropertyMetadata(CropSetting.CropRatios.RatioUnknown, (s, e) =>
             {
                 var crop = ((ComboBoxCropRatioBindable)s);
                 crop.UpdateRatio();

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using ZalvaRo;
-using ZalvaRo.NGPicture;
+using static ZalvaRo.NGPicture;
 
 namespace NGPluginLayoutConfigOptionsNS
 {
@@ -30,7 +30,7 @@ namespace NGPluginLayoutConfigOptionsNS
             }
             set
             {
-                CropRatio = NG.StringToEnum<CropSetting.CropRatios>(value);
+                CropRatio = NG.StringToEnum(value, CropSetting.CropRatios.RatioUnknown);
             }
         }
 
@@ -39,9 +39,9 @@ namespace NGPluginLayoutConfigOptionsNS
             Id = id;
             Caption = caption;
             Info = info;
-            // Set through the property rather than the field, so PropertyChanged fires only when
-            // RECTANDARD differs from the default enum value.
-            CropRatio = CropSetting.CropRatios.RECTANDARD;
+            // RatioUnknown ("none") is also the enum's default value, so no PropertyChanged fires
+            // here.
+            CropRatio = CropSetting.CropRatios.RatioUnknown;
         }
     }
 }
