@@ -234,13 +234,13 @@ namespace NGPluginPageDefaultNS
             {
                 // Paragraphs without the ModifyProperties permission are not opened; the UI
                 // reports access denied instead.
-                if (paragraph.Permissions[NGObject.GrantAction.ModifyProperties])
+                if (paragraph.Permissions[NGObject.GrantAction.Modify])
                 {
                     editorParagraph.Paragraph = paragraph;
                 }
                 else
                 {
-                    NGUI.HandleAccessDenied(NGObject.GrantAction.ModifyProperties);
+                    NGUI.HandleAccessDenied(NGObject.GrantAction.Modify);
                 }
             }
         }

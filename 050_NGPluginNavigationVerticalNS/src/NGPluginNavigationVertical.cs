@@ -30,7 +30,7 @@ namespace NGPluginNavigationVerticalNS
 
         public string Name { get { return ID; } }
 
-        public NGPluginNavigation.Orientations Orientation { get { return NGPluginNavigation.Orientations.vertical; } }
+        public NGPluginNavigation.Orientations Orientation { get { return NGPluginNavigation.Orientations.Vertical; } }
 
         public NGSession Session { get; set; }
 

@@ -55,7 +55,7 @@ namespace NGPluginNavigationCommonHierarchicalNS
         {
             get
             {
-                return NGPluginNavigation.Orientations.Hierarchical;
+                return NGPluginNavigation.Orientations.Common;
             }
         }
 

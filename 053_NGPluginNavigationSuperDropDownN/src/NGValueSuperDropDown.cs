@@ -222,7 +222,7 @@ namespace NGPluginNavigationSuperDropDownNS
 					this.BoldHeadline = NG.StringToBool(@params[17]);
 					this.ItalicHeadline = NG.StringToBool(@params[18]);
 					this.UppercaseHeadline = NG.StringToBool(@params[19]);
-					this.CropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(@params[20], NGPicture.CropSetting.CropRatios.CropPictureRatio1X1);
+					this.CropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(@params[20], NGPicture.CropSetting.CropRatios.Ratio1by1);
 					this.ColorHeadline = NGColor.ConvertWebColorToRGB(@params[21], Colors.Black);
 					this.ShowSearch = NG.StringToBool(@params[22]);
 					this.SearchColor = NGColor.ConvertWebColorToRGB(@params[23], Colors.Black);
@@ -262,7 +262,7 @@ namespace NGPluginNavigationSuperDropDownNS
 				this.BoldHeadline = true;
 				this.ItalicHeadline = false;
 				this.UppercaseHeadline = true;
-				this.CropRatio = NGPicture.CropSetting.CropRatios.CropPictureRatio1X1;
+				this.CropRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
 				this.ColorHeadline = Color.FromRgb(176, 176, 176);
 				this.ShowSearch = false;
 				this.SearchColor = Colors.Black;

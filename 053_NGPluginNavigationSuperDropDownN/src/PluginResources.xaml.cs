@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using ZalvaRo;
-using ZalvaRo.Helpers;
 using ZalvaRo.UI;
 
 namespace NGPluginNavigationSuperDropDownNS

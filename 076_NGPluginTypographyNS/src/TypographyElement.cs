@@ -359,11 +359,11 @@ namespace NGPluginTypographyNS
 
             if (hasBox)
             {
-                BorderColor = new PropertyItemColor("bordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["groupborder"], System.Windows.Media.Colors.LightGray, OnValueChanged, this);
+                BorderColor = new PropertyItemColor("bordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["groupborder"], System.Windows.Media.Colors.LightGray, OnValueChanged, this, false, "");
                 PropertyItems.Add(BorderColor);
                 BorderWidth = new PropertyItemMargin("borderwidth", (string)PluginResources.Instance["borderwidth"], (string)PluginResources.Instance["groupborder"], new NGMargin(1), OnValueChanged);
                 PropertyItems.Add(BorderWidth);
-                Background = new PropertyItemBackground("background", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["groupborder"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this);
+                Background = new PropertyItemBackground("background", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["groupborder"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this, false, false);
                 PropertyItems.Add(Background);
                 Padding = new PropertyItemMargin("padding", (string)PluginResources.Instance["padding"], (string)PluginResources.Instance["groupborder"], new NGMargin(3), OnValueChanged);
                 PropertyItems.Add(Padding);
@@ -371,7 +371,7 @@ namespace NGPluginTypographyNS
                 {
                     RoundedCorners = new PropertyItemRoundedCorners("roundedcorners", (string)PluginResources.Instance["roundedcorners"], (string)PluginResources.Instance["groupborder"], new NGRoundedCorners(0), OnValueChanged);
                     PropertyItems.Add(RoundedCorners);
-                    Shadow = new PropertyItemShadow("shadow", (string)PluginResources.Instance["shadow"], (string)PluginResources.Instance["groupborder"], new NGShadow(0,3,3,NGShadow.Directions.DownLeft), OnValueChanged);
+                    Shadow = new PropertyItemShadow("shadow", (string)PluginResources.Instance["shadow"], (string)PluginResources.Instance["groupborder"], new NGShadow(0,3,3,NGShadow.Directions.SW), OnValueChanged);
                     PropertyItems.Add(Shadow);
 
                 }
@@ -390,26 +390,26 @@ namespace NGPluginTypographyNS
               
                 if(hasBox)
                 {
-                    HoverBorderColor = new PropertyItemColor("hoverbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["hovergroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this);
+                    HoverBorderColor = new PropertyItemColor("hoverbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["hovergroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this, false, "");
                     PropertyItems.Add(HoverBorderColor);
-                    HoverBackground = new PropertyItemBackground("hoverbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["hovergroup"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this);
+                    HoverBackground = new PropertyItemBackground("hoverbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["hovergroup"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this, false, false);
                     PropertyItems.Add(HoverBackground);
                 }
             }
 
             if(hasFocus)
             {
-                FocusBorderColor = new PropertyItemColor("focusbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["focusgroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this);
+                FocusBorderColor = new PropertyItemColor("focusbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["focusgroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this, false, "");
                 PropertyItems.Add(FocusBorderColor);
-                FocusBackground = new PropertyItemBackground("focusbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["focusgroup"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this);
+                FocusBackground = new PropertyItemBackground("focusbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["focusgroup"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this, false, false);
                 PropertyItems.Add(FocusBackground);
-                FocusShadow = new PropertyItemShadow("focusshadow", (string)PluginResources.Instance["shadow"], (string)PluginResources.Instance["focusgroup"], new NGShadow(0, 3, 3, NGShadow.Directions.DownLeft), OnValueChanged);
+                FocusShadow = new PropertyItemShadow("focusshadow", (string)PluginResources.Instance["shadow"], (string)PluginResources.Instance["focusgroup"], new NGShadow(0, 3, 3, NGShadow.Directions.SW), OnValueChanged);
                 PropertyItems.Add(FocusShadow);
             }
 
             if(hasError)
             {
-                ErrorColor = new PropertyItemColor("errorcolor", (string)PluginResources.Instance["hovercolor"], (string)PluginResources.Instance["errorgroup"], System.Windows.Media.Colors.SteelBlue, OnValueChanged, this);
+                ErrorColor = new PropertyItemColor("errorcolor", (string)PluginResources.Instance["hovercolor"], (string)PluginResources.Instance["errorgroup"], System.Windows.Media.Colors.SteelBlue, OnValueChanged, this, false, "");
                 PropertyItems.Add(ErrorColor);
             }
 
@@ -425,13 +425,13 @@ namespace NGPluginTypographyNS
 
             if(hasLinkPreview)
             {
-                PreviewForeground = new PropertyItemColor("previewforeground", (string)PluginResources.Instance["foreground"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(70,70,70), OnValueChanged, this, false);
+                PreviewForeground = new PropertyItemColor("previewforeground", (string)PluginResources.Instance["foreground"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(70,70,70), OnValueChanged, this, false, "");
                 PropertyItems.Add(PreviewForeground);
-                PreviewBackground = new PropertyItemColor("previewbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(255, 255, 255), OnValueChanged, this, false);
+                PreviewBackground = new PropertyItemColor("previewbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(255, 255, 255), OnValueChanged, this, false, "");
                 PropertyItems.Add(PreviewBackground);
                 PreviewRoundedCorners = new PropertyItemRoundedCorners("previewroundedcorners", (string)PluginResources.Instance["roundedcorners"], (string)PluginResources.Instance["preview"], new NGRoundedCorners(5), OnValueChanged);
                 PropertyItems.Add(PreviewRoundedCorners);
-                PreviewShadow = new PropertyItemShadow("previewshadow", (string)PluginResources.Instance["shadow"], (string)PluginResources.Instance["preview"], new NGShadow(0, 3, 3, NGShadow.Directions.DownLeft), OnValueChanged);
+                PreviewShadow = new PropertyItemShadow("previewshadow", (string)PluginResources.Instance["shadow"], (string)PluginResources.Instance["preview"], new NGShadow(0, 3, 3, NGShadow.Directions.SW), OnValueChanged);
                 PropertyItems.Add(PreviewShadow);
             }
 
@@ -531,7 +531,7 @@ namespace NGPluginTypographyNS
         /// </summary>
         internal void AddAltBackground()
         {
-            AltBackground = new PropertyItemBackground("altbackground", (string)PluginResources.Instance["altbackground"], (string)PluginResources.Instance["groupborder"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this);
+            AltBackground = new PropertyItemBackground("altbackground", (string)PluginResources.Instance["altbackground"], (string)PluginResources.Instance["groupborder"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this, false, false);
             int index = PropertyItems.IndexOf(Background);
             PropertyItems.Insert(index + 1, AltBackground);
         }

@@ -26,11 +26,11 @@ namespace NGPluginTypographyNS
 			set
 			{
 				loadStateChrome.LoadState = value;
-				// Ready hides the overlay and re-enables Apply, OK and Cancel; Loading and Saving
+				// Normal hides the overlay and re-enables Apply, OK and Cancel; Loading and Saving
 				// block them so no second save is queued while one is running.
 				switch (value)
 				{
-					case NGObject.LoadStates.Ready:
+					case NGObject.LoadStates.Normal:
 						loadStateChrome.Visibility = Visibility.Collapsed;
 						stackPanelAccept.IsEnabled = true;
 						break;
@@ -107,20 +107,20 @@ namespace NGPluginTypographyNS
 
 		private void HandleError(Exception ex)
 		{
-			// Returns to Ready before reporting the error so the buttons are usable again.
-			LoadState = NGObject.LoadStates.Ready;
+			// Returns to Normal before reporting the error so the buttons are usable again.
+			LoadState = NGObject.LoadStates.Normal;
 			NGUI.HandleException(ex, this);
 		}
 
 		private void HandleLoadSuccess(NGPluginTypographySettings result)
 		{
-			LoadState = NGObject.LoadStates.Ready;
+			LoadState = NGObject.LoadStates.Normal;
 			typographyEditor.LoadFromSettings(result);
 		}
 
 		private void HandleSaveSuccess(NGObjectChange result)
 		{
-			LoadState = NGObject.LoadStates.Ready;
+			LoadState = NGObject.LoadStates.Normal;
 			// Setting DialogResult closes the dialog only after the save succeeds; on error the
 			// dialog stays open.
 			DialogResult = true;
@@ -129,7 +129,7 @@ namespace NGPluginTypographyNS
 		private void HandleApplySuccess(NGObjectChange result)
 		{
 			// Unlike the OK path, a successful Apply leaves the dialog open.
-			LoadState = NGObject.LoadStates.Ready;
+			LoadState = NGObject.LoadStates.Normal;
 		}
 
 		private void buttonCancel_Click(object sender, RoutedEventArgs e)

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using ZalvaRo;
-using ZalvaRo.Plugin;
 using ZalvaRo.UI;
 
 namespace NGPluginErrorPageNS

@@ -52,6 +52,14 @@ namespace NGPluginErrorPageNS
     {
       return WindowConfigErrorPage.Show(session, settingsController, parentWindow);
     }
+
+    /// <summary>
+    /// This plugin only offers generic settings, so the picture-list overload always returns false.
+    /// </summary>
+    public bool ShowConfig(NGItemList<NGPicture> pictureList, Window parentWindow)
+    {
+      return false;
+    }
   }
 
   /// <summary>
@@ -115,7 +123,7 @@ namespace NGPluginErrorPageNS
     #endregion Constructors
     #region Properties
 
-    [NGObjectMappedProperty("picture", NGProperty.PropertyTypes.TypePicture, Domain = DomainErrorPage)]
+    [NGObjectMappedProperty("picture", NGProperty.PropertyTypes.TypeUID, Domain = DomainErrorPage)]
     public string Picture { get; set; }
     /// <summary>
     /// Colours are stored through the Verbose string properties as web colours. The Color property
@@ -149,13 +157,13 @@ namespace NGPluginErrorPageNS
     [NGObjectMappedProperty("captionitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainErrorPage)]
     public bool CaptionItalic { get; set; }
 
-    [NGObjectMappedProperty("summarynotfound", NGProperty.PropertyTypes.TypeStringLocalized, Domain = DomainErrorPage, Localized = true)]
+    [NGObjectMappedProperty("summarynotfound", NGProperty.PropertyTypes.TypeString, Domain = DomainErrorPage, Localized = true)]
     public string SummaryNotFound { get; set; }
-    [NGObjectMappedProperty("summaryforbidden", NGProperty.PropertyTypes.TypeStringLocalized, Domain = DomainErrorPage, Localized = true)]
+    [NGObjectMappedProperty("summaryforbidden", NGProperty.PropertyTypes.TypeString, Domain = DomainErrorPage, Localized = true)]
     public string SummaryForbidden { get; set; }
-    [NGObjectMappedProperty("captionnotfound", NGProperty.PropertyTypes.TypeStringLocalized, Domain = DomainErrorPage, Localized = true)]
+    [NGObjectMappedProperty("captionnotfound", NGProperty.PropertyTypes.TypeString, Domain = DomainErrorPage, Localized = true)]
     public string CaptionNotFound { get; set; }
-    [NGObjectMappedProperty("captionforbidden", NGProperty.PropertyTypes.TypeStringLocalized, Domain = DomainErrorPage, Localized = true)]
+    [NGObjectMappedProperty("captionforbidden", NGProperty.PropertyTypes.TypeString, Domain = DomainErrorPage, Localized = true)]
     public string CaptionForbidden { get; set; }
     [NGObjectMappedProperty("summaryfontfamily", NGProperty.PropertyTypes.TypeString, Domain = DomainErrorPage)]
     public string SummaryFontFamily { get; set; }
@@ -216,7 +224,7 @@ namespace NGPluginErrorPageNS
     [NGObjectMappedProperty("linkroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainErrorPage)]
     public int LinkRoundedCorners { get; set; }
 
-    [NGObjectMappedProperty("links", NGProperty.PropertyTypes.TypeStringLocalized, Domain = DomainErrorPage, Localized = true)]
+    [NGObjectMappedProperty("links", NGProperty.PropertyTypes.TypeString, Domain = DomainErrorPage, Localized = true)]
     public string Links { get; set; }
 
     #endregion Properties

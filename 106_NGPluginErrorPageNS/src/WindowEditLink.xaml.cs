@@ -81,7 +81,7 @@ namespace NGPluginErrorPageNS
 				return false;
 			}
 
-			if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.Nothing)
+			if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.Undefined)
 			{
 				MessageBox.Show((string)Resources["noLink"], Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 				return false;

@@ -167,7 +167,7 @@ namespace NGPluginErrorPageNS
         else
         {
           // Setting Saving disables OK and makes Window_Closing refuse to close until
-          // HandleSaveSuccess or HandleError sets Idle again.
+          // HandleSaveSuccess or HandleError sets Normal again.
           LoadState = NGObject.LoadStates.Saving;
 
           // The edited values are copied into the controller's settings before QueueSave, because
@@ -181,7 +181,7 @@ namespace NGPluginErrorPageNS
 
     private void HandleSaveSuccess(NGObjectChange change)
     {
-      LoadState = NGObject.LoadStates.Idle;
+      LoadState = NGObject.LoadStates.Normal;
       // The dialog closes only after the save has succeeded; on failure HandleError leaves it open
       // so the user can retry or cancel.
       DialogResult = true;
@@ -248,7 +248,7 @@ namespace NGPluginErrorPageNS
 
     private void HandleLoadSuccess(NGPluginErrorPageSettings settings)
     {
-      LoadState = NGObject.LoadStates.Idle;
+      LoadState = NGObject.LoadStates.Normal;
       WriteToControls(settings);
     }
 
@@ -259,7 +259,7 @@ namespace NGPluginErrorPageNS
     /// </summary>
     private void HandleError(Exception ex)
     {
-      LoadState = NGObject.LoadStates.Idle;
+      LoadState = NGObject.LoadStates.Normal;
       NGUI.HandleException(ex);
     }
 

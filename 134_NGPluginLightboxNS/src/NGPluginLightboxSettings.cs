@@ -33,14 +33,14 @@ namespace NGPluginLightboxNS
             Fader = Color.FromRgb(0, 0, 0);
         }
 
-        [NGObjectMappedProperty("style", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("style", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string Style
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("navstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string NavStyle
         {
             get;
@@ -60,7 +60,7 @@ namespace NGPluginLightboxNS
         /// Reading returns a web colour string for the stored colour. Writing parses one and passes
         /// a fallback colour for input that cannot be converted.
         /// </summary>
-        [NGObjectMappedProperty("fader", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("fader", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string FaderValue
         {
             get
@@ -82,7 +82,7 @@ namespace NGPluginLightboxNS
         /// <summary>
         /// Same pattern as FaderValue, with its own fallback colour.
         /// </summary>
-        [NGObjectMappedProperty("colorcloser", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("colorcloser", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string ColorCloserValue
         {
             get
@@ -104,7 +104,7 @@ namespace NGPluginLightboxNS
         /// <summary>
         /// Same pattern as FaderValue, with its own fallback colour.
         /// </summary>
-        [NGObjectMappedProperty("colornav", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("colornav", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string ColorNavValue
         {
             get
@@ -126,7 +126,7 @@ namespace NGPluginLightboxNS
         /// <summary>
         /// Same pattern as FaderValue, with its own fallback colour.
         /// </summary>
-        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string BackgroundValue
         {
             get
@@ -148,7 +148,7 @@ namespace NGPluginLightboxNS
         /// <summary>
         /// Same pattern as FaderValue, with its own fallback colour.
         /// </summary>
-        [NGObjectMappedProperty("border", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("border", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string BorderValue
         {
             get
@@ -170,7 +170,7 @@ namespace NGPluginLightboxNS
         /// <summary>
         /// Same pattern as FaderValue, with its own fallback colour.
         /// </summary>
-        [NGObjectMappedProperty("foreground", NGProperty.PropertyTypes.String, Domain = DomainLightbox)]
+        [NGObjectMappedProperty("foreground", NGProperty.PropertyTypes.TypeString, Domain = DomainLightbox)]
         public string ForegroundValue
         {
             get

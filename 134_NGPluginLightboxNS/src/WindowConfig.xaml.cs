@@ -34,7 +34,7 @@ namespace NGPluginLightboxNS
             {
                 buttonOK.IsEnabled = !value;
                 buttonCancel.IsEnabled = !value;
-                loadStateChrome.LoadState = value ? NGObject.LoadStates.Loading : NGObject.LoadStates.Loaded;
+                loadStateChrome.LoadState = value ? NGObject.LoadStates.Loading : NGObject.LoadStates.Normal;
                 loadStateChrome.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
             }
         }

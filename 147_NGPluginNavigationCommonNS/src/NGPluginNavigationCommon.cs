@@ -22,7 +22,7 @@ namespace NGPluginNavigationCommonNS {
         public NGSession Session { get; set; }
         public string Caption { get { return (string)pluginResources["caption"]; } }
         public string Name { get { return ID; } }
-        public NGPluginNavigation.Orientations Orientation { get { return NGPluginNavigation.Orientations.Both; } }
+        public NGPluginNavigation.Orientations Orientation { get { return NGPluginNavigation.Orientations.Common; } }
         public FrameworkElement CreateEditControl(PropertyItemNavigation propertyItem) {
             return new EditControl(propertyItem);
         }

@@ -21,7 +21,7 @@ namespace NGPluginUnderConstructionNS
         /// Holds only the picture's name or reference as an element value; the image bytes are
         /// written elsewhere, for example by NGSpecialPageTemplate.SavePicture.
         /// </summary>
-        [NGObjectMappedProperty("picture", NGProperty.PropertyTypes.Element, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("picture", NGProperty.PropertyTypes.TypeUID, Domain = DomainUnderConstruction)]
         public string Picture { get; set; }
 
         #region Background configuration
@@ -35,7 +35,7 @@ namespace NGPluginUnderConstructionNS
         /// String form of Background used for persistence; an unreadable stored value falls back to
         /// White rather than throwing.
         /// </summary>
-        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("background", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string BackgroundVerbose
         {
             get
@@ -53,10 +53,16 @@ namespace NGPluginUnderConstructionNS
 
         #region Caption configuration
 
-        [NGObjectMappedProperty("captionfontfamily", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        /// <summary>
+        /// Localized like the summary, so each language of the project keeps its own caption.
+        /// </summary>
+        [NGObjectMappedProperty("caption", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction, Localized = true)]
+        public string Caption { get; set; }
+
+        [NGObjectMappedProperty("captionfontfamily", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string CaptionFontFamily { get; set; }
 
-        [NGObjectMappedProperty("captionfontsize", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("captionfontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int CaptionFontSize { get; set; }
 
         public Color CaptionFontColor { get; set; }
@@ -65,7 +71,7 @@ namespace NGPluginUnderConstructionNS
         /// Persisted form of CaptionFontColor; the load fallback is White, although the constructor
         /// default is SteelBlue, so a broken stored value does not restore the default.
         /// </summary>
-        [NGObjectMappedProperty("captionfontcolor", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("captionfontcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string CaptionFontColorVerbose
         {
             get
@@ -80,10 +86,10 @@ namespace NGPluginUnderConstructionNS
         }
 
 
-        [NGObjectMappedProperty("captionbold", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("captionbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool CaptionBold { get; set; }
 
-        [NGObjectMappedProperty("captionitalic", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("captionitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool CaptionItalic { get; set; }
 
         #endregion Caption configuration
@@ -93,13 +99,13 @@ namespace NGPluginUnderConstructionNS
         /// <summary>
         /// Localized resource string, so each language of the project keeps its own summary text.
         /// </summary>
-        [NGObjectMappedProperty("summary", NGProperty.PropertyTypes.ResourceString, Domain = DomainUnderConstruction, Localized = true)]
+        [NGObjectMappedProperty("summary", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction, Localized = true)]
         public string Summary { get; set; }
 
-        [NGObjectMappedProperty("summaryfontfamily", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("summaryfontfamily", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string SummaryFontFamily { get; set; }
 
-        [NGObjectMappedProperty("summaryfontsize", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("summaryfontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int SummaryFontSize { get; set; }
 
         public Color SummaryFontColor { get; set; }
@@ -107,7 +113,7 @@ namespace NGPluginUnderConstructionNS
         /// <summary>
         /// Persisted form of SummaryFontColor; the load fallback is White, not the DimGray default.
         /// </summary>
-        [NGObjectMappedProperty("summaryfontcolor", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("summaryfontcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string SummaryFontColorVerbose
         {
             get
@@ -121,20 +127,20 @@ namespace NGPluginUnderConstructionNS
             }
         }
 
-        [NGObjectMappedProperty("summarybold", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("summarybold", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool SummaryBold { get; set; }
 
-        [NGObjectMappedProperty("summaryitalic", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("summaryitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool SummaryItalic { get; set; }
 
         #endregion Summary configuration
 
         #region Link configuration
 
-        [NGObjectMappedProperty("linkfontfamily", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkfontfamily", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string LinkFontFamily { get; set; }
 
-        [NGObjectMappedProperty("linkfontsize", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkfontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int LinkFontSize { get; set; }
 
         public Color LinkFontColor { get; set; }
@@ -143,7 +149,7 @@ namespace NGPluginUnderConstructionNS
         /// Persisted form of LinkFontColor; the load fallback White matches the constructor
         /// default.
         /// </summary>
-        [NGObjectMappedProperty("linkfontcolor", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkfontcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string LinkFontColorVerbose
         {
             get
@@ -158,10 +164,10 @@ namespace NGPluginUnderConstructionNS
         }
 
 
-        [NGObjectMappedProperty("linkbold", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool LinkBold { get; set; }
 
-        [NGObjectMappedProperty("linkitalic", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkitalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool LinkItalic { get; set; }
 
         public Color BackgroundLink { get; set; }
@@ -170,7 +176,7 @@ namespace NGPluginUnderConstructionNS
         /// Persisted form of BackgroundLink; the fallback SteelBlue matches the constructor
         /// default.
         /// </summary>
-        [NGObjectMappedProperty("backgroundlink", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("backgroundlink", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string BackgroundLinkVerbose
         {
             get
@@ -191,7 +197,7 @@ namespace NGPluginUnderConstructionNS
         /// Persisted form of BackgroundLinkHover; the fallback LightSteelBlue matches the
         /// constructor default.
         /// </summary>
-        [NGObjectMappedProperty("backgroundlinkhover", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("backgroundlinkhover", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string BackgroundLinkHoverVerbose
         {
             get
@@ -205,20 +211,20 @@ namespace NGPluginUnderConstructionNS
             }
         }
 
-        [NGObjectMappedProperty("linkpaddingvertical", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkpaddingvertical", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int LinkPaddingVertical { get; set; }
 
-        [NGObjectMappedProperty("linkpaddinghorizontal", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkpaddinghorizontal", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int LinkPaddingHorizontal { get; set; }
 
-        [NGObjectMappedProperty("linkroundedcorners", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("linkroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int LinkRoundedCorners { get; set; }
 
         /// <summary>
         /// Localized XML string of link entries in the format written by ItemsToString, so each
         /// language can have its own buttons.
         /// </summary>
-        [NGObjectMappedProperty("links", NGProperty.PropertyTypes.ResourceString, Domain = DomainUnderConstruction, Localized = true)]
+        [NGObjectMappedProperty("links", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction, Localized = true)]
         public string Links { get; set; }
 
         /// <summary>
@@ -285,18 +291,18 @@ namespace NGPluginUnderConstructionNS
 
         #region Footer configuration
 
-        [NGObjectMappedProperty("footer", NGProperty.PropertyTypes.ResourceString, Domain = DomainUnderConstruction, Localized = true)]
+        [NGObjectMappedProperty("footer", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction, Localized = true)]
         public string Footer { get; set; }
 
-        [NGObjectMappedProperty("footerfontfamily", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("footerfontfamily", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string FooterFontFamily { get; set; }
 
-        [NGObjectMappedProperty("footerfontsize", NGProperty.PropertyTypes.Integer, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("footerfontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainUnderConstruction)]
         public int FooterFontSize { get; set; }
 
         public Color FooterFontColor { get; set; }
 
-        [NGObjectMappedProperty("footerfontcolor", NGProperty.PropertyTypes.String, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("footerfontcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainUnderConstruction)]
         public string FooterFontColorVerbose
         {
             get
@@ -311,10 +317,10 @@ namespace NGPluginUnderConstructionNS
         }
 
 
-        [NGObjectMappedProperty("footerbold", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("footerbold", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool FooterBold { get; set; }
 
-        [NGObjectMappedProperty("footeritalic", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstruction)]
+        [NGObjectMappedProperty("footeritalic", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstruction)]
         public bool FooterItalic { get; set; }
 
         #endregion

@@ -16,7 +16,7 @@ namespace NGPluginUnderConstructionNS
         /// <summary>
         /// Get or sets whether the page should be activated.
         /// </summary>
-        [NGObjectMappedProperty("isenabled", NGProperty.PropertyTypes.YesNo, Domain = DomainUnderConstructionBase)]
+        [NGObjectMappedProperty("isenabled", NGProperty.PropertyTypes.TypeBool, Domain = DomainUnderConstructionBase)]
         public bool IsEnabled { get; set; }
 
         /// <summary>

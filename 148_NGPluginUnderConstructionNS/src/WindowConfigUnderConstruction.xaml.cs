@@ -153,7 +153,7 @@ namespace NGPluginUnderConstructionNS
     /// </summary>
     private void HandleSaveSuccess(NGObjectChange change)
     {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       DialogResult = true;
     }
 
@@ -213,7 +213,7 @@ namespace NGPluginUnderConstructionNS
 
     private void HandleLoadSuccess(NGPluginUnderConstructionSettings settings) 
     {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       WriteToControls(settings);
     }
 
@@ -223,7 +223,7 @@ namespace NGPluginUnderConstructionNS
     /// </summary>
     private void HandleError(Exception ex) 
     {
-      LoadState = NGObject.LoadStates.Loaded;
+      LoadState = NGObject.LoadStates.Normal;
       NGUI.HandleException(ex);
     }
 

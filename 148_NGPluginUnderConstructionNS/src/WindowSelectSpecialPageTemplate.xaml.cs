@@ -136,13 +136,13 @@ namespace NGPluginUnderConstructionNS {
 
 			folderForPictures=new NGFolder();
 			folderForPictures.ParentUID=folderLayoutPictures.ObjectUID;
-			// The new folder copies the parent's view, list, create, edit and delete permissions,
+			// The new folder copies the parent's view, admin, add, modify and delete permissions,
 			// while owner and group come from the current session.
-			folderForPictures.Permissions[NGObject.GrantAction.view]=folderLayoutPictures.Permissions[NGObject.GrantAction.view];
-			folderForPictures.Permissions[NGObject.GrantAction.list]=folderLayoutPictures.Permissions[NGObject.GrantAction.list];
-			folderForPictures.Permissions[NGObject.GrantAction.create]=folderLayoutPictures.Permissions[NGObject.GrantAction.create];
-			folderForPictures.Permissions[NGObject.GrantAction.edit]=folderLayoutPictures.Permissions[NGObject.GrantAction.edit];
-			folderForPictures.Permissions[NGObject.GrantAction.delete]=folderLayoutPictures.Permissions[NGObject.GrantAction.delete];
+			folderForPictures.Permissions[NGObject.GrantAction.View]=folderLayoutPictures.Permissions[NGObject.GrantAction.View];
+			folderForPictures.Permissions[NGObject.GrantAction.Admin]=folderLayoutPictures.Permissions[NGObject.GrantAction.Admin];
+			folderForPictures.Permissions[NGObject.GrantAction.Add]=folderLayoutPictures.Permissions[NGObject.GrantAction.Add];
+			folderForPictures.Permissions[NGObject.GrantAction.Modify]=folderLayoutPictures.Permissions[NGObject.GrantAction.Modify];
+			folderForPictures.Permissions[NGObject.GrantAction.Delete]=folderLayoutPictures.Permissions[NGObject.GrantAction.Delete];
 			folderForPictures.Owner=Session.UserUID;
 			folderForPictures.OwnerGroup=Session.MainGroupUID;
 			folderForPictures.Name=FolderName;
@@ -156,7 +156,7 @@ namespace NGPluginUnderConstructionNS {
 		}
 
 		private void HandleCreateFolderForPicturesSuccess() {
-			((NGItemListController<NGPicture>)Session.PictureController).QueueLoadChildren(folderForPictures.ObjectUID, HandleLoadPicturesSuccess, HandleError, false);
+			((NGItemListController<NGPicture>)Session.PictureController).QueueLoadChildren(folderForPictures.ObjectUID, HandleLoadPicturesSuccess, HandleError, false, false);
 		}
 
 		private void HandleLoadPicturesSuccess(NGItemList<NGPicture> loadedPictures) {
@@ -181,7 +181,7 @@ namespace NGPluginUnderConstructionNS {
 			this.selectedTemplate.SavePicture(tempFilename);
 			filesToImport.Add(new NGFileImportData(tempFilename));
 
-			((NGFileController<NGPicture>)this.Session.PictureController).QueueImportFiles(filesToImport, existingPictures, HandleImportPicturesSuccess, HandleError);
+			((NGFileController<NGPicture>)this.Session.PictureController).QueueImportFiles(filesToImport, existingPictures, HandleImportPicturesSuccess, HandleError, null, null, null);
 		}
 
 		private void HandleImportPicturesSuccess(List<NGPicture> importedPictures) {
@@ -192,16 +192,16 @@ namespace NGPluginUnderConstructionNS {
 		}
 
 		private void HandleSucces() {
-			LoadState=NGObject.LoadStates.Valid;
+			LoadState=NGObject.LoadStates.Normal;
 			DialogResult=true;
 		}
 
 		/// <summary>
-		/// Errors restore the Valid state so the buttons re-enable and the window can be closed or
+		/// Errors restore the Normal state so the buttons re-enable and the window can be closed or
 		/// retried.
 		/// </summary>
 		private void HandleError(Exception ex) {
-			LoadState=NGObject.LoadStates.Valid;
+			LoadState=NGObject.LoadStates.Normal;
 			NGUI.HandleException(ex);
 		}
 
@@ -229,7 +229,7 @@ namespace NGPluginUnderConstructionNS {
 				}
 
 				default: {
-					loadStateChrome.LoadState=NGObject.LoadStates.Valid;
+					loadStateChrome.LoadState=NGObject.LoadStates.Normal;
 					loadStateChrome.Visibility=Visibility.Collapsed;
 
 					buttonOK.IsEnabled=true;

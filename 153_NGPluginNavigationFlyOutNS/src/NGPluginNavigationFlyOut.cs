@@ -31,7 +31,7 @@ namespace NGPluginNavigationFlyOutNS
 
         public string Name => ID;
 
-        public NGPluginNavigation.Orientations Orientation => NGPluginNavigation.Orientations.Flyout;
+        public NGPluginNavigation.Orientations Orientation => NGPluginNavigation.Orientations.Horizontal;
 
         public NGSession Session { get; set; }
 

@@ -10,8 +10,8 @@ namespace NGPluginButtonNS
 	{
 
 		/// <summary>
-		/// Holds the session for this editor; nothing in this class reads it, so setting it has no
-		/// effect on the preview.
+		/// Holds the session for this editor; the colour selectors in ButtonEditor.xaml bind to it,
+		/// the preview does not use it.
 		/// </summary>
 		public static readonly System.Windows.DependencyProperty SessionProperty = System.Windows.DependencyProperty.Register("Session", typeof(NGSession), typeof(ButtonEditor), new System.Windows.UIPropertyMetadata(null));
 

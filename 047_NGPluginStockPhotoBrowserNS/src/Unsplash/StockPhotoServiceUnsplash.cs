@@ -30,4 +30,36 @@ namespace NGPluginStockPhotoBrowserNS.Unsplash
         public Urls urls { get; set; }
         public ResultLinks links { get; set; }
     }
+
+    /// <summary>
+    /// Photographer of a result: the name shown as author and the link to the profile page.
+    /// </summary>
+    public class User
+    {
+        public string name { get; set; }
+        public UserLinks links { get; set; }
+    }
+
+    public class UserLinks
+    {
+        public string html { get; set; }
+    }
+
+    /// <summary>
+    /// Image sizes of a result; the small one serves as the thumbnail.
+    /// </summary>
+    public class Urls
+    {
+        public string small { get; set; }
+    }
+
+    /// <summary>
+    /// Links of a result: the photo page and the download_location endpoint that is called before
+    /// a download.
+    /// </summary>
+    public class ResultLinks
+    {
+        public string html { get; set; }
+        public string download_location { get; set; }
+    }
 }

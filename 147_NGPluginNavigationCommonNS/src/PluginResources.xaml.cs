@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace NGPluginNavigationCommonNS
+{
+    public partial class PluginResources : ResourceDictionary
+    {
+        /// <summary>
+        /// Loads PluginResources.xaml, which holds the texts the plugin reads, such as "caption".
+        /// </summary>
+        public PluginResources()
+        {
+            InitializeComponent();
+        }
+    }
+}
