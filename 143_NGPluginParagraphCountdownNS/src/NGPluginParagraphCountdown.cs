@@ -203,17 +203,17 @@ namespace NGPluginParagraphCountdownNS
         /// Only this string form is persisted, so a speed is stored by its name rather than its
         /// number 1 to 3.
         /// </summary>
-        [NGObjectMappedProperty("animationspeed", NGProperty.PropertyTypes.String, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("animationspeed", NGProperty.PropertyTypes.TypeString, Domain="paragraphcountdown")]
         public string AnimationSpeedVerbose
         {
             get => 
                 (NG.EnumToString(this.AnimationSpeed));
             // An unknown or empty stored string falls back to Medium rather than failing the load.
             set => 
-                (this.AnimationSpeed = NG.StringToEnum<AnimationSpeeds>(value, AnimationSpeeds.Medium));
+                this.AnimationSpeed = NG.StringToEnum<AnimationSpeeds>(value, AnimationSpeeds.Medium);
         }
 
-        [NGObjectMappedProperty("targettime", NGProperty.PropertyTypes.NumberDateTime, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("targettime", NGProperty.PropertyTypes.TypeDateTime, Domain="paragraphcountdown")]
         public DateTime TargetTime { get; set; }
 
         /// <summary>
@@ -222,72 +222,72 @@ namespace NGPluginParagraphCountdownNS
         /// </summary>
         public Color ColorFace { get; set; }
 
-        [NGObjectMappedProperty("colorface", NGProperty.PropertyTypes.String, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("colorface", NGProperty.PropertyTypes.TypeString, Domain="paragraphcountdown")]
         public string ColorFaceVerbose
         {
             get => 
                 (NGColor.ConvertRGBToWebColor(this.ColorFace));
             // An unparsable stored value falls back to the same colour the constructor uses.
             set => 
-                (this.ColorFace = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(220, 220, 220)));
+                this.ColorFace = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(220, 220, 220));
         }
 
         public Color ColorBackground { get; set; }
 
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.String, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain="paragraphcountdown")]
         public string ColorBackgroundVerbose
         {
             get => 
                 (NGColor.ConvertRGBToWebColor(this.ColorBackground));
             set => 
-                (this.ColorBackground = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(60, 60, 60)));
+                this.ColorBackground = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(60, 60, 60));
         }
 
         public Color ColorGap { get; set; }
 
-        [NGObjectMappedProperty("colorgap", NGProperty.PropertyTypes.String, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("colorgap", NGProperty.PropertyTypes.TypeString, Domain="paragraphcountdown")]
         public string ColorGapVerbose
         {
             get => 
                 (NGColor.ConvertRGBToWebColor(this.ColorGap));
             // An unparsable stored gap colour becomes Transparent.
             set => 
-                (this.ColorGap = NGColor.ConvertWebColorToRGB(value, Colors.Transparent));
+                this.ColorGap = NGColor.ConvertWebColorToRGB(value, Colors.Transparent);
         }
 
         public Color ColorCaption { get; set; }
 
-        [NGObjectMappedProperty("colorcaption", NGProperty.PropertyTypes.String, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("colorcaption", NGProperty.PropertyTypes.TypeString, Domain="paragraphcountdown")]
         public string ColorCaptionVerbose
         {
             get => 
                 (NGColor.ConvertRGBToWebColor(this.ColorCaption));
             set => 
-                (this.ColorCaption = NGColor.ConvertWebColorToRGB(value, Colors.Transparent));
+                this.ColorCaption = NGColor.ConvertWebColorToRGB(value, Colors.Transparent);
         }
 
-        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.NumberInt, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.TypeInt, Domain="paragraphcountdown")]
         public int FontSize { get; set; }
 
-        [NGObjectMappedProperty("fontsizemobile", NGProperty.PropertyTypes.NumberInt, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("fontsizemobile", NGProperty.PropertyTypes.TypeInt, Domain="paragraphcountdown")]
         public int FontSizeMobile { get; set; }
 
-        [NGObjectMappedProperty("fontclassical", NGProperty.PropertyTypes.Bool, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("fontclassical", NGProperty.PropertyTypes.TypeBool, Domain="paragraphcountdown")]
         public bool FontClassical { get; set; }
 
-        [NGObjectMappedProperty("shadowface", NGProperty.PropertyTypes.NumberInt, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("shadowface", NGProperty.PropertyTypes.TypeInt, Domain="paragraphcountdown")]
         public int ShadowFace { get; set; }
 
-        [NGObjectMappedProperty("shadowbackground", NGProperty.PropertyTypes.NumberInt, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("shadowbackground", NGProperty.PropertyTypes.TypeInt, Domain="paragraphcountdown")]
         public int ShadowBackground { get; set; }
 
-        [NGObjectMappedProperty("borderradius", NGProperty.PropertyTypes.NumberInt, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("borderradius", NGProperty.PropertyTypes.TypeInt, Domain="paragraphcountdown")]
         public int BorderRadius { get; set; }
 
-        [NGObjectMappedProperty("daydigits", NGProperty.PropertyTypes.NumberInt, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("daydigits", NGProperty.PropertyTypes.TypeInt, Domain="paragraphcountdown")]
         public int DayDigits { get; set; }
 
-        [NGObjectMappedProperty("reload", NGProperty.PropertyTypes.Bool, Domain="paragraphcountdown")]
+        [NGObjectMappedProperty("reload", NGProperty.PropertyTypes.TypeBool, Domain="paragraphcountdown")]
         public bool Reload { get; set; }
         /// <summary>
         /// This matches the Domain given on every mapped property of the countdown paragraph.

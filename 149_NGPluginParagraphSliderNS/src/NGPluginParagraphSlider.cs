@@ -27,7 +27,7 @@ namespace NGPluginParagraphSliderNS
             PluginName = "NGPluginParagraphSlider";
             // Empty string, not null, so StringToItems returns an empty list instead of parsing.
             Items = "";
-            Crop = NGPicture.CropSetting.CropRatios.Ratio13;
+            Crop = NGPicture.CropSetting.CropRatios.Ratio1by3;
             Delay = 0;
 
             CaptionFont = new NGFont("Raleway", 36, false, false, false, Colors.White);
@@ -63,7 +63,7 @@ namespace NGPluginParagraphSliderNS
         /// Holds the whole slide list as one XML string (see ItemsToString); it is localized, so
         /// each language keeps its own slides.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.MultilineString, Domain = DomainParagraphSlider, Localized = true)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSlider, Localized = true)]
         public string Items { get; set; }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace NGPluginParagraphSliderNS
         /// </summary>
         public NGPicture.CropSetting.CropRatios Crop { get; set; }
 
-        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string CropVerbose
         {
             get
@@ -81,16 +81,16 @@ namespace NGPluginParagraphSliderNS
             set
             {
                 // An unknown or empty stored value falls back to Ratio13, the constructor default.
-                Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio13);
+                Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio1by3);
             }
         }
 
-        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.Numeric, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSlider)]
         public int Delay { get; set; }
 
         public NGFont CaptionFont { get; set; }
 
-        [NGObjectMappedProperty("captionfont", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("captionfont", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string CaptionFontVerbose
         {
             get
@@ -106,7 +106,7 @@ namespace NGPluginParagraphSliderNS
 
         public Color CaptionBackground { get; set; }
 
-        [NGObjectMappedProperty("captionbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("captionbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string CaptionBackgroundVerbose
         {
             get
@@ -123,7 +123,7 @@ namespace NGPluginParagraphSliderNS
 
         public Color Letterbox { get; set; }
 
-        [NGObjectMappedProperty("letterbox", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("letterbox", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string LetterboxVerbose
         {
             get
@@ -137,12 +137,12 @@ namespace NGPluginParagraphSliderNS
             }
         }
 
-        [NGObjectMappedProperty("captionshadow", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("captionshadow", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSlider)]
         public bool CaptionShadow { get; set; }
 
         public NGFont SubCaptionFont { get; set; }
 
-        [NGObjectMappedProperty("subcaptionfont", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("subcaptionfont", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string SubCaptionFontVerbose
         {
             get
@@ -157,7 +157,7 @@ namespace NGPluginParagraphSliderNS
 
         public Color SubCaptionBackground { get; set; }
 
-        [NGObjectMappedProperty("subcaptionbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("subcaptionbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string SubCaptionBackgroundVerbose
         {
             get
@@ -170,21 +170,21 @@ namespace NGPluginParagraphSliderNS
             }
         }
 
-        [NGObjectMappedProperty("subcaptionshadow", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("subcaptionshadow", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSlider)]
         public bool SubCaptionShadow { get; set; }
 
-        [NGObjectMappedProperty("margin", NGProperty.PropertyTypes.Numeric, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("margin", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSlider)]
         public int Margin { get; set; }
 
-        [NGObjectMappedProperty("controls", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("controls", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphSlider)]
         public bool Controls { get; set; }
 
-        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("bulletstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string BulletStyle { get; set; }
 
         public Color BulletColorA { get; set; }
 
-        [NGObjectMappedProperty("bulletcolora", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("bulletcolora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string BulletColorAVerbose
         {
             get
@@ -199,7 +199,7 @@ namespace NGPluginParagraphSliderNS
 
         public Color BulletColorB { get; set; }
 
-        [NGObjectMappedProperty("bulletcolorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("bulletcolorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string BulletColorBVerbose
         {
             get
@@ -212,12 +212,12 @@ namespace NGPluginParagraphSliderNS
             }
         }
 
-        [NGObjectMappedProperty("prevnextstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("prevnextstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string PrevNextStyle { get; set; }
 
         public Color PrevNextColorA { get; set; }
 
-        [NGObjectMappedProperty("prevnextcolora", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("prevnextcolora", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string PrevNextColorAVerbose
         {
             get
@@ -232,7 +232,7 @@ namespace NGPluginParagraphSliderNS
 
         public Color PrevNextColorB { get; set; }
 
-        [NGObjectMappedProperty("prevnextcolorb", NGProperty.PropertyTypes.String, Domain = DomainParagraphSlider)]
+        [NGObjectMappedProperty("prevnextcolorb", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSlider)]
         public string PrevNextColorBVerbose
         {
             get
@@ -282,15 +282,15 @@ namespace NGPluginParagraphSliderNS
                 {
                     result.Add(new ListItemSlide()
                     {
-                        AudioMP3UID = xIt.Element("audiomp3").SafeValue(),
-                        AudioOggUID = xIt.Element("audioogg").SafeValue(),
-                        Caption = xIt.Element("caption").SafeValue(),
-                        Link = xIt.Element("link").SafeValue(),
-                        PictureUID = xIt.Element("picture").SafeValue(),
-                        SubCaption = xIt.Element("subcaption").SafeValue(),
-                        VideoMP4UID = xIt.Element("videomp4").SafeValue(),
-                        VideoOggUID = xIt.Element("videoogg").SafeValue(),
-                        VideoWebMUID = xIt.Element("videowebm").SafeValue(),
+                        AudioMP3UID = xIt.Element("audiomp3").SafeValue(""),
+                        AudioOggUID = xIt.Element("audioogg").SafeValue(""),
+                        Caption = xIt.Element("caption").SafeValue(""),
+                        Link = xIt.Element("link").SafeValue(""),
+                        PictureUID = xIt.Element("picture").SafeValue(""),
+                        SubCaption = xIt.Element("subcaption").SafeValue(""),
+                        VideoMP4UID = xIt.Element("videomp4").SafeValue(""),
+                        VideoOggUID = xIt.Element("videoogg").SafeValue(""),
+                        VideoWebMUID = xIt.Element("videowebm").SafeValue(""),
                         CaptionPosition = NG.StringToEnum<ListItemSlide.CaptionPositions>(xIt.Element("cappos").SafeValue("BottomLeft"), ListItemSlide.CaptionPositions.BottomLeft)
                     });
                 }
@@ -381,7 +381,7 @@ namespace NGPluginParagraphSliderNS
             var result = new DataObject();
 
             var bouquet = new NGBouquet();
-            bouquet.ItemSource = NGBouquet.ItemSources.StaticList;
+            bouquet.ItemSource = NGBouquet.ItemSources.Manual;
             foreach (var item in items)
             {
                 bouquet.Items.Add(new NGBouquetItem()
@@ -441,7 +441,7 @@ namespace NGPluginParagraphSliderNS
 
                             if (item.OverrideLink)
                             {
-                                newItem.Link = newItem.Link;
+                                newItem.Link = item.Link.ToString();
                             }
 
                             // Without the override flag the caption stays empty.

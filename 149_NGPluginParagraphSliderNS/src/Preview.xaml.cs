@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
-using ZalvaRo.Interfaces;
-using ZalvaRo.UI.Dialog;
 
 namespace NGPluginParagraphSliderNS {
     public partial class Preview : UserControl {

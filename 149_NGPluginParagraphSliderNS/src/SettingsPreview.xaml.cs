@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using ZalvaRo;
-using ZalvaRo.Interfaces;
 using ZalvaRo.UI;
 using System.Windows.Media;
 using System.ComponentModel;

@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Resources;
 using ZalvaRo;
 using ZalvaRo.UI;
-using ZalvaRo.UI.Dialog;
 
 namespace NGPluginParagraphSliderNS {
     /// <summary>
@@ -28,9 +27,9 @@ namespace NGPluginParagraphSliderNS {
 
         private void UpdatePicture() {
 
-            // A thumbnail is queued only when none is displayed yet and none is loading or queued,
+            // A thumbnail is queued only when none is displayed yet and none is loading (queuing sets Loading),
             // so repeated assignments do not queue it twice.
-            if (Picture != null && Picture.DisplayPicture == null && Picture.FileThumb.LoadState != NGObject.LoadStates.Loading && Picture.FileThumb.LoadState != NGObject.LoadStates.Queued) {
+            if (Picture != null && Picture.DisplayPicture == null && Picture.FileThumb.LoadState != NGObject.LoadStates.Loading) {
                 // This uses Session without a null check, so Session must be set before Picture
                 // gets a value that needs a thumbnail.
                 Session.PictureController.QueueUpdateThumbnail(Picture);

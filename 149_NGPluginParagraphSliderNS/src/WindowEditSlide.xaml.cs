@@ -181,7 +181,7 @@ namespace NGPluginParagraphSliderNS
             }
 
             // Gleichzeitig Video angegeben und Link nicht 0
-            if (HasVideo == true && linkSelector.SelectedLink.LinkType != ZalvaRo.NGLink.LinkTypes.Nothing)
+            if (HasVideo == true && linkSelector.SelectedLink.LinkType != ZalvaRo.NGLink.LinkTypes.Undefined)
             {
                 // Any link type other than Nothing counts, so even an empty-looking link set by
                 // the selector triggers this warning when a video is present.

@@ -18,11 +18,11 @@ namespace NGPluginParagraphBeforeAfterNS
   {
     public const string DomainParagraphBeforeAfter = "paragraphbeforeafter";
 
-    [NGObjectMappedProperty("picturebefore", NGProperty.PropertyTypes.Picture, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("picturebefore", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphBeforeAfter)]
     public string PictureBefore { get; set; }
-    [NGObjectMappedProperty("pictureafter", NGProperty.PropertyTypes.Picture, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("pictureafter", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphBeforeAfter)]
     public string PictureAfter { get; set; }
-    [NGObjectMappedProperty("buttonstyle", NGProperty.PropertyTypes.String, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("buttonstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBeforeAfter)]
     public string ButtonStyle { get; set; }
     /// <summary>
     /// Not mapped itself; it is saved and loaded through CropRatioVerbose.
@@ -34,16 +34,16 @@ namespace NGPluginParagraphBeforeAfterNS
     /// </summary>
     public Color ColorBright { get; set; }
     public Color ColorDark { get; set; }
-    [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Bool, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBeforeAfter)]
     public bool Panorama { get; set; }
 
-    [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBeforeAfter)]
     public string CropRatioVerbose
     {
       get { return NG.EnumToString(CropRatio); }
-      // A stored value that does not parse falls back to LandscapeNine_Sixteen, the same default
+      // A stored value that does not parse falls back to Ratio16by9, the same default
       // the constructor sets.
-      set { CropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.LandscapeNine_Sixteen); }
+      set { CropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio16by9); }
     }
 
     /// <summary>
@@ -56,13 +56,13 @@ namespace NGPluginParagraphBeforeAfterNS
       PictureBefore = "";
       PictureAfter = "";
       ButtonStyle = "default";
-      CropRatio = NGPicture.CropSetting.CropRatios.LandscapeNine_Sixteen;
+      CropRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
       ColorBright = Color.FromRgb(254, 254, 254);
       ColorDark = Color.FromRgb(68, 68, 68);
       Panorama = false;
     }
 
-    [NGObjectMappedProperty("colorbright", NGProperty.PropertyTypes.String, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("colorbright", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBeforeAfter)]
     public string ColorBrightVerbose
     {
       get { return NGColor.ConvertRGBToWebColor(ColorBright); }
@@ -70,7 +70,7 @@ namespace NGPluginParagraphBeforeAfterNS
       set { ColorBright = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(254, 254, 254)); }
     }
 
-    [NGObjectMappedProperty("colordark", NGProperty.PropertyTypes.String, Domain = DomainParagraphBeforeAfter)]
+    [NGObjectMappedProperty("colordark", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBeforeAfter)]
     public string ColorDarkVerbose
     {
       get { return NGColor.ConvertRGBToWebColor(ColorDark); }

@@ -37,7 +37,7 @@ namespace NGPluginParagraphTileVideoNS
             TileGutter = 30;
             TilePadding = 15;
             Panorama = false;
-            TileRatio = NGPicture.CropSetting.CropRatios.One2One;
+            TileRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
             ControlsPosition = ControlsPositions.BottomLeft;
             ShowPlay = true;
             ShowMute = true;
@@ -53,70 +53,70 @@ namespace NGPluginParagraphTileVideoNS
         /// </summary>
         public const string DomainParagraphTileVideo = "paragraphtilevideo";
 
-        [NGObjectMappedProperty("mp4", NGProperty.PropertyTypes.Object, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("mp4", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileVideo)]
         public String MP4
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.Object, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileVideo)]
         public String Ogg
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("webm", NGProperty.PropertyTypes.Object, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("webm", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileVideo)]
         public String WebM
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("autoplay", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("autoplay", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileVideo)]
         public Boolean AutoPlay
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("poster", NGProperty.PropertyTypes.Object, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("poster", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphTileVideo)]
         public String Poster
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tileroundedcorners", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileVideo)]
         public Int32 TileRoundedCorners
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tileshadow", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileVideo)]
         public Int32 TileShadow
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileVideo)]
         public Boolean Panorama
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tilegutter", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileVideo)]
         public Int32 TileGutter
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.Int, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tilepadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTileVideo)]
         public Int32 TilePadding
         {
             get;
@@ -132,7 +132,7 @@ namespace NGPluginParagraphTileVideoNS
             set;
         }
 
-        [NGObjectMappedProperty("tilecontrolcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tilecontrolcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileVideo)]
         public string TileControlColorVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileControlColor); }
@@ -146,7 +146,7 @@ namespace NGPluginParagraphTileVideoNS
             set;
         }
 
-        [NGObjectMappedProperty("tilecontrolbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tilecontrolbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileVideo)]
         public string TileControlBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(TileControlBackground); }
@@ -156,16 +156,16 @@ namespace NGPluginParagraphTileVideoNS
         }
 
         /// <summary>
-        /// Stored as a string via TileRatioVerbose; an unknown name loads as Original, not the
-        /// constructor's One2One.
+        /// Stored as a string via TileRatioVerbose; an unknown name loads as RatioUnknown, not the
+        /// constructor's Ratio1by1.
         /// </summary>
         public NGPicture.CropSetting.CropRatios TileRatio;
 
-        [NGObjectMappedProperty("tileratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("tileratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileVideo)]
         public string TileRatioVerbose
         {
             get { return NG.EnumToString(TileRatio); }
-            set { TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Original); }
+            set { TileRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.RatioUnknown); }
         }
 
         /// <summary>
@@ -183,35 +183,35 @@ namespace NGPluginParagraphTileVideoNS
 
         public ControlsPositions ControlsPosition;
 
-        [NGObjectMappedProperty("controlsposition", NGProperty.PropertyTypes.String, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("controlsposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTileVideo)]
         public string ControlsPositionVerbose
         {
             get { return NG.EnumToString(ControlsPosition); }
             set { ControlsPosition = NG.StringToEnum<ControlsPositions>(value, ControlsPositions.BottomLeft); }
         }
 
-        [NGObjectMappedProperty("showplay", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("showplay", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileVideo)]
         public Boolean ShowPlay
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showmute", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("showmute", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileVideo)]
         public Boolean ShowMute
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showrewind", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("showrewind", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileVideo)]
         public Boolean ShowRewind
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("showfullscreen", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphTileVideo)]
+        [NGObjectMappedProperty("showfullscreen", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphTileVideo)]
         public Boolean ShowFullscreen
         {
             get;

@@ -6,7 +6,7 @@ using System;
 using System.Windows.Controls.Primitives;
 using System.Xml.XPath;
 using ZalvaRo.UI;
-using ZalvaRo.Log;
+
 
 namespace NGPluginParagraphSFXOneOfManyNS
 {
@@ -32,13 +32,13 @@ namespace NGPluginParagraphSFXOneOfManyNS
 		{
             // Must match the factory's Name, which returns the same string.
             PluginName = "NGPluginParagraphSFXOneOfMany";
-            ItemsSource = NGBouquet.ItemSources.FromStorage;
-            SortMode = NGBouquet.SortModes.Alphanumeric;
+            ItemsSource = NGBouquet.ItemSources.Manual;
+            SortMode = NGBouquet.SortModes.NameAsc;
             ItemsParentUID = "";
             Items = "";
             // This default differs from the fallback in CropVerbose, which is used when a stored
             // value cannot be parsed.
-            Crop = NGPicture.CropSetting.CropRatios.RatioObjective;
+            Crop = NGPicture.CropSetting.CropRatios.RatioUnknown;
             // Matches the Shift slider's range of 0 to 1000 in steps of 10; Radius and Spacing
             // defaults sit in the 0 to 100 slider range.
             Shift = 600;
@@ -54,12 +54,12 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Item source}
         /// </summary>
-        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("itemssource", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXOneOfMany)]
         public String ItemsSourceVerbose
         {
             get { return NG.EnumToString(ItemsSource); }
-            // Unparsable or unknown text falls back to FromStorage rather than throwing.
-            set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.FromStorage); }
+            // Unparsable or unknown text falls back to Manual rather than throwing.
+            set { ItemsSource = NG.StringToEnum<NGBouquet.ItemSources>(value, NGBouquet.ItemSources.Manual); }
         }
         public NGBouquet.ItemSources ItemsSource;
 
@@ -68,11 +68,11 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Sort mode}
         /// </summary>
-        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("sortmode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXOneOfMany)]
         public String SortModeVerbose
         {
             get { return NG.EnumToString(SortMode); }
-            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.Alphanumeric); }
+            set { SortMode = NG.StringToEnum<NGBouquet.SortModes>(value, NGBouquet.SortModes.NameAsc); }
         }
         public NGBouquet.SortModes SortMode;
 
@@ -81,7 +81,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:UID of parent folder}
         /// </summary>
-        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.UID, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("itemsparentuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSFXOneOfMany)]
         public String ItemsParentUID { get; set; }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Items definition}
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.XMLDefinition, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXOneOfMany)]
         public String Items { get; set; }
 
         /// <summary>
@@ -97,12 +97,12 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Image aspect ratio}
         /// </summary>
-        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXOneOfMany)]
         public String CropVerbose
         {
             get { return NG.EnumToString(Crop); }
-            // An unreadable stored value becomes Ratio11, not the constructor's RatioObjective.
-            set { Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio11); }
+            // An unreadable stored value becomes Ratio1by1, not the constructor's RatioUnknown.
+            set { Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio1by1); }
         }
         public NGPicture.CropSetting.CropRatios Crop;
 
@@ -111,7 +111,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Shift}
         /// </summary>
-        [NGObjectMappedProperty("shift", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("shift", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXOneOfMany)]
         public Int32 Shift { get; set; }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Radius}
         /// </summary>
-        [NGObjectMappedProperty("radius", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("radius", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXOneOfMany)]
         public Int32 Radius { get; set; }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
         /// r:r
         /// d:Spacing}
         /// </summary>
-        [NGObjectMappedProperty("spacing", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphSFXOneOfMany)]
+        [NGObjectMappedProperty("spacing", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXOneOfMany)]
         public Int32 Spacing { get; set; }
 
         #endregion

@@ -48,10 +48,11 @@ namespace NGPluginParagraphOneOfThreeNS
 
 		public ListBoxCols()
 		{
-			InitializeComponent();
-
+			// Created before InitializeComponent so the XAML binding to Items finds the collection.
 			this.Items = new ObservableCollection<OneOfThreeCol>();
 			this.Settings = new OneOfThreeSettings();
+
+			InitializeComponent();
 		}
 
 		private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)

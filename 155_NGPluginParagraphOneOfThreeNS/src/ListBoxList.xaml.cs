@@ -1,5 +1,4 @@
 using ZalvaRo;
-using ZalvaRo.Plugin;
 using ZalvaRo.UI;
 using System;
 using System.Collections.Generic;

@@ -104,7 +104,7 @@ namespace NGPluginParagraphOneOfThreeNS {
         public override int HandleDragOver(System.Windows.IDataObject draggedObject) {
             if ((draggedObject != null)) {
                 ZalvaRo.UI.DragDataMovableMulti dd = (draggedObject.GetData(typeof(ZalvaRo.UI.DragDataMovableMulti)) as ZalvaRo.UI.DragDataMovableMulti);
-                NGObjectClass productClass = NGObjectMapped.GetObjectClass(typeof(NGProduct));
+                string productClass = NGObjectMapped.GetObjectClass(typeof(NGProduct));
                 if (((dd != null) 
                             && ((dd.MovedObjects.Count >= 3) 
                                 && ((dd.MovedObjects.Count <= 5) 

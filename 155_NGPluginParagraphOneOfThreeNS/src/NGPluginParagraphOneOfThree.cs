@@ -22,7 +22,7 @@ namespace NGPluginParagraphOneOfThreeNS
         /// </summary>
         public NGPluginParagraphOneOfThree()
         {
-            ((NGPlugin)this).PluginName = "NGPluginParagraphOneOfThree";
+            PluginName = "NGPluginParagraphOneOfThree";
             Cols = new List<string>();
             BackgroundColor = Color.FromRgb(240, 245, 247);
             ForegroundColor = Color.FromRgb(68, 68, 68);
@@ -58,16 +58,16 @@ namespace NGPluginParagraphOneOfThreeNS
         /// Each string is one column's "col" XML, as produced by OneOfThreeCol.ToXml and read back
         /// by ParseString.
         /// </summary>
-        [NGObjectMappedProperty("cols", NGProperty.PropertyTypes.List,
+        [NGObjectMappedProperty("cols", NGProperty.PropertyTypes.TypeText,
      Domain = "paragraphoneofthree", Localized = true,
-     Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Many)]
+     Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<string> Cols { get; set; }
 
         /// <summary>
         /// String form used for persistence. Unreadable colour text falls back to white here, and
         /// to black for the two background colours below.
         /// </summary>
-        [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string BackgroundColorVerbose
         {
@@ -78,7 +78,7 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color BackgroundColor { get; set; }
 
-        [NGObjectMappedProperty("foregroundcolor", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("foregroundcolor", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string ForegroundColorVerbose
         {
@@ -89,7 +89,7 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color ForegroundColor { get; set; }
 
-        [NGObjectMappedProperty("colbordercolor", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("colbordercolor", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string ColBorderColorVerbose
         {
@@ -100,31 +100,31 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color ColBorderColor { get; set; }
 
-        [NGObjectMappedProperty("borderwidthtop", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthtop", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthTop { get; set; }
 
-        [NGObjectMappedProperty("borderwidthleft", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthleft", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthLeft { get; set; }
 
-        [NGObjectMappedProperty("borderwidthright", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthright", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthRight { get; set; }
 
-        [NGObjectMappedProperty("borderwidthbottom", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthbottom", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthBottom { get; set; }
 
-        [NGObjectMappedProperty("borderradius", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderradius", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderRadius { get; set; }
 
-        [NGObjectMappedProperty("dropshadow", NGProperty.PropertyTypes.Boolean,
+        [NGObjectMappedProperty("dropshadow", NGProperty.PropertyTypes.TypeBool,
             Domain = "paragraphoneofthree")]
         public bool DropShadow { get; set; }
 
-        [NGObjectMappedProperty("backgroundcolorprimary", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("backgroundcolorprimary", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string BackgroundColorPrimaryVerbose
         {
@@ -135,7 +135,7 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color BackgroundColorPrimary { get; set; }
 
-        [NGObjectMappedProperty("foregroundcolorprimary", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("foregroundcolorprimary", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string ForegroundColorPrimaryVerbose
         {
@@ -146,7 +146,7 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color ForegroundColorPrimary { get; set; }
 
-        [NGObjectMappedProperty("colbordercolorprimary", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("colbordercolorprimary", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string ColBorderColorPrimaryVerbose
         {
@@ -157,51 +157,51 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color ColBorderColorPrimary { get; set; }
 
-        [NGObjectMappedProperty("borderwidthtopprimary", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthtopprimary", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthTopPrimary { get; set; }
 
-        [NGObjectMappedProperty("borderwidthleftprimary", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthleftprimary", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthLeftPrimary { get; set; }
 
-        [NGObjectMappedProperty("borderwidthrightprimary", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthrightprimary", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthRightPrimary { get; set; }
 
-        [NGObjectMappedProperty("borderwidthbottomprimary", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderwidthbottomprimary", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderWidthBottomPrimary { get; set; }
 
-        [NGObjectMappedProperty("borderradiusprimary", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("borderradiusprimary", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int BorderRadiusPrimary { get; set; }
 
-        [NGObjectMappedProperty("dropshadowprimary", NGProperty.PropertyTypes.Boolean,
+        [NGObjectMappedProperty("dropshadowprimary", NGProperty.PropertyTypes.TypeBool,
             Domain = "paragraphoneofthree")]
         public bool DropShadowPrimary { get; set; }
 
-        [NGObjectMappedProperty("biggerprimary", NGProperty.PropertyTypes.Boolean,
+        [NGObjectMappedProperty("biggerprimary", NGProperty.PropertyTypes.TypeBool,
             Domain = "paragraphoneofthree")]
         public bool BiggerPrimary { get; set; }
 
-        [NGObjectMappedProperty("offset", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("offset", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int Offset { get; set; }
 
-        [NGObjectMappedProperty("spacing", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("spacing", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int Spacing { get; set; }
 
-        [NGObjectMappedProperty("horizontalpadding", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("horizontalpadding", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int HorizontalPadding { get; set; }
 
-        [NGObjectMappedProperty("verticalpadding", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("verticalpadding", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int VerticalPadding { get; set; }
 
-        [NGObjectMappedProperty("backgroundcolora", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("backgroundcolora", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string BackgroundColorAVerbose
         {
@@ -212,7 +212,7 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color BackgroundColorA { get; set; }
 
-        [NGObjectMappedProperty("backgroundcolorb", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("backgroundcolorb", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string BackgroundColorABerbose
         {
@@ -223,7 +223,7 @@ namespace NGPluginParagraphOneOfThreeNS
 
         public Color BackgroundColorB { get; set; }
 
-        [NGObjectMappedProperty("backgroundmode", NGProperty.PropertyTypes.String,
+        [NGObjectMappedProperty("backgroundmode", NGProperty.PropertyTypes.TypeString,
             Domain = "paragraphoneofthree")]
         public string BackgroundMode { get; set; }
 
@@ -231,11 +231,11 @@ namespace NGPluginParagraphOneOfThreeNS
         /// Persisted under "panorama". The mapped key, not the property name, is what ties saved
         /// data to this value.
         /// </summary>
-        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.Boolean,
+        [NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool,
             Domain = "paragraphoneofthree")]
         public bool Panorma { get; set; }
 
-        [NGObjectMappedProperty("panoramamaxwidth", NGProperty.PropertyTypes.Integer,
+        [NGObjectMappedProperty("panoramamaxwidth", NGProperty.PropertyTypes.TypeInt,
             Domain = "paragraphoneofthree")]
         public int PanoramaMaxWidth { get; set; }
 

@@ -100,7 +100,7 @@ namespace NGPluginParagraphOneOfThreeNS
 				return false;
 			}
 			// A link of type none is refused, so an accepted button always carries a link.
-			if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.none)
+			if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.Undefined)
 			{
 				MessageBox.Show((string)Resources["noLink"], Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				return false;

@@ -132,9 +132,9 @@ namespace NGPluginParagraphPanoramaBandNS
     {
       this.PluginName = @"NGPluginParagraphPanoramaBand";
 
-      ItemsSource = ZalvaRo.NGBouquet.ItemSources.children_of_referred_object;
+      ItemsSource = ZalvaRo.NGBouquet.ItemSources.ChildPictures;
 
-      SortMode = ZalvaRo.NGBouquet.SortModes.by_last_changed;
+      SortMode = ZalvaRo.NGBouquet.SortModes.CreationDateDesc;
 
       this.ItemsParentUID = @"";
 
@@ -144,15 +144,15 @@ namespace NGPluginParagraphPanoramaBandNS
 
       ShowLinks = false;
 
-      Crop = ZalvaRo.NGPicture.CropSetting.CropRatios.CROP_RATIO_16_9;
+      Crop = ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio16by9;
     }
 
     public const string DomainParagraphPanoramaBand = @"paragraphpanoramaband";
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"showcaptions", ZalvaRo.NGProperty.PropertyTypes.bool_, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"showcaptions", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPanoramaBand)]
     public bool ShowCaptions { get; set; }
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"showlinks", ZalvaRo.NGProperty.PropertyTypes.bool_, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"showlinks", ZalvaRo.NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphPanoramaBand)]
     public bool ShowLinks { get; set; }
 
     /// <summary>
@@ -160,7 +160,7 @@ namespace NGPluginParagraphPanoramaBandNS
     /// </summary>
     public ZalvaRo.NGBouquet.ItemSources ItemsSource;
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"itemssource", ZalvaRo.NGProperty.PropertyTypes.string_, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"itemssource", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaBand)]
     public string ItemsSourceVerbose
     {
       get
@@ -169,8 +169,8 @@ namespace NGPluginParagraphPanoramaBandNS
       }
       set
       {
-        // An unrecognised or missing stored value falls back to children_of_referred_object.
-        ItemsSource = ZalvaRo.NG.StringToEnum(value, ZalvaRo.NGBouquet.ItemSources.children_of_referred_object);
+        // An unrecognised or missing stored value falls back to ChildPictures.
+        ItemsSource = ZalvaRo.NG.StringToEnum(value, ZalvaRo.NGBouquet.ItemSources.ChildPictures);
       }
     }
 
@@ -179,7 +179,7 @@ namespace NGPluginParagraphPanoramaBandNS
     /// </summary>
     public ZalvaRo.NGPicture.CropSetting.CropRatios Crop;
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"crop", ZalvaRo.NGProperty.PropertyTypes.string_, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"crop", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaBand)]
     public string CropVerbose
     {
       get
@@ -189,7 +189,7 @@ namespace NGPluginParagraphPanoramaBandNS
       set
       {
         // An unrecognised stored value falls back to 4:3, not to the 16:9 the constructor sets.
-        Crop = ZalvaRo.NG.StringToEnum(value, ZalvaRo.NGPicture.CropSetting.CropRatios.CROP_RATIO_4_3);
+        Crop = ZalvaRo.NG.StringToEnum(value, ZalvaRo.NGPicture.CropSetting.CropRatios.Ratio4by3);
       }
     }
 
@@ -198,7 +198,7 @@ namespace NGPluginParagraphPanoramaBandNS
     /// </summary>
     public ZalvaRo.NGBouquet.SortModes SortMode;
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"sortmode", ZalvaRo.NGProperty.PropertyTypes.string_, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"sortmode", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphPanoramaBand)]
     public string SortModeVerbose
     {
       get
@@ -207,15 +207,15 @@ namespace NGPluginParagraphPanoramaBandNS
       }
       set
       {
-        // An unrecognised stored value falls back to by_last_changed.
-        SortMode = ZalvaRo.NG.StringToEnum(value, ZalvaRo.NGBouquet.SortModes.by_last_changed);
+        // An unrecognised stored value falls back to CreationDateDesc.
+        SortMode = ZalvaRo.NG.StringToEnum(value, ZalvaRo.NGBouquet.SortModes.CreationDateDesc);
       }
     }
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"itemsparentuid", ZalvaRo.NGProperty.PropertyTypes.uid, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"itemsparentuid", ZalvaRo.NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphPanoramaBand)]
     public string ItemsParentUID { get; set; }
 
-    [ZalvaRo.NGObjectMappedPropertyAttribute(@"items", ZalvaRo.NGProperty.PropertyTypes.xml, Domain = DomainParagraphPanoramaBand)]
+    [ZalvaRo.NGObjectMappedPropertyAttribute(@"items", ZalvaRo.NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphPanoramaBand)]
     public string Items { get; set; }
 
     /// <summary>
@@ -364,9 +364,9 @@ namespace NGPluginParagraphPanoramaBandNS
       // exists.
       if (this.editorBouqet is not null)
       {
-        if (comboBoxCrop.SelectedRatio == ZalvaRo.NGPicture.CropSetting.CropRatios.CROP_RATIO_UNSET)
+        if (comboBoxCrop.SelectedRatio == ZalvaRo.NGPicture.CropSetting.CropRatios.RatioUnknown)
         {
-          // UNSET shows all ratios and leaves the editor's previous CropRatio unchanged.
+          // RatioUnknown shows all ratios and leaves the editor's previous CropRatio unchanged.
           editorBouqet.CropShowAllRatios = true;
         }
         else

@@ -40,10 +40,10 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 			//The picture click behaviour
 			concreteParagraph.ClickBehaviour = pictureSelector.ClickBehaviour;
-			// A link is kept only for the LinkTargetWindow behaviour; any other behaviour stores
+			// A link is kept only for the Link behaviour; any other behaviour stores
 			// an empty link. The link is cloned so the editor and the paragraph never share one
 			// instance.
-			if (pictureSelector.ClickBehaviour == NGPicture.PictureClickBehaviours.LinkTargetWindow)
+			if (pictureSelector.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
 				concreteParagraph.SelectedLink = pictureSelector.SelectedLink.Clone();
 			else
 				concreteParagraph.SelectedLink = new NGLink();
@@ -84,7 +84,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			pictureSelector.PictureUID = concreteParagraph.PictureUID;
 			pictureSelector.ClickBehaviour = concreteParagraph.ClickBehaviour;
 			pictureSelector.CropRatio = concreteParagraph.Crop;
-			if (concreteParagraph.ClickBehaviour == NGPicture.PictureClickBehaviours.LinkTargetWindow)
+			if (concreteParagraph.ClickBehaviour == NGPicture.PictureClickBehaviours.Link)
 				pictureSelector.SelectedLink = concreteParagraph.SelectedLink.Clone();
 			else
 				pictureSelector.SelectedLink = new NGLink();

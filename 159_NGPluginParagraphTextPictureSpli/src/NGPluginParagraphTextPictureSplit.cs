@@ -1,4 +1,5 @@
 using ZalvaRo;
+using ZalvaRo.UI;
 using System.Windows;
 using System.Windows.Media;
 
@@ -22,7 +23,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 			this.PictureUID = "";
 			this.SelectedLink = new NGLink();
-			this.ClickBehaviour = NGPicture.PictureClickBehaviours.Expand;
+			this.ClickBehaviour = NGPicture.PictureClickBehaviours.Enlarge;
 			this.PicturePosition = PicturePositions.Right;
 			this.ColorForeground = Color.FromRgb(30, 30, 30);
 			this.ColorBackground = Color.FromRgb(200, 200, 200);
@@ -32,7 +33,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			// "r" or "l" drives the layout preview; it must match PicturePosition, which defaults
 			// to Right.
 			this.PreviewData = "r";
-			this.Crop = NGPicture.CropSetting.CropRatios.None;
+			this.Crop = NGPicture.CropSetting.CropRatios.RatioUnknown;
 			this.Watermark = "none";
 			this.Parallax = 0;
 			this.FadeEffect = "";
@@ -46,22 +47,22 @@ namespace NGPluginParagraphTextPictureSplitNS
 			return clone;
 		}
 
-		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.mediacollected, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string PictureUID { get; set; }
 
-		[NGObjectMappedProperty("textpadding", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("textpadding", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string TextPadding { get; set; }
 
-		[NGObjectMappedProperty("watermark", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("watermark", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string Watermark { get; set; }
 
-		[NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.boolean, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("panorama", NGProperty.PropertyTypes.TypeBool, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public bool Panorama { get; set; }
 
-		[NGObjectMappedProperty("parallax", NGProperty.PropertyTypes.integer, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("parallax", NGProperty.PropertyTypes.TypeInt, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public int Parallax { get; set; }
 
-		[NGObjectMappedProperty("fadeeffect", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit)]
+		[NGObjectMappedProperty("fadeeffect", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit)]
 		public string FadeEffect { get; set; }
 
 		public enum HeightModes
@@ -72,7 +73,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 		public HeightModes HeightMode { get; set; }
 
-		[NGObjectMappedProperty("heightmode", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("heightmode", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string HeightModeVerbose
 		{
 			get
@@ -89,7 +90,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 		public NGPicture.PictureClickBehaviours ClickBehaviour { get; set; }
 
-		[NGObjectMappedProperty("click", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("click", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string ClickBehaviourVerbose
 		{
 			get
@@ -98,7 +99,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			}
 			set
 			{
-				// The fallback here is Link, while a new paragraph starts with Expand, so an
+				// The fallback here is Link, while a new paragraph starts with Enlarge, so an
 				// unreadable stored value does not restore the default.
 				this.ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.Link);
 			}
@@ -106,7 +107,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 		public NGLink SelectedLink { get; set; }
 
-		[NGObjectMappedProperty("link", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("link", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string SelectedLinkVerbose
 		{
 			get
@@ -121,7 +122,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			}
 		}
 
-		[NGObjectMappedProperty("text", NGProperty.PropertyTypes.html, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = true)]
+		[NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = true)]
 		public string Text { get; set; }
 
 		public enum PicturePositions
@@ -132,7 +133,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 		public PicturePositions PicturePosition { get; set; }
 
-		[NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("pictureposition", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string PicturePositionVerbose
 		{
 			get
@@ -145,7 +146,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			}
 		}
 
-		[NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit)]
+		[NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit)]
 		public string ColorForegroundVerbose
 		{
 			get
@@ -159,7 +160,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			}
 		}
 
-		[NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit)]
+		[NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit)]
 		public string ColorBackgroundVerbose
 		{
 			get
@@ -176,7 +177,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 		public NGPicture.CropSetting.CropRatios Crop { get; set; }
 
-		[NGObjectMappedProperty("crop", NGProperty.PropertyTypes.text, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
+		[NGObjectMappedProperty("crop", NGProperty.PropertyTypes.TypeString, Domain = NGPluginParagraphTextPictureSplit.DomainParagraphTextPictureSplit, Localized = false)]
 		public string CropVerbose
 		{
 			get
@@ -185,7 +186,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 			}
 			set
 			{
-				this.Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.None);
+				this.Crop = NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.RatioUnknown);
 			}
 		}
 
@@ -214,7 +215,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 		}
 
 		/// <summary>
-		/// Offers the picture both as a one-item media bouquet and as a plain UID, so drop targets
+		/// Offers the picture both as a one-item manual bouquet and as a plain UID, so drop targets
 		/// for either format can take it.
 		/// </summary>
 		public override IDataObject GetRelatedData()
@@ -223,7 +224,7 @@ namespace NGPluginParagraphTextPictureSplitNS
 
 			NGBouquet bouquet = new NGBouquet();
 			bouquet.Items.Add(new NGBouquetItem(this.PictureUID, "", "NGPicture"));
-			bouquet.ItemSource = NGBouquet.ItemSources.Media;
+			bouquet.ItemSource = NGBouquet.ItemSources.Manual;
 
 			dataObject.SetData("NGPictureBouquet", bouquet);
 

@@ -28,13 +28,13 @@ namespace NGPluginParagraphToTopNS
             ToTopAlignment = "right";
         }
      
-        [NGObjectMappedPropertyAttribute("totopstyle", NGProperty.PropertyTypes.StringType, Domain = DomainParagraphToTop)]
+        [NGObjectMappedPropertyAttribute("totopstyle", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphToTop)]
         public string ToTopStyle { get; set; }
 
-        [NGObjectMappedPropertyAttribute("totopalignment", NGProperty.PropertyTypes.StringType, Domain = DomainParagraphToTop)]
+        [NGObjectMappedPropertyAttribute("totopalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphToTop)]
         public string ToTopAlignment { get; set; }
 
-        [NGObjectMappedPropertyAttribute("totopcolor", NGProperty.PropertyTypes.StringType, Domain = DomainParagraphToTop)]
+        [NGObjectMappedPropertyAttribute("totopcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphToTop)]
         public string ToTopColorVerbose { get; set; }
 
         /// <summary>

@@ -39,14 +39,14 @@ namespace NGPluginParagraphSFXTextNS
         /// <summary>
         /// Holds the text displayed in the paragraph
         /// </summary>
-        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.HTML, Domain = DomainParagraphSFXText, Localized = true)]
+        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphSFXText, Localized = true)]
         public string Text
         {
             get;
             set;
         }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.NGPicture, Domain = DomainParagraphSFXText)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphSFXText)]
         public string PictureUID
         {
             get;
@@ -54,7 +54,7 @@ namespace NGPluginParagraphSFXTextNS
         }
 
 
-        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.Int32, Domain = DomainParagraphSFXText)]
+        [NGObjectMappedProperty("fontsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphSFXText)]
         public int FontSize
         {
             get;
@@ -70,7 +70,7 @@ namespace NGPluginParagraphSFXTextNS
             set;
         }
 
-        [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXText)]
+        [NGObjectMappedProperty("backgroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXText)]
         public string BackgroundColorVerbose
         {
             get
@@ -90,7 +90,7 @@ namespace NGPluginParagraphSFXTextNS
             set;
         }
 
-        [NGObjectMappedProperty("foregroundcolor", NGProperty.PropertyTypes.String, Domain = DomainParagraphSFXText)]
+        [NGObjectMappedProperty("foregroundcolor", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphSFXText)]
         public string ForegroundColorVerbose
         {
             get
@@ -140,7 +140,7 @@ namespace NGPluginParagraphSFXTextNS
             // The bouquet holds a single entry with this paragraph's picture UID, even when
             // PictureUID is empty.
             emptyBouquet.Items.Add(new NGBouquetItem(this.PictureUID, "", "NGPicture"));
-            emptyBouquet.ItemSource = NGBouquet.ItemSources.SourceNone;
+            emptyBouquet.ItemSource = NGBouquet.ItemSources.Manual;
 
             returnObj.SetData("NGPictureBouquet", emptyBouquet);
             // The same UID is also set as "NGPicture", the format HandleDragOver and

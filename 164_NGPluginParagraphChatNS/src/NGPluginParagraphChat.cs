@@ -62,7 +62,7 @@ namespace NGPluginParagraphChatNS
         /// </summary>
         public ArchiveTimes ArchiveTime { get; set; }
 
-        [NGObjectMappedProperty("archivetime", NGProperty.PropertyTypes.String, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("archivetime", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphChat)]
         public string ArchiveTimeVerbose
         {
             get { return NG.EnumToString(ArchiveTime); }
@@ -74,12 +74,12 @@ namespace NGPluginParagraphChatNS
         /// Stored as entered; the editor slider limits it to 100–1000 in steps of 10, but nothing
         /// here enforces that range.
         /// </summary>
-        [NGObjectMappedProperty("chatheight", NGProperty.PropertyTypes.Numeric, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("chatheight", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphChat)]
         public int ChatHeight { get; set; }
 
         public Color ForegroundMy { get; set; }
 
-        [NGObjectMappedProperty("foregroundmy", NGProperty.PropertyTypes.String, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("foregroundmy", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphChat)]
         public string ForegroundMyVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ForegroundMy); }
@@ -89,7 +89,7 @@ namespace NGPluginParagraphChatNS
 
         public Color ForegroundOthers { get; set; }
 
-        [NGObjectMappedProperty("foregroundothers", NGProperty.PropertyTypes.String, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("foregroundothers", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphChat)]
         public string ForegroundOthersVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ForegroundOthers); }
@@ -98,7 +98,7 @@ namespace NGPluginParagraphChatNS
 
         public Color BackgroundMy { get; set; }
 
-        [NGObjectMappedProperty("backgroundmy", NGProperty.PropertyTypes.String, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("backgroundmy", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphChat)]
         public string BackgroundMyVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(BackgroundMy); }
@@ -107,29 +107,29 @@ namespace NGPluginParagraphChatNS
 
         public Color BackgroundOthers { get; set; }
 
-        [NGObjectMappedProperty("backgroundothers", NGProperty.PropertyTypes.String, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("backgroundothers", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphChat)]
         public string BackgroundOthersVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(BackgroundOthers); }
             set { BackgroundOthers = NGColor.ConvertWebColorToRGB(value, DefaultBackgroundOthers); }
         }
 
-        [NGObjectMappedProperty("realms", NGProperty.PropertyTypes.Memo, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("realms", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphChat)]
         public string Realms { get; set; }
 
-        [NGObjectMappedProperty("emojis", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("emojis", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphChat)]
         public bool Emojis { get; set; }
 
-        [NGObjectMappedProperty("postdate", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("postdate", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphChat)]
         public bool PostDate { get; set; }
 
-        [NGObjectMappedProperty("privacyconsent", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphChat)]
+        [NGObjectMappedProperty("privacyconsent", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphChat)]
         public bool PrivacyConsent { get; set; }
 
         /// <summary>
         /// Localized, so each page language can keep its own consent text.
         /// </summary>
-        [NGObjectMappedProperty("privacytext", NGProperty.PropertyTypes.Memo, Domain = DomainParagraphChat, Localized = true)]
+        [NGObjectMappedProperty("privacytext", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphChat, Localized = true)]
         public string PrivacyText { get; set; }
 
         public override NGObjectMapped Clone()

@@ -13,7 +13,7 @@ namespace NGPluginParagraphBlogHeadNS
         /// <summary>
         /// the xml-encoded list of authors
         /// </summary>
-        [NGObjectMappedPropertyAttribute("authors", NGProperty.PropertyTypes.Text, Domain = DomainBlogHeadSettings, Localized = true)]
+        [NGObjectMappedPropertyAttribute("authors", NGProperty.PropertyTypes.TypeText, Domain = DomainBlogHeadSettings, Localized = true)]
         public string Authors { get; set; }
 
         public NGBlogHeadSettings()

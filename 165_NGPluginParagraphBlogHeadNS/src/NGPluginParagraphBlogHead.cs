@@ -41,92 +41,92 @@ namespace NGPluginParagraphBlogHeadNS
             this.Panorama = false;
             // These defaults match the fallbacks used by the Verbose setters, so unreadable stored
             // values come back as the initial state.
-            this.CropRatio = NGPicture.CropSetting.CropRatios.A_____3_zu_2;
+            this.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by2;
         }
 
         /// <summary>
         /// UID des Authors
         /// </summary>
-        [NGObjectMappedPropertyAttribute("authoruid", NGProperty.PropertyTypes.Uid, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("authoruid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphBlogHead)]
         public string AuthorUid { get; set; }
 
         /// <summary>
         /// Datum der Ausgabe des Blog-Beitrag
         /// </summary>
-        [NGObjectMappedPropertyAttribute("issuedate", NGProperty.PropertyTypes.DateTime, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("issuedate", NGProperty.PropertyTypes.TypeDateTime, Domain = DomainParagraphBlogHead)]
         public DateTime IssueDate { get; set; }
 
         /// <summary>
         /// die Headline des Blog-Beitrags
         /// </summary>
-        [NGObjectMappedPropertyAttribute("heading", NGProperty.PropertyTypes.Text, Domain = DomainParagraphBlogHead, Localized = true)]
+        [NGObjectMappedPropertyAttribute("heading", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphBlogHead, Localized = true)]
         public string Heading { get; set; }
 
         /// <summary>
         /// die Zweitheadline des Blog-Beitrags
         /// </summary>
-        [NGObjectMappedPropertyAttribute("subheading", NGProperty.PropertyTypes.Text, Domain = DomainParagraphBlogHead, Localized = true)]
+        [NGObjectMappedPropertyAttribute("subheading", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphBlogHead, Localized = true)]
         public string SubHeading { get; set; }
 
         /// <summary>
         /// Intro des Blog-Beitrag
         /// </summary>
-        [NGObjectMappedPropertyAttribute("intro", NGProperty.PropertyTypes.Text, Domain = DomainParagraphBlogHead, Localized = true)]
+        [NGObjectMappedPropertyAttribute("intro", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphBlogHead, Localized = true)]
         public string Intro { get; set; }
 
         /// <summary>
         /// UID des Bilds, welches im Beitrag ganzflächig dargestellt wird
         /// </summary>
-        [NGObjectMappedPropertyAttribute("pictureuid", NGProperty.PropertyTypes.Uid, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphBlogHead)]
         public string PictureUid { get; set; }
 
         /// <summary>
         /// sollen Links zur Twitter-Share-Seite angezeigt werden
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showtwitter", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("showtwitter", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool ShowTwitter { get; set; }
 
         /// <summary>
         /// the twitter largeimageflag
         /// </summary>
-        [NGObjectMappedPropertyAttribute("twitterlargeimage", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("twitterlargeimage", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool TwitterLargeImage { get; set; }
 
         /// <summary>
         /// sollen Links zur Facebook-Share-Seite angezeigt werden
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showfacebook", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("showfacebook", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool ShowFacebook { get; set; }
 
         /// <summary>
         /// sollen Links zur Google+-Share-Seite angezeigt werden
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showgoogleplus", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("showgoogleplus", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool ShowGooglePlus { get; set; }
 
         /// <summary>
         /// sollen Links zur LinkedIn-Share-Seite angezeigt werden
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showlinkedin", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("showlinkedin", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool ShowLinkedIn { get; set; }
 
         /// <summary>
         /// sollen Links zur Xing-Share-Seite angezeigt werden
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showxing", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("showxing", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool ShowXing { get; set; }
 
         /// <summary>
         /// sollen Links zur Mail-Share-Seite angezeigt werden
         /// </summary>
-        [NGObjectMappedPropertyAttribute("showmail", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("showmail", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool ShowMail { get; set; }
 
         /// <summary>
         /// handelt es sich bei dem Bild (PictureUid) um ein Panorama, d.h. es steht kein Fokuspunkt,
         /// aber der Crop-Ratio-Wert.
         /// </summary>
-        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.Boolean, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("panorama", NGProperty.PropertyTypes.TypeBool, Domain = DomainParagraphBlogHead)]
         public bool Panorama { get; set; }
 
 
@@ -139,7 +139,7 @@ namespace NGPluginParagraphBlogHeadNS
         /// <summary>
         /// Position der Intro (als String gespeichert)
         /// </summary>
-        [NGObjectMappedPropertyAttribute("introposition", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("introposition", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogHead)]
         public string IntroPositionVerbose
         {
             get { return ZalvaRo.NG.EnumToString(IntroPosition); }
@@ -155,13 +155,13 @@ namespace NGPluginParagraphBlogHeadNS
         /// <summary>
         /// und welcher Crop-Ratio gilt
         /// </summary>
-        [NGObjectMappedPropertyAttribute("cropratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogHead)]
         public string CropRatioVerbose
         {
             get { return ZalvaRo.NG.EnumToString(CropRatio); }
             // Unknown stored text falls back to the 3:2 ratio, the same as the constructor
             // default.
-            set { CropRatio = ZalvaRo.NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.A_____3_zu_2); }
+            set { CropRatio = ZalvaRo.NG.StringToEnum(value, NGPicture.CropSetting.CropRatios.Ratio3by2); }
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace NGPluginParagraphBlogHeadNS
         /// <summary>
         /// welche Hintergrundfarbe soll gelten
         /// </summary>
-        [NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogHead)]
         public string ColorBackgroundVerbose
         {
             // Stored as a web colour string; unreadable values fall back to white.
@@ -188,7 +188,7 @@ namespace NGPluginParagraphBlogHeadNS
         /// <summary>
         /// welche Vordergrundfarbe soll gelten
         /// </summary>
-        [NGObjectMappedPropertyAttribute("colorforeground", NGProperty.PropertyTypes.String, Domain = DomainParagraphBlogHead)]
+        [NGObjectMappedPropertyAttribute("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphBlogHead)]
         public string ColorForegroundVerbose
         {
             get { return ZalvaRo.NGColor.ConvertRGBToWebColor(ColorForeground); }

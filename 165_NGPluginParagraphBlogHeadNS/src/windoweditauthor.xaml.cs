@@ -76,7 +76,7 @@ namespace NGPluginParagraphBlogHeadNS
 			set 
 			{
 				busy = value;
-				loadStateChrome.LoadState = busy ? NGObject.LoadStates.Saving : NGObject.LoadStates.Loaded;
+				loadStateChrome.LoadState = busy ? NGObject.LoadStates.Saving : NGObject.LoadStates.Normal;
 			}
 		}
 

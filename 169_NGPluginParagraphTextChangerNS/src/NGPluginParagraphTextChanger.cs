@@ -14,10 +14,10 @@ namespace NGPluginParagraphTextChangerNS
         /// Each entry is stored as HTML under the paragraph-specific domain, with a separate list
         /// per language.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.NGHTMLList, Domain = DomainParagraphTextChanger, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphTextChanger, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<string> Items { get; set; }
 
-        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.NGInteger, Domain = DomainParagraphTextChanger)]
+        [NGObjectMappedProperty("delay", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphTextChanger)]
         public int Delay { get; set; }
 
         public NGPluginParagraphTextChanger()

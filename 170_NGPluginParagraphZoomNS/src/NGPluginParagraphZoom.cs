@@ -26,15 +26,15 @@ namespace NGPluginParagraphZoomNS
         /// to a default when the stored string does not parse.
         /// </summary>
         public NGPicture.CropSetting.CropRatios CropRatio { get; set; }
-        [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.String, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("cropratio", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphZoom)]
         public string CropRatioVerbose
         {
             get { return NG.EnumToString(CropRatio); }
-            set { CropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio16To9); }
+            set { CropRatio = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio16by9); }
         }
 
         public ZoomModes ZoomMode { get; set; }
-        [NGObjectMappedProperty("zoommode", NGProperty.PropertyTypes.String, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("zoommode", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphZoom)]
         public string ZoomModeVerbose
         {
             get { return NG.EnumToString(ZoomMode); }
@@ -42,7 +42,7 @@ namespace NGPluginParagraphZoomNS
         }
 
         public TextAlignments TextAlignment { get; set; }
-        [NGObjectMappedProperty("textalignment", NGProperty.PropertyTypes.String, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("textalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphZoom)]
         public string TextAlignmentVerbose
         {
             get { return NG.EnumToString(TextAlignment); }
@@ -54,7 +54,7 @@ namespace NGPluginParagraphZoomNS
         /// an unparsable foreground becomes grey 68,68,68.
         /// </summary>
         public Color ColorBackground { get; set; }
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphZoom)]
         public string ColorBackgroundVerbose
         {
             get { return NGColor.ConvertRGBToWebColor(ColorBackground); }
@@ -62,7 +62,7 @@ namespace NGPluginParagraphZoomNS
         }
 
         public Color ColorForeground { get; set; }
-        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.String, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphZoom)]
         public string ColorForegroundVerbose
         {
             set { ColorForeground = NGColor.ConvertWebColorToRGB(value, Color.FromRgb(68, 68, 68)); }
@@ -73,23 +73,23 @@ namespace NGPluginParagraphZoomNS
         /// Zoom factors above 1 turn the magnifier on for that side; see the PreviewData built in
         /// the editor.
         /// </summary>
-        [NGObjectMappedProperty("zoomfactorleft", NGProperty.PropertyTypes.Int, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("zoomfactorleft", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphZoom)]
         public int ZoomFactorLeft { get; set; }
-        [NGObjectMappedProperty("zoomfactorright", NGProperty.PropertyTypes.Int, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("zoomfactorright", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphZoom)]
         public int ZoomFactorRight { get; set; }
-        [NGObjectMappedProperty("textpadding", NGProperty.PropertyTypes.Int, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("textpadding", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphZoom)]
         public int TextPadding { get; set; }
 
         /// <summary>
         /// In PictureLeft and PictureRight modes only Picture1Uid is used and Picture2Uid is kept
         /// empty.
         /// </summary>
-        [NGObjectMappedProperty("picture1uid", NGProperty.PropertyTypes.NGUID, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("picture1uid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphZoom)]
         public string Picture1Uid { get; set; }
-        [NGObjectMappedProperty("picture2uid", NGProperty.PropertyTypes.NGUID, Domain = DomainParagraphZoom)]
+        [NGObjectMappedProperty("picture2uid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphZoom)]
         public string Picture2Uid { get; set; }
 
-        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.HTML, Domain = DomainParagraphZoom, Localized = true)]
+        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphZoom, Localized = true)]
         public string Text { get; set; }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace NGPluginParagraphZoomNS
             Picture2Uid = "";
             Text = "";
             ZoomMode = ZoomModes.TwoPictures;
-            CropRatio = NGPicture.CropSetting.CropRatios.Ratio16To9;
+            CropRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
             ZoomFactorLeft = 2;
             ZoomFactorRight = 2;
             TextAlignment = TextAlignments.Bottom;

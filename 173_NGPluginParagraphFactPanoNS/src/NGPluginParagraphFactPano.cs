@@ -18,45 +18,45 @@ namespace NGPluginParagraphFactPanoNS
         /// <summary>
         /// Text, subcaption and items are localized, so each language keeps its own value.
         /// </summary>
-        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.StringLongInherited, Domain = DomainParagraphFactPano, Localized = true)]
+        [NGObjectMappedProperty("text", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFactPano, Localized = true)]
         public string Text { get; set; }
 
-        [NGObjectMappedProperty("subcaption", NGProperty.PropertyTypes.StringLong, Domain = DomainParagraphFactPano, Localized = true)]
+        [NGObjectMappedProperty("subcaption", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFactPano, Localized = true)]
         public string SubCaption { get; set; }
 
-        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.PictureUID, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("pictureuid", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphFactPano)]
         public string PictureUID { get; set; }
 
         /// <summary>
         /// The three video formats are stored separately so each can be picked on its own in the
         /// editor.
         /// </summary>
-        [NGObjectMappedProperty("mp4", NGProperty.PropertyTypes.PictureUID, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("mp4", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphFactPano)]
         public string MP4 { get; set; }
 
-        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.PictureUID, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("ogg", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphFactPano)]
         public string Ogg { get; set; }
 
-        [NGObjectMappedProperty("webm", NGProperty.PropertyTypes.PictureUID, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("webm", NGProperty.PropertyTypes.TypeUID, Domain = DomainParagraphFactPano)]
         public string WebM { get; set; }
                 
-        [NGObjectMappedProperty("parallax", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("parallax", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int Parallax { get; set; }
 
-        [NGObjectMappedProperty("brightness", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("brightness", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int Brightness { get; set; }
 
-        [NGObjectMappedProperty("captionsize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("captionsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int CaptionSize { get; set; }
 
-        [NGObjectMappedProperty("textsize", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("textsize", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int TextSize { get; set; }
 
         /// <summary>
         /// Each entry is one item serialised as an &lt;item&gt; XML string by
         /// ListItemFactPano.ToString.
         /// </summary>
-        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.StringLong, Domain = DomainParagraphFactPano, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.Multiple)]
+        [NGObjectMappedProperty("items", NGProperty.PropertyTypes.TypeText, Domain = DomainParagraphFactPano, Localized = true, Multiplicity = NGObjectMappedPropertyAttribute.PropertyMultiplicity.List)]
         public List<String> Items { get; set; }
 
 
@@ -66,7 +66,7 @@ namespace NGPluginParagraphFactPanoNS
         /// </summary>
         public Color ColorForeground;
 
-        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("colorforeground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactPano)]
         public string ColorForegroundVerbose
         {
             get { return ( NGColor.ConvertRGBToWebColor(ColorForeground)); }
@@ -77,7 +77,7 @@ namespace NGPluginParagraphFactPanoNS
             
         public Color ColorBackground;
 
-        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("colorbackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactPano)]
         public string ColorBackgroundVerbose
         {
             get { return (NGColor.ConvertRGBToWebColor(ColorBackground)); }
@@ -86,7 +86,7 @@ namespace NGPluginParagraphFactPanoNS
 
         public Color ColorImageBackground;
 
-        [NGObjectMappedProperty("colorimagebackground", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("colorimagebackground", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactPano)]
         public string ColorImageBackgroundVerbose
         {
             get { return (NGColor.ConvertRGBToWebColor(ColorImageBackground)); }
@@ -96,26 +96,26 @@ namespace NGPluginParagraphFactPanoNS
         
         public Color ColorFrame;
 
-        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("colorframe", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactPano)]
         public string ColorFrameVerbose
         {
             get { return (NGColor.ConvertRGBToWebColor(ColorFrame)); }
             set { ColorFrame = NGColor.ConvertWebColorToRGB(value, Colors.White); }
         }
 
-        [NGObjectMappedProperty("framethickness", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("framethickness", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int FrameThickness { get; set; }
 
-        [NGObjectMappedProperty("paddingvertical", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("paddingvertical", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int PaddingVertical { get; set; }
 
-        [NGObjectMappedProperty("paddinghorizontal", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("paddinghorizontal", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int PaddingHorizontal { get; set; }
 
-        [NGObjectMappedProperty("round", NGProperty.PropertyTypes.Integer, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("round", NGProperty.PropertyTypes.TypeInt, Domain = DomainParagraphFactPano)]
         public int Round { get; set; }
 
-        [NGObjectMappedProperty("animation", NGProperty.PropertyTypes.String, Domain = DomainParagraphFactPano)]
+        [NGObjectMappedProperty("animation", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphFactPano)]
         public string Animation { get; set; }
 
         public NGPluginParagraphFactPano()

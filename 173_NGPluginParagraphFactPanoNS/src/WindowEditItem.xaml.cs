@@ -104,7 +104,7 @@ namespace NGPluginParagraphFactPanoNS
                 textBoxCaption.Focus();
                 return false;
             }
-            if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.Nothing)
+            if (linkSelector.SelectedLink.LinkType == NGLink.LinkTypes.Undefined)
             {
                 MessageBox.Show((string)Resources["resourceEmptyLink"], Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return false;

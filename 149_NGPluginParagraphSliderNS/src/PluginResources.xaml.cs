@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace NGPluginParagraphSliderNS
+{
+    public partial class PluginResources : ResourceDictionary
+    {
+        /// <summary>
+        /// Loads the XAML strings looked up by key in the factory, such as factoryCaption.
+        /// </summary>
+        public PluginResources()
+        {
+            InitializeComponent();
+        }
+    }
+}
