@@ -10,6 +10,8 @@ namespace Tests
         private static string Root()
         {
             string folder = AppContext.BaseDirectory;
+            if (!File.Exists(Path.Combine(folder, "..", "..", "..", "ZalvaRo.slnx")))
+                folder = Directory.GetCurrentDirectory();
             while (!File.Exists(Path.Combine(folder, "ZalvaRo.slnx")))
                 folder = Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar));
             return folder;

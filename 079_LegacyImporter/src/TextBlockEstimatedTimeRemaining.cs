@@ -6,7 +6,7 @@ using System.Windows.Controls;
 
 namespace LegacyImporter
 {
-	public class TextBlockEstimatedTimeRemaining : TextBlock, INotifyPropertyChanged
+	public class TextBlockEstimatedTimeRemaining : System.Windows.Controls.TextBlock, INotifyPropertyChanged
 	{
 		string textHour;
 		string textHours;

@@ -357,9 +357,9 @@ namespace LegacyImporter
                 variantProduct.AdvancedProperties.Add(variantProperty, legacyPage.Variations.Value[b, 1]);
             }
 
-            // Inactive combinations are skipped entirely: not saved, not recorded and never made
+            // Combinations that are not available are skipped entirely: not saved, not recorded and never made
             // the default.
-            if (variation.VariationType != LegacyVariation.VariationTypes.Inactive)
+            if (variation.VariationType != LegacyVariation.VariationTypes.NotAvailable)
             {
                 //save for updating page.ProductUID after paragraphs have been imported
                 if (!VariationProducts.ContainsKey(page.ObjectUID))
@@ -370,13 +370,13 @@ namespace LegacyImporter
 
                 switch (variation.VariationType)
                 {
-                    case LegacyVariation.VariationTypes.Absolute:
+                    case LegacyVariation.VariationTypes.Basic:
 
                         SetBulkPrices(variantProduct, variation);
                         productController.Save(variantProduct, true, false, false, false, true);
                         break;
 
-                    case LegacyVariation.VariationTypes.Relative:
+                    case LegacyVariation.VariationTypes.Details:
 
                         if (variation.ID != "")
                         {
@@ -393,18 +393,18 @@ namespace LegacyImporter
                         SetBulkPrices(variantProduct, variation);
 
                         // Price is applied after cloning the base price, e.g. base 10 with
-                        // PlusPercentage 20 gives 12.
+                        // Percent 20 gives 12.
                         switch (variation.PriceMode)
                         {
                             case LegacyVariation.PriceModes.Absolute:
                                 variantProduct.Price = variation.PriceValue;
                                 break;
 
-                            case LegacyVariation.PriceModes.PlusAbsolute:
+                            case LegacyVariation.PriceModes.Relative:
                                 variantProduct.Price = variantProduct.Price + variation.PriceValue;
                                 break;
 
-                            case LegacyVariation.PriceModes.PlusPercentage:
+                            case LegacyVariation.PriceModes.Percent:
                                 variantProduct.Price = variantProduct.Price * (1 + variation.PriceValue / 100);
                                 break;
                         }
@@ -454,19 +454,19 @@ namespace LegacyImporter
                             });
                             break;
 
-                        case LegacyVariation.PriceModes.PlusAbsolute:
+                        case LegacyVariation.PriceModes.Relative:
                             product.BulkPrices.Add(new NGBulkPrice()
                             {
                                 Quantity = Convert.ToInt32(variation.RebateFrom[i]),
-                                Amount = new NGAmount(variation.RebatePriceValue[i], NGAmount.AmountTypes.ProductNegative)
+                                Amount = new NGAmount(variation.RebatePriceValue[i], NGAmount.AmountTypes.Relative)
                             });
                             break;
 
-                        case LegacyVariation.PriceModes.PlusPercentage:
+                        case LegacyVariation.PriceModes.Percent:
                             product.BulkPrices.Add(new NGBulkPrice()
                             {
                                 Quantity = Convert.ToInt32(variation.RebateFrom[i]),
-                                Amount = new NGAmount(variation.RebatePriceValue[i], NGAmount.AmountTypes.ProductPercentage)
+                                Amount = new NGAmount(variation.RebatePriceValue[i], NGAmount.AmountTypes.RelativePercent)
                             });
                             break;
                     }

@@ -1,4 +1,4 @@
-using LegacyProject;
+using LegacyImporter;
 using NGPluginParagraphFormNS;
 using ZalvaRo;
 using System;
@@ -38,7 +38,7 @@ namespace LegacyImporter
                         // items.
                         foreach (CCMLTag tag in script.GetAllTags())
                         {
-                            if (tag.TagType == CCMLTag.TagTypes.Text)
+                            if (tag.TagType == CCMLTag.TagTypes.Plain)
                             {
                                 // Whitespace-only text between tags is dropped so it does not
                                 // produce empty info items.
@@ -53,7 +53,7 @@ namespace LegacyImporter
                                 }
                             }
 
-                            if (tag.TagType == CCMLTag.TagTypes.Open && tag.BaseTag == "item")
+                            if (tag.TagType == CCMLTag.TagTypes.Start && tag.BaseTag == "item")
                             {
                                 string type = tag.GetAttributeValue("type", "");
                                 string name = tag.GetAttributeValue("name", "");
@@ -182,7 +182,7 @@ namespace LegacyImporter
                         // "5,0".
                         paragraph.PreviewData = $"{paragraph.ItemsLeft.Count},0";
 
-                        this.controller.Save(paragraph);
+                        this.controller.Save(paragraph, true, false, false, false, true);
 
                         results.Add(paragraph);
                         return results;

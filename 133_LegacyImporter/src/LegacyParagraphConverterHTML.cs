@@ -22,7 +22,7 @@ namespace LegacyImporter
 
         public override LegacyParagraphConverterResults Convert(LegacyParagraph legacyParagraph, string parentUid, string pageUID)
         {
-            if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.SourceCodeComment)
+            if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.Html)
             {
                 LegacyParagraphConverterResults results = new LegacyParagraphConverterResults();
                 // Entities are decoded first, so the "<?" check below sees real angle brackets.

@@ -43,20 +43,20 @@ namespace LegacyImporter
                         {
                             if (zoomuid != "")
                             {
-                                paragraph.ClickBehaviour = NGPicture.PictureClickBehaviours.JumpToUrl;
+                                paragraph.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                 paragraph.SelectedLink = new NGLink(ProjectImporter.GetLinkForUid(zoomuid));
                             }
                             // Checked after zoomuid, so an explicit URL overrides a page link when
                             // both are present.
                             if (zoomurl != "")
                             {
-                                paragraph.ClickBehaviour = NGPicture.PictureClickBehaviours.JumpToUrl;
+                                paragraph.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                 paragraph.SelectedLink = new NGLink(zoomurl);
                             }
                         }
                         if (zoommode == "nozoom")
                         {
-                            paragraph.ClickBehaviour = NGPicture.PictureClickBehaviours.NoZoom;
+                            paragraph.ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
                         }
                     }
                 }

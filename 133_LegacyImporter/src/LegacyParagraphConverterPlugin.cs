@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-using LegacyProject;
+using LegacyImporter;
 using ZalvaRo;
 
 // references
@@ -127,7 +127,7 @@ namespace LegacyImporter {
 								 // later tag.
 								 if (uid == "W2DPluginCarousel") return ConvertCarousel(legacyParagraph, parentUid, script);
 						else if (uid == "W2DPluginLightbox") return ConvertPictureMatrix(legacyParagraph, parentUid, script);
-						else if (uid == "W2DPluginSlidesInline") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Tiles);
+						else if (uid == "W2DPluginSlidesInline") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Thumbnail);
 						else if (uid == "W2DPluginSlidesPopup") return ConvertPictureMatrix(legacyParagraph, parentUid, script);
 						else if (uid == "W2DPluginPictureGrid") return ConvertFlexMatrix(legacyParagraph, parentUid, script);
 						else if (uid == "W2DPluginBanner") return ConvertBanner(legacyParagraph, parentUid, script);
@@ -136,19 +136,19 @@ namespace LegacyImporter {
 						else if (uid == "W2DPluginEyecatcher") return ConvertEyecatcher(legacyParagraph, parentUid, script);
 						else if (uid == "W2DPluginYouTube") return ConvertYouTube(legacyParagraph, parentUid, script);
 						else if (uid == "W2DPluginCounter") return ConvertCounter(legacyParagraph, parentUid, script);
-						else if (uid == "W2DPluginSlideshow") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Images);
+						else if (uid == "W2DPluginSlideshow") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Thumbnail);
 						else if (uid == "W2DPluginZoom") return ConvertZoom(legacyParagraph, parentUid, script);
-						else if (uid == "W2DPluginPostcard") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Postcard);
+						else if (uid == "W2DPluginPostcard") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Caption);
 
 						// touch widget support
 						else if (uid == "SQWPluginFlexMatrix") return ConvertLiquidGallery(legacyParagraph, parentUid, script, false);
 						else if (uid == "SQWPluginFlexMatrixXL") return ConvertLiquidGallery(legacyParagraph, parentUid, script, true);
 						else if (uid == "SQWPluginFlowSlider") return ConvertFlowSlider(legacyParagraph, parentUid, script);
 						else if (uid == "SQWPluginTouchPBand") return ConvertPanoramaBand(legacyParagraph, parentUid, script);
-						else if (uid == "SQWPluginTouchInline") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Tiles);
+						else if (uid == "SQWPluginTouchInline") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.Thumbnail);
 						else if (uid == "SQWPluginTouchMatrix") return ConvertPictureMatrix(legacyParagraph, parentUid, script);
-						else if (uid == "SQWPluginTouchPopup") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.MaximizedOverlaid);
-						else if (uid == "SQWPluginTouchPScroll") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.MaximizedOverlaid);
+						else if (uid == "SQWPluginTouchPopup") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.PrevNext);
+						else if (uid == "SQWPluginTouchPScroll") return ConvertSlideshow(legacyParagraph, parentUid, script, NGPluginParagraphSlideShow.NavigationStyles.PrevNext);
 						else if (uid == "SQWPluginTouchSlider") return ConvertTouchSlider(legacyParagraph, parentUid, script);
 						else if (uid == "SQWPluginTouchSliderXL") return ConvertTouchSliderXXL(legacyParagraph, parentUid, script);
 						else if (uid == "SQWPluginH5Video") return ConvertVideo(legacyParagraph, parentUid, script);
@@ -196,7 +196,7 @@ namespace LegacyImporter {
       string paraBulletCaption = "";
       List<string> bullets = new List<string>();
       NGBouquet bouquet = new NGBouquet();
-      NGPicture.CropSetting.CropRatios paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_1by1;
+      NGPicture.CropSetting.CropRatios paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
       // Style 3 is the default bullet style; it selects the hollow checkbox symbol below when no
       // bulletstyle param is given.
       int paraStyle = 3;
@@ -222,22 +222,22 @@ namespace LegacyImporter {
           // Aspect ratio names that are not listed keep the 1:1 default.
           if (paramName == "aspectratio") {
             if (paramValue == "16by9") {
-              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_16by9;
+              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
             }
             if (paramValue == "3by2") {
-              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_3by2;
+              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio3by2;
             }
             if (paramValue == "4by3") {
-              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (paramValue == "1by1") {
-              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_1by1;
+              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
             }
             if (paramValue == "3by4") {
-              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
             if (paramValue == "2by3") {
-              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio_2by3;
+              paraAspectRatio = NGPicture.CropSetting.CropRatios.Ratio2by3;
             }
           }
         }
@@ -289,7 +289,7 @@ namespace LegacyImporter {
         }
         // The preview data has the form "length,sidebar mode,sidebar placement,sidebar width",
         // with the sidebar values taken from the new paragraph's defaults.
-        para.PreviewData = String.Format("{0},{1},{2},{3}", previewLenth, para.SidebarMode.EnumToString(), para.SidebarPlacement.EnumToString(), para.SidebarWidth.EnumToString());
+        para.PreviewData = String.Format("{0},{1},{2},{3}", previewLenth, NG.EnumToString(para.SidebarMode), NG.EnumToString(para.SidebarPlacement), NG.EnumToString(para.SidebarWidth));
         if (controllerText == null) {
           controllerText = new NGObjectController<NGPluginParagraphText>(ProjectImporter.Session);
         }
@@ -355,14 +355,14 @@ namespace LegacyImporter {
         NGPluginParagraphSlideShow para = new NGPluginParagraphSlideShow();
         para.ParentUID = parentUid;
         para.Hide = !legacyParagraph.Visible;
-        para.NavigationStyle = NGPluginParagraphSlideShow.NavigationStyles.Tiles;
-        para.NavigationAlignment = NGPluginParagraphSlideShow.NavigationAlignments.Center;
+        para.NavigationStyle = NGPluginParagraphSlideShow.NavigationStyles.Thumbnail;
+        para.NavigationAlignment = NGPluginParagraphSlideShow.NavigationAlignments.Right;
         // Main image and thumbnails share the crop ratio read from the aspectratio param.
         para.CropRatioMain = paraAspectRatio;
         para.CropRatioThumbnails = paraAspectRatio;
         para.Items = bouquet.ItemsXML;
-        para.ItemsSource = NGBouquet.ItemSources.CustomXML;
-        para.PreviewData = para.NavigationStyle.EnumToString();
+        para.ItemsSource = NGBouquet.ItemSources.Manual;
+        para.PreviewData = NG.EnumToString(para.NavigationStyle);
         if (controllerSlideShow == null) {
           controllerSlideShow = new NGObjectController<NGPluginParagraphSlideShow>(ProjectImporter.Session);
         }
@@ -374,7 +374,7 @@ namespace LegacyImporter {
 
     /// <summary>
     /// Converts a legacy shop teaser. It becomes a shop teaser only in a shop project where nothing
-    /// points to topics or to non-link pages; in every other case it becomes a regular teaser.
+    /// points to topics or to pages that are not products; in every other case it becomes a regular teaser.
     /// </summary>
     LegacyParagraphConverterResults ConvertShopTeaser(LegacyParagraph legacyParagraph, string parentUid, CCMLScript script) {
       LegacyParagraphConverterResults results = new LegacyParagraphConverterResults();
@@ -417,10 +417,10 @@ namespace LegacyImporter {
             if (legacyMatch.ImportedObject is NGPluginPageDefault) {
               NGObjectNamed objectNamed = legacyMatch.ImportedObject as NGObjectNamed;
               bouquet.Items.Add(new NGBouquetItem(objectNamed.ObjectUID, objectNamed.Caption, objectNamed.ObjectClass));
-              // A page item forces the regular teaser unless the legacy page is a link page. The
+              // A page item forces the regular teaser unless the legacy page is a product. The
               // cast assumes that the legacy object behind an imported default page is a
               // LegacyPage.
-              if (((LegacyPage)legacyMatch.LegacyObject).PageType != LegacyPage.PageTypes.Link) useForcedTeaserLogic = true;
+              if (((LegacyPage)legacyMatch.LegacyObject).PageType != LegacyPage.PageTypes.Product) useForcedTeaserLogic = true;
             }
             if (legacyMatch.ImportedObject is NGTopic) {
               NGObjectNamed objectNamed = legacyMatch.ImportedObject as NGObjectNamed;
@@ -455,10 +455,10 @@ namespace LegacyImporter {
         // In manual mode the collected bouquet is the item list. Otherwise the items come from the
         // children of the topic uid, read as a topic or as pages depending on topic mode.
         if (paraManual) {
-          para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+          para.ItemsSource = NGBouquet.ItemSources.Manual;
           para.Items = bouquet.ItemsXML;
         } else {
-          para.ItemsSource = paraTopicForce ? NGBouquet.ItemSources.Topic : NGBouquet.ItemSources.Pages;
+          para.ItemsSource = paraTopicForce ? NGBouquet.ItemSources.ChildFolders : NGBouquet.ItemSources.ChildPages;
           para.ItemsParentUID = paraUidTopic;
         }
         if (controllerTeaser == null) {
@@ -675,7 +675,7 @@ namespace LegacyImporter {
       para.FXStyle = "sticky";
       // The preview length is fixed at 2 here, instead of being computed from the text length as
       // in the product info text.
-      para.PreviewData = string.Format("{0},{1},{2},{3}", 2, para.SidebarMode.EnumToString(), para.SidebarPlacement.EnumToString(), para.SidebarWidth.EnumToString());
+      para.PreviewData = string.Format("{0},{1},{2},{3}", 2, NG.EnumToString(para.SidebarMode), NG.EnumToString(para.SidebarPlacement), NG.EnumToString(para.SidebarWidth));
 
       if (controllerText == null) {
         controllerText = new NGObjectController<NGPluginParagraphText>(ProjectImporter.Session);
@@ -777,7 +777,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       // find the paragraph params
       foreach (CCMLTag tagParam in script.GetAllTags()) {
@@ -790,16 +790,16 @@ namespace LegacyImporter {
           }
           if (paramName == "aspectratio") {
             if (paramValue == "4_3") {
-              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (paramValue == "3_4") {
-              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
             if (paramValue == "1_3") {
-              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio_1by3;
+              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio1by3;
             }
             if (paramValue == "3_1") {
-              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio_3by1;
+              para.CropRatio = NGPicture.CropSetting.CropRatios.Ratio3by1;
             }
           }
         }
@@ -822,7 +822,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       if (controllerFlexMatrix == null) {
         controllerFlexMatrix = new NGObjectController<NGPluginParagraphFlexMatrix>(ProjectImporter.Session);
@@ -842,7 +842,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
       para.Panorama = panorama;
 
       if (controllerLiquidGallery == null) {
@@ -862,7 +862,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertEndlessBouquet(script); // custom version for captions and links
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       para.Panorama = panorama;
 
@@ -981,7 +981,7 @@ namespace LegacyImporter {
             }
             if (paramValue.StartsWith("UID:")) {
               para.SelectedLink = new NGLink(ProjectImporter.GetLinkForUid(paramValue.Substring(4)));
-              para.ClickBehaviour = NGPicture.PictureClickBehaviours.LinkTargetLink;
+              para.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
             }
           }
           if (paramName == "fx") {
@@ -993,7 +993,7 @@ namespace LegacyImporter {
           }
           if (paramName == "heightmode") {
             // Only "content" gives the natural height; every other value gives the fixed height.
-            para.HeightMode = paramValue == "content" ? NGPluginParagraphTextPictureSplit.HeightModes.Natural : NGPluginParagraphTextPictureSplit.HeightModes.Fixed;
+            para.HeightMode = paramValue == "content" ? NGPluginParagraphTextPictureSplit.HeightModes.Content : NGPluginParagraphTextPictureSplit.HeightModes.Window;
 
           }
         }
@@ -1023,7 +1023,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script);
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       // find the paragraph params
       foreach (CCMLTag tagParam in script.GetAllTags()) {
@@ -1032,16 +1032,16 @@ namespace LegacyImporter {
           string paramValue = tagParam.GetAttributeValue("value", "");
           if (paramName == "aspectratio") {
             if (paramValue == "3_1") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_3by1;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio3by1;
             }
             if (paramValue == "16_9") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_16by9;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio16by9;
             }
             if (paramValue == "3_2") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_16by9;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio16by9;
             }
             if (paramValue == "4_3") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
           }
         }
@@ -1102,19 +1102,19 @@ namespace LegacyImporter {
           string paramValue = tagParam.GetAttributeValue("value", "");
           if (paramName == "aspectratio") {
             if (paramValue == "3_1") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_3by1;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio3by1;
             }
             if (paramValue == "4_3") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (paramValue == "1_1") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_1by1;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio1by1;
             }
             if (paramValue == "3_4") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
             if (paramValue == "1_3") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_1by3;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio1by3;
             }
           }
         }
@@ -1322,7 +1322,7 @@ namespace LegacyImporter {
       NGPluginParagraphKaleidoscope para = new NGPluginParagraphKaleidoscope();
       SetDefaultProperties(legacyParagraph, para, parentUid); // using default as base
       results.Add(para);
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
       para.Items = ConvertPictureBouquet(script);
 
 
@@ -1377,28 +1377,28 @@ namespace LegacyImporter {
           if (paramName == "format") {
             // Format names that are not listed keep the widget's default ratio.
             if (paramValue == "3by1") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_3by1;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio3by1;
             }
             if (paramValue == "2by1") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_2by1;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio2by1;
             }
             if (paramValue == "16by9") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_16by9;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio16by9;
             }
             if (paramValue == "3by2") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_3by2;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio3by2;
             }
             if (paramValue == "4by3") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (paramValue == "3by4") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
             if (paramValue == "2by3") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_2by3;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio2by3;
             }
             if (paramValue == "1by1") {
-              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio_1by1;
+              para.PictureRatio = NGPicture.CropSetting.CropRatios.Ratio1by1;
             }
           }
           if (paramName == "position") {
@@ -1467,7 +1467,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       foreach (CCMLTag tagParam in script.GetAllTags()) {
         if (tagParam.BaseTag == "param") {
@@ -1475,19 +1475,19 @@ namespace LegacyImporter {
           string paramValue = tagParam.GetAttributeValue("value", "");
           if (paramName == "aspectratio") {
             if (paramValue == "16_9") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_16by9;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio16by9;
             }
             if (paramValue == "3_2") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_16by9;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio16by9;
             }
             if (paramValue == "4_3") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if (paramValue == "1_1") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_1by1;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio1by1;
             }
             if (paramValue == "3_4") {
-              para.Crop = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              para.Crop = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
           }
         }
@@ -1510,7 +1510,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       if (controllerTouchSliderXXL == null) {
         controllerTouchSliderXXL = new NGObjectController<NGPluginParagraphTouchSliderXXL>(ProjectImporter.Session);
@@ -1529,7 +1529,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       if (controllerFlowSlider == null) {
         controllerFlowSlider = new NGObjectController<NGPluginParagraphFlowSlider>(ProjectImporter.Session);
@@ -1550,9 +1550,9 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
       para.NavigationStyle = style;
-      para.PreviewData = para.NavigationStyle.EnumToString();
+      para.PreviewData = NG.EnumToString(para.NavigationStyle);
 
       // find the paragraph params
       foreach (CCMLTag tagParam in script.GetAllTags()) {
@@ -1561,28 +1561,28 @@ namespace LegacyImporter {
           string paramValue = tagParam.GetAttributeValue("value", "");
           if (paramName == "ratio") {
             if (paramValue == "portrait") {
-              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio_3by4;
-              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio3by4;
+              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
             if (paramValue == "landscape") {
-              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio_4by3;
-              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio4by3;
+              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
           }
           if (paramName == "aspectratio") {
             // Portrait values 3:4 and 2:3 both become 3:4, and landscape values 4:3 and 3:2 both
             // become 4:3.
             if ((paramValue == "3_4") || (paramValue == "2_3")) {
-              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio_3by4;
-              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio_3by4;
+              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio3by4;
+              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio3by4;
             }
             if ((paramValue == "4_3") || (paramValue == "3_2")) {
-              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio_4by3;
-              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio_4by3;
+              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio4by3;
+              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio4by3;
             }
             if ((paramValue == "1_1")) {
-              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio_1by1;
-              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio_1by1;
+              para.CropRatioThumbnails = NGPicture.CropSetting.CropRatios.Ratio1by1;
+              para.CropRatioMain = NGPicture.CropSetting.CropRatios.Ratio1by1;
             }
           }
         }
@@ -1605,7 +1605,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       // find the paragraph params
       foreach (CCMLTag tagParam in script.GetAllTags()) {
@@ -1639,7 +1639,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       para.Items = ConvertPictureBouquet(script); //the custom items
-      para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+      para.ItemsSource = NGBouquet.ItemSources.Manual;
 
       if (controllerCarousel == null) {
         controllerCarousel = new NGObjectController<NGPluginParagraphCarousel>(ProjectImporter.Session);
@@ -1806,12 +1806,12 @@ namespace LegacyImporter {
         // used by the regular teaser.
         para.Configuration["cols"] = NG.IntToString(cols);
         if (manual) {
-          para.ItemsSource = NGBouquet.ItemSources.CustomXML;
+          para.ItemsSource = NGBouquet.ItemSources.Manual;
           para.Items = bouquet.ItemsXML;
         } else {
           // Without manual mode the shop teaser always lists pages under the topic uid; there is
           // no topic source here.
-          para.ItemsSource = NGBouquet.ItemSources.Pages;
+          para.ItemsSource = NGBouquet.ItemSources.ChildPages;
           para.ItemsParentUID = uidTopic;
         }
         if (controllerShopTeaser == null) {

@@ -1,11 +1,11 @@
-using LegacyProject;
+using LegacyImporter;
 using NGPluginParagraphShopPutNS;
 using ZalvaRo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using static LegacyProject.LegacyProductSpecial;
+using static LegacyImporter.LegacyProductSpecial;
 
 namespace LegacyImporter
 {
@@ -115,7 +115,7 @@ namespace LegacyImporter
                             }
                             configs.Add(textConfig);
                             break;
-                        case SpecialTypes.CheckBox:
+                        case SpecialTypes.Check:
                             XElement checkBoxConfig = new XElement("config", new XAttribute("type", "CheckBox"), new XAttribute("id", NG.CreateLocalUIDShort()));
                             if (special.Caption != "")
                             {
@@ -166,7 +166,7 @@ namespace LegacyImporter
                 paragraph.ProductConfig = configs.ToString(SaveOptions.DisableFormatting);
             }
 
-            this.controller.Save(paragraph);
+            this.controller.Save(paragraph, true, false, false, false, true);
 
             results.Add(paragraph);
             return results;

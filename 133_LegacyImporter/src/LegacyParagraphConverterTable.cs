@@ -67,22 +67,22 @@ namespace LegacyImporter
                             // serialisation, and text cells as "txt:" plus the XML text.
                             if (b.GetAdvancedProperty("picture") != "")
                             {
-                                NGPictureCell n = new NGPictureCell(ProjectImporter.Matches.LegacyUidToUid(b.GetAdvancedProperty("picture")), NGPicture.PictureClickBehaviours.ZoomPicture, "", "", NGPictureCell.ScaleModes.FitSmaller);
+                                NGPictureCell n = new NGPictureCell(ProjectImporter.Matches.LegacyUidToUid(b.GetAdvancedProperty("picture")), NGPicture.PictureClickBehaviours.Enlarge, "", "", NGPictureCell.ScaleModes.Center);
                                 if (b.GetAdvancedProperty("zoommode") == "nozoom")
-                                    n.ClickBehaviour = NGPicture.PictureClickBehaviours.NoZoom;
+                                    n.ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
                                 if (b.GetAdvancedProperty("zoommode") == "link")
                                 {
                                     if (b.GetAdvancedProperty("zoomurl") != "")
                                     {
                                         n.Link = b.GetAdvancedProperty("zoomurl");
-                                        n.ClickBehaviour = NGPicture.PictureClickBehaviours.JumpToUrl;
+                                        n.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                     }
                                     // A zoomuid link is applied after zoomurl, so it wins when
                                     // both are set.
                                     if (b.GetAdvancedProperty("zoomuid") != "")
                                     {
                                         n.Link = ProjectImporter.GetLinkForUid(b.GetAdvancedProperty("zoomuid"));
-                                        n.ClickBehaviour = NGPicture.PictureClickBehaviours.JumpToUrl;
+                                        n.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                     }
                                 }
                                 // Cells are keyed "x:y"; for example the second cell of the first

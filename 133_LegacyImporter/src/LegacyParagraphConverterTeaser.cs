@@ -45,10 +45,10 @@ namespace LegacyImporter
 
         Dictionary<string, NGBouquet.SortModes> SortMappings = new Dictionary<string, NGBouquet.SortModes>()
         {
-            { "caption", NGBouquet.SortModes.Alphabetic},
-            { "date", NGBouquet.SortModes.Date},
-            { "calendar", NGBouquet.SortModes.Calendar},
-            { "user", NGBouquet.SortModes.Manual},
+            { "caption", NGBouquet.SortModes.NameAsc},
+            { "date", NGBouquet.SortModes.CreationDateDesc},
+            { "calendar", NGBouquet.SortModes.CreationDateAsc},
+            { "user", NGBouquet.SortModes.Natural},
         };
 
         public LegacyParagraphConverterTeaser(LegacyProjectImporter projectImporter)
@@ -171,11 +171,11 @@ namespace LegacyImporter
             {
                 if (strType == "topic")
                 {
-                    paragraph.ItemsSource = NGBouquet.ItemSources.Topic;
+                    paragraph.ItemsSource = NGBouquet.ItemSources.ChildFolders;
                 }
                 if (strType == "page" || strType == "pagesonly" || strType == "productsonly")
                 {
-                    paragraph.ItemsSource = NGBouquet.ItemSources.PageList;
+                    paragraph.ItemsSource = NGBouquet.ItemSources.ChildPages;
                 }
 
                 // "this" and "all" leave ItemsParentUID unset; any other value is taken to be a
@@ -190,7 +190,7 @@ namespace LegacyImporter
             // single topic.
             if (strType == "manual")
             {
-                paragraph.ItemsSource = NGBouquet.ItemSources.XML;
+                paragraph.ItemsSource = NGBouquet.ItemSources.Manual;
                 paragraph.Items = CreateManualBouquet(strTopic);
             }
 
@@ -222,7 +222,7 @@ namespace LegacyImporter
             paragraph.PreviewData = paragraph.TeaserStyle;
             paragraph.ProductInfoId = ProductInfoMappingsShop[tag.GetAttributeValue("style", "")];
 
-            paragraph.ItemsSource = NGBouquet.ItemSources.PageList;
+            paragraph.ItemsSource = NGBouquet.ItemSources.ChildPages;
             // Cleared first, so "this" and "all" leave an empty parent uid.
             paragraph.ItemsParentUID = "";
 

@@ -22,7 +22,7 @@ namespace LegacyImporter
 
         public override LegacyParagraphConverterResults Convert(LegacyParagraph legacyParagraph, string parentUid, string pageUID)
         {
-            if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.StandardText)
+            if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.Text)
             {
                 LegacyParagraphConverterResults results = new LegacyParagraphConverterResults();
 
@@ -54,20 +54,20 @@ namespace LegacyImporter
                         }
                         switch (legacyParagraph.ZoomMode)
                         {
-                            case LegacyObject.ZoomModes.Nothing:
-                                paragraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.NoZoom;
+                            case LegacyObject.ZoomModes.NoZoom:
+                                paragraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
                                 break;
-                            case LegacyObject.ZoomModes.LinkTo:
+                            case LegacyObject.ZoomModes.Link:
                                 if (legacyParagraph.ZoomUrl != "")
                                 {
-                                    paragraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.JumpToUrl;
+                                    paragraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                     paragraph.SidebarPictureSelectedLink = new NGLink(legacyParagraph.ZoomUrl);
                                 }
                                 // A page link is applied after the URL, so it takes precedence
                                 // when both are set.
                                 if (legacyParagraph.ZoomUid != "")
                                 {
-                                    paragraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.JumpToUrl;
+                                    paragraph.SidebarPictureClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                     paragraph.SidebarPictureSelectedLink = new NGLink(ProjectImporter.GetLinkForUid(legacyParagraph.ZoomUid));
                                 }
                                 break;

@@ -20,7 +20,7 @@ namespace LegacyImporter
 
         public override LegacyParagraphConverterResults Convert(LegacyParagraph legacyParagraph, string parentUid, string pageUID)
         {
-            if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.Video)
+            if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.Movie)
             {
                 LegacyParagraphConverterResults results = new LegacyParagraphConverterResults();
 

@@ -91,10 +91,10 @@ namespace LegacyImporter
 
 			try
 			{
-				// An Auto paragraph stores the uid of another paragraph in its Text; that target
+				// An Alias paragraph stores the uid of another paragraph in its Text; that target
 				// is converted in its place, and an unresolved uid is skipped with nothing
 				// recorded.
-				if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.Auto) 
+				if (legacyParagraph.ParagraphType == LegacyParagraph.ParagraphTypes.Alias) 
 				{
 					if (ProjectImporter.Project.FindByUid(legacyParagraph.Text) is LegacyParagraph autoParagraph)
 					{

@@ -449,9 +449,9 @@ namespace LegacyImporter
                 // Business mode is used only when "b2b" is present and exactly "1". A missing key
                 // or any other value gives home mode.
                 if (Project.System.ContainsKey("b2b") && Project.System["b2b"] == "1")
-                    SettingsShop.ShopMode = NGSettingsShop.ShopModes.Business;
+                    SettingsShop.ShopMode = NGSettingsShop.ShopModes.B2B;
                 else
-                    SettingsShop.ShopMode = NGSettingsShop.ShopModes.Home;
+                    SettingsShop.ShopMode = NGSettingsShop.ShopModes.B2C;
 
                 // One default shipping method and one cash-on-delivery payment method are always
                 // added, both free of charge with a VAT rate of 19.
@@ -508,7 +508,7 @@ namespace LegacyImporter
                 // The newsletter field is an optional checkbox, created only when "newsletter" is
                 // exactly "1".
                 if (Project.System.ContainsKey("newsletter") && Project.System["newsletter"] == "1")
-                    CustomFieldNewsletter = CreateCustomField("Für Newsletter anmelden", NGCustomField.FieldTypes.Checkbox, false);
+                    CustomFieldNewsletter = CreateCustomField("Für Newsletter anmelden", NGCustomField.FieldTypes.CheckBox, false);
 
                 fieldRequired = GetFieldRequired("customrequired.1");
 
@@ -650,7 +650,7 @@ namespace LegacyImporter
 
         /// <summary>
         /// Returns a link string for an already imported legacy object, or an empty string if that
-        /// object has not been imported. The link type starts as a generic object link and is
+        /// object has not been imported. The link type starts as a paragraph link and is
         /// narrowed to page, topic, picture or download according to the imported type, with later
         /// checks taking precedence.
         /// </summary>
@@ -662,7 +662,7 @@ namespace LegacyImporter
             {
                 var link = new NGLink();
                 link.ObjectUID = match.ImportedObject.ObjectUID;
-                link.LinkType = NGLink.LinkTypes.Object;
+                link.LinkType = NGLink.LinkTypes.Paragraph;
 
                 if (match.ImportedObject is NGPluginPage)
                     link.LinkType = NGLink.LinkTypes.Page;

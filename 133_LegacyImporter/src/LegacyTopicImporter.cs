@@ -1,5 +1,5 @@
 using System;
-using LegacyProject;
+using LegacyImporter;
 using ZalvaRo;
 
 namespace LegacyImporter
@@ -35,7 +35,7 @@ namespace LegacyImporter
             topic.SortManualTopics = this.SortManual(legacyTopic.Topics);
             topic.Caption = legacyTopic.Caption;
             topic.Summary = CCMLTag.PlainTextToHtml(legacyTopic.Summary);
-            this.controller.Save(topic);
+            this.controller.Save(topic, true, false, false, false, true);
         }
 
         private void ImportSubTopics(string parentUid, UidList<LegacyTopic> legacyTopics)
@@ -59,7 +59,7 @@ namespace LegacyImporter
                         topic.SortManualTopics = this.SortManual(subLegacyTopic.Topics);
                         // Second save of the same topic, needed because its children only get
                         // their UIDs after the first save in ImportTopic.
-                        this.controller.Save(topic);
+                        this.controller.Save(topic, true, false, false, false, true);
                     }
                 }
                 catch (Exception ex)
@@ -98,7 +98,7 @@ namespace LegacyImporter
 
                 // Saving first assigns ObjectUID, which Matches and the page import below depend
                 // on.
-                this.controller.Save(topic);
+                this.controller.Save(topic, true, false, false, false, true);
 
                 this.ProjectImporter.Matches.Add(legacyTopic, topic);
                 this.ProjectImporter.PageImporter.ImportPages(legacyTopic, topic.ObjectUID, false);
@@ -125,7 +125,7 @@ namespace LegacyImporter
                 Icon = icon
             };
             
-            this.controller.Save(topic);
+            this.controller.Save(topic, true, false, false, false, true);
             return topic;
         }
     }

@@ -36,13 +36,13 @@ public class TextConverter {
 		for (int i = start; i <= end; i++) {
 			CCMLTag tag = tags[i];
 			switch (tag.TagType) {
-				case CCMLTag.TagTypes.text:
+				case CCMLTag.TagTypes.Plain:
 					if (parent == null) {
 						parent = AddBlock(LegacyParagraphConverterResults.BlockTypes.Standard);
 					}
 					parent.Add(new XText(tag.Text));
 					break;
-				case CCMLTag.TagTypes.bracketTag:
+				case CCMLTag.TagTypes.Start:
 					if (tag.BaseTag == "i") {
 						// For "i" and "b", the whole span up to the closing tag is parsed
 						// recursively into the new element, then the loop skips past it. With no
