@@ -131,7 +131,7 @@ namespace NGPluginNavigationHorizontalHierarchicalNS
                 ShowSearch = false;
                 SearchColor = Colors.Black;
                 // Solid white background with a transparent second colour.
-                SearchBackground = new NGBackground(NGBackground.BackgroundStyles.Solid, Colors.White, Colors.Transparent, 0, "", false, false);
+                SearchBackground = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Colors.White, Colors.Transparent, 0, "", false, false);
                 SearchBorderColor = Colors.LightGray;
                 SearchBorderWidth = new NGMargin(1);
                 SearchRoundedCorners = new NGRoundedCorners();

@@ -245,7 +245,7 @@ namespace NGPluginNavigationSuperDropDownNS
 				// hover, Tahoma 12, one menu level and a margin of 10.
 				this.ColorText = Color.FromRgb(136, 136, 136);
 				this.ColorBorder = Color.FromRgb(211, 211, 211);
-				this.BackgroundHover = new NGBackground(NGBackground.BackgroundStyles.Color, Color.FromRgb(240, 240, 240), Colors.White, 0, "", false, false);
+				this.BackgroundHover = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Color.FromRgb(240, 240, 240), Colors.White, 0, "", false, false);
 				this.ColorTextHover = Color.FromRgb(136, 136, 136);
 				this.Animate = false;
 				this.Sound = "";
@@ -256,7 +256,7 @@ namespace NGPluginNavigationSuperDropDownNS
 				this.Uppercase = false;
 				this.Level = 1;
 				this.Margin = new NGMargin(10);
-				this.Background = new NGBackground(NGBackground.BackgroundStyles.Color, Colors.White, Colors.White, 0, "", false, false);
+				this.Background = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Colors.White, Colors.White, 0, "", false, false);
 				this.FontFamilyHeadline = "Tahoma";
 				this.FontSizeHeadline = 12;
 				this.BoldHeadline = true;
@@ -268,7 +268,7 @@ namespace NGPluginNavigationSuperDropDownNS
 				this.SearchColor = Colors.Black;
 				// The search box defaults to a white background with a 1-pixel light grey border,
 				// 160 wide, 5 from the top and 5 from the right.
-				this.SearchBackground = new NGBackground(NGBackground.BackgroundStyles.Color, Colors.White, Colors.Transparent, 0, "", false, false);
+				this.SearchBackground = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Colors.White, Colors.Transparent, 0, "", false, false);
 				this.SearchBorderColor = Colors.LightGray;
 				this.SearchBorderWidth = new NGMargin(1);
 				this.SearchRoundedCorners = new NGRoundedCorners();
@@ -276,7 +276,7 @@ namespace NGPluginNavigationSuperDropDownNS
 				this.SearchTop = 5;
 				this.SearchRight = 5;
 				this.SearchWidth = 160;
-				this.BackgroundActive = new NGBackground(NGBackground.BackgroundStyles.Color, Color.FromRgb(220, 220, 220), Colors.White, 0, "", false, false);
+				this.BackgroundActive = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Color.FromRgb(220, 220, 220), Colors.White, 0, "", false, false);
 				this.ColorTextActive = Colors.Black;
 			}
 		}

@@ -128,7 +128,7 @@ namespace NGPluginNavigationThreeInOneNS
 				CommonFontHover = Color.FromRgb(0x00, 0x00, 0x00);
 				SearchEnabled = true;
 				SearchColor = Color.FromRgb(0x00, 0x00, 0x00);
-				SearchBackground = new NGBackground(NGBackground.BackgroundStyles.Flat, Colors.White, Colors.Transparent, 0, "", false, false);
+				SearchBackground = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Colors.White, Colors.Transparent, 0, "", false, false);
 				SearchBorderColor = Colors.LightGray;
 				SearchBorderWidth = new NGMargin(1);
 				SearchRoundedCorners = new NGRoundedCorners(0);

@@ -18,13 +18,7 @@ namespace ZalvaRo
 			None,
 			SolidColor,
 			GradientColor,
-			Picture,
-			// Other names the callers use for the same styles.
-			Solid = SolidColor,
-			Plain = SolidColor,
-			Color = SolidColor,
-			Flat = SolidColor,
-			Gradient = GradientColor
+			Picture
 		}
 
 		private const string StyleSolid = "solid";

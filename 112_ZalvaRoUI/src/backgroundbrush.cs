@@ -97,12 +97,12 @@ namespace ZalvaRo.UI
         {
             switch (Background.Style)
             {
-                case NGBackground.BackgroundStyles.Solid:
+                case NGBackground.BackgroundStyles.SolidColor:
                     solidBrush.Color = Background.Color;
                     Brush = solidBrush;
                     break;
 
-                case NGBackground.BackgroundStyles.Gradient:
+                case NGBackground.BackgroundStyles.GradientColor:
                     gradientStopTop.Color = Background.Color;
                     gradientStopBottom.Color = Background.SecondColor;
                     gradientBrush.EndPoint = new Point(0, Background.FadeHeight);

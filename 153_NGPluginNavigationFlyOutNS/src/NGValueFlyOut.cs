@@ -55,15 +55,15 @@ namespace NGPluginNavigationFlyOutNS
             catch (Exception)
             {
                 FontBar                 = new NGFont("Tahoma", 12, false, false, false, Colors.Black);
-                BackgroundBarHover      = new NGBackground(NGBackground.BackgroundStyles.Solid, Color.FromRgb(240, 240, 240), Colors.White);
+                BackgroundBarHover      = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Color.FromRgb(240, 240, 240), Colors.White);
                 ColorTextBarHover       = Colors.Black;
-                BackgroundBarActive      = new NGBackground(NGBackground.BackgroundStyles.Solid, Color.FromRgb(220, 220, 220), Colors.White);
+                BackgroundBarActive      = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Color.FromRgb(220, 220, 220), Colors.White);
                 ColorTextBarActive      = Colors.Black;
                 ColorBarDivider         = Colors.Transparent;
                 ColorPopupBorder        = Colors.LightGray;
-                BackgroundPopup       = new NGBackground(NGBackground.BackgroundStyles.Solid, Colors.White,  Colors.White);
+                BackgroundPopup       = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Colors.White,  Colors.White);
                 FontPopup               = new NGFont("Tahoma", 12, false, false, false, Colors.Black);
-                BackgroundPopupHover = new NGBackground(NGBackground.BackgroundStyles.Solid, Color.FromRgb(240, 240, 240), Colors.White);
+                BackgroundPopupHover = new NGBackground(NGBackground.BackgroundStyles.SolidColor, Color.FromRgb(240, 240, 240), Colors.White);
                 ColorTextPopupHover     = Colors.Black;
                 Animate                 = false;
                 Sound                   = "";

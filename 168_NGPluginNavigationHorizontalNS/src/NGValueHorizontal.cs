@@ -93,11 +93,11 @@ namespace NGPluginNavigationHorizontalNS
 				Italic				= false;
 				Uppercase			= false;
 				Level				= 1;
-				BackgroundHover		= new NGBackground (NGBackground.BackgroundStyles.Plain, Color . FromRgb (240, 240, 240), Colors . Transparent, 0, "", false, false);
+				BackgroundHover		= new NGBackground (NGBackground.BackgroundStyles.SolidColor, Color . FromRgb (240, 240, 240), Colors . Transparent, 0, "", false, false);
 				Margin				= new NGMargin (10);
 				ShowSearch			= false;
 				SearchColor			= Colors . Black;
-				SearchBackground	= new NGBackground (NGBackground.BackgroundStyles.Plain, Colors . White, Colors . Transparent, 0, "", false, false);
+				SearchBackground	= new NGBackground (NGBackground.BackgroundStyles.SolidColor, Colors . White, Colors . Transparent, 0, "", false, false);
 				SearchBorderColor	= Colors . LightGray;
 				SearchBorderWidth	= new NGMargin (1);
 				SearchRoundedCorners= new NGRoundedCorners ();
@@ -105,7 +105,7 @@ namespace NGPluginNavigationHorizontalNS
 				SearchTop			= 5;
 				SearchRight			= 5;
 				SearchWidth			= 160;
-				BackgroundActive	= new NGBackground (NGBackground.BackgroundStyles.Plain, Color . FromRgb (220, 220, 220), Colors . Transparent, 0, "", false, false);
+				BackgroundActive	= new NGBackground (NGBackground.BackgroundStyles.SolidColor, Color . FromRgb (220, 220, 220), Colors . Transparent, 0, "", false, false);
 				ColorTextActive		= Colors . Black;
 				}
 			}

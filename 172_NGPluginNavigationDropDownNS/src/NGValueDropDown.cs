@@ -94,15 +94,15 @@ namespace NGPluginNavigationDropDownNS
             {
                 // Default.
                 FontBar = new NGFont("Tahoma", 12, false, false, false, System.Windows.Media.Colors.Black);
-                BackgroundBarHover = new NGBackground(NGBackground.BackgroundStyles.Plain, System.Windows.Media.Color.FromRgb(240, 240, 240), System.Windows.Media.Colors.White);
+                BackgroundBarHover = new NGBackground(NGBackground.BackgroundStyles.SolidColor, System.Windows.Media.Color.FromRgb(240, 240, 240), System.Windows.Media.Colors.White);
                 ColorTextBarHover = System.Windows.Media.Colors.Black;
-                BackgroundBarActive = new NGBackground(NGBackground.BackgroundStyles.Plain, System.Windows.Media.Color.FromRgb(220, 220, 220), System.Windows.Media.Colors.White);
+                BackgroundBarActive = new NGBackground(NGBackground.BackgroundStyles.SolidColor, System.Windows.Media.Color.FromRgb(220, 220, 220), System.Windows.Media.Colors.White);
                 ColorTextBarActive = System.Windows.Media.Colors.Black;
                 ColorBarDivider = System.Windows.Media.Colors.Transparent;
                 ColorPopupBorder = System.Windows.Media.Colors.LightGray;
-                BackgroundPopup = new NGBackground(NGBackground.BackgroundStyles.Plain, System.Windows.Media.Colors.White, System.Windows.Media.Colors.White);
+                BackgroundPopup = new NGBackground(NGBackground.BackgroundStyles.SolidColor, System.Windows.Media.Colors.White, System.Windows.Media.Colors.White);
                 FontPopup = new NGFont("Tahoma", 12, false, false, false, System.Windows.Media.Colors.Black);
-                BackgroundPopupHover = new NGBackground(NGBackground.BackgroundStyles.Plain, System.Windows.Media.Color.FromRgb(240, 240, 240), System.Windows.Media.Colors.White);
+                BackgroundPopupHover = new NGBackground(NGBackground.BackgroundStyles.SolidColor, System.Windows.Media.Color.FromRgb(240, 240, 240), System.Windows.Media.Colors.White);
                 ColorTextPopupHover = System.Windows.Media.Colors.Black;
                 Animate = false;
                 Sound = "";
@@ -110,7 +110,7 @@ namespace NGPluginNavigationDropDownNS
                 Margin = new NGMargin(10);
                 ShowSearch = false;
                 SearchColor = System.Windows.Media.Colors.Black;
-                SearchBackground = new NGBackground(NGBackground.BackgroundStyles.Plain, System.Windows.Media.Colors.White, System.Windows.Media.Colors.Transparent);
+                SearchBackground = new NGBackground(NGBackground.BackgroundStyles.SolidColor, System.Windows.Media.Colors.White, System.Windows.Media.Colors.Transparent);
                 SearchBorderColor = System.Windows.Media.Colors.LightGray; ;
                 SearchBorderWidth = new NGMargin(1);
                 SearchRoundedCorners = new NGRoundedCorners();
