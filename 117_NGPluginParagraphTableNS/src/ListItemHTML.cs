@@ -44,6 +44,7 @@ namespace NGPluginParagraphTableNS
                 // Drops the cached text so PlainText is rebuilt from the new HTML.
                 plainText = null;
                 OnPropertyChanged("HTML");
+                OnPropertyChanged("PlainText");
             }
         }
         public string PlainText
