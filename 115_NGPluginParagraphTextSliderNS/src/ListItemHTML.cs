@@ -30,6 +30,7 @@ namespace NGPluginParagraphTextSliderNS
                 // Clearing the cache makes PlainText rebuild from the new HTML on its next read.
                 plainText = null;
                 OnPropertyChanged("HTML");
+                OnPropertyChanged("PlainText");
             }
         }
 

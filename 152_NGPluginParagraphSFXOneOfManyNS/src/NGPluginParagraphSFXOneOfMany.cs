@@ -36,9 +36,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
             SortMode = NGBouquet.SortModes.NameAsc;
             ItemsParentUID = "";
             Items = "";
-            // This default differs from the fallback in CropVerbose, which is used when a stored
-            // value cannot be parsed.
-            Crop = NGPicture.CropSetting.CropRatios.RatioUnknown;
+            Crop = NGPicture.CropSetting.CropRatios.Ratio1by1;
             // Matches the Shift slider's range of 0 to 1000 in steps of 10; Radius and Spacing
             // defaults sit in the 0 to 100 slider range.
             Shift = 600;
@@ -101,7 +99,7 @@ namespace NGPluginParagraphSFXOneOfManyNS
         public String CropVerbose
         {
             get { return NG.EnumToString(Crop); }
-            // An unreadable stored value becomes Ratio1by1, not the constructor's RatioUnknown.
+            // An unreadable stored value becomes Ratio1by1.
             set { Crop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio1by1); }
         }
         public NGPicture.CropSetting.CropRatios Crop;
