@@ -25,6 +25,7 @@ namespace ZalvaRo.UI {
         /// </summary>
         public PropertyItemColorControl(PropertyItemColor propertyItem) : this() {
             this.PropertyItem = propertyItem;
+            this.colorSelector.SetBinding(ColorSelectorSmall.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             this.textBlockCaption.Text = propertyItem.Caption;
             this.colorSelector.AllowTransparent = propertyItem.AllowTransparent;
             // An empty caption leaves the selector's own transparent caption in place.

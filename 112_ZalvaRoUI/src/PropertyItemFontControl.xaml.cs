@@ -24,6 +24,7 @@ namespace ZalvaRo.UI {
         /// </summary>
         public PropertyItemFontControl(PropertyItemFont propertyItem) : this() {
             this.PropertyItem = propertyItem;
+            this.editorFont.SetBinding(EditorFont.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             this.textBlockCaption.Text = propertyItem.Caption;
             
             // Refreshes before subscribing so a change made while unloaded is shown.

@@ -22,6 +22,7 @@ namespace ZalvaRo.UI {
 
         public PropertyItemFontStyleControl(PropertyItemFontStyle propertyItem) : this() {
             this.PropertyItem = propertyItem;
+            this.colorSelectorText.SetBinding(ColorSelectorSmall.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
             this.textBlockCaption.Text = propertyItem.Caption;
             this.Loaded += (s, e) => {
                 Update();

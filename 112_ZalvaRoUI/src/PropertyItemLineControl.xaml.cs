@@ -25,6 +25,7 @@ namespace ZalvaRo.UI
 			: this()
 		{
 			this.PropertyItem = propertyItem;
+			this.colorSelector.SetBinding(ColorSelectorSmall.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 			this.textBlockCaption.Text = propertyItem.Caption;
 
 			// Subscribing on Loaded and unsubscribing on Unloaded keeps the item from holding a

@@ -20,6 +20,7 @@ namespace ZalvaRo.UI
 			: this()
 		{
 			this.PropertyItem = propertyItem;
+			this.pictureSelector.SetBinding(PictureSelectorSmall.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 			this.textBlockCaption.Text = propertyItem.Caption;
 			// Shows the picture at once; unlike the other rows there is no Update call here, so
 			// this line does that job.

@@ -23,6 +23,7 @@ namespace ZalvaRo.UI
         public PropertyItemStyleControl(PropertyItemStyle propertyItem) : this()
         {
             this.PropertyItem = propertyItem;
+            this.comboBoxStyleSelector.SetBinding(ComboBoxStyleWithPreview.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 
             textBlockCaption.Text        = propertyItem.Caption;
             // Sets the selection before Loaded, so the combo box shows the value even before the

@@ -16,6 +16,7 @@ namespace ZalvaRo.UI
 			: this()
 		{
 			PropertyItem = propertyItem;
+			editorBackground.SetBinding(EditorBackground.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 
 			textBlockCaption.Text = propertyItem.Caption;
 

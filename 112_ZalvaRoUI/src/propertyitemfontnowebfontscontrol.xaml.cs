@@ -20,6 +20,7 @@ public partial class PropertyItemFontNoWebfontsControl : UserControl, IPropertyI
 		: this()
 	{
 		PropertyItem = propertyItem;
+		editorFont.SetBinding(EditorFontNoWebfonts.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
 		textBlockCaption.Text = propertyItem.Caption;
 		// Same subscribe and unsubscribe pattern as the alignment control, so the item holds no
 		// reference to an unloaded control.
