@@ -141,9 +141,8 @@ namespace ProjectCentralNS
                 return false;
             }
 
-            // The Jet 4.0 provider is 32-bit only, so opening this connection fails in a 64-bit
-            // process and ends up in the catch below.
-            String connectionString = $"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={databasePath}";
+            // A 64-bit process cannot load the Jet 4.0 provider, so ACE 12.0 is chosen there.
+            String connectionString = $"Provider={(Environment.Is64BitProcess ? "Microsoft.ACE.OLEDB.12.0" : "Microsoft.Jet.OLEDB.4.0")};Data Source={databasePath}";
 
             // A fresh project is created on every attempt, so values from an earlier failed
             // attempt do not carry over. Settings whose names never appear in the table keep

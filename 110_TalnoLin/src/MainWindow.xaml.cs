@@ -1707,7 +1707,7 @@ namespace TalnoLin
         {
             try
             {
-                Process.Start(ManualPath);
+                Process.Start(new ProcessStartInfo(ManualPath) { UseShellExecute = true });
             }
             catch (Exception)
             {
@@ -1745,7 +1745,7 @@ namespace TalnoLin
         {
             try
             {
-                Process.Start(ManualShopPath);
+                Process.Start(new ProcessStartInfo(ManualShopPath) { UseShellExecute = true });
             }
             catch (Exception)
             {

@@ -256,6 +256,12 @@ namespace TalnoLin
             typeof(MainWindowCommands)
         );
 
+        public static readonly RoutedUICommand Help = new RoutedUICommand(
+            "Help",
+            "Help",
+            typeof(MainWindowCommands)
+        );
+
         public static readonly RoutedUICommand WipeHistory = new RoutedUICommand(
             "WipeHistory",
             "WipeHistory",

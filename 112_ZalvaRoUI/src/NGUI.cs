@@ -119,7 +119,7 @@ namespace ZalvaRo.UI
         {
             try
             {
-                Process.Start(path);
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
             }
             catch (Exception)
             {
@@ -141,7 +141,7 @@ namespace ZalvaRo.UI
         {
             try
             {
-                Process.Start(url);
+                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch (Exception)
             {

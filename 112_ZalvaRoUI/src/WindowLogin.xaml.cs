@@ -40,14 +40,14 @@ namespace ZalvaRo.UI
         public NGSession Session { get { return session; } }
 
         /// <summary>
-        /// Chooses the project manager executable that matches the bitness of the current process,
-        /// looked up beside this assembly.
+        /// The project manager executable, looked up beside this assembly; the build makes one
+        /// program of that name for 32 and 64 bit alike.
         /// </summary>
         private string PathToProjectCentral
         {
             get
             {
-                return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Environment.Is64BitProcess ? "ProjectCentral64.exe" : "ProjectCentral.exe");
+                return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ProjectCentral.exe");
             }
         }
         #endregion
