@@ -298,6 +298,7 @@ namespace ZalvaRo.UI
 			foreach (KeyValuePair<String, String> p in originalProduct.AdvancedProperties)
 				advancedProperties.Add(p.Key, p.Value);
 
+			editorAdvancedProperties.AdvancedPropertyDefinitionCategories = Session.SettingsShopController.Settings.AdvancedProperties;
 			editorAdvancedProperties.AdvancedProperties = advancedProperties;
 
 			// Virtual Products
