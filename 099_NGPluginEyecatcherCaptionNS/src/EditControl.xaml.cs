@@ -25,6 +25,7 @@ namespace NGPluginEyecatcherCaptionNS
       PropertyItem = propertyItem;
       // The picture selector needs the session to load and pick the logo.
       this.pictureSelectorLogo.Session = propertyItem.Session;
+      this.editorFont.Session = propertyItem.Session;
       this.PropertyItem.ValueChanged += new PropertyItem.ValueChangedDelegate(propertyItem_ValueChanged);
       Update();
     }
