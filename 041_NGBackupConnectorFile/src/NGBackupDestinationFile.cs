@@ -220,8 +220,8 @@ namespace NGBackup.ConnectorFile
                     // Files go to a folder derived from the object UID under the backup path, so
                     // files of all revisions of one object share a folder and a same-named file is
                     // overwritten.
-                    string revOpDirToStore = NG.CombinePathsWindows(backupConnector.Path, NG.PathForUIDWindows(objectUID));
-                    string fileToStore = NG.CombinePathsWindows(revOpDirToStore, fileData.Filename);
+                    string revOpDirToStore = NG.CombinePathsWindows(backupConnector.Path, NG.PathForUIDWindows(objectUID)).Replace('\\', Path.DirectorySeparatorChar);
+                    string fileToStore = Path.Combine(revOpDirToStore, fileData.Filename);
 
                     // Copy file to backup location.
                     if (!Directory.Exists(revOpDirToStore)) Directory.CreateDirectory(revOpDirToStore);
@@ -569,8 +569,8 @@ namespace NGBackup.ConnectorFile
                 const string pathPrefix = "bills";
                 string billData = NG.CombinePathsWindows(pathPrefix, NG.PathForUIDWindows(billWithStream.Bill.ObjectUID));
 
-                string directoryToWrite = NG.CombinePathsWindows(backupConnector.Path, billData);
-                string fileToWrite = NG.CombinePathsWindows(directoryToWrite, billWithStream.Bill.Filename);
+                string directoryToWrite = NG.CombinePathsWindows(backupConnector.Path, billData).Replace('\\', Path.DirectorySeparatorChar);
+                string fileToWrite = Path.Combine(directoryToWrite, billWithStream.Bill.Filename);
 
                 if (!Directory.Exists(directoryToWrite)) Directory.CreateDirectory(directoryToWrite);
 

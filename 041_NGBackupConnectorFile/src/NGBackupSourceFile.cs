@@ -45,11 +45,11 @@ namespace NGBackup.ConnectorFile
         }
         /// <summary>
         /// Builds the local path of a file property's content: the connector's path, then the
-        /// property's Windows-form path, then its stored file name.
+        /// property's path, then its stored file name, with the system's separator.
         /// </summary>
         public string GetFilePath(NGProperty change)
         {
-            return NG.CombinePathsWindows(backupConnector.Path, change.FileData.PathWindows, change.ValueFile);
+            return NG.CombinePathsWindows(backupConnector.Path, change.FileData.PathWindows, change.ValueFile).Replace('\\', Path.DirectorySeparatorChar);
         }
         public string SiteID
         {
@@ -346,7 +346,7 @@ namespace NGBackup.ConnectorFile
                 reader.Close();
                 // The stored document lives under the connector's bills folder, in a subpath built
                 // from the bill's ObjectUID, and takes the bill's Filename.
-                String path = NG.CombinePathsWindows(backupConnector.Path, NG.CombinePathsWindows("bills", NG.PathForUIDWindows(resultBillWithStream.Bill.ObjectUID)), resultBillWithStream.Bill.Filename);
+                String path = NG.CombinePathsWindows(backupConnector.Path, NG.CombinePathsWindows("bills", NG.PathForUIDWindows(resultBillWithStream.Bill.ObjectUID)), resultBillWithStream.Bill.Filename).Replace('\\', Path.DirectorySeparatorChar);
                 try
                 {
                     // The caller owns the opened stream and must dispose it.

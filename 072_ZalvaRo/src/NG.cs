@@ -390,7 +390,7 @@ namespace ZalvaRo
         public static void CreateObjectStoreFolder(string path, string basePath)
         {
             if (path == string.Empty) return;
-            var folderPath = CombinePathsWindows(basePath, path);
+            var folderPath = CombinePathsWindows(basePath, path).Replace('\\', Path.DirectorySeparatorChar);
             if (!Directory.Exists(folderPath))
                 Directory.CreateDirectory(folderPath);
         }
@@ -404,7 +404,7 @@ namespace ZalvaRo
         {
             if (fileData.StateServer == NGFileData.States.Complete && fileData.StateLocalCache == NGFileData.States.Missing && fileData.Filename != "")
             {
-                string localPath = CombinePathsWindows(session.ProjectCacheFolder, fileData.PathWindows, fileData.Filename);
+                string localPath = CombinePathsWindows(session.ProjectCacheFolder, fileData.PathWindows, fileData.Filename).Replace('\\', Path.DirectorySeparatorChar);
                 string tempPath = localPath + ExtensionPart;
                 string url = CombinePathsUnix(session.StoreURL, fileData.Path, fileData.Filename);
 

@@ -516,12 +516,14 @@ namespace ZalvaRo
             this.customerId = customerId;
             this.isShop = isShop;
 
-            LoadSessionPlugins(pluginFolder);
+            // A light session (LoginAsSystem) has no queues and no controllers; it must not reach
+            // LoadSessionPlugins, whose controller types need WPF, which the backup may not have.
+            if (primaryQueue != null)
+                LoadSessionPlugins(pluginFolder);
         }
 
         private void LoadSessionPlugins(string pluginFolder)
         {
-            // In a light session the controllers are null, so each plugin load below is skipped.
             if (pageController != null)
             {
                 pageController.LoadPlugins(pluginFolder);

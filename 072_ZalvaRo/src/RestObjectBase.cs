@@ -79,10 +79,7 @@ namespace ZalvaRo {
 		{
 			List<NGProperty> result = new List<NGProperty>();
 			foreach (XmlElement property in propertiesNode.ChildNodes) {
-				// File properties are skipped here, so a loaded object never has file properties
-				// from this path.
-				if (StringToPropertyType(property.Name) != NGProperty.PropertyTypes.TypeFile)
-					result.Add(LoadPropertyNode(property));
+				result.Add(LoadPropertyNode(property));
 			}
 			return result;
 		}

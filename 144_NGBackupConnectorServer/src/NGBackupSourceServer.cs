@@ -41,8 +41,8 @@ namespace NGBackup.ConnectorServer
             if (change.Type == NGProperty.PropertyTypes.TypeFile)
             {
                 // The cache path is built from the session's project cache folder plus the file's
-                // Windows path and name, which is where DownloadFile is expected to place it.
-                var filePath = NG.CombinePathsWindows(this.session.ProjectCacheFolder, change.FileData.PathWindows, change.FileData.Filename);
+                // path and name, with the system's separator, which is where DownloadFile places it.
+                var filePath = NG.CombinePathsWindows(this.session.ProjectCacheFolder, change.FileData.PathWindows, change.FileData.Filename).Replace('\\', Path.DirectorySeparatorChar);
                 if (File.Exists(filePath))
                 {
                     return filePath;
