@@ -127,15 +127,17 @@ namespace ZalvaRo.UI
 
 
         /// <summary>
-        /// Marks the target folder once Session, RootUID and the stored UID are all non-empty. It
-        /// runs again whenever any of them changes, so the order in which they are set does not
-        /// matter.
+        /// Hands a RootUID that is set to the inner tree and marks the target folder once Session
+        /// and the stored UID are set. It runs again whenever any of them changes, so the order in
+        /// which they are set does not matter.
         /// </summary>
         public void Load()
         {
+            if (RootUID != "")
+                innerTreeView.RootUID = RootUID;
             if (Session != null)
             {
-                if (objectUID != "" && RootUID != "")
+                if (objectUID != "")
                 {
                     this.Session.FolderController.QueueLoadAncestors(objectUID, (r) =>
                     {
