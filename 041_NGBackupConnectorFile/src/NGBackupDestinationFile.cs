@@ -220,7 +220,7 @@ namespace NGBackup.ConnectorFile
                     // Files go to a folder derived from the object UID under the backup path, so
                     // files of all revisions of one object share a folder and a same-named file is
                     // overwritten.
-                    string revOpDirToStore = NG.CombinePathsWindows(backupConnector.Path, NG.PathForUIDWindows(objectUID)).Replace('\\', Path.DirectorySeparatorChar);
+                    string revOpDirToStore = NG.WindowsPathToLocalPath(NG.CombinePathsWindows(backupConnector.Path, NG.PathForUIDWindows(objectUID)));
                     string fileToStore = Path.Combine(revOpDirToStore, fileData.Filename);
 
                     // Copy file to backup location.
@@ -569,7 +569,7 @@ namespace NGBackup.ConnectorFile
                 const string pathPrefix = "bills";
                 string billData = NG.CombinePathsWindows(pathPrefix, NG.PathForUIDWindows(billWithStream.Bill.ObjectUID));
 
-                string directoryToWrite = NG.CombinePathsWindows(backupConnector.Path, billData).Replace('\\', Path.DirectorySeparatorChar);
+                string directoryToWrite = NG.WindowsPathToLocalPath(NG.CombinePathsWindows(backupConnector.Path, billData));
                 string fileToWrite = Path.Combine(directoryToWrite, billWithStream.Bill.Filename);
 
                 if (!Directory.Exists(directoryToWrite)) Directory.CreateDirectory(directoryToWrite);

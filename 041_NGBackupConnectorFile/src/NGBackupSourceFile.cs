@@ -49,7 +49,7 @@ namespace NGBackup.ConnectorFile
         /// </summary>
         public string GetFilePath(NGProperty change)
         {
-            return NG.CombinePathsWindows(backupConnector.Path, change.FileData.PathWindows, change.ValueFile).Replace('\\', Path.DirectorySeparatorChar);
+            return NG.WindowsPathToLocalPath(NG.CombinePathsWindows(backupConnector.Path, change.FileData.PathWindows, change.ValueFile));
         }
         public string SiteID
         {
@@ -346,7 +346,7 @@ namespace NGBackup.ConnectorFile
                 reader.Close();
                 // The stored document lives under the connector's bills folder, in a subpath built
                 // from the bill's ObjectUID, and takes the bill's Filename.
-                String path = NG.CombinePathsWindows(backupConnector.Path, NG.CombinePathsWindows("bills", NG.PathForUIDWindows(resultBillWithStream.Bill.ObjectUID)), resultBillWithStream.Bill.Filename).Replace('\\', Path.DirectorySeparatorChar);
+                String path = NG.WindowsPathToLocalPath(NG.CombinePathsWindows(backupConnector.Path, NG.CombinePathsWindows("bills", NG.PathForUIDWindows(resultBillWithStream.Bill.ObjectUID)), resultBillWithStream.Bill.Filename));
                 try
                 {
                     // The caller owns the opened stream and must dispose it.

@@ -352,6 +352,11 @@ namespace ZalvaRo
             return windowsPath.Replace('\\', '/');
         }
 
+        public static string WindowsPathToLocalPath(string windowsPath)
+        {
+            return windowsPath.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
         public static void RecursiveCreateFolder(string baseFolder, string path)
         {
             if (!Directory.Exists(baseFolder)) throw new Exception("Base folder does not exist");
@@ -390,7 +395,7 @@ namespace ZalvaRo
         public static void CreateObjectStoreFolder(string path, string basePath)
         {
             if (path == string.Empty) return;
-            var folderPath = CombinePathsWindows(basePath, path).Replace('\\', Path.DirectorySeparatorChar);
+            var folderPath = WindowsPathToLocalPath(CombinePathsWindows(basePath, path));
             if (!Directory.Exists(folderPath))
                 Directory.CreateDirectory(folderPath);
         }
@@ -404,7 +409,7 @@ namespace ZalvaRo
         {
             if (fileData.StateServer == NGFileData.States.Complete && fileData.StateLocalCache == NGFileData.States.Missing && fileData.Filename != "")
             {
-                string localPath = CombinePathsWindows(session.ProjectCacheFolder, fileData.PathWindows, fileData.Filename).Replace('\\', Path.DirectorySeparatorChar);
+                string localPath = WindowsPathToLocalPath(CombinePathsWindows(session.ProjectCacheFolder, fileData.PathWindows, fileData.Filename));
                 string tempPath = localPath + ExtensionPart;
                 string url = CombinePathsUnix(session.StoreURL, fileData.Path, fileData.Filename);
 

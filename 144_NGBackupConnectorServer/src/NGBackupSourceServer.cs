@@ -42,7 +42,7 @@ namespace NGBackup.ConnectorServer
             {
                 // The cache path is built from the session's project cache folder plus the file's
                 // path and name, with the system's separator, which is where DownloadFile places it.
-                var filePath = NG.CombinePathsWindows(this.session.ProjectCacheFolder, change.FileData.PathWindows, change.FileData.Filename).Replace('\\', Path.DirectorySeparatorChar);
+                var filePath = NG.WindowsPathToLocalPath(NG.CombinePathsWindows(this.session.ProjectCacheFolder, change.FileData.PathWindows, change.FileData.Filename));
                 if (File.Exists(filePath))
                 {
                     return filePath;
