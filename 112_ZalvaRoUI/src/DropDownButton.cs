@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 namespace ZalvaRo.UI
@@ -90,7 +89,8 @@ namespace ZalvaRo.UI
         /// <summary>
         /// Defines the <see cref="RoutedEvent"/> <see cref="Click"/>
         /// </summary>
-        public static readonly RoutedEvent ClickEvent = ButtonBase.ClickEvent.AddOwner(typeof(DropDownButton));
+        public static readonly RoutedEvent ClickEvent =
+            EventManager.RegisterRoutedEvent("Click", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DropDownButton));
 
         /// <summary>
         /// Raised when the action button is clicked
