@@ -359,7 +359,7 @@ namespace NGPluginTypographyNS
 
             if (hasBox)
             {
-                BorderColor = new PropertyItemColor("bordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["groupborder"], System.Windows.Media.Colors.LightGray, OnValueChanged, this, false, "");
+                BorderColor = new PropertyItemColor("bordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["groupborder"], System.Windows.Media.Colors.LightGray, OnValueChanged, this);
                 PropertyItems.Add(BorderColor);
                 BorderWidth = new PropertyItemMargin("borderwidth", (string)PluginResources.Instance["borderwidth"], (string)PluginResources.Instance["groupborder"], new NGMargin(1), OnValueChanged);
                 PropertyItems.Add(BorderWidth);
@@ -390,7 +390,7 @@ namespace NGPluginTypographyNS
               
                 if(hasBox)
                 {
-                    HoverBorderColor = new PropertyItemColor("hoverbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["hovergroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this, false, "");
+                    HoverBorderColor = new PropertyItemColor("hoverbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["hovergroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this);
                     PropertyItems.Add(HoverBorderColor);
                     HoverBackground = new PropertyItemBackground("hoverbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["hovergroup"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this, false, false);
                     PropertyItems.Add(HoverBackground);
@@ -399,7 +399,7 @@ namespace NGPluginTypographyNS
 
             if(hasFocus)
             {
-                FocusBorderColor = new PropertyItemColor("focusbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["focusgroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this, false, "");
+                FocusBorderColor = new PropertyItemColor("focusbordercolor", (string)PluginResources.Instance["bordercolor"], (string)PluginResources.Instance["focusgroup"], System.Windows.Media.Colors.LightGray, OnValueChanged, this);
                 PropertyItems.Add(FocusBorderColor);
                 FocusBackground = new PropertyItemBackground("focusbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["focusgroup"], NGBackground.CreateSolidColor(System.Windows.Media.Colors.White), OnValueChanged, this, false, false);
                 PropertyItems.Add(FocusBackground);
@@ -409,7 +409,7 @@ namespace NGPluginTypographyNS
 
             if(hasError)
             {
-                ErrorColor = new PropertyItemColor("errorcolor", (string)PluginResources.Instance["hovercolor"], (string)PluginResources.Instance["errorgroup"], System.Windows.Media.Colors.SteelBlue, OnValueChanged, this, false, "");
+                ErrorColor = new PropertyItemColor("errorcolor", (string)PluginResources.Instance["hovercolor"], (string)PluginResources.Instance["errorgroup"], System.Windows.Media.Colors.SteelBlue, OnValueChanged, this);
                 PropertyItems.Add(ErrorColor);
             }
 
@@ -425,9 +425,9 @@ namespace NGPluginTypographyNS
 
             if(hasLinkPreview)
             {
-                PreviewForeground = new PropertyItemColor("previewforeground", (string)PluginResources.Instance["foreground"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(70,70,70), OnValueChanged, this, false, "");
+                PreviewForeground = new PropertyItemColor("previewforeground", (string)PluginResources.Instance["foreground"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(70,70,70), OnValueChanged, this, false);
                 PropertyItems.Add(PreviewForeground);
-                PreviewBackground = new PropertyItemColor("previewbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(255, 255, 255), OnValueChanged, this, false, "");
+                PreviewBackground = new PropertyItemColor("previewbackground", (string)PluginResources.Instance["background"], (string)PluginResources.Instance["preview"], System.Windows.Media.Color.FromRgb(255, 255, 255), OnValueChanged, this, false);
                 PropertyItems.Add(PreviewBackground);
                 PreviewRoundedCorners = new PropertyItemRoundedCorners("previewroundedcorners", (string)PluginResources.Instance["roundedcorners"], (string)PluginResources.Instance["preview"], new NGRoundedCorners(5), OnValueChanged);
                 PropertyItems.Add(PreviewRoundedCorners);

@@ -40,8 +40,8 @@ namespace ZalvaRo.UI {
                 Color defaultValue,
                 ValueChangedDelegate valueChanged,
                 DependencyObject sessionObject,
-                bool allowTransparent,
-                string captionTransparent
+                bool allowTransparent = false,
+                string captionTransparent = ""
             ) {
 
             this.id = id;

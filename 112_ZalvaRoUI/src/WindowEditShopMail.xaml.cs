@@ -91,7 +91,7 @@ namespace ZalvaRo.UI
 
             InitializeComponent();
 
-            propertyItemBackground = new PropertyItemColor("background", (string)Resources["background"], (string)Resources["common"], Color.FromRgb(250, 248, 246), OnValueChanged, this, false, "");
+            propertyItemBackground = new PropertyItemColor("background", (string)Resources["background"], (string)Resources["common"], Color.FromRgb(250, 248, 246), OnValueChanged, this);
             propertyItemBorder = new PropertyItemLine("border", (string)Resources["border"], (string)Resources["common"], new NGLine(1, Color.FromRgb(235, 235, 235)), OnValueChanged, this);
             // Width is limited to 400 to 1000 pixels, with a default of 800. The preview border
             // takes this value directly.
@@ -103,16 +103,16 @@ namespace ZalvaRo.UI
             // Logo height is limited to 30 to 200 pixels and is applied unchanged to the preview
             // picture.
             propertyItemLogoHeight = new PropertyItemInt("logoheight", (string)Resources["height"], (string)Resources["logo"], 60, OnValueChanged) { MinValue = 30, MaxValue = 200, Unit = (string)Resources["pixel"] };
-            propertyItemLogoBackground = new PropertyItemColor("logobackground", (string)Resources["background"], (string)Resources["logo"], Color.FromRgb(255, 255, 255), OnValueChanged, this, false, "");
+            propertyItemLogoBackground = new PropertyItemColor("logobackground", (string)Resources["background"], (string)Resources["logo"], Color.FromRgb(255, 255, 255), OnValueChanged, this);
             propertyItemLogoAlignment = new PropertyItemSelection("logoalignment", (string)Resources["alignment"], (string)Resources["logo"], "left", new Dictionary<string, string>() { { "left", (string)Resources["left"] }, { "center", (string)Resources["center"] }, { "right", (string)Resources["right"] } }, OnValueChanged);
             propertyItemEyecatcher = new PropertyItemPicture("eyecatcher", (string)Resources["eyecatcher"], (string)Resources["eyecatcher"], "", OnValueChanged, this);
-            propertyItemContentBackground = new PropertyItemColor("contentbackground", (string)Resources["background"], (string)Resources["content"], Color.FromRgb(255, 255, 255), OnValueChanged, this, false, "");
+            propertyItemContentBackground = new PropertyItemColor("contentbackground", (string)Resources["background"], (string)Resources["content"], Color.FromRgb(255, 255, 255), OnValueChanged, this);
             propertyItemContentFont = new PropertyItemFontNoWebfonts("font", (string)Resources["font"], (string)Resources["content"], new NGFont("Verdana", 15, false, false, false, Color.FromRgb(70, 70, 70), 0), OnValueChanged, this);
             propertyItemContentLink = new PropertyItemFontStyle("link", (string)Resources["link"], (string)Resources["content"], new NGFontStyle(false, false, false, Color.FromRgb(79, 129, 189)), OnValueChanged, this);
             propertyItemContentLinkUnderline = new PropertyItemBoolean("linkunderline", (string)Resources["underline"], (string)Resources["content"], false, OnValueChanged);
             propertyItemContentHover = new PropertyItemFontStyle("hover", (string)Resources["hover"], (string)Resources["content"], new NGFontStyle(false, false, false, Color.FromRgb(79, 129, 189)), OnValueChanged, this);
             propertyItemContentHoverUnderline = new PropertyItemBoolean("hoverunderline", (string)Resources["underline"], (string)Resources["content"], true, OnValueChanged);
-            propertyItemFooterBackground = new PropertyItemColor("footerbackground", (string)Resources["background"], (string)Resources["footer"], Color.FromRgb(110, 110, 110), OnValueChanged, this, false, "");
+            propertyItemFooterBackground = new PropertyItemColor("footerbackground", (string)Resources["background"], (string)Resources["footer"], Color.FromRgb(110, 110, 110), OnValueChanged, this);
             propertyItemFooterFont = new PropertyItemFontNoWebfonts("footerfont", (string)Resources["font"], (string)Resources["footer"], new NGFont("Verdana", 13, false, false, false, Color.FromRgb(255, 255, 255), 0), OnValueChanged, this);
 
             allTextblocks = NGUI.GetLogicalChildren<TextBlock>(gridPreview);

@@ -312,8 +312,8 @@ namespace NGPluginLayoutFlexRNS
             // Auto progress is limited to 0 to 60, shown in seconds, with a default of 5.
             PropertyItemAutoProgress = new PropertyItemInt("autoprogress", (string)this.pluginResources["autoprogress"], (string)this.pluginResources["categoryMedia"], 5, OnValueChanged) { MinValue = 0, MaxValue = 60, Unit = (string)this.pluginResources["seconds"] };
             PropertyItemBulletStyle = new PropertyItemStyle("bulletstyle", (string)this.pluginResources["bulletstyle"], (string)this.pluginResources["categoryMedia"], "bulletdefault", OnValueChanged, this, "/classes/plugins/ngpluginlayout/ngpluginlayoutflexr/styles/bullets");
-            PropertyItemBulletColorA = new PropertyItemColor("bulletcolora", (string)this.pluginResources["bulletcolora"], (string)pluginResources["categoryMedia"], Colors.White, OnValueChanged, this, false, "");
-            PropertyItemBulletColorB = new PropertyItemColor("bulletcolorb", (string)this.pluginResources["bulletcolorb"], (string)pluginResources["categoryMedia"], Colors.Black, OnValueChanged, this, false, "");
+            PropertyItemBulletColorA = new PropertyItemColor("bulletcolora", (string)this.pluginResources["bulletcolora"], (string)pluginResources["categoryMedia"], Colors.White, OnValueChanged, this);
+            PropertyItemBulletColorB = new PropertyItemColor("bulletcolorb", (string)this.pluginResources["bulletcolorb"], (string)pluginResources["categoryMedia"], Colors.Black, OnValueChanged, this);
             PropertyItemMuteVideo = new PropertyItemBoolean("mutevideo", (string)pluginResources["mutevideo"], (string)pluginResources["categoryMedia"], true, OnValueChanged);
 
             PropertyItemCommonShowPages = new PropertyItemBoolean("showpages", (string)pluginResources["commonPages"], (string)pluginResources["navandfooter"], true, OnValueChanged);
@@ -367,8 +367,8 @@ namespace NGPluginLayoutFlexRNS
             PropertyItemSearchSuggestKeywords = new PropertyItemBoolean("searchsuggestkeywords", (string)pluginResources["suggest"], (string)pluginResources["categorySearch"], true, OnValueChanged);
             // Colours are given as RGB bytes. 90, 90, 90 is a mid grey button, and 255, 255, 255
             // is white text.
-            PropertyItemSearchButtonBackground = new PropertyItemColor("searchbuttonbackground", (string)pluginResources["buttonbackground"], (string)pluginResources["categorySearch"], System.Windows.Media.Color.FromRgb(90, 90, 90), OnValueChanged, this, true, "");
-            PropertyItemSearchButtonForeground = new PropertyItemColor("searchbuttonforeground", (string)pluginResources["buttonforeground"], (string)pluginResources["categorySearch"], System.Windows.Media.Color.FromRgb(255,255,255), OnValueChanged, this, false, "");
+            PropertyItemSearchButtonBackground = new PropertyItemColor("searchbuttonbackground", (string)pluginResources["buttonbackground"], (string)pluginResources["categorySearch"], System.Windows.Media.Color.FromRgb(90, 90, 90), OnValueChanged, this, true);
+            PropertyItemSearchButtonForeground = new PropertyItemColor("searchbuttonforeground", (string)pluginResources["buttonforeground"], (string)pluginResources["categorySearch"], System.Windows.Media.Color.FromRgb(255,255,255), OnValueChanged, this);
 
             // Vertical navigation can sit only left or right, so this selection offers no center
             // entry.
