@@ -58,10 +58,10 @@ namespace NGServer
 
         /// <summary>
         /// Installs when forced or not yet installed; a forced install empties objects, files and
-        /// meta, a forced shop install empties the shop records and bill files. Returns whether
-        /// anything was (re)installed.
+        /// meta. A forced shop install empties the shop records and bill files and sets up an empty
+        /// shop; only it sets up the shop. Returns whether anything was (re)installed.
         /// </summary>
-        public bool Install(bool shop, bool forceInstall, bool forceShopInstall)
+        public bool Install(bool forceInstall, bool forceShopInstall)
         {
             bool performed = false;
             if (forceInstall || !File.Exists(InstalledFile))
@@ -86,9 +86,6 @@ namespace NGServer
             {
                 DeleteFolder(ShopFolder);
                 DeleteFolder(BillFilesFolder);
-            }
-            if ((shop || forceShopInstall) && !Directory.Exists(ShopFolder))
-            {
                 Directory.CreateDirectory(ShopFolder);
                 performed = true;
             }
@@ -231,10 +228,14 @@ namespace NGServer
 
         #region objects
 
+        private static string ObjectKey(string objectUID, string revisionUID)
+        {
+            return string.IsNullOrEmpty(revisionUID) ? objectUID : objectUID + "-" + revisionUID;
+        }
+
         private string ObjectFile(string objectUID, string revisionUID)
         {
-            string key = string.IsNullOrEmpty(revisionUID) ? objectUID : objectUID + "-" + revisionUID;
-            return Path.Combine(ObjectsFolder, SafeName(key) + ".xml");
+            return RecordFile(ObjectsFolder, ObjectKey(objectUID, revisionUID));
         }
 
         /// <summary>
@@ -251,10 +252,7 @@ namespace NGServer
             else
                 NoteChangeUID(changeUID);
 
-            XmlDocument document = new XmlDocument();
-            document.AppendChild(document.ImportNode(objectElement, true));
-            Directory.CreateDirectory(ObjectsFolder);
-            document.Save(ObjectFile(objectUID, objectElement.GetAttribute("revisionuid")));
+            WriteRecord(ObjectsFolder, ObjectKey(objectUID, objectElement.GetAttribute("revisionuid")), objectElement);
         }
 
         /// <summary>
@@ -298,17 +296,7 @@ namespace NGServer
         /// </summary>
         public List<XmlElement> ListObjects()
         {
-            List<XmlElement> result = new List<XmlElement>();
-            if (!Directory.Exists(ObjectsFolder)) return result;
-            List<string> files = Directory.GetFiles(ObjectsFolder, "*.xml").ToList();
-            files.Sort(string.CompareOrdinal);
-            foreach (string file in files)
-            {
-                XmlDocument document = new XmlDocument();
-                document.Load(file);
-                result.Add(document.DocumentElement);
-            }
-            return result;
+            return ReadRecords(ObjectsFolder);
         }
 
         #endregion
@@ -435,7 +423,7 @@ namespace NGServer
 
         public XmlElement LoadRecord(XmlDocument owner, string kind, string objectUID)
         {
-            string file = Path.Combine(KindFolder(kind), SafeName(objectUID) + ".xml");
+            string file = RecordFile(KindFolder(kind), objectUID);
             if (!File.Exists(file)) throw RestFault.NotFound(objectUID, null);
             XmlDocument document = new XmlDocument();
             document.Load(file);
@@ -475,7 +463,7 @@ namespace NGServer
         /// </summary>
         public void DeleteRecord(string kind, string objectUID, string changeUID)
         {
-            string file = Path.Combine(KindFolder(kind), SafeName(objectUID) + ".xml");
+            string file = RecordFile(KindFolder(kind), objectUID);
             if (File.Exists(file)) File.Delete(file);
             if (changeUID == "")
                 changeUID = NewChangeUID();
@@ -489,19 +477,32 @@ namespace NGServer
             WriteRecord(KindFolder(kind + "deleted"), objectUID, deleted);
         }
 
-        private static void WriteRecord(string folder, string objectUID, XmlElement record)
+        /// <summary>
+        /// Objects, shop records and bills are each kept in one XML file named after their key.
+        /// </summary>
+        private static string RecordFile(string folder, string key)
+        {
+            return Path.Combine(folder, SafeName(key) + ".xml");
+        }
+
+        private static void WriteRecord(string folder, string key, XmlElement record)
         {
             XmlDocument document = new XmlDocument();
             document.AppendChild(document.ImportNode(record, true));
             Directory.CreateDirectory(folder);
-            document.Save(Path.Combine(folder, SafeName(objectUID) + ".xml"));
+            document.Save(RecordFile(folder, key));
         }
 
+        /// <summary>
+        /// Root elements of all records in the folder, in ordinal file name order.
+        /// </summary>
         private static List<XmlElement> ReadRecords(string folder)
         {
             List<XmlElement> records = new List<XmlElement>();
             if (!Directory.Exists(folder)) return records;
-            foreach (string file in Directory.GetFiles(folder, "*.xml"))
+            List<string> files = Directory.GetFiles(folder, "*.xml").ToList();
+            files.Sort(string.CompareOrdinal);
+            foreach (string file in files)
             {
                 XmlDocument document = new XmlDocument();
                 document.Load(file);

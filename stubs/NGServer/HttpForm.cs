@@ -15,7 +15,6 @@ namespace NGServer
         private static readonly Regex FileNameRegex = new Regex("\\bfilename=\"([^\"]*)\"");
 
         public Dictionary<string, string> Fields = new Dictionary<string, string>();
-        public string FileFieldName;
         public string FileName;
         public byte[] FileData;
 
@@ -84,7 +83,6 @@ namespace NGServer
                 Match fileName = FileNameRegex.Match(headers);
                 if (fileName.Success)
                 {
-                    FileFieldName = name.Success ? name.Groups[1].Value : "";
                     FileName = fileName.Groups[1].Value;
                     FileData = new byte[dataEnd - dataStart];
                     Array.Copy(body, dataStart, FileData, 0, FileData.Length);
@@ -100,14 +98,8 @@ namespace NGServer
 
         private static int IndexOf(byte[] data, byte[] pattern, int start)
         {
-            for (int i = start; i <= data.Length - pattern.Length; i++)
-            {
-                if (data[i] != pattern[0]) continue;
-                int j = 1;
-                while (j < pattern.Length && data[i + j] == pattern[j]) j++;
-                if (j == pattern.Length) return i;
-            }
-            return -1;
+            int found = data.AsSpan(start).IndexOf(pattern);
+            return found < 0 ? -1 : start + found;
         }
     }
 }

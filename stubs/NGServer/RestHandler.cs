@@ -70,7 +70,7 @@ namespace NGServer
                 AddShopAction("shop.get" + k + "countdeleted", (request, response) =>
                     Add(response, k + "countdeleted", store.RecordsAfter(k + "deleted", Text(request, "previouschangeuid")).Count));
                 AddShopAction("shop.getnext" + k + "deleted", (request, response) =>
-                    response.AppendChild(response.OwnerDocument.ImportNode(First(store.RecordsAfter(k + "deleted", Text(request, "previouschangeuid"))), true)));
+                    response.AppendChild(NextRecord(k + "deleted", request, response)));
                 AddShopAction("shop.getlastchangeuid" + k + "deleted", (request, response) =>
                     Add(response, "changeuid", store.LastChangeUID(k + "deleted")));
             }
@@ -205,15 +205,15 @@ namespace NGServer
         }
 
         /// <summary>
-        /// Install needs no session, only the hashed system password. A level naming the shop, or a
-        /// forced shop install, sets up the shop.
+        /// Install needs no session, only the hashed system password. Only a forced shop install
+        /// sets up the shop; the level is not read, as the client sends only none, rootonly or
+        /// basicpages.
         /// </summary>
         private void Install(XmlElement request, XmlElement response)
         {
             if (Text(request, "systempassword") != "sha2:" + Sha256(systemPassword + Salt))
                 throw new RestFault("NGIllegalCredentialsException", RestFault.CodeIllegalCredentials, "Illegal system password.");
-            bool shop = Text(request, "level").IndexOf("shop", StringComparison.OrdinalIgnoreCase) >= 0;
-            bool performed = store.Install(shop, Text(request, "forceinstall") == "true", Text(request, "forceshopinstall") == "true");
+            bool performed = store.Install(Text(request, "forceinstall") == "true", Text(request, "forceshopinstall") == "true");
             Add(response, "installperformed", performed ? "true" : "false");
         }
 
@@ -265,10 +265,7 @@ namespace NGServer
 
         private void BackupStoreObject(XmlElement request, XmlElement response)
         {
-            XmlElement storedObject = Children(request, "object").FirstOrDefault();
-            if (storedObject == null)
-                throw new RestFault("NGMissingPostException", RestFault.CodeMissingPost, "No object sent.");
-            store.StoreObject(storedObject);
+            store.StoreObject(RequiredChild(request, "object"));
         }
 
         private void BackupGetObject(XmlElement request, XmlElement response)
@@ -303,9 +300,7 @@ namespace NGServer
 
         private void SaveRecord(string kind, XmlElement request, XmlElement response)
         {
-            XmlElement record = Children(request, kind).FirstOrDefault();
-            if (record == null)
-                throw new RestFault("NGMissingPostException", RestFault.CodeMissingPost, "No " + kind + " sent.");
+            XmlElement record = RequiredChild(request, kind);
             string objectUID;
             string changeUID;
             store.SaveRecord(kind, record, record.GetAttribute("keepchangeuid") == "true", out objectUID, out changeUID);
@@ -322,16 +317,13 @@ namespace NGServer
             string objectUID = Text(request, "objectuid");
             XmlElement record = objectUID != ""
                 ? store.LoadRecord(response.OwnerDocument, kind, objectUID)
-                : (XmlElement)response.OwnerDocument.ImportNode(First(store.RecordsAfter(kind, Text(request, "previouschangeuid"))), true);
+                : NextRecord(kind, request, response);
             response.AppendChild(record);
         }
 
         private void SaveBill(XmlElement request, XmlElement response)
         {
-            XmlElement bill = Children(request, "bill").FirstOrDefault();
-            if (bill == null)
-                throw new RestFault("NGMissingPostException", RestFault.CodeMissingPost, "No bill sent.");
-            store.SaveBill(bill);
+            store.SaveBill(RequiredChild(request, "bill"));
         }
 
         private void PutBillFile(XmlElement request, XmlElement response)
@@ -365,6 +357,15 @@ namespace NGServer
             return records[0];
         }
 
+        /// <summary>
+        /// The record of the folder kind next after the request's previouschangeuid, imported into
+        /// the response's document; none left answers NGNotFoundException.
+        /// </summary>
+        private XmlElement NextRecord(string folderKind, XmlElement request, XmlElement response)
+        {
+            return (XmlElement)response.OwnerDocument.ImportNode(First(store.RecordsAfter(folderKind, Text(request, "previouschangeuid"))), true);
+        }
+
         private void RequireFile()
         {
             if (form.FileData == null)
@@ -388,6 +389,14 @@ namespace NGServer
             if (value == "")
                 throw new RestFault("NGMissingPostException", RestFault.CodeMissingPost, "Missing " + name + ".");
             return value;
+        }
+
+        private static XmlElement RequiredChild(XmlElement parent, string name)
+        {
+            XmlElement child = Children(parent, name).FirstOrDefault();
+            if (child == null)
+                throw new RestFault("NGMissingPostException", RestFault.CodeMissingPost, "No " + name + " sent.");
+            return child;
         }
 
         private static int Number(XmlElement parent, string name)
@@ -419,25 +428,12 @@ namespace NGServer
 
         private static string Sha256(string input)
         {
-            using (SHA256 sha256 = SHA256.Create())
-            {
-                byte[] hash = sha256.ComputeHash(Encoding.UTF8.GetBytes(input));
-                StringBuilder hex = new StringBuilder();
-                foreach (byte b in hash) hex.Append(b.ToString("x2"));
-                return hex.ToString();
-            }
+            return Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(input)));
         }
 
         private static string RandomHex(int length)
         {
-            byte[] bytes = new byte[length / 2];
-            using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
-            {
-                generator.GetBytes(bytes);
-            }
-            StringBuilder hex = new StringBuilder();
-            foreach (byte b in bytes) hex.Append(b.ToString("x2"));
-            return hex.ToString();
+            return Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(length / 2));
         }
 
         #endregion

@@ -18,6 +18,27 @@ namespace System.Data.SqlServerCe
         }
     }
 
+    internal static class SqliteCalls
+    {
+        public static void Run(Action action)
+        {
+            Run(() => { action(); return 0; });
+        }
+
+        // Failures of SQLite reach the callers as SqlCeException.
+        public static T Run<T>(Func<T> action)
+        {
+            try
+            {
+                return action();
+            }
+            catch (SqliteException x)
+            {
+                throw new SqlCeException(x.Message, x);
+            }
+        }
+    }
+
     /// <summary>
     /// Reads the SQL Server Compact connection string: Data Source, Mode and Max Database Size
     /// (in megabytes) are honoured; other keys (LCID) have no SQLite counterpart and are ignored.
@@ -60,7 +81,7 @@ namespace System.Data.SqlServerCe
         {
             if (File.Exists(connectionString.DataSource))
                 throw new SqlCeException("The database file already exists: " + connectionString.DataSource, null);
-            try
+            SqliteCalls.Run(() =>
             {
                 using (var connection = new SqliteConnection(connectionString.ToSqlite(SqliteOpenMode.ReadWriteCreate)))
                 {
@@ -69,11 +90,7 @@ namespace System.Data.SqlServerCe
                     using (var command = new SqliteCommand("PRAGMA user_version = 1", connection))
                         command.ExecuteNonQuery();
                 }
-            }
-            catch (SqliteException x)
-            {
-                throw new SqlCeException(x.Message, x);
-            }
+            });
         }
 
         public void Dispose()
@@ -100,7 +117,7 @@ namespace System.Data.SqlServerCe
             if (!File.Exists(connectionString.DataSource))
                 throw new SqlCeException("The database file cannot be found: " + connectionString.DataSource, null);
             bool readOnly = string.Equals(connectionString.Mode, "Read Only", StringComparison.OrdinalIgnoreCase);
-            try
+            SqliteCalls.Run(() =>
             {
                 Connection = new SqliteConnection(connectionString.ToSqlite(readOnly ? SqliteOpenMode.ReadOnly : SqliteOpenMode.ReadWrite));
                 Connection.Open();
@@ -111,11 +128,7 @@ namespace System.Data.SqlServerCe
                     long pageSize = (long)Pragma("PRAGMA page_size");
                     Pragma("PRAGMA max_page_count = " + (connectionString.MaxDatabaseSize * 1048576L / pageSize));
                 }
-            }
-            catch (SqliteException x)
-            {
-                throw new SqlCeException(x.Message, x);
-            }
+            });
         }
 
         private object Pragma(string text)
@@ -213,15 +226,11 @@ namespace System.Data.SqlServerCe
 
         public int ExecuteNonQuery()
         {
-            try
+            return SqliteCalls.Run(() =>
             {
                 using (var command = Build())
                     return command.ExecuteNonQuery();
-            }
-            catch (SqliteException x)
-            {
-                throw new SqlCeException(x.Message, x);
-            }
+            });
         }
 
         /// <summary>
@@ -229,30 +238,19 @@ namespace System.Data.SqlServerCe
         /// </summary>
         public object ExecuteScalar()
         {
-            try
+            return SqliteCalls.Run(() =>
             {
                 using (var command = Build())
                 using (var reader = command.ExecuteReader())
                 {
                     return reader.Read() ? SqlCeDataReader.ValueOf(reader, 0) : null;
                 }
-            }
-            catch (SqliteException x)
-            {
-                throw new SqlCeException(x.Message, x);
-            }
+            });
         }
 
         public SqlCeDataReader ExecuteReader()
         {
-            try
-            {
-                return new SqlCeDataReader(Build().ExecuteReader());
-            }
-            catch (SqliteException x)
-            {
-                throw new SqlCeException(x.Message, x);
-            }
+            return SqliteCalls.Run(() => new SqlCeDataReader(Build().ExecuteReader()));
         }
 
         public void Dispose()
@@ -271,14 +269,7 @@ namespace System.Data.SqlServerCe
 
         public bool Read()
         {
-            try
-            {
-                return reader.Read();
-            }
-            catch (SqliteException x)
-            {
-                throw new SqlCeException(x.Message, x);
-            }
+            return SqliteCalls.Run(() => reader.Read());
         }
 
         public object this[string name]
