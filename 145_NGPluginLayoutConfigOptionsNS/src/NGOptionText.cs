@@ -1,44 +1,13 @@
-using System.ComponentModel;
-
 namespace NGPluginLayoutConfigOptionsNS
 {
     /// <summary>
-    /// A multi-line text option (layout XML element "text").
+    /// A multi-line text option (layout XML element "text"); it holds its text like NGOptionString
+    /// and gets its own multi-line DataTemplate by its type.
     /// </summary>
-    public class NGOptionText : NGOption, INotifyPropertyChanged
+    public class NGOptionText : NGOptionString
     {
-        private string text;
-        public string Text
+        public NGOptionText(string id, string caption, string info) : base(id, caption, info)
         {
-            get { return text; }
-            set
-            {
-                if (text != value)
-                {
-                    text = value;
-                    OnPropertyChanged("Text");
-                }
-            }
-        }
-
-        public NGOptionText(string id, string caption, string info)
-        {
-            Id = id;
-            Caption = caption;
-            Info = info;
-            Text = "";
-        }
-
-        public override string Value
-        {
-            get
-            {
-                return Text;
-            }
-            set
-            {
-                Text = value;
-            }
         }
     }
 }
