@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using System.Windows.Media;
+using ZalvaRo.UI;
 
 namespace NGPluginEyecatcherPictureTextNS
 {
@@ -30,16 +30,8 @@ namespace NGPluginEyecatcherPictureTextNS
         /// </summary>
         internal static StageItemContainer FindContainer(DependencyObject element)
         {
-            while (element != null)
-            {
-                Adorner adorner = element as Adorner;
-                if (adorner != null)
-                {
-                    return adorner.AdornedElement as StageItemContainer;
-                }
-                element = VisualTreeHelper.GetParent(element);
-            }
-            return null;
+            Adorner adorner = NGUI.GetParent<Adorner>(element);
+            return adorner == null ? null : adorner.AdornedElement as StageItemContainer;
         }
 
         private void HandleDragStarted(object sender, DragStartedEventArgs e)
