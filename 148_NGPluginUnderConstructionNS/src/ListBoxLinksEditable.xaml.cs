@@ -322,25 +322,6 @@ namespace NGPluginUnderConstructionNS
             }
         }
         
-        private void InsertItem(ListItemLink item)
-        {
-            // With no selection the item is appended; otherwise it goes directly after the
-            // selected item.
-            if (listBoxLinks.SelectedIndex == -1)
-            {
-                ListItems.Add(item);
-            }
-            else
-            {
-                ListItems.Insert(listBoxLinks.SelectedIndex + 1, item);
-            }
-
-            listBoxLinks.SelectedItem = item;
-            listBoxLinks.ScrollIntoView(listBoxLinks.SelectedItem);
-
-            RaiseEvent(new RoutedEventArgs(ListChangedEvent, this));
-        }
-        
         private void InsertItems(IEnumerable<ListItemLink> Links)
         {
             // Pasted items go after the selected item, or at the end when nothing is selected;
