@@ -24,6 +24,7 @@ namespace ZalvaRo.UI
         {
             this.PropertyItem = propertyItem;
             this.comboBoxStyleSelector.SetBinding(ComboBoxStyleWithPreview.SessionProperty, new System.Windows.Data.Binding("Session") { Source = propertyItem });
+            this.comboBoxStyleSelector.URLStyles = propertyItem.Url;
 
             textBlockCaption.Text        = propertyItem.Caption;
             // Sets the selection before Loaded, so the combo box shows the value even before the
