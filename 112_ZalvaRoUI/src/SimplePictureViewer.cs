@@ -1,17 +1,14 @@
-using ZalvaRo;
-using ZalvaRo.UI;
-
-namespace NGPluginEyecatcherCaptionNS
+namespace ZalvaRo.UI
 {
-  /// <summary>
-  /// Shows a picture by its UID as it is, without cropping (the logo of the caption preview).
-  /// </summary>
-  public class SimplePictureViewer : CroppedPictureViewer
-  {
-    public SimplePictureViewer()
+    /// <summary>
+    /// Shows a picture by its UID as it is, without cropping (the logo of the caption preview).
+    /// </summary>
+    public class SimplePictureViewer : CroppedPictureViewer
     {
-      // RatioUnknown makes the viewer show the whole bitmap.
-      CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
+        public SimplePictureViewer()
+        {
+            // RatioUnknown makes the viewer show the whole bitmap.
+            CropRatio = NGPicture.CropSetting.CropRatios.RatioUnknown;
+        }
     }
-  }
 }

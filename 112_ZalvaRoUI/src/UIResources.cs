@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace NGPluginTeaserInfoBoxNS
+namespace ZalvaRo.UI
 {
     /// <summary>
     /// Shared styles the settings window binds to (Source={x:Static UIResources.Instance}): the
