@@ -75,7 +75,7 @@ namespace NGPluginParagraphGuestbookNS
 
 		public static bool Show(NGSession session, NGGuestbookPost post, System.Windows.Controls.Control owner)
 		{
-			return WindowEditPost.Show(session, post, NGUI.GetParentWindow(owner));
+			return WindowEditPost.Show(session, post, owner.GetParentWindow());
 		}
 		#endregion
 		#region Methods
@@ -139,7 +139,7 @@ namespace NGPluginParagraphGuestbookNS
 			Busy = false;
 			// Clearing Busy first re-enables the buttons so the user can retry or cancel after the
 			// error is shown.
-			NGUI.HandleException(ex);
+			ex.HandleException();
 		}
 
 		private void ReadFromControls()

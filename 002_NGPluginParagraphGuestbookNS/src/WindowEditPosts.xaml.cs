@@ -61,7 +61,7 @@ namespace NGPluginParagraphGuestbookNS
 
 		public static bool Show(NGSession session, string paragraphUid, System.Windows.Controls.Control owner)
 		{
-			return WindowEditPosts.Show(session, paragraphUid, NGUI.GetParentWindow(owner));
+			return WindowEditPosts.Show(session, paragraphUid, owner.GetParentWindow());
 		}
 		#endregion
 		#region Methods

@@ -53,9 +53,9 @@ namespace NGPluginParagraphGuestbookNS
 			p.Mail = checkBoxMail.IsChecked == true;
 			// An address that fails the e-mail check is stored as an empty string rather than as
 			// typed text.
-			p.From = NGUI.CheckEmailAddress(textBoxFrom.Text) ? textBoxFrom.Text : "";
+			p.From = textBoxFrom.Text.CheckEmailAddress () ? textBoxFrom.Text : "";
 			p.FromName = textBoxFromName.Text;
-			p.SendTo = NGUI.CheckEmailAddress(textBoxSend.Text) ? textBoxSend.Text : "";
+			p.SendTo = textBoxSend.Text.CheckEmailAddress () ? textBoxSend.Text : "";
 			p.Subject = textBoxSubject.Text;
 			p.PrivacyConsent = checkBoxPrivacy.IsChecked == true;
 			p.PrivacyText = textBoxPrivacy.Html;

@@ -237,7 +237,7 @@ namespace NGPluginParagraphGuestbookNS
 				if (m != null)
 				{
 					if (m.Command == ListBoxPostsCommands.Filter)
-						m.IsChecked = (string) m.CommandParameter == NG.EnumToString(FilterMode);
+						m.IsChecked = (string) m.CommandParameter == FilterMode.EnumToString ();
 				}
 			}
 		}
@@ -345,7 +345,7 @@ namespace NGPluginParagraphGuestbookNS
 		private void HandleError (Exception ex)
 		{
 			Busy = false;
-			NGUI.HandleException(ex);
+			ex.HandleException ();
 		}
 		
 		

@@ -78,7 +78,7 @@ namespace NGPluginParagraphCalendarNS
         /// </summary>
         public static bool Show(NGSession session, CalendarSettingsLocal settings, Control owner)
         {
-            return Show(session, settings, NGUI.GetParentWindow(owner));
+            return Show(session, settings, owner.GetParentWindow());
         }
 
         public WindowSettings(NGSession session, CalendarSettingsLocal settings)
@@ -107,7 +107,7 @@ namespace NGPluginParagraphCalendarNS
             saveFileDialog.ValidateNames = true;
 
             // show dialog, re-read settings from controls and save to file
-            if (saveFileDialog.ShowDialog(NGUI.GetParentWindow(this)) == true)
+            if (saveFileDialog.ShowDialog(this.GetParentWindow()) == true)
             {
                 // The chosen folder is remembered as the next starting directory even if writing
                 // the file then fails.
@@ -145,7 +145,7 @@ namespace NGPluginParagraphCalendarNS
             openFileDialog.CheckFileExists = true;
 
             // show dialog and load settings from the selected file
-            if (openFileDialog.ShowDialog(NGUI.GetParentWindow(this)) == true)
+            if (openFileDialog.ShowDialog(this.GetParentWindow()) == true)
             {
                 // The folder is remembered even when loading then fails.
                 NGUserPaths.Instance["ngcalendar"] = System.IO.Path.GetDirectoryName(openFileDialog.FileName);

@@ -234,34 +234,34 @@ namespace NGPluginParagraphConsentNS
             // Marked handled so the container's own move handling does not override this state;
             // MoveToBottom shares this check.
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveDown(innerListBox);
+            e.CanExecute = innerListBox.CanMoveDown();
         }
 
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToBottom<Item>(innerListBox);
+            innerListBox.MoveToBottom<Item>();
         }
 
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             // Also serves MoveToTop, so both buttons enable together.
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveUp(innerListBox);
+            e.CanExecute = innerListBox.CanMoveUp();
         }
 
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToTop<Item>(innerListBox);
+            innerListBox.MoveToTop<Item>();
         }
 
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveDown<Item>(innerListBox);
+            innerListBox.MoveDown<Item>();
         }
 
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveUp<Item>(innerListBox);
+            innerListBox.MoveUp<Item>();
         }
 
         private void AddItem(Item cookieItem)
@@ -315,7 +315,7 @@ namespace NGPluginParagraphConsentNS
         private void innerListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
            // item container?
-           ListBoxItem container = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+           ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
            if (container != null)
            {
                EditItem();
@@ -337,7 +337,7 @@ namespace NGPluginParagraphConsentNS
             if ((data != null) && (data.InvokingControl == (sender as ListBox)))
             {
                 // item container?
-                ListBoxItem container = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+                ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 if (container != null)
                 {
                     // don't display unless selected
@@ -347,12 +347,12 @@ namespace NGPluginParagraphConsentNS
                         // The marker goes below the target when dragging downward and above it
                         // when dragging upward, e.g. dragging index 1 onto index 3 marks below row
                         // 3.
-                        NGUI.DrawDropMarker(innerListBox, container, (index > data.DragIndex));
+                        innerListBox.DrawDropMarker(container, (index > data.DragIndex));
                         e.Effects = DragDropEffects.Move;
                     }
                     else
                     {
-                        NGUI.DrawDropMarker(innerListBox, null, false);
+                        innerListBox.DrawDropMarker(null, false);
                     }
                 }
             }                        
@@ -366,7 +366,7 @@ namespace NGPluginParagraphConsentNS
             if (data != null)
             {
                 // item container?
-                ListBoxItem container = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+                ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 int index = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(container);
                 if (container != null)
                 {
@@ -381,7 +381,7 @@ namespace NGPluginParagraphConsentNS
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
             // nothing selected?        
-            List<Item> itemsSelected = NGUI.GetSelectedItems<Item>(innerListBox);
+            List<Item> itemsSelected = innerListBox.GetSelectedItems<Item>();
 
             if (itemsSelected.Count > 0)
             {
@@ -391,7 +391,7 @@ namespace NGPluginParagraphConsentNS
                 // below run after the drop or cancel.
                 DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
 
-                NGUI.DrawDropMarker(innerListBox, null, false);
+                innerListBox.DrawDropMarker(null, false);
                 innerListBox.Dragging = false;
             }
         }

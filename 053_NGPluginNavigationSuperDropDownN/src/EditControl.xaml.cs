@@ -118,7 +118,7 @@ namespace NGPluginNavigationSuperDropDownNS
                 // Visibility is set only here. After the "Show search" box is clicked, the rows
                 // follow only once the write to PropertyItem.Value raises ValueChanged and Update
                 // runs again. gridMargin holds both the top and the right boxes.
-                Visibility visibility = NGUI.BoolToVisibilty(currentValue.ShowSearch);
+                Visibility visibility = currentValue.ShowSearch.BoolToVisibilty();
                 labelSearchColor.Visibility = visibility;
                 colorSelectorSearch.Visibility = visibility;
                 labelSearchBackground.Visibility = visibility;

@@ -67,7 +67,7 @@ namespace NGUpload
 		/// </summary>
 		static public string Show(IUploadDestination uploadController, ObservableCollection<string> folders, Control owner)
 		{
-			return Show(uploadController, folders, NGUI.GetParentWindow(owner));
+			return Show(uploadController, folders, owner.GetParentWindow());
 		}
 
 		private void Accept()

@@ -31,13 +31,13 @@ namespace NGPluginParagraphTwinsNS
         {
             get
             {
-                return NG.EnumToString(TileLayout);
+                return TileLayout.EnumToString();
             }
             set
             {
                 // A missing or unknown stored name falls back to 4by4, the same as the constructor
                 // default.
-                TileLayout = NG.StringToEnum(value, TileLayouts.TileLayout4by4);
+                TileLayout = value.StringToEnum(TileLayouts.TileLayout4by4);
             }
         }
 
@@ -48,11 +48,11 @@ namespace NGPluginParagraphTwinsNS
         {
             get
             {
-                return NG.EnumToString(ItemsSource);
+                return ItemsSource.EnumToString();
             }
             set
             {
-                ItemsSource = NG.StringToEnum(value, default(NGBouquet.ItemSources));
+                ItemsSource = value.StringToEnum(default(NGBouquet.ItemSources));
             }
         }
 
@@ -63,11 +63,11 @@ namespace NGPluginParagraphTwinsNS
         {
             get
             {
-                return NG.EnumToString(SortMode);
+                return SortMode.EnumToString();
             }
             set
             {
-                SortMode = NG.StringToEnum(value, default(NGBouquet.SortModes));
+                SortMode = value.StringToEnum(default(NGBouquet.SortModes));
             }
         }
 

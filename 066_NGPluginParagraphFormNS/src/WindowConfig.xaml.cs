@@ -60,7 +60,7 @@ namespace NGPluginParagraphFormNS
 	public static bool	Show	(NGPluginParagraphForm paragraph , NGSession	session , Control owner )
 	{
 	// This resolves the control's parent window and then centers the dialog on it.
-	return	WindowConfig.	Show	(paragraph ,session ,  NGUI.GetParentWindow(owner) );
+	return	WindowConfig.	Show	(paragraph ,session ,  owner.GetParentWindow() );
 	}
 
 
@@ -225,7 +225,7 @@ namespace NGPluginParagraphFormNS
 		dialog.Title=((string)FindResource("saveCSV"));
 		dialog.FileName=((string)FindResource("filenameCSV"));
 		dialog.ValidateNames=true;
-		if (dialog.ShowDialog(NGUI.GetParentWindow(this))==true) 
+		if (dialog.ShowDialog(this.GetParentWindow())==true) 
 		{
 			try 
 				{

@@ -49,7 +49,7 @@ namespace NGPluginParagraphFormNS
         /// </summary>
         public static NGFormItemInfo Show(NGSession sessionControl, NGFormItemInfo formItem, System.Windows.Controls.Control owner)
         {
-            return Show(sessionControl, formItem, NGUI.GetParentWindow(owner));
+            return Show(sessionControl, formItem, owner.GetParentWindow());
         }
 
 

@@ -42,7 +42,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormItemNumber Show(NGFormItemNumber formItem, Control owner)
         {
-            return Show(formItem, NGUI.GetParentWindow(owner));
+            return Show(formItem, owner.GetParentWindow());
         }
 
 

@@ -43,7 +43,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormOption Show(NGFormOption formOption, NGSession session, Control owner)
         {
-            return Show(formOption, session, NGUI.GetParentWindow(owner));
+            return Show(formOption, session, owner.GetParentWindow());
         }
 
 

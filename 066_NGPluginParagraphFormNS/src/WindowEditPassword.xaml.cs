@@ -42,7 +42,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormItemPassword Show(NGFormItemPassword formItem, System.Windows.Controls.Control owner)
         {
-            return Show(formItem, NGUI.GetParentWindow(owner));
+            return Show(formItem, owner.GetParentWindow());
         }
 
 

@@ -41,7 +41,7 @@ namespace NGPluginParagraphFormNS
 
         public static NGFormItemRadio Show(NGFormItemRadio formItem, NGSession session, System.Windows.Controls.Control owner)
         {
-            return Show(formItem, session, NGUI.GetParentWindow(owner));
+            return Show(formItem, session, owner.GetParentWindow());
         }
 
 

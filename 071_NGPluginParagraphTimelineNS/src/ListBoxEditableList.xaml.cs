@@ -96,28 +96,28 @@ namespace NGPluginParagraphTimelineNS
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveUp(innerListBox);
+            e.CanExecute = innerListBox.CanMoveUp();
         }
         private void CommandBindingMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveDown(innerListBox);
+            e.CanExecute = innerListBox.CanMoveDown();
         }
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveUp<ListItemTimeline>(innerListBox);
+            innerListBox.MoveUp<ListItemTimeline>();
         }
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveDown<ListItemTimeline>(innerListBox);
+            innerListBox.MoveDown<ListItemTimeline>();
         }
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToTop<ListItemTimeline>(innerListBox);
+            innerListBox.MoveToTop<ListItemTimeline>();
         }
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToBottom<ListItemTimeline>(innerListBox);
+            innerListBox.MoveToBottom<ListItemTimeline>();
         }
 
         private void CommandBindingCopy_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -190,7 +190,7 @@ namespace NGPluginParagraphTimelineNS
 
         private void InnerListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+            var item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
             if (item != null)
                 EditItem();
         }
@@ -205,7 +205,7 @@ namespace NGPluginParagraphTimelineNS
             // application leave Effects at None.
             if (control != null && control.InvokingControl == (ListBox)sender)
             {
-                ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+                ListBoxItem item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 if (item != null)
                 {
                     // Hovering over one of the dragged (selected) items clears the marker, because
@@ -216,11 +216,11 @@ namespace NGPluginParagraphTimelineNS
                         // The marker goes below the target when it lies after the drag start and
                         // above it otherwise, for example start 2 and target 5 puts it below item
                         // 5.
-                        NGUI.DrawDropMarker(innerListBox, item, index > control.DragIndex);
+                        innerListBox.DrawDropMarker(item, index > control.DragIndex);
                         e.Effects = DragDropEffects.Move;
                     }
                     else
-                        NGUI.DrawDropMarker(innerListBox, null);
+                        innerListBox.DrawDropMarker(null);
                 }
             }
 
@@ -231,7 +231,7 @@ namespace NGPluginParagraphTimelineNS
             DragDataListItemHTML control = (e.Data.GetData(typeof(DragDataListItemHTML))) as DragDataListItemHTML;
             if (control != null)
             {
-                ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+                ListBoxItem item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 if (item != null)
                 {
                     var visualParent = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(item);
@@ -239,7 +239,7 @@ namespace NGPluginParagraphTimelineNS
                     // Items dropped below their start index are placed after the target, items
                     // dropped above it go before, so the marker drawn in DragOver matches the
                     // result.
-                    NGUI.ApplyManualSort(ListItems, control.DraggedItems, visualParent, visualParent >= control.DragIndex);
+                    ListItems.ApplyManualSort(control.DraggedItems, visualParent, visualParent >= control.DragIndex);
 
                     // A reorder does not raise the usual requery triggers, so MoveUp/MoveDown
                     // enablement is refreshed by hand.
@@ -257,7 +257,7 @@ namespace NGPluginParagraphTimelineNS
         /// </summary>
         private void CopyToClipboard(bool cut)
         {
-            var items = NGUI.GetSelectedItems<ListItemTimeline>(innerListBox);
+            var items = innerListBox.GetSelectedItems<ListItemTimeline>();
             string[] htmls = new string[items.Count];
             int pos = 0;
             foreach (var item in items)
@@ -367,7 +367,7 @@ namespace NGPluginParagraphTimelineNS
 
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
-            var draggedItems = NGUI.GetSelectedItems<ListItemTimeline>(innerListBox);
+            var draggedItems = innerListBox.GetSelectedItems<ListItemTimeline>();
             if (draggedItems.Count > 0)
             {
                 DataObject data = new DataObject();
@@ -376,7 +376,7 @@ namespace NGPluginParagraphTimelineNS
                 // DoDragDrop blocks until the drop finishes, so the marker and drag flag are reset
                 // only after the move is complete.
                 DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
-                NGUI.DrawDropMarker(innerListBox, null);
+                innerListBox.DrawDropMarker(null);
                 innerListBox.Dragging = false; //failsafe
             }
         }
@@ -401,7 +401,7 @@ namespace NGPluginParagraphTimelineNS
             if (param == "Right" || param == "RightLeft")
                 currentPosition = ListItemTimeline.Positions.Right;
 
-            foreach (ListItemTimeline item in NGUI.GetSelectedItems<ListItemTimeline>(innerListBox))
+            foreach (ListItemTimeline item in innerListBox.GetSelectedItems<ListItemTimeline>())
             {
                 item.Position = currentPosition;
                 // For the alternating modes the side flips after each item, so in selection order

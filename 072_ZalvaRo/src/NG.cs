@@ -182,7 +182,7 @@ namespace ZalvaRo
             return CombinePathsWindows(firstPath, CombinePathsWindows(secondPath, thirdPath, fourthPath));
         }
 
-        public static string CombinePathsUnix(string leftPath, string rightPath)
+        public static string CombinePathsUnix(this string leftPath, string rightPath)
         {
             leftPath = leftPath.TrimEnd('\\', '/');
             rightPath = rightPath.TrimStart('\\', '/');
@@ -328,12 +328,12 @@ namespace ZalvaRo
             return path;
         }
 
-        public static string EnumToString(Enum value)
+        public static string EnumToString(this Enum value)
         {
             return Enum.GetName(value.GetType(), value);
         }
 
-        public static T StringToEnum<T>(string value, T defaultValue) where T : struct
+        public static T StringToEnum<T>(this string value, T defaultValue) where T : struct
         {
             T result;
             if (Enum.TryParse(value, out result))
@@ -442,7 +442,7 @@ namespace ZalvaRo
         {
             return "sha2:" + SHA256(value + SaltPublic);
         }
-        public static string EscapeComma(string value)
+        public static string EscapeComma(this string value)
         {
             return value.Replace(",", "&#44;");
         }

@@ -227,7 +227,7 @@ new UIPropertyMetadata(null));
 		public static bool Show(NGSession session, Settings settings, Control owner)
 		{
 			// Uses the control's parent window as owner so the dialog centres on it.
-			return Show(session, settings, NGUI.GetParentWindow(owner));
+			return Show(session, settings, owner.GetParentWindow());
 		}
 
 		/// <summary>

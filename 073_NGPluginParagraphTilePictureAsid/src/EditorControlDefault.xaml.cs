@@ -91,7 +91,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             p.TileLayout = settings.TileLayout;
 
             // Keeps the preview layout in step with the layout just chosen.
-            p.PreviewData = NG.EnumToString(settings.TileLayout);
+            p.PreviewData = settings.TileLayout.EnumToString();
         }
 
         public override void WriteToControls(NGPluginParagraph paragraph)

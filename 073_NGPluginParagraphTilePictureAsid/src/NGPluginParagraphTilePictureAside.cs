@@ -27,7 +27,7 @@ namespace NGPluginParagraphTilePictureAsideNS
         [NGObjectMappedProperty("click", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside, Localized = false)]
         public string ClickBehaviourVerbose
         {
-            get { return NG.EnumToString(ClickBehaviour); }
+            get { return ClickBehaviour.EnumToString(); }
             // Unreadable stored text falls back to DoNothing. That differs from the Enlarge default set
             // in the constructor, which only applies to new paragraphs.
             set { ClickBehaviour = NG.StringToEnum<NGPicture.PictureClickBehaviours>(value, NGPicture.PictureClickBehaviours.DoNothing); }
@@ -116,8 +116,8 @@ namespace NGPluginParagraphTilePictureAsideNS
         [NGObjectMappedProperty("tilecaptionalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileCaptionAlignmentVerbose
         {
-            get { return NG.EnumToString(TileCaptionAlignment); }
-            set { TileCaptionAlignment = NG.StringToEnum<Alignments>(value, Alignments.Left); }
+            get { return TileCaptionAlignment.EnumToString(); }
+            set { TileCaptionAlignment = value.StringToEnum<Alignments>(Alignments.Left); }
         }
 
         public Color TileSummaryColor { get; set; }
@@ -143,8 +143,8 @@ namespace NGPluginParagraphTilePictureAsideNS
         [NGObjectMappedProperty("tilesummaryalignment", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileSummaryAlignmentVerbose
         {
-            get { return NG.EnumToString(TileSummaryAlignment); }
-            set { TileSummaryAlignment = NG.StringToEnum<Alignments>(value, Alignments.Left); }
+            get { return TileSummaryAlignment.EnumToString(); }
+            set { TileSummaryAlignment = value.StringToEnum<Alignments>(Alignments.Left); }
         }
 
 
@@ -157,7 +157,7 @@ namespace NGPluginParagraphTilePictureAsideNS
         [NGObjectMappedProperty("tileratiodesktop", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileRatioDesktopVerbose
         {
-            get => NG.EnumToString(TileRatioDesktop);
+            get => TileRatioDesktop.EnumToString();
             // Unreadable stored text falls back to R3_2, the same as the constructor default. The
             // mobile ratio falls back to R4_3.
             set => TileRatioDesktop = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio3by2);
@@ -169,7 +169,7 @@ namespace NGPluginParagraphTilePictureAsideNS
         [NGObjectMappedProperty("tileratiomobile", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileRatioMobileVerbose
         {
-            get => NG.EnumToString(TileRatioMobile);
+            get => TileRatioMobile.EnumToString();
             set => TileRatioMobile = NG.StringToEnum<NGPicture.CropSetting.CropRatios>(value, NGPicture.CropSetting.CropRatios.Ratio4by3);
         }
 
@@ -178,8 +178,8 @@ namespace NGPluginParagraphTilePictureAsideNS
         [NGObjectMappedProperty("tilelayout", NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTilePictureAside)]
         public string TileLayoutVerbose
         {
-            get => NG.EnumToString(TileLayout);
-            set { TileLayout = NG.StringToEnum<Layouts>(value, Layouts.PictureLeftTextRightBottom); }
+            get => TileLayout.EnumToString();
+            set { TileLayout = value.StringToEnum<Layouts>(Layouts.PictureLeftTextRightBottom); }
         }
 
 
@@ -222,7 +222,7 @@ namespace NGPluginParagraphTilePictureAsideNS
             TileLayout = Layouts.PictureLeftTextRightBottom;
             // PreviewData carries the layout name so the bound Preview can show the matching
             // layout. The editor keeps it in step with TileLayout.
-            PreviewData = NG.EnumToString(Layouts.PictureLeftTextRightBottom);
+            PreviewData = Layouts.PictureLeftTextRightBottom.EnumToString();
 
         }
 

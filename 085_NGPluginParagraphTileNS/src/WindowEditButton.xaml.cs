@@ -58,7 +58,7 @@ namespace NGPluginParagraphTileNS
         public static bool Show(NGSession session, TileButton Button, Control owner)
         {
             // The owner window is looked up from the control so the dialog centres over it.
-            return Show(session, Button, NGUI.GetParentWindow(owner));
+            return Show(session, Button, owner.GetParentWindow());
         }
 
         // Button click handling methods.

@@ -104,14 +104,14 @@ namespace NGPluginLayoutConfigPictureNS
                 pictureSelector.ShowCrop = true;
             }
 
-            labelLink.Visibility = NGUI.BoolToVisibilty(ShowLink);
-            linkSelector.Visibility = NGUI.BoolToVisibilty(ShowLink);
+            labelLink.Visibility = ShowLink.BoolToVisibilty();
+            linkSelector.Visibility = ShowLink.BoolToVisibilty();
 
-            labelTitle.Visibility = NGUI.BoolToVisibilty(ShowTitle);
-            textBoxTitle.Visibility = NGUI.BoolToVisibilty(ShowTitle);
+            labelTitle.Visibility = ShowTitle.BoolToVisibilty();
+            textBoxTitle.Visibility = ShowTitle.BoolToVisibilty();
 
-            checkBoxOverride.Visibility = NGUI.BoolToVisibilty(ShowOverride);
-            labelOverride.Visibility = NGUI.BoolToVisibilty(ShowOverride);
+            checkBoxOverride.Visibility = ShowOverride.BoolToVisibilty();
+            labelOverride.Visibility = ShowOverride.BoolToVisibilty();
         }
     }
 }

@@ -76,8 +76,8 @@ namespace NGPluginEyecatcherCaptionNS
       return string.Join(",", new string[]
       {
         NGPluginEyecatcherCaption.ID,
-        NG.EscapeComma(Caption),
-        NG.EscapeComma(Font.ToString()),
+        Caption.EscapeComma(),
+        Font.ToString().EscapeComma(),
         CaptionPadding.ToString(),
         Logo,
         LogoPadding.ToString(),

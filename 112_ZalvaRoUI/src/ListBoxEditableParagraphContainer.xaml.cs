@@ -180,39 +180,39 @@ namespace ZalvaRo.UI
         private void CommandBindingMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveDown(innerListBox);
+            e.CanExecute = innerListBox.CanMoveDown();
         }
 
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToBottom<NGPluginParagraph>(innerListBox);
+            innerListBox.MoveToBottom<NGPluginParagraph>();
         }
 
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveUp(innerListBox);
+            e.CanExecute = innerListBox.CanMoveUp();
         }
 
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToTop<NGPluginParagraph>(innerListBox);
+            innerListBox.MoveToTop<NGPluginParagraph>();
         }
 
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveDown<NGPluginParagraph>(innerListBox);
+            innerListBox.MoveDown<NGPluginParagraph>();
         }
 
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveUp<NGPluginParagraph>(innerListBox);
+            innerListBox.MoveUp<NGPluginParagraph>();
         }
 
         private void innerListBox_DragOver(object sender, DragEventArgs e)
         {
             var dragData = e.Data.GetData(typeof(DragDataParagraphFromContainer)) as DragDataParagraphFromContainer;
-            var targetItemContainer = NGUI.FindItemInListBox(innerListBox, e.OriginalSource as DependencyObject);
+            var targetItemContainer = innerListBox.FindItemInListBox(e.OriginalSource as DependencyObject);
             // Reordering is only handled for drags that started in this same container; drags from
             // elsewhere fall through so other handlers can take them.
             if (targetItemContainer != null && dragData != null && dragData.ParagraphContainer == ParagraphContainer)
@@ -226,14 +226,14 @@ namespace ZalvaRo.UI
                     {
                         // The marker is drawn below the target when it lies after the drag origin
                         // and above it otherwise, matching where the drop will place the items.
-                        NGUI.DrawDropMarker(innerListBox, targetItemContainer, targetItemIndex > dragData.DragIndex);
+                        innerListBox.DrawDropMarker(targetItemContainer, targetItemIndex > dragData.DragIndex);
                         e.Handled = true;
                         e.Effects = DragDropEffects.Move;
                     }
                 }
                 else
                 {
-                    NGUI.DrawDropMarker(innerListBox, null, false);
+                    innerListBox.DrawDropMarker(null, false);
                     e.Handled = true;
                     e.Effects = DragDropEffects.None;
                 }
@@ -244,7 +244,7 @@ namespace ZalvaRo.UI
         {
             var dragData = e.Data.GetData(typeof(DragDataParagraphFromContainer)) as DragDataParagraphFromContainer;
             // Unlike DragOver, the drop target is found by walking up to the nearest ListBoxItem.
-            var itemUnderDragCursor = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+            var itemUnderDragCursor = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
             if (dragData != null && itemUnderDragCursor != null && dragData.ParagraphContainer == ParagraphContainer)
             {
                 var targetItemIndex = innerListBox.ItemContainerGenerator.IndexFromContainer(itemUnderDragCursor);
@@ -253,7 +253,7 @@ namespace ZalvaRo.UI
                     // The last argument tells the sort whether the drop lands after the dragged
                     // block. Example: dragging from index 2 onto index 5 gives true, so the items
                     // go below item 5; dragging onto index 1 gives false, so they go above it.
-                    NGUI.ApplyManualSort(ParagraphContainer.Items, dragData.DraggedItems, targetItemIndex, targetItemIndex >= dragData.DragIndex);
+                    ParagraphContainer.Items.ApplyManualSort(dragData.DraggedItems, targetItemIndex, targetItemIndex >= dragData.DragIndex);
                     // The command states are re-queried because the move up and down availability
                     // depends on the new order.
                     CommandManager.InvalidateRequerySuggested();
@@ -264,14 +264,14 @@ namespace ZalvaRo.UI
 
         private void innerListBox_DragLeave(object sender, DragEventArgs e)
         {
-            NGUI.DrawDropMarker(innerListBox, null, false);
+            innerListBox.DrawDropMarker(null, false);
         }
 
         private void innerListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             // Only double clicks inside this list box open the editor; those bubbling from nested
             // list boxes are ignored.
-            if (NGUI.GetParent<ListBox>(e.OriginalSource as DependencyObject) == innerListBox)
+            if ((e.OriginalSource as DependencyObject).GetParent<ListBox>() == innerListBox)
             {
                 ListBoxEditableParagraphsCommands.Edit.Execute(innerListBox.SelectedItem, innerListBox);
                 e.Handled = true;
@@ -378,7 +378,7 @@ namespace ZalvaRo.UI
                 // DoDragDrop blocks until the drop ends, so the marker and the dragging flag are
                 // reset only after the whole operation has finished, whatever its outcome.
                 DragDrop.DoDragDrop(this, dragData, DragDropEffects.Move | DragDropEffects.Link);
-                NGUI.DrawDropMarker(innerListBox, null, false);
+                innerListBox.DrawDropMarker(null, false);
                 innerListBox.Dragging = false;
             }
         }

@@ -96,26 +96,26 @@ namespace ZalvaRo.UI
             e.Handled = true;
             // The same check also enables MoveToBottom, and the up check enables MoveToTop, as
             // bound in the XAML.
-            e.CanExecute = NGUI.CanMoveDown(innerListBox);
+            e.CanExecute = innerListBox.CanMoveDown();
         }
 
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
-            => NGUI.MoveToBottom<NGShippingMethod>(innerListBox);
+            => innerListBox.MoveToBottom<NGShippingMethod>();
 
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveUp(innerListBox);
+            e.CanExecute = innerListBox.CanMoveUp();
         }
 
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
-            => NGUI.MoveToTop<NGShippingMethod>(innerListBox);
+            => innerListBox.MoveToTop<NGShippingMethod>();
 
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
-            => NGUI.MoveDown<NGShippingMethod>(innerListBox);
+            => innerListBox.MoveDown<NGShippingMethod>();
  
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
-            => NGUI.MoveUp<NGShippingMethod>(innerListBox);
+            => innerListBox.MoveUp<NGShippingMethod>();
        
         #endregion
 
@@ -179,7 +179,7 @@ namespace ZalvaRo.UI
                     // and leaves the effect as None.
                     if (overItem.IsSelected)
                     {
-                        NGUI.DrawDropMarker(innerListBox, null);
+                        innerListBox.DrawDropMarker(null);
                     }
                     else
                     {
@@ -188,7 +188,7 @@ namespace ZalvaRo.UI
                         // The marker goes below the target when it lies after the drag origin and
                         // above it otherwise. For example, with a drag from index 2, hovering
                         // index 5 marks below row 5 and hovering index 1 marks above row 1.
-                        NGUI.DrawDropMarker(innerListBox, overItem, overIndex > dragData.DragIndex);
+                        innerListBox.DrawDropMarker(overItem, overIndex > dragData.DragIndex);
                         e.Effects = DragDropEffects.Move;
                     }
                 }
@@ -211,14 +211,14 @@ namespace ZalvaRo.UI
 
                     // The same after/before rule as the drop marker decides where the dragged
                     // items land relative to the target row.
-                    NGUI.ApplyManualSort(Items, dragData.DraggedItems, overIndex, overIndex > dragData.DragIndex);
+                    Items.ApplyManualSort(dragData.DraggedItems, overIndex, overIndex > dragData.DragIndex);
                 }
             }
         }
 
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
-            var draggedItems = NGUI.GetSelectedItems<NGShippingMethod>(innerListBox);
+            var draggedItems = innerListBox.GetSelectedItems<NGShippingMethod>();
 
             if (draggedItems.Count > 0)
             {
@@ -231,7 +231,7 @@ namespace ZalvaRo.UI
 
                 // The marker and the dragging flag are reset even after a cancelled drag, so the
                 // next drag does not start in a stale state.
-                NGUI.DrawDropMarker(innerListBox, null);
+                innerListBox.DrawDropMarker(null);
                 innerListBox.Dragging = false;
             }
         }

@@ -18,13 +18,13 @@ using System.Windows.Shapes;
 
 namespace ZalvaRo.UI
 {
-    public class NGUI
+    public static class NGUI
     {
         public const string FormatInt = "#,0";
         public const string FormatDouble = "#,0.00";
         public const string FormatDate = "d";
 
-        public static string DoubleToStringUI(double? value, int precision = 2)
+        public static string DoubleToStringUI(this double? value, int precision = 2)
         {
             if (value != null)
             {
@@ -39,7 +39,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static string DoubleToStringFixedUI(double? value, int precision = 2)
+        public static string DoubleToStringFixedUI(this double? value, int precision = 2)
         {
             if (value != null)
             {
@@ -82,7 +82,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static double? StringToDoubleUI(string value, int precision = 2)
+        public static double? StringToDoubleUI(this string value, int precision = 2)
         {
             double result = 0;
             if (double.TryParse(value, NumberStyles.Number, CultureInfo.CurrentCulture, out result))
@@ -179,7 +179,7 @@ namespace ZalvaRo.UI
         /// Access-denied, not-found and in-trash errors get their own dialogs; everything else goes
         /// to the generic exception window.
         /// </summary>
-        public static void HandleException(Exception ex)
+        public static void HandleException(this Exception ex)
         {
             if (ex is NGRestAccessDeniedException aex)
             {
@@ -236,7 +236,7 @@ namespace ZalvaRo.UI
             WindowAccessDenied.ShowAccessDenied(action, ownerControl);
         }
 
-        public static T GetParent<T>(DependencyObject child)
+        public static T GetParent<T>(this DependencyObject child)
             where T : DependencyObject
         {
             if (child == null)
@@ -407,7 +407,7 @@ namespace ZalvaRo.UI
             return null;
         }
 
-        public static Window GetParentWindow(UIElement control)
+        public static Window GetParentWindow(this UIElement control)
         {
             return GetParent<Window>(control);
         }
@@ -457,7 +457,7 @@ namespace ZalvaRo.UI
             return null;
         }
 
-        public static Visibility BoolToVisibilty(bool isVisible)
+        public static Visibility BoolToVisibilty(this bool isVisible)
         {
             return isVisible ? Visibility.Visible : Visibility.Collapsed;
         }
@@ -485,7 +485,7 @@ namespace ZalvaRo.UI
             return null;
         }
 
-        public static bool CheckEmailAddress(string eMail)
+        public static bool CheckEmailAddress(this string eMail)
         {
             return Regex.IsMatch(eMail,
                 @"^[^@\s]+@[^@\s]+\.[^@\s]+$",
@@ -604,7 +604,7 @@ namespace ZalvaRo.UI
             return false;
         }
 
-        public static ListBoxItem FindItemInListBox(ListBox owner, DependencyObject invoker)
+        public static ListBoxItem FindItemInListBox(this ListBox owner, DependencyObject invoker)
         {
             ListBoxItem hit = GetParent<ListBoxItem>(invoker);
             if (hit == null)
@@ -630,7 +630,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static bool CanMoveUp(ListBox listBox)
+        public static bool CanMoveUp(this ListBox listBox)
         {
             if (listBox == null)
             {
@@ -645,7 +645,7 @@ namespace ZalvaRo.UI
                    listBox.SelectedItems.Count > 0;
         }
 
-        public static bool CanMoveDown(ListBox listBox)
+        public static bool CanMoveDown(this ListBox listBox)
         {
             if (listBox == null)
             {
@@ -690,7 +690,7 @@ namespace ZalvaRo.UI
             return -1;
         }
 
-        public static void ApplyManualSort<T>(ObservableCollection<T> allItems, List<T> itemsToMove, int moveToIndex, bool moveAfter)
+        public static void ApplyManualSort<T>(this ObservableCollection<T> allItems, List<T> itemsToMove, int moveToIndex, bool moveAfter)
         {
             // lastInsertAt points at the slot just before the next insertion; for a move before
             // the target it starts one lower.
@@ -722,7 +722,7 @@ namespace ZalvaRo.UI
             CommandManager.InvalidateRequerySuggested();
         }
 
-        public static void MoveToBottom<T>(ListBox listBox)
+        public static void MoveToBottom<T>(this ListBox listBox)
         {
             // ItemsSource must be an ObservableCollection of T, otherwise the cast throws.
             ObservableCollection<T> itemSource = (ObservableCollection<T>)listBox.ItemsSource;
@@ -739,7 +739,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static void MoveToTop<T>(ListBox listBox)
+        public static void MoveToTop<T>(this ListBox listBox)
         {
             ObservableCollection<T> itemSource = (ObservableCollection<T>)listBox.ItemsSource;
             List<T> selectedItems = GetSelectedItems<T>(listBox);
@@ -755,7 +755,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static void MoveDown<T>(ListBox listBox)
+        public static void MoveDown<T>(this ListBox listBox)
         {
             ObservableCollection<T> itemSource = (ObservableCollection<T>)listBox.ItemsSource;
             List<T> selectedItems = GetSelectedItems<T>(listBox);
@@ -773,7 +773,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static void MoveUp<T>(ListBox listBox)
+        public static void MoveUp<T>(this ListBox listBox)
         {
             ObservableCollection<T> itemSource = (ObservableCollection<T>)listBox.ItemsSource;
             List<T> selectedItems = GetSelectedItems<T>(listBox);
@@ -791,7 +791,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static List<T> GetSelectedItems<T>(ListBox listBox)
+        public static List<T> GetSelectedItems<T>(this ListBox listBox)
         {
             List<T> selectedItems = new List<T>();
             // Iterating Items instead of SelectedItems returns the selection in list order, which
@@ -825,7 +825,7 @@ namespace ZalvaRo.UI
             return selectedItems;
         }
 
-        public static void DrawDropMarker(ListBox listBox, ListBoxItem dropItem)
+        public static void DrawDropMarker(this ListBox listBox, ListBoxItem dropItem)
         {
             for (int i = 0; i < listBox.Items.Count; i++)
             {
@@ -843,7 +843,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static void DrawDropMarker(ListBox innerListBox, ListBoxItem dropItem, bool bottom)
+        public static void DrawDropMarker(this ListBox innerListBox, ListBoxItem dropItem, bool bottom)
         {
             for (int i = 0; i < innerListBox.Items.Count; i++)
             {
@@ -916,7 +916,7 @@ namespace ZalvaRo.UI
             }
         }
 
-        public static string Unnamed(string name)
+        public static string Unnamed(this string name)
         {
             // Only the empty string is replaced; null is returned unchanged.
             if (name != "")

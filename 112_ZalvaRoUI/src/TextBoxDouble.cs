@@ -38,7 +38,7 @@ namespace ZalvaRo.UI
 		public double? Value { 
 			get
 			{
-				double? d = NGUI.StringToDoubleUI(Text, Precision);
+				double? d = Text.StringToDoubleUI(Precision);
 
 				if (d == null)
 					return ValueWhenEmpty;
@@ -50,7 +50,7 @@ namespace ZalvaRo.UI
 				// When the value equals ValueWhenEmpty the box is left blank, so the default is
 				// never shown as text.
 				if (ValueWhenEmpty == null || value != ValueWhenEmpty)
-					Text = NGUI.DoubleToStringUI(value, Precision);
+					Text = value.DoubleToStringUI(Precision);
 				else
 					Text = "";
 			}

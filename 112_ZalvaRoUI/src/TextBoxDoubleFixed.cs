@@ -41,7 +41,7 @@ namespace ZalvaRo.UI
             {
                 // Text that does not parse gives null, so the getter falls back to ValueWhenEmpty,
                 // which may itself be null.
-                double? d = NGUI.StringToDoubleUI(Text, Precision);
+                double? d = Text.StringToDoubleUI(Precision);
 
                 if (d == null)
                     return ValueWhenEmpty;
@@ -54,7 +54,7 @@ namespace ZalvaRo.UI
                 // with a null ValueWhenEmpty every value, null included, goes through the
                 // formatter.
                 if (ValueWhenEmpty == null || value != ValueWhenEmpty)
-                    Text = NGUI.DoubleToStringFixedUI(value, Precision);
+                    Text = value.DoubleToStringFixedUI(Precision);
                 else
                     Text = "";
             }

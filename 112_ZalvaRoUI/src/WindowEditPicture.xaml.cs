@@ -264,7 +264,7 @@ namespace ZalvaRo.UI {
 		}
 
 		public static bool EditPicture( NGPicture picture, NGSession session, Control ownerControl ) {
-			return EditPicture( picture, session, NGUI.GetParentWindow(ownerControl) );
+			return EditPicture( picture, session, ownerControl.GetParentWindow() );
 		}
 
 		private void CommandBindingHelp_Executed( object sender, ExecutedRoutedEventArgs e ) {

@@ -81,7 +81,7 @@ namespace ZalvaRo.UI {
 		}
 
 		public static bool Show( NGSession session, List<NGFileImportData> filesToImport, NGItemList<NGDownload> fileList, Control owner ) {
-			return Show( session, filesToImport, fileList, NGUI.GetParentWindow(owner) );
+			return Show( session, filesToImport, fileList, owner.GetParentWindow() );
 		}
 
 		void Accept() {

@@ -224,7 +224,7 @@ namespace ZalvaRo.UI {
     private void HandleProgress(int progressPercent, object progressObject, ref bool cancel) {
       NGObjectNamed objectNamed = (NGObjectNamed) progressObject;
       progressbarProgress.Value = progressPercent;
-      textBlockProgress.Text = string.Format(GetResource("Running"), NGUI.Unnamed(objectNamed.DisplayName));
+      textBlockProgress.Text = string.Format(GetResource("Running"), objectNamed.DisplayName.Unnamed());
       // Cancelling is cooperative. Cancel only sets the state to Cancelled, and the request
       // reaches the controller at the next progress callback.
       if (LoadState == NGObject.LoadStates.Cancelled) cancel = true;
@@ -236,7 +236,7 @@ namespace ZalvaRo.UI {
     /// </summary>
     private void HandleProblem(ref object o, ref bool c) {
       NGDuplicateItemProblem p = (NGDuplicateItemProblem) o;
-      resolveInfo.ObjectName = NGUI.Unnamed(p.CollidingObject.DisplayName);
+      resolveInfo.ObjectName = p.CollidingObject.DisplayName.Unnamed();
       if (WindowResolveCollision.Show(resolveInfo, this)) p.ResolveMode = resolveInfo.ResolveMode;
       else c = true;
     }
@@ -354,13 +354,13 @@ namespace ZalvaRo.UI {
           textBlockDescription.Text = GetResource("SelectNone");
           break;
         case 1:
-          textBlockDescription.Text = string.Format(GetResource("SelectOne"), NGUI.Unnamed(paragraphsToMove[0].DisplayName));
+          textBlockDescription.Text = string.Format(GetResource("SelectOne"), paragraphsToMove[0].DisplayName.Unnamed());
           break;
         case 2:
-          textBlockDescription.Text = string.Format(GetResource("SelectTwo"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), NGUI.Unnamed(paragraphsToMove[1].DisplayName));
+          textBlockDescription.Text = string.Format(GetResource("SelectTwo"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove[1].DisplayName.Unnamed());
           break;
         default:
-          textBlockDescription.Text = string.Format(GetResource("SelectMore"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), paragraphsToMove.Count - 1);
+          textBlockDescription.Text = string.Format(GetResource("SelectMore"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove.Count - 1);
           break;
         }
         // Preselects the current stream in the selector.
@@ -369,16 +369,16 @@ namespace ZalvaRo.UI {
       else {
         switch (paragraphsToMove.Count) {
         case 0:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmNone"), NGUI.Unnamed(newParentParagraphStream.DisplayName));
+          textBlockDescription.Text = string.Format(GetResource("ConfirmNone"), newParentParagraphStream.DisplayName.Unnamed());
           break;
         case 1:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmOne"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), newParentParagraphStream.DisplayName);
+          textBlockDescription.Text = string.Format(GetResource("ConfirmOne"), paragraphsToMove[0].DisplayName.Unnamed(), newParentParagraphStream.DisplayName);
           break;
         case 2:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmTwo"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), NGUI.Unnamed(paragraphsToMove[1].DisplayName), newParentParagraphStream.DisplayName);
+          textBlockDescription.Text = string.Format(GetResource("ConfirmTwo"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove[1].DisplayName.Unnamed(), newParentParagraphStream.DisplayName);
           break;
         default:
-          textBlockDescription.Text = string.Format(GetResource("ConfirmMore"), NGUI.Unnamed(paragraphsToMove[0].DisplayName), paragraphsToMove.Count - 1, newParentParagraphStream.DisplayName);
+          textBlockDescription.Text = string.Format(GetResource("ConfirmMore"), paragraphsToMove[0].DisplayName.Unnamed(), paragraphsToMove.Count - 1, newParentParagraphStream.DisplayName);
           break;
         }
       }

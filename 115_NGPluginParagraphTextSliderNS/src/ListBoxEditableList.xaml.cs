@@ -63,7 +63,7 @@ namespace NGPluginParagraphTextSliderNS
         private void CommandBindingMoveUp_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveUp(this.innerListBox);
+            e.CanExecute = this.innerListBox.CanMoveUp();
         }
 
         /// <summary>
@@ -72,27 +72,27 @@ namespace NGPluginParagraphTextSliderNS
         private void CommandBindingMoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.Handled = true;
-            e.CanExecute = NGUI.CanMoveDown(this.innerListBox);
+            e.CanExecute = this.innerListBox.CanMoveDown();
         }
 
         private void CommandBindingMoveUp_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveUp<ListItemHTML>(this.innerListBox);
+            this.innerListBox.MoveUp<ListItemHTML>();
         }
 
         private void CommandBindingMoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveDown<ListItemHTML>(this.innerListBox);
+            this.innerListBox.MoveDown<ListItemHTML>();
         }
 
         private void CommandBindingMoveToTop_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToTop<ListItemHTML>(this.innerListBox);
+            this.innerListBox.MoveToTop<ListItemHTML>();
         }
 
         private void CommandBindingMoveToBottom_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            NGUI.MoveToBottom<ListItemHTML>(this.innerListBox);
+            this.innerListBox.MoveToBottom<ListItemHTML>();
         }
         #endregion
 
@@ -268,7 +268,7 @@ namespace NGPluginParagraphTextSliderNS
         {
             // Double-clicks outside any row, such as on empty space or the scroll bar, do not open
             // the editor.
-            ListBoxItem listBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+            ListBoxItem listBoxItem = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
             if (listBoxItem != null)
             {
                 EditItem();
@@ -287,7 +287,7 @@ namespace NGPluginParagraphTextSliderNS
                 // Verify that this is a valid drop and then mark the drop target
                 if (data.InvokingControl == (ListBox)sender)
                 {
-                    ListBoxItem listBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+                    ListBoxItem listBoxItem = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
 
                     if (listBoxItem != null)
                     {
@@ -298,12 +298,12 @@ namespace NGPluginParagraphTextSliderNS
                             int currIndex = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(listBoxItem);
                             // The marker goes below the target when dragging downward and above it
                             // when dragging upward.
-                            NGUI.DrawDropMarker(this.innerListBox, listBoxItem, currIndex > data.DragIndex);
+                            this.innerListBox.DrawDropMarker(listBoxItem, currIndex > data.DragIndex);
                             e.Effects = DragDropEffects.Move;
                         }
                         else
                         {
-                            NGUI.DrawDropMarker(this.innerListBox, null, false);
+                            this.innerListBox.DrawDropMarker(null, false);
                         }
                     }
                 }
@@ -315,14 +315,14 @@ namespace NGPluginParagraphTextSliderNS
             DragDataListItemHTML data = e.Data.GetData(typeof(DragDataListItemHTML)) as DragDataListItemHTML;
             if (data != null)
             {
-                ListBoxItem listBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
+                ListBoxItem listBoxItem = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 if (listBoxItem != null)
                 {
                     int currIndex = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(listBoxItem);
 
                     // Dropping onto an index at or after the drag start inserts after the target,
                     // matching the marker drawn in DragOver.
-                    NGUI.ApplyManualSort<ListItemHTML>(this.ListItems, data.DraggedItems, currIndex, currIndex >= data.DragIndex);
+                    this.ListItems.ApplyManualSort<ListItemHTML>(data.DraggedItems, currIndex, currIndex >= data.DragIndex);
 
                     // Refresh the command states
                     CommandManager.InvalidateRequerySuggested();
@@ -338,7 +338,7 @@ namespace NGPluginParagraphTextSliderNS
         /// </summary>
         private void CopyToClipboard(bool cut)
         {
-            var selectedItems = NGUI.GetSelectedItems<ListItemHTML>(this.innerListBox);
+            var selectedItems = this.innerListBox.GetSelectedItems<ListItemHTML>();
 
             // The clipboard carries the serialized items for pasting back into a list and one
             // PlainText line per item for other applications.
@@ -466,7 +466,7 @@ namespace NGPluginParagraphTextSliderNS
 
         private void innerListBox_Drag(object sender, MouseEventArgs e)
         {
-            var itemsToDrag = NGUI.GetSelectedItems<ListItemHTML>(this.innerListBox);
+            var itemsToDrag = this.innerListBox.GetSelectedItems<ListItemHTML>();
             if (itemsToDrag.Count > 0)
             {
                 DataObject data = new DataObject();
@@ -478,7 +478,7 @@ namespace NGPluginParagraphTextSliderNS
                 System.Windows.DragDrop.DoDragDrop(this, data, DragDropEffects.Move);
                 // DoDragDrop blocks until the drop ends, so the marker and dragging flag are reset
                 // whatever the outcome.
-                NGUI.DrawDropMarker(this.innerListBox, null, false);
+                this.innerListBox.DrawDropMarker(null, false);
                 this.innerListBox.Dragging = false;
             }
         }

@@ -68,7 +68,7 @@ namespace NGPluginParagraphTextSliderNS
         {
             // Delegates to the Window overload using the window that contains the given control as
             // owner.
-            return Show(session, layoutsettings, NGUI.GetParentWindow(owner));
+            return Show(session, layoutsettings, owner.GetParentWindow());
         }
 
         private bool Accept()

@@ -45,7 +45,7 @@ namespace NGPluginParagraphTextSliderNS
 
         public static bool Show(ListItemHTML item, ZalvaRo.NGSession session, Control owner)
         {
-            return Show(item, session, NGUI.GetParentWindow(owner));
+            return Show(item, session, owner.GetParentWindow());
         }
 
         private bool Accept()

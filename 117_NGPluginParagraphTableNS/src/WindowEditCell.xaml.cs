@@ -73,7 +73,7 @@ namespace NGPluginParagraphTableNS
         }
         public static bool EditCell(FlexTableCell cell, System.Windows.Controls.Control owner)
         {
-            return EditCell(cell, NGUI.GetParentWindow(owner));
+            return EditCell(cell, owner.GetParentWindow());
         }
 
         private bool Accept()

@@ -289,7 +289,7 @@ namespace LegacyImporter {
         }
         // The preview data has the form "length,sidebar mode,sidebar placement,sidebar width",
         // with the sidebar values taken from the new paragraph's defaults.
-        para.PreviewData = String.Format("{0},{1},{2},{3}", previewLenth, NG.EnumToString(para.SidebarMode), NG.EnumToString(para.SidebarPlacement), NG.EnumToString(para.SidebarWidth));
+        para.PreviewData = String.Format("{0},{1},{2},{3}", previewLenth, para.SidebarMode.EnumToString(), para.SidebarPlacement.EnumToString(), para.SidebarWidth.EnumToString());
         if (controllerText == null) {
           controllerText = new NGObjectController<NGPluginParagraphText>(ProjectImporter.Session);
         }
@@ -362,7 +362,7 @@ namespace LegacyImporter {
         para.CropRatioThumbnails = paraAspectRatio;
         para.Items = bouquet.ItemsXML;
         para.ItemsSource = NGBouquet.ItemSources.Manual;
-        para.PreviewData = NG.EnumToString(para.NavigationStyle);
+        para.PreviewData = para.NavigationStyle.EnumToString();
         if (controllerSlideShow == null) {
           controllerSlideShow = new NGObjectController<NGPluginParagraphSlideShow>(ProjectImporter.Session);
         }
@@ -675,7 +675,7 @@ namespace LegacyImporter {
       para.FXStyle = "sticky";
       // The preview length is fixed at 2 here, instead of being computed from the text length as
       // in the product info text.
-      para.PreviewData = string.Format("{0},{1},{2},{3}", 2, NG.EnumToString(para.SidebarMode), NG.EnumToString(para.SidebarPlacement), NG.EnumToString(para.SidebarWidth));
+      para.PreviewData = string.Format("{0},{1},{2},{3}", 2, para.SidebarMode.EnumToString(), para.SidebarPlacement.EnumToString(), para.SidebarWidth.EnumToString());
 
       if (controllerText == null) {
         controllerText = new NGObjectController<NGPluginParagraphText>(ProjectImporter.Session);
@@ -1552,7 +1552,7 @@ namespace LegacyImporter {
       para.Items = ConvertPictureBouquet(script); //the custom items
       para.ItemsSource = NGBouquet.ItemSources.Manual;
       para.NavigationStyle = style;
-      para.PreviewData = NG.EnumToString(para.NavigationStyle);
+      para.PreviewData = para.NavigationStyle.EnumToString();
 
       // find the paragraph params
       foreach (CCMLTag tagParam in script.GetAllTags()) {

@@ -90,7 +90,7 @@ namespace NGPluginParagraphSliderNS
         public static bool Show(NGSession session, SliderSettings settings, Control owner)
         {
             // Resolves the window that contains the control and opens the dialog centered on it.
-            return Show(session, settings, NGUI.GetParentWindow(owner));
+            return Show(session, settings, owner.GetParentWindow());
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace NGPluginParagraphSliderNS
             };
 
             // A dialog result of null or false means the user cancelled, and nothing is saved.
-            if (ofd.ShowDialog(NGUI.GetParentWindow(this)) == true)
+            if (ofd.ShowDialog(this.GetParentWindow()) == true)
             {
                 // The folder is remembered as soon as a file is chosen, even if writing it then
                 // fails.
@@ -163,7 +163,7 @@ namespace NGPluginParagraphSliderNS
                 CheckFileExists = true
             };
 
-            if (ofd.ShowDialog(NGUI.GetParentWindow(this)) == true)
+            if (ofd.ShowDialog(this.GetParentWindow()) == true)
             {
                 // The chosen folder is stored before loading, so it is kept even when the file
                 // cannot be read.

@@ -343,14 +343,14 @@ namespace NGPluginParagraphOneOfThreeNS
                                 // The marker goes below the target when it lies after the drag
                                 // origin and above it otherwise. For example, a drag from index 1
                                 // onto index 4 marks below 4, and onto index 0 marks above 0.
-                                NGUI.DrawDropMarker(this.innerListBox, dropItem, (itemIndex > dragData.DragIndex));
+                                this.innerListBox.DrawDropMarker(dropItem, (itemIndex > dragData.DragIndex));
                                 e.Handled = true;
                                 e.Effects = DragDropEffects.Move;
                             }
                         }
                         else
                         {
-                            NGUI.DrawDropMarker(this.innerListBox, null, false);
+                            this.innerListBox.DrawDropMarker(null, false);
                             e.Handled = true;
                             e.Effects = DragDropEffects.None;
                         }
@@ -452,7 +452,7 @@ namespace NGPluginParagraphOneOfThreeNS
                 DragDrop.DoDragDrop(this, dataObj, DragDropEffects.Move);
 
                 // Feedback
-                NGUI.DrawDropMarker(this.innerListBox, null, false);
+                this.innerListBox.DrawDropMarker(null, false);
                 this.innerListBox.Dragging = false;
             }
         }
@@ -467,8 +467,8 @@ namespace NGPluginParagraphOneOfThreeNS
         /// </summary>
         private void innerListBox_DragLeave(object sender, System.Windows.DragEventArgs e)
         {
-            NGUI.DrawDropMarker(this.innerListBox, null, false);
-            NGUI.DrawDropMarker(this.innerListBox, null);
+            this.innerListBox.DrawDropMarker(null, false);
+            this.innerListBox.DrawDropMarker(null);
         }
 
         private void CommandBindingCopy_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -109,7 +109,7 @@ namespace NGPluginLayoutFlexRNS
             LayoutStyleSettings = new NGPluginLayoutFlexRSettings();
             // The file is read from flexrlayout.xml inside the given folder; success is called
             // only after the queued load completes.
-            ctrl.QueueLoadFromFile(LayoutStyleSettings, "1.0", NG.CombinePathsUnix(filename, FilenameConfig), 
+            ctrl.QueueLoadFromFile(LayoutStyleSettings, "1.0", filename.CombinePathsUnix(FilenameConfig), 
                 delegate(NGPluginLayoutFlexRSettings r)
                 { if (success != null) success(); }
                 , error);
