@@ -143,7 +143,7 @@ namespace ZalvaRo.UI
             
 
             ImageMain.Cursor = new System.Windows.Input.Cursor(System.Windows.Application.GetResourceStream(
-                new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/Images/Cursors/Crosshair.cur")).Stream, true);
+                new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images/Cursors/Crosshair.cur")).Stream, true);
 
         }
 

@@ -52,7 +52,7 @@ namespace ZalvaRo.UI
 			// screen pixel can be sampled.
 			Mouse.Capture(this);
 			// OverrideCursor applies to the whole application until it is reset on mouse up.
-			Mouse.OverrideCursor = new Cursor(Application.GetResourceStream(new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/Images/Cursors/Eyedropper.cur", UriKind.Absolute)).Stream, true);
+			Mouse.OverrideCursor = new Cursor(Application.GetResourceStream(new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images/Cursors/Eyedropper.cur", UriKind.Absolute)).Stream, true);
 			imageEyedropper.Visibility = Visibility.Hidden;
 		}
 

@@ -253,8 +253,8 @@ namespace ZalvaRo.UI
 
         private BitmapSource GetSource(string id)
         {
-            // For example, "Page" loads Images/32x32/Page.png from this assembly's resources.
-            return new BitmapImage(new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/Images/32x32/" + id + ".png", UriKind.Absolute));
+            // For example, "Page" loads src/Images/32x32/Page.png from this assembly's resources.
+            return new BitmapImage(new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images/32x32/" + id + ".png", UriKind.Absolute));
         }
 
         private void TextBoxCriteria_Click(object sender, RoutedEventArgs e)

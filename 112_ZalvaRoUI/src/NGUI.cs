@@ -417,7 +417,7 @@ namespace ZalvaRo.UI
             BitmapImage logo = new BitmapImage();
             logo.BeginInit();
             // Filename must start with a path separator since none is added after "Images".
-            logo.UriSource = new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/Images" + Filename);
+            logo.UriSource = new Uri("pack://application:,,,/ZalvaRoConnectorUI;component/src/Images" + Filename);
             logo.EndInit();
 
             return logo;
