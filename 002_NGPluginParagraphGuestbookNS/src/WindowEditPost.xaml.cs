@@ -146,6 +146,10 @@ namespace NGPluginParagraphGuestbookNS
 		{
 			// Clone first so fields not on this form keep their loaded values and loadedPost
 			// remains the baseline for the comparison below.
+			if (loadedPost == null)
+			{
+				return;
+			}
 			editedPost = loadedPost.Clone() as NGGuestbookPost;
 
 			editedPost.Name = textBoxName.Text;
