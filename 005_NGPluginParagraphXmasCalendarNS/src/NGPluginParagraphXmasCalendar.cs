@@ -168,6 +168,7 @@ namespace NGPluginParagraphXmasCalendarNS
    bouquet.Items.Add(new NGBouquetItem(BackgroundPicture, "", typeof(NGPicture).Name));
    bouquet.ItemSource = NGBouquet.ItemSources.Manual;
    data.SetData(typeof(NGPicture).Name, BackgroundPicture);
+   data.SetData("NGPictureBouquet", bouquet);
    
    return data;
   }
