@@ -233,7 +233,8 @@ namespace NGPluginParagraphTileSliderXXLNS
 			settings.TileLinkUppercase = checkBoxUppercaseLink.IsChecked.Value;
 			settings.TileHideCaptionsMobile = checkBoxHideCaptionsMobile.IsChecked.Value;
 			// The combo items are doubles, and the stored size is rounded to an int.
-			settings.TileLinkSize = Convert.ToInt32((double)comboBoxSizeLink.SelectedValue);
+			if (comboBoxSizeLink.SelectedValue != null)
+				settings.TileLinkSize = Convert.ToInt32((double)comboBoxSizeLink.SelectedValue);
 			if (radioButtonBefore.IsChecked.Value)
 				settings.LinksPosition = NGPluginParagraphTileSliderXXL.LinksPositions.Before;
 			if (radioButtonOver.IsChecked.Value)
