@@ -419,11 +419,15 @@ namespace NGPluginParagraphFactsNS
       foreach(ListItemFact item in Facts)
       {
         // ContainerFromItem returns null if no container has been generated for the item yet, for
-        // example when it is not realised. The cast then fails on IsSelected.
+        // example when it is not realised. The item is then selected through SelectedItems.
         ListItems.Insert(index,item);
         index++;
         // Make item selected.
-        ((ListBoxItem)listBoxFacts.ItemContainerGenerator.ContainerFromItem(item)).IsSelected = true;
+        ListBoxItem container = listBoxFacts.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem;
+        if (container != null)
+          container.IsSelected = true;
+        else
+          listBoxFacts.SelectedItems.Add(item);
       }
     }
 
