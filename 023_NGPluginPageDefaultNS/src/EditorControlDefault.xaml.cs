@@ -112,8 +112,9 @@ namespace NGPluginPageDefaultNS
             {
                 if (productSelector.SelectedUID != originalPage.ProductUID)
                 {
-                    // Set on the in-memory page before queuing the save, so it stays changed even
-                    // if the save later fails.
+                    // Set on the in-memory page before queuing the save; the previous value is
+                    // restored if the save fails.
+                    var previousProductUID = originalPage.ProductUID;
                     originalPage.ProductUID = productSelector.SelectedUID;
                     Session.PageController.QueueSave(originalPage, true, false, false,
                         (e)=>
@@ -159,6 +160,7 @@ namespace NGPluginPageDefaultNS
                             },
                         (x) =>
                             {
+                                originalPage.ProductUID = previousProductUID;
                                 if (error != null)
                                 {
                                     error(x);
