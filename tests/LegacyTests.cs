@@ -40,6 +40,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosingTagsAreFoundWhateverTheCaseOfTheStartTag()
+        {
+            CCMLTags tags = new CCMLScript("<B>1<b>2</B>3</b>", "").GetAllTags();
+
+            Assert.Equal(6, tags.FindClosingIndex(0));
+            Assert.Equal(4, tags.FindClosingIndex(2));
+        }
+
+        [Fact]
         public void AttributeNamesAreLowerCasedAndValuesDecoded()
         {
             CCMLTag tag = new CCMLScript("<pg.link URL=\"x\" caption=\"M&uuml;ller\" cols=4>").GetAllTags().Single();
@@ -55,8 +64,8 @@ namespace Tests
         {
             Assert.Equal("Grüße & Ä", CCMLTag.RemoveEntities("Gr&uuml;&szlig;e &amp; &Auml;"));
             Assert.Equal("a b", CCMLTag.RemoveEntities("a&#160;b"));
-            // Text after an unclosed entity is dropped.
-            Assert.Equal("a", CCMLTag.RemoveEntities("a&b"));
+            // An ampersand that opens no entity is kept with the text after it.
+            Assert.Equal("a&b", CCMLTag.RemoveEntities("a&b"));
         }
 
         [Fact]

@@ -253,7 +253,7 @@ namespace LegacyImporter
                     break;
                 case TagTypes.End:
                     // End tags are lower-cased here, but BaseTag of a start tag keeps its case.
-                    // FindClosingIndex compares the two exactly.
+                    // FindClosingIndex compares the two ignoring case.
                     BaseTag = Text.ToLowerInvariant().Trim();
                     break;
                 case TagTypes.Plain:
@@ -452,9 +452,8 @@ namespace LegacyImporter
         }
 
         /// <summary>
-        /// Replaces each "&amp;name;" sequence with its decoded character. If a '&amp;' has no
-        /// closing ';', everything after it is dropped. A second '&amp;' inside an open entity
-        /// becomes part of the entity name.
+        /// Replaces each "&amp;name;" sequence with its decoded character. A '&amp;' that is not
+        /// followed by a name and a closing ';' is kept as it is, together with the text after it.
         /// </summary>
         static public string RemoveEntities(string text)
         {
@@ -473,9 +472,15 @@ namespace LegacyImporter
                         res.Append(DecodeEntity(curEntity));
                         isEntity = false;
                     }
-                    else
+                    else if (char.IsLetterOrDigit(curChar) || curChar == '#')
                     {
                         curEntity += curChar;
+                    }
+                    else
+                    {
+                        res.Append('&').Append(curEntity);
+                        isEntity = false;
+                        i--;
                     }
                 }
                 else
@@ -491,6 +496,8 @@ namespace LegacyImporter
                     }
                 }
             }
+            if (isEntity)
+                res.Append('&').Append(curEntity);
             return res.ToString();
         }
 
@@ -615,10 +622,10 @@ namespace LegacyImporter
             int closingCount = 0;
             for (int i = index + 1; i < Count; i++)
             {
-                if (this[i].TagType == CCMLTag.TagTypes.Start && this[i].BaseTag == this[index].BaseTag)
+                if (this[i].TagType == CCMLTag.TagTypes.Start && this[i].BaseTag.ToLowerInvariant() == this[index].BaseTag.ToLowerInvariant())
                     closingCount++;
 
-                if (this[i].TagType == CCMLTag.TagTypes.End && this[i].BaseTag == this[index].BaseTag)
+                if (this[i].TagType == CCMLTag.TagTypes.End && this[i].BaseTag == this[index].BaseTag.ToLowerInvariant())
                 {
                     if (closingCount == 0)
                         return i;
