@@ -126,6 +126,19 @@ namespace Tests
         }
 
         [Fact]
+        public void VariationsStopReadingAtTheirAttributeAndValueLimits()
+        {
+            var variations = new LegacyVariations()
+            {
+                Script = "<vr:attribute value=\"a\"><vr:attribute value=\"b\"><vr:attribute value=\"c\">" + string.Concat(Enumerable.Repeat("<vr:value value=\"v\">", 33))
+            };
+
+            Assert.Equal(new[] { "a", "b" }, variations.Caption);
+            variations.Script = "<vr:attribute value=\"a\">" + string.Concat(Enumerable.Repeat("<vr:value value=\"v\">", 33));
+            Assert.Equal(32, variations.ValueCount[0]);
+        }
+
+        [Fact]
         public void MatchesGiveTheImportedUidOrEmpty()
         {
             var matches = new LegacyObjectMatches();

@@ -825,14 +825,14 @@ namespace LegacyImporter
 								// Values that follow an attribute tag are recorded under that
 								// attribute, so attribute tags must come before their values.
 								nAttributes++;
-								if (nAttributes <= 2)
+								if (nAttributes < MAX_ATTRIBUTES)
 									Caption[nAttributes] = Tag.GetAttributeValue(ATTRIBUTE_VALUE, "");
 								else
 									break; // too many attribute tags found
 							}
 							else if (Tag.BaseTag == TAG_VALUE)
 							{
-								if (ValueCount[nAttributes] > MAX_VALUES)
+								if (ValueCount[nAttributes] >= MAX_VALUES)
 									break; // too many value tags found
 								ValueCount[nAttributes]++;
 								// Values fill their column in order. The first value of attribute
