@@ -203,8 +203,8 @@ namespace NGPluginParagraphCalendarNS
                     break;
                 case CalendarEventTypes.Multiple:
                     StringBuilder multipleDates = new StringBuilder();
-                    // Throws if a Multiple event has no date list assigned.
-                    foreach (DateTime date in this.dates)
+                    // A Multiple event with no date list assigned writes no dates.
+                    foreach (DateTime date in this.dates ?? Enumerable.Empty<DateTime>())
                     {
                         if (multipleDates.Length > 0)
                         {
