@@ -344,7 +344,7 @@ namespace NGPluginParagraphCalendarNS
         /// <param name="e"></param>
         private void CommandBindingCut_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            listBoxEvents.CopyToClipboard(listBoxEvents.Items, true);
+            listBoxEvents.CopyToClipboard(listBoxEvents.SelectedItems, true);
         }
 
         /// <summary>
