@@ -235,6 +235,7 @@ namespace NGPluginParagraphCalendarNS
                     calendarEvents.Add(calendarEvent);
                 foreach (CalendarEvent calendarEvent in calendarEvents)
                     CalendarEvents.Remove(calendarEvent);
+                RaiseEvent(new RoutedEventArgs(RequestRefreshEvent, this));
             }
         }
 
