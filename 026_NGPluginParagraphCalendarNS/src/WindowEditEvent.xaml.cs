@@ -226,8 +226,8 @@ namespace NGPluginParagraphCalendarNS {
 		/// </summary>
 		private void ReadFromControls() {
 			calendarEvent.Caption = textBoxCaption.Text;
-			// The cast needs a selected colour code.
-			calendarEvent.ColorCode = (ColorCodes)comboBoxColorCode.SelectedItem;
+			// Without a selected colour code the event keeps its current one.
+			calendarEvent.ColorCode = comboBoxColorCode.SelectedItem is ColorCodes colorCode ? colorCode : calendarEvent.ColorCode;
 			calendarEvent.Summary = htmlEditorSummary.HTML;
 			calendarEvent.Link = linkSelector.SelectedLink.ToString();
 			calendarEvent.PictureUID = pictureSelector.PictureUID;
