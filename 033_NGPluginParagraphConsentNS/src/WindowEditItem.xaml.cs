@@ -82,9 +82,9 @@ namespace NGPluginParagraphConsentNS
             {
                 this.textBoxId.Visibility = Visibility.Collapsed;
                 this.textBlockEssential.Visibility = Visibility.Visible;
-                // Essential items always get their id cleared on save, because ReadFromControls
-                // copies this empty text back.
-                this.textBoxId.Text = "";
+                // Essential items keep their stored id on save, because ReadFromControls
+                // copies this text back.
+                this.textBoxId.Text = item.Id;
             }
             else
             {
