@@ -54,8 +54,9 @@ namespace NGPluginEyecatcherPictureTextNS
 			this.colorSelector.SelectedColor = this.currentItem.Color;
 			// A fresh NGLink is built from the stored link string, then its title is set
 			// afterwards on that same object.
-			this.linkSelector.SelectedLink = new NGLink(this.currentItem.Link);
-			this.linkSelector.SelectedLink.Properties.Title = this.currentItem.LinkTitle;
+			NGLink link = new NGLink(this.currentItem.Link);
+			link.Properties.Title = this.currentItem.LinkTitle;
+			this.linkSelector.SelectedLink = link;
 			this.checkBoxLocalOverride.IsChecked = this.currentItem.LocalOverride;
 		}
 
