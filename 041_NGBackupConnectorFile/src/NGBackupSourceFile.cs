@@ -517,6 +517,7 @@ namespace NGBackup.ConnectorFile
                 // the same action, the later row overwrites the earlier one.
                 loadedObject.Grants[(NGObject.GrantAction)reader[NGBackupBase.ColumnAction]][(String)reader[NGBackupBase.ColumnOwner]] = (NGObject.GrantAccess)reader[NGBackupBase.ColumnAccess];
             }
+            reader.Close();
         }
         private void BackupProperties(NGObject loadedObject)
         {
@@ -576,6 +577,7 @@ namespace NGBackup.ConnectorFile
                 }
                 loadedObject.Properties.Add(property);
             }
+            reader.Close();
         }
     }
 }
