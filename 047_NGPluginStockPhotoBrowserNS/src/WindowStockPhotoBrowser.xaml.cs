@@ -195,6 +195,11 @@ namespace NGPluginStockPhotoBrowserNS
         /// </summary>
         private async Task ImportPictures()
         {
+            if (Busy)
+            {
+                return;
+            }
+
             //Show warning (if not acknowleded already)
             if (!WindowDisclaimer.Show(CurrentService, this))
             {
