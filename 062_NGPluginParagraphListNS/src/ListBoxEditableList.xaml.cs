@@ -462,7 +462,7 @@ namespace NGPluginParagraphListNS
                 index++;
 
                 // Select new
-                ((ListBoxItem)innerListBox.ItemContainerGenerator.ContainerFromItem(par)).IsSelected = true;
+                innerListBox.SelectedItems.Add(par);
             }
         }
 
