@@ -201,10 +201,10 @@ namespace NGPluginParagraphGoogleMapsNS
 					}
 	            }
 			}
-            // Any other status, including one with no result, returns two empty strings and counts
-            // as success.
+            // Any other status than OK is raised as an error and never counts as success.
             if (status == "ZERO_RESULTS") { throw new ZeroResultsException(); }
             if (status == "REQUEST_DENIED") {throw new RequestDeniedException();}
+            if (status != "OK") { throw new InvalidOperationException(status); }
 			return new string[] {latitude,longitude};
 		}
 
