@@ -72,7 +72,7 @@ namespace NGPluginParagraphFormNS
 			// in HandleSaveSuccess, once that save has completed.
 			ReadFromControls();
 			Busy = true;
-			listBoxLanguageResources.Save(HandleSaveSuccess,NGUI.HandleException);
+			listBoxLanguageResources.Save(HandleSaveSuccess,HandleSaveError);
 		}
 		return false;
 	}
@@ -86,6 +86,12 @@ namespace NGPluginParagraphFormNS
 	private void HandleLoadSuccess(NGLanguageResourceDictionary result){Busy = false;}
 
 	private void HandleLoadError(Exception ex){Busy = false;}
+
+	private void HandleSaveError(Exception ex)
+	{
+		Busy = false;
+		NGUI.HandleException(ex);
+	}
 
 
 
