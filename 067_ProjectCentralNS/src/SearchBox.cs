@@ -105,7 +105,10 @@ namespace ProjectCentralNS
 				case Key.Return:
 					if (popup.IsOpen)
 					{
-						Text = (string)listBox.SelectedItem;
+						if (listBox.SelectedItem != null)
+						{
+							Text = (string)listBox.SelectedItem;
+						}
 						SelectAll();
 						popup.IsOpen = false;
 					}
