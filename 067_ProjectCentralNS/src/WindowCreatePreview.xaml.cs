@@ -104,6 +104,7 @@ namespace ProjectCentralNS
          using (MemoryStream imageStream = new MemoryStream())
          {
             await previewBrowser.CoreWebView2.CapturePreviewAsync(CoreWebView2CapturePreviewImageFormat.Png, imageStream);
+            imageStream.Position = 0;
 
             using (Bitmap renderBitmap = (Bitmap)System.Drawing.Image.FromStream(imageStream))
             {
