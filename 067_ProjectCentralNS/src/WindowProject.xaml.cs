@@ -1090,13 +1090,24 @@ namespace ProjectCentralNS
 					// Cleanup runs on the worker after the callback has been queued, so the
 					// callback may run before the file is deleted. Delete comes before Close
 					// because it needs the open connection.
-					if (fileWritten)
+					try
 					{
-						ftp.DeleteFile(filename);
+						if (fileWritten)
+						{
+							ftp.DeleteFile(filename);
+						}
 					}
-					if (connectionOpen)
+					catch (Exception)
 					{
-						ftp.Close();
+						// The probe result has already been reported, so a failed delete
+						// leaves the file on the server and the connection is still closed.
+					}
+					finally
+					{
+						if (connectionOpen)
+						{
+							ftp.Close();
+						}
 					}
 				}
 			});
@@ -1121,6 +1132,10 @@ namespace ProjectCentralNS
 
 		private bool FinishDatabase()
 		{
+			if (!ValidateFTP(true))
+			{
+				return false;
+			}
 			if (!ValidateDatabase(true))
 			{
 				return false;
