@@ -16,7 +16,8 @@ namespace ProjectCentralNS
     {
 
         /// <summary>
-        /// The project passed in is never modified; everything below works on editedProject.
+        /// The project passed in receives only the new passwords after a successful reset;
+        /// everything else works on editedProject.
         /// </summary>
         private NGProject originalProject;
         private NGProject editedProject;
@@ -149,10 +150,10 @@ namespace ProjectCentralNS
         {
             this.Busy = false;
             MessageBox.Show((string)FindResource("success"), Title, MessageBoxButton.OK, MessageBoxImage.Information);
-            // Writing the values back into the boxes is the last thing done before closing with a
-            // result of true.
-            this.passwordBoxSystem.Password = this.editedProject.SystemPassword;
-            this.passwordBoxAdmin.Password = this.editedProject.AdminPassword;
+            // Writing the values back into the caller's project is the last thing done before
+            // closing with a result of true.
+            this.originalProject.SystemPassword = this.editedProject.SystemPassword;
+            this.originalProject.AdminPassword = this.editedProject.AdminPassword;
             DialogResult = true;
         }
 
