@@ -331,7 +331,7 @@ namespace NGPluginParagraphTimelineNS
                 this.ListItems.Insert(pos, newItem);
                 pos++;
 
-                ((innerListBox.ItemContainerGenerator.ContainerFromItem(newItem)) as ListBoxItem).IsSelected = true;
+                innerListBox.SelectedItems.Add(newItem);
             }
         }
 
