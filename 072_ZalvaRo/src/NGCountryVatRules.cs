@@ -26,7 +26,7 @@ namespace ZalvaRo
 				string[] rules = value.Split(',');
 				foreach (string rule in rules)
 				{
-					Items.Add(new NGCountryVatRule(rule));
+					Add(new NGCountryVatRule(rule));
 				}
 			}
 		}
