@@ -193,7 +193,7 @@ namespace ZalvaRo
 			restAction.Langs = GetLocalizedAndNeutralLangs(LocalizedLang);
 			if (objectClass != String.Empty)
 			{
-				restAction.Domains = GetDomains();
+				restAction.Domains = GetDomains<X>();
 			}
 			List<T> result = restAction.LoadChildObjects(parentUID, revisionUID, queryObjectClass == null ? objectClass : queryObjectClass, loadProperties, loadGrants, loadPermissions, allowTrashedObjects);
 			
@@ -312,8 +312,6 @@ namespace ZalvaRo
 
 			NGQueuedTask<T, bool, List<NGObjectChange>> action = new NGQueuedTask<T, bool, List<NGObjectChange>>(new Func<T, bool, List<NGObjectChange>>(Trash), objectToTrash, false, 
 			        (r) => {
-						if (success != null)
-							success(r);
 						objectToTrash.LoadState = NGObject.LoadStates.Normal;
 						// Only the first change record describes the trashed object itself. An
 						// empty list leaves its dates and parent untouched.
@@ -324,6 +322,8 @@ namespace ZalvaRo
 							objectToTrash.Owner = r[0].Owner;
 							objectToTrash.OwnerGroup = r[0].OwnerGroup;
 						}
+						if (success != null)
+							success(r);
 					},
 			        (e) => {
 						objectToTrash.LoadState = NGObject.LoadStates.Error;
@@ -760,6 +760,16 @@ namespace ZalvaRo
 					if (!domains.Contains(attribute.Domain))
 						domains.Add(attribute.Domain);
 				
+			return domains;
+		}
+		private static List<string> GetDomains<X>() where X: T
+		{
+			List<string> domains = new List<string>();
+			foreach (PropertyInfo info in typeof(X).GetProperties())
+				foreach (NGObjectMappedPropertyAttribute attribute in (NGObjectMappedPropertyAttribute[])info.GetCustomAttributes(typeof(NGObjectMappedPropertyAttribute), true))
+					if (!domains.Contains(attribute.Domain))
+						domains.Add(attribute.Domain);
+
 			return domains;
 		}
 		/// <summary>
@@ -1626,7 +1636,7 @@ namespace ZalvaRo
 			int total = 0;
 			foreach (T parentObject in parentObjects)
 			{
-				List<T> results = FetchChildObjectsForDelete(parentObject, "", loadProperties, loadGrants, loadPermissions, queryObjectClass, allowTrashedObjects, total, progress);
+				List<T> results = FetchChildObjectsForDelete(parentObject, revisionUID, loadProperties, loadGrants, loadPermissions, queryObjectClass, allowTrashedObjects, total, progress);
 				if (results == null)
 					return null;
 				objectsToDelete.AddRange(results);
@@ -1880,6 +1890,8 @@ namespace ZalvaRo
 					{
 						fileData.LoadState = NGObject.LoadStates.Error;
 						fileData.LoadException = x;
+						if (error != null)
+							error(x);
 					},
 					cancelled,
 					(int p, object i, ref bool c) =>
