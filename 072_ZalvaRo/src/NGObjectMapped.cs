@@ -75,8 +75,8 @@ namespace ZalvaRo
                             {
                                 NGFileData clonedFileData = (NGFileData)p.GetValue(objectA, null);
                                 // File data is cloned so the two objects do not share one
-                                // NGFileData. A null value throws here.
-                                p.SetValue(objectB, clonedFileData.Clone(), null);
+                                // NGFileData. A null value is copied as null.
+                                p.SetValue(objectB, clonedFileData != null ? clonedFileData.Clone() : null, null);
                             }
                             else
                             {
@@ -134,7 +134,7 @@ namespace ZalvaRo
 
 
         /// <summary>
-        /// Each value is cast to IComparable, so a null value or a type that does not implement it
+        /// Each value is cast to IComparable, so a null list or dictionary item or a type that does not implement it
         /// throws instead of returning false. Only objectA's property list is walked.
         /// </summary>
         public static bool CompareProperties (NGObjectMapped objectA, NGObjectMapped objectB)
@@ -154,7 +154,7 @@ namespace ZalvaRo
 
                                 // Compare method depends on type of first value.
                                 // So it is imposible to compare two properties of different type!
-                                if (((IComparable)valueA).CompareTo((IComparable)valueB) != 0)
+                                if (valueA == null ? valueB != null : ((IComparable)valueA).CompareTo((IComparable)valueB) != 0)
                                 {
                                     return false;
                                 }
