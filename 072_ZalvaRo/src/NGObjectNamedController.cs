@@ -103,6 +103,7 @@ namespace ZalvaRo
     /// <param name="results"></param>
     private void OnLoadAllSuccess(List<T> results)
     {
+      Items.Clear();
       LoadResults(results);
       loadAllLoadState = NGObject.LoadStates.Normal;
       if (LoadAllSuccess != null)
@@ -175,11 +176,11 @@ namespace ZalvaRo
         return;
       }
       // These checks are separate ifs, not else-ifs. Each reads the current state, so success or
-      // error runs at most once per call. Here, unlike inside the callbacks, success and error are
-      // invoked without a null check.
-      if (loadAllLoadState == NGObject.LoadStates.Error)
+      // error runs at most once per call. Here, as inside the callbacks, a missing success or error
+      // callback is skipped.
+      if (loadAllLoadState == NGObject.LoadStates.Error && error != null)
         error(loadAllExpection);
-      if (loadAllLoadState == NGObject.LoadStates.Normal)
+      if (loadAllLoadState == NGObject.LoadStates.Normal && success != null)
         success(Items);
       // While a load is in progress, the request is put back on the same queue. It is answered by
       // RequeueLoadAll once earlier tasks, including the load itself, have run.
@@ -199,10 +200,12 @@ namespace ZalvaRo
       switch (loadAllLoadState)
       {
         case NGObject.LoadStates.Normal:
-          success(Items);
+          if (success != null)
+            success(Items);
           break;
         case NGObject.LoadStates.Error:
-          error(loadAllExpection);
+          if (error != null)
+            error(loadAllExpection);
           break;
       }
     }
