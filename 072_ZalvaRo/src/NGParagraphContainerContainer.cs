@@ -155,7 +155,7 @@ namespace ZalvaRo
             clone.CaptionColor = this.CaptionColor;
             clone.VisibleFrom = this.VisibleFrom;
             clone.VisibleTo = this.VisibleTo;
-            clone.Hide = false;
+            clone.Hide = this.Hide;
             // Clears the target first so existing children are not kept alongside the copies.
             clone.Items.Clear();
             foreach (NGParagraphContainer item in Items)
