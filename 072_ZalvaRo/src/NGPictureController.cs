@@ -115,7 +115,9 @@ namespace ZalvaRo
                             // Each side is capped on its own, e.g. 4000x3000 becomes 2560x2560 if
                             // ResizeImage stretches to the box given. Any aspect handling is
                             // inside ResizeImage.
-                            inImage = NGPictureHelper.ResizeImage(inImage, Math.Min(MaxWidth, inImage.Width), Math.Min(MaxWidth, inImage.Height));
+                            Image resizedImage = NGPictureHelper.ResizeImage(inImage, Math.Min(MaxWidth, inImage.Width), Math.Min(MaxWidth, inImage.Height));
+                            inImage.Dispose();
+                            inImage = resizedImage;
                             NGPictureHelper.SaveJPEG(importData.Filename, (Bitmap)inImage, 80);
                         }
                     break;
