@@ -339,7 +339,7 @@ namespace ZalvaRo
                             (NGPluginParagraph r) =>
                             {
                                 jobCopyParagraph.ParagraphDest = r;
-                                if (IsUIDCached(parentUIDDest))
+                                if (IsUIDCached(parentUIDDest) && !this[parentUIDDest].Items.Contains(r))
                                 {
                                     this[parentUIDDest].Items.Add(r);
                                 }
