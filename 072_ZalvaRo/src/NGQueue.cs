@@ -64,7 +64,14 @@ namespace ZalvaRo
                 if (shuttingDown)
                   return;
               }
-              item.Queueable.Callback();
+              try
+              {
+                item.Queueable.Callback();
+              }
+              catch (System.Exception)
+              {
+                // A failing task must not take its consumer thread down with it.
+              }
               // The wrapper drops its reference once the task has run.
               item.Queueable = null;
             }
