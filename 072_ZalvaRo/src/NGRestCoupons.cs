@@ -224,8 +224,7 @@ namespace ZalvaRo
 	}
 
 	/// <summary>
-	/// Loads one coupon either by object UID or as the next one after a change UID. Both fields
-	/// persist on the instance, so reusing it for both calls sends both elements.
+	/// Loads one coupon either by object UID or as the next one after a change UID.
 	/// </summary>
 	public class NGRestShopLoadCoupon : NGRestObjectBase
 	{
@@ -256,9 +255,10 @@ namespace ZalvaRo
 
 		protected override void LoadResponse()
 		{
-			// When several coupon elements come back, the last one wins. loadedCoupon is not
-			// cleared first, so a reused instance returns the earlier coupon if the response holds
-			// none.
+			// When several coupon elements come back, the last one wins. loadedCoupon is cleared
+			// first, so a reused instance returns null if the response holds none.
+			loadedCoupon = null;
+
 			foreach (XmlElement element in ResponseDocument.DocumentElement.ChildNodes)
 			{
 				if (element.Name == "coupon")
@@ -280,6 +280,7 @@ namespace ZalvaRo
 
 		public NGShopCoupon LoadNextCoupon(string previousChangeUID)
 		{
+			this.objectUID = "";
 			this.previousChangeUID = previousChangeUID;
 
 			// An empty previousChangeUID is replaced by this fixed start value. SaveRequest would
