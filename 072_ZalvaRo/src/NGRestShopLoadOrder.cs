@@ -40,6 +40,7 @@ namespace ZalvaRo
 
         protected override void LoadResponse()
         {
+            this.loadedOrder = null;
             foreach (XmlElement xmlChild in this.ResponseDocument.DocumentElement.ChildNodes)
             {
                 if (xmlChild.Name == "order")
@@ -51,8 +52,7 @@ namespace ZalvaRo
         }
 
         /// <summary>
-        /// Reuse across calls leaves the earlier previous change UID set, and it is sent too; a
-        /// response without an order element returns the earlier order.
+        /// Reuse across calls leaves the earlier previous change UID set, and it is sent too.
         /// </summary>
         public NGShopOrder LoadOrder(string objectUID)
         {
@@ -67,6 +67,7 @@ namespace ZalvaRo
         /// </summary>
         public NGShopOrder LoadNextOrder(string previousChangeUID)
         {
+            this.objectUID = "";
             this.previousChangeUID = previousChangeUID;
             if (this.previousChangeUID == "")
             {
