@@ -40,6 +40,7 @@ namespace ZalvaRo
 
         protected override void LoadResponse()
         {
+            this.loadedStock = null;
             foreach (XmlElement xmlChild in this.ResponseDocument.DocumentElement.ChildNodes)
             {
                 if (xmlChild.Name == "stock")
@@ -81,6 +82,7 @@ namespace ZalvaRo
         public NGShopStock LoadNextStock(string previousChangeUID)
         {
             this.previousChangeUID = previousChangeUID;
+            this.objectUID = "";
 
             if (this.previousChangeUID == "")
             {
