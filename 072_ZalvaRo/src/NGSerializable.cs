@@ -30,7 +30,7 @@ namespace ZalvaRo
             NGSerializer.DeSerialize(value, this);
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return NGSerializer.Serialize(this);
         }
