@@ -49,7 +49,10 @@ namespace ZalvaRo
         // An empty session string means the login was refused; null is returned instead of
         // throwing.
         if (session == "")
+        {
+          s.StopQueues();
           return null;
+        }
         s.SetSessionProperties(session, restLogin.UserUID, restLogin.MainGroupUID, restLogin.Expires, restLogin.AppPermissions, CreateApplicationFolder(), createProjectCacheFolder(serverURL), findPluginFolder(), restLogin.CustomerName, restLogin.CustomerEmail, restLogin.CustomerId, restLogin.IsShop);
         if (loadBaseObjects)
           LoadBaseObjects(s);
