@@ -318,10 +318,10 @@ namespace ZalvaRo
 			set
 			{
 				// The list is cleared before parsing, so a part that fails double.Parse throws
-				// with the rates left partly filled; an empty string gives one empty part and
-				// throws too.
+				// with the rates left partly filled; empty parts are skipped, so an empty string
+				// gives an empty list.
 				this.VatRates.Clear();
-				foreach (String subValue in value.Split('|'))
+				foreach (String subValue in value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					this.VatRates.Add(double.Parse(subValue, CultureInfo.InvariantCulture));
 				}
