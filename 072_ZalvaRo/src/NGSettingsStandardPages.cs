@@ -50,7 +50,7 @@ namespace ZalvaRo
             set 
             {
                 // The indexer creates a page for any key not yet present.
-                foreach (KeyValuePair<string, string> kvp in this.pageUIDs)
+                foreach (KeyValuePair<string, string> kvp in value)
                 {
                     this[kvp.Key].ObjectUID = kvp.Value;
                 }
