@@ -121,6 +121,7 @@ namespace ZalvaRo
             Price = 0;
             VatRate = 0;
             PluginName = "";
+            Data.Clear();
         }
 
         // Constructor
