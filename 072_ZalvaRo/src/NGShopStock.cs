@@ -89,9 +89,9 @@ namespace ZalvaRo
 
             // Empty text becomes null; any other text goes through StringToInt.
             if (rootNode.InnerText == "")
-                stock = null;
+                Stock = null;
             else
-                stock = rootNode.InnerText.StringToInt();
+                Stock = rootNode.InnerText.StringToInt();
         }
 
         // XML2
