@@ -72,7 +72,7 @@ namespace ZalvaRo
             objectsController.QueueUnTrash(Session.PrimaryQueue, objectToUnTrash, parentObject, r =>
             {
                 this.Items.Remove(objectToUnTrash);
-                this.OnObjectRemoved(objectToUnTrash);
+                this.OnObjectAdded(objectToUnTrash);
 
                 if (success != null)
                     success.Invoke(r);
@@ -177,7 +177,7 @@ namespace ZalvaRo
                         progressInfo.ngObject.ChangeDate = progressInfo.objectChanges[0].ChangeDate;
                     }
 
-                    // Unlike the single untrash, this raises ObjectAdded, so the principal
+                    // Like the single untrash, this raises ObjectAdded, so the principal
                     // controllers reload the object.
                     this.OnObjectAdded(progressInfo.ngObject);
 
