@@ -249,10 +249,11 @@ namespace NGPluginLayoutFlexNS
         #region load
         /// <summary>
         /// Loaded can fire more than once, for example after the element is removed and re-added;
-        /// each time the items are appended again, so PropertyItems then holds duplicates.
+        /// each time the list is cleared and built again.
         /// </summary>
         private void ContentContainer_Loaded(object sender, RoutedEventArgs e)
         {
+            propertyItems.Clear();
             propertyItems.Add(PropertyItemBackground);
             propertyItems.Add(PropertyItemBorderColor);
             propertyItems.Add(PropertyItemBorderWidth);
