@@ -340,11 +340,12 @@ namespace NGPluginLayoutPhoneNS
         /// <summary>
         /// The list is built here instead of in the constructor so the Show* flags set from XAML
         /// are already applied. A second Loaded event, such as after the control is re-parented,
-        /// appends every item again.
+        /// rebuilds the list from scratch.
         /// </summary>
         void ContentContainer_Loaded(object sender, RoutedEventArgs e)
         {
 
+            propertyItems.Clear();
             propertyItems.Add(PropertyItemBackground);
             propertyItems.Add(PropertyItemBorderColor);
             propertyItems.Add(PropertyItemBorderWidth);
