@@ -297,7 +297,7 @@ namespace NGPluginLayoutPhoneNS
 						navText1.FontStyle = PropertyItemCommonFontFolders.Value.Italic ? FontStyles.Italic : FontStyles.Normal;
 						navText1.FontWeight = PropertyItemCommonFontFolders.Value.Bold ? FontWeights.Bold : FontWeights.Normal;
 						navText1.Foreground = new SolidColorBrush(PropertyItemCommonFontFolders.Value.Color);
-						navText1.Text = PropertyItemCommonFontFolders.Value.UpperCase ? navText2.Tag.ToString().ToUpper() : navText2.Tag.ToString();
+						navText1.Text = PropertyItemCommonFontFolders.Value.UpperCase ? navText1.Tag.ToString().ToUpper() : navText1.Tag.ToString();
 						navText1.LetterSpacing = PropertyItemCommonFontFolders.Value.LetterSpacing / 10d;
 					}
 					else
@@ -548,6 +548,7 @@ namespace NGPluginLayoutPhoneNS
 		/// </summary>
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
+			propertyItems.Clear();
 			if (ShowVisible)
 				propertyItems.Add(PropertyItemVisible);
 
