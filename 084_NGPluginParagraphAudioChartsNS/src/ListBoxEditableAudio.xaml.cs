@@ -314,9 +314,8 @@ namespace NGPluginParagraphAudioChartsNS
                 // Selection is cleared so that afterwards only the newly inserted entries are
                 // selected.
                 innerListBox.UnselectAll();
-                // The cast in foreach throws if a dragged object is not an NGDownload; DragOver
-                // only checks that at least one is.
-                foreach (NGDownload target in dragDataFiles.MovedObjects)
+                // Only NGDownload objects are taken; DragOver only checks that at least one is.
+                foreach (NGDownload target in dragDataFiles.MovedObjects.OfType<NGDownload>())
                 {
                     if (target != null)
                     {
@@ -326,11 +325,12 @@ namespace NGPluginParagraphAudioChartsNS
                             ListItems.Insert(destIndex, newItem);
                             destIndex++;
 
-                            // This relies on the container having been generated right after
-                            // Insert; a null here would throw on the next line.
+                            // Layout is updated so the container is generated right after Insert.
+                            innerListBox.UpdateLayout();
                             ListBoxItem listBoxItem =
                                 (ListBoxItem)innerListBox.ItemContainerGenerator.ContainerFromItem(newItem);
-                            listBoxItem.IsSelected = true;
+                            if (listBoxItem != null)
+                                listBoxItem.IsSelected = true;
 
                         }
                     }
@@ -425,10 +425,11 @@ namespace NGPluginParagraphAudioChartsNS
             {
                 ListItems.Insert(destIndex, pItem);
                 destIndex++;
-                // Assumes a container exists straight after insertion; a null container would
-                // throw when selecting.
+                // Layout is updated so a container exists straight after insertion.
+                innerListBox.UpdateLayout();
                 ListBoxItem listBoxItem = (ListBoxItem)innerListBox.ItemContainerGenerator.ContainerFromItem(pItem);
-                listBoxItem.IsSelected = true;
+                if (listBoxItem != null)
+                    listBoxItem.IsSelected = true;
             }
         }
 
