@@ -176,6 +176,7 @@ namespace NGPluginParagraphTileNS
                         LayoutTwo = NGPluginParagraphTileOne.Layouts.Picture;
                         PictureUIDThree = picThree.ObjectUID;
                         LayoutThree = NGPluginParagraphTileOne.Layouts.Picture;
+                        PreviewData = string.Format("{0},{1},{2}", ZalvaRo.NG.EnumToString(LayoutOne), ZalvaRo.NG.EnumToString(LayoutTwo), ZalvaRo.NG.EnumToString(LayoutThree));
                     }
                 }
                 // A movable-object drop ends here, so a paragraph drop is not applied on top of
