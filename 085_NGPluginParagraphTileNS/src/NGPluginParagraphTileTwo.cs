@@ -150,6 +150,7 @@ namespace NGPluginParagraphTileNS
                         LayoutOne = NGPluginParagraphTileOne.Layouts.Picture;
                         PictureUIDTwo = picTwo.ObjectUID;
                         LayoutTwo = NGPluginParagraphTileOne.Layouts.Picture;
+                        PreviewData = string.Format("{0},{1},{2}", ZalvaRo.NG.EnumToString(LayoutOne), ZalvaRo.NG.EnumToString(LayoutTwo), ZalvaRo.NG.EnumToString(TileColumnRatio));
                     }
                 }
                 // A movable-object drop ends here, so a paragraph drop is not applied on top of
