@@ -549,7 +549,7 @@ namespace NGPluginParagraphTileNS
             settings.TileCaptionBold = (bool)this.checkBoxBoldCaption.IsChecked;
             settings.TileCaptionColor = this.colorSelectorCaption.SelectedColor;
             // Convert.ToInt32 rounds to nearest even, so a size of 16.5 would become 16.
-            settings.TileCaptionSize = Convert.ToInt32((double)this.comboBoxSizeCaption.SelectedValue);
+            settings.TileCaptionSize = this.comboBoxSizeCaption.SelectedValue is double captionSize ? Convert.ToInt32(captionSize) : this.settings.TileCaptionSize;
             settings.TileCaptionUppercase = (bool)this.checkBoxUppercaseCaption.IsChecked;
             settings.TileCaptionAlignment = (Alignments)this.comboBoxAlignmentCaption.SelectedValue;
 
@@ -563,14 +563,14 @@ namespace NGPluginParagraphTileNS
 
             settings.TileSummaryBold = (bool)this.checkBoxBoldSummary.IsChecked;
             settings.TileSummaryColor = this.colorSelectorSummary.SelectedColor;
-            settings.TileSummarySize = Convert.ToInt32((double)this.comboBoxSizeSummary.SelectedValue);
+            settings.TileSummarySize = this.comboBoxSizeSummary.SelectedValue is double summarySize ? Convert.ToInt32(summarySize) : this.settings.TileSummarySize;
             settings.TileSummaryUppercase = (bool)this.checkBoxUppercaseSummary.IsChecked;
             settings.TileSummaryAlignment = (Alignments)this.comboBoxAlignmentSummary.SelectedValue;
 
             settings.TileLinkBold = (bool)this.checkBoxBoldLink.IsChecked;
             settings.TileLinkColor = this.colorSelectorLink.SelectedColor;
             settings.TileLinkBackground = this.colorSelectorLinkBackground.SelectedColor;
-            settings.TileLinkSize = Convert.ToInt32((double)this.comboBoxSizeLink.SelectedValue);
+            settings.TileLinkSize = this.comboBoxSizeLink.SelectedValue is double linkSize ? Convert.ToInt32(linkSize) : this.settings.TileLinkSize;
             settings.TileLinkUppercase = (bool)this.checkBoxUppercaseLink.IsChecked;
             settings.TileLinkAlignment = (Alignments)this.comboBoxAlignmentLink.SelectedValue;
 
