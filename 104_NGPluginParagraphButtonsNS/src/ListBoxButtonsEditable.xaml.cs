@@ -353,9 +353,13 @@ namespace NGPluginParagraphButtonsNS {
                 this.ListItems.Insert( p, item );
                 p++;
                 // Each inserted item is selected so the pasted block ends up as the new selection;
-                // this relies on a container already existing for the item.
+                // without a generated container the item is added to SelectedItems directly.
                 ListBoxItem lbi = (ListBoxItem)this.listBoxButtons.ItemContainerGenerator.ContainerFromItem( item );
-                lbi.IsSelected = true;
+                if ( lbi != null ) {
+                    lbi.IsSelected = true;
+                } else {
+                    this.listBoxButtons.SelectedItems.Add( item );
+                }
             }
         }
 
