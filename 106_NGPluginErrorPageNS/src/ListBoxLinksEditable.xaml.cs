@@ -366,7 +366,15 @@ namespace NGPluginErrorPageNS
                 // Each item is inserted after the previous one so the pasted order is kept.
                 insertIndex++;
 
-                ((ListBoxItem)listBoxLinks.ItemContainerGenerator.ContainerFromItem(item)).IsSelected = true;
+                ListBoxItem container = listBoxLinks.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem;
+                if (container != null)
+                {
+                    container.IsSelected = true;
+                }
+                else
+                {
+                    listBoxLinks.SelectedItems.Add(item);
+                }
             }
 
             RaiseEvent(new RoutedEventArgs(ListChangedEvent, this));
