@@ -135,6 +135,10 @@ namespace NGPluginLayoutProNS
 
 		private void ReadFromControls()
 		{
+			if (Settings == null || layoutConfigControls == null)
+			{
+				return;
+			}
 			// Config is rebuilt from scratch by the controls, so a snapshot is taken first to
 			// compare against.
 			var originalSettings = (NGPluginLayoutProSettings)Settings.Clone();
