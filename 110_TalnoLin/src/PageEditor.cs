@@ -75,6 +75,7 @@ namespace TalnoLin
         public PageEditor()
         {
             Unloaded += PageEditor_Unloaded;
+            Loaded += PageEditor_Loaded;
         }
 
         /// <summary>
@@ -113,8 +114,10 @@ namespace TalnoLin
 
                         // Content is written and handlers attached only once the control is in the
                         // tree; success therefore waits for Loaded, not for the save.
-                        CurrentPluginControl.Loaded += (s, e) =>
+                        RoutedEventHandler loaded = null;
+                        CurrentPluginControl.Loaded += loaded = (s, e) =>
                             {
+                                CurrentPluginControl.Loaded -= loaded;
                                 CurrentPluginControl.WriteToControls(CurrentPage);
                                 CurrentPluginControl.SetFocus();
                                 CurrentPluginControl.SaveAndPreview += CurrentPluginControl_SaveAndPreview;
@@ -227,6 +230,12 @@ namespace TalnoLin
         {
             if (Session != null && CurrentPage != null)
                 Session.LockedObjects.Remove(CurrentPage);
+        }
+
+        private void PageEditor_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (Session != null && CurrentPage != null && !Session.LockedObjects.Contains(CurrentPage))
+                Session.LockedObjects.Add(CurrentPage);
         }
     }
 }
