@@ -77,7 +77,8 @@ namespace TalnoLin
                     splitButton.ToolTip = textBlockDownloads.Text;
                     break;
                 case MainWindow.ViewModesToolbox.Products:
-                    imageFace.Source = buttonProducts.ButtonImage;
+                    if (buttonProducts != null)
+                        imageFace.Source = buttonProducts.ButtonImage;
                     imagePictures.Visibility = Visibility.Collapsed;
                     imageDownloads.Visibility = Visibility.Collapsed;
                     if (imageProducts != null) 
