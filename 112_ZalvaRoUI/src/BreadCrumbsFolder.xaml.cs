@@ -72,11 +72,13 @@ namespace ZalvaRo.UI
                 // when HandleSuccess runs. If SelectedUID or Session is null, the current buttons
                 // stay.
                 this.Children.Clear();
+                int version = ++this.loadVersion;
                 this.Session.FolderController.QueueLoadAncestors(this.SelectedUID,
-                    HandleSuccess, HandleError);
+                    folders => { if (version == this.loadVersion) HandleSuccess(folders); }, HandleError);
             }
         }
 
+        private int loadVersion = 0;
         private NGFolder selectedFolder = null;
         private NGFolder parentFolder = null;
         private void HandleSuccess(List<NGObject> folders)
