@@ -22,7 +22,7 @@ namespace ZalvaRo.UI
         {
             // Clears the items first, which also clears the current selection.
             itemsSource.Clear();
-            foreach (var c in list.Split('|'))
+            foreach (var c in (list ?? "").Split('|'))
             {
                 var parts = c.Split('=');
                 // Entries that do not split into exactly two parts on '=' are skipped, e.g. empty
