@@ -157,8 +157,8 @@ namespace ZalvaRo.UI {
         /// </summary>
         private void Accept() {
             this.LoadState = NGObject.LoadStates.Loading;
-            // The maximum is the paragraph count; HandleProgress writes a percent into Value, so
-            // the bar shows the right fill only when both use the same scale.
+            // The maximum is the paragraph count; HandleProgress writes the number of finished
+            // copies into Value, so the bar shows the right fill only when both use the same scale.
             progressbarProgress.Maximum = paragraphsToDuplicate.Count;
             Duplicate();
         }
@@ -316,9 +316,9 @@ namespace ZalvaRo.UI {
         }
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-            // The window cannot be closed while a copy runs. Once cancelling has started, closing
-            // is no longer blocked.
-            if (this.LoadState == NGObject.LoadStates.Loading) e.Cancel = true;
+            // The window cannot be closed while a copy runs. Closing also stays blocked while
+            // cancelling, until the copy callbacks end the dialog.
+            if (this.LoadState == NGObject.LoadStates.Loading || this.LoadState == NGObject.LoadStates.Cancelled) e.Cancel = true;
         }
 
         #endregion
