@@ -285,14 +285,17 @@ namespace ZalvaRo.UI
             // Current and the locked set are updated at once, before the save of the old paragraph
             // finishes, so the new paragraph is marked as in use while the old one may still be
             // saving.
-            Session.ParagraphController.Current = newParagraph;
-            if (oldParagraph != null)
+            if (Session != null)
             {
-                Session.LockedObjects.Remove(oldParagraph);
-            }
-            if (newParagraph != null && !Session.LockedObjects.Contains(newParagraph))
-            {
-                Session.LockedObjects.Add(newParagraph);
+                Session.ParagraphController.Current = newParagraph;
+                if (oldParagraph != null)
+                {
+                    Session.LockedObjects.Remove(oldParagraph);
+                }
+                if (newParagraph != null && !Session.LockedObjects.Contains(newParagraph))
+                {
+                    Session.LockedObjects.Add(newParagraph);
+                }
             }
             // dontSaveFlag is set only by pluginButton_Click after the replacement has already
             // been saved; here it skips a second save of the old paragraph and is reset so that
