@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -18,6 +19,19 @@ namespace ZalvaRo.UI
 		protected override Size MeasureOverride(Size availableSize)
 		{
 			double ratio = NGPicture.CropSetting.CropRatioToDouble(CropRatio);
+
+			// With no bound in either direction, the box is fitted inside the largest child instead.
+			if(double.IsInfinity(availableSize.Width) && double.IsInfinity(availableSize.Height))
+			{
+				Size childrenSize = new Size(0, 0);
+				foreach(UIElement child in InternalChildren)
+				{
+					child.Measure(availableSize);
+					childrenSize.Width = Math.Max(childrenSize.Width, child.DesiredSize.Width);
+					childrenSize.Height = Math.Max(childrenSize.Height, child.DesiredSize.Height);
+				}
+				availableSize = childrenSize;
+			}
 
 			// Fits the widest box of the crop ratio. With ratio 1.5 and 300x150 available, width
 			// 300 needs height 200, so the box becomes 225x150.
