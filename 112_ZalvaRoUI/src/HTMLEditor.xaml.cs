@@ -494,14 +494,32 @@ namespace ZalvaRo.UI
 
             foreach (Block block in richTextBoxHTML.Document.Blocks)
             {
-                // Only top-level paragraphs are searched, so links inside lists are not found
-                // here. RemoveHyperlinksInBlocks does descend into lists.
+                // Top-level paragraphs are searched here, and lists through FindHyperlinksInList.
                 if (block as Paragraph != null)
                 {
                     FindHyperlinksInInlines(foundHyperlinks, (block as Paragraph).Inlines);
                 }
+                if (block as List != null)
+                {
+                    FindHyperlinksInList(foundHyperlinks, (block as List));
+                }
             }
             return foundHyperlinks;
+        }
+
+        // Finds all the hyperlinks in a list, including nested lists
+        private void FindHyperlinksInList(List<Hyperlink> foundHyperlinks, List list)
+        {
+            foreach (ListItem item in list.ListItems)
+            {
+                foreach (Block block in item.Blocks)
+                {
+                    if (block as Paragraph != null)
+                        FindHyperlinksInInlines(foundHyperlinks, (block as Paragraph).Inlines);
+                    if (block as List != null)
+                        FindHyperlinksInList(foundHyperlinks, (block as List));
+                }
+            }
         }
 
         // Finds all the hyperlinks in an inline collection
@@ -728,18 +746,22 @@ namespace ZalvaRo.UI
             foreach (Inline inline in inlines.ToArray())
             {
                 // Bold and Italic are replaced by plain spans, and the formats on the old element
-                // are still cleared after it leaves the tree. The new span is not cleared, so
-                // formats set on its children are cleared only through the Hyperlink recursion.
+                // are still cleared after it leaves the tree. The children moved into the new
+                // span are then cleaned as well.
                 if (inline is Bold)
                 {
-                    inlines.InsertAfter(inline, ConvertBoldToSpan((Bold)inline));
+                    Span boldSpan = (Span)ConvertBoldToSpan((Bold)inline);
+                    inlines.InsertAfter(inline, boldSpan);
                     inlines.Remove(inline);
+                    RemoveDirectFormatsInInlines(boldSpan.Inlines);
                 }
 
                 if (inline is Italic)
                 {
-                    inlines.InsertAfter(inline, ConvertItalicToSpan((Italic)inline));
+                    Span italicSpan = (Span)ConvertItalicToSpan((Italic)inline);
+                    inlines.InsertAfter(inline, italicSpan);
                     inlines.Remove(inline);
+                    RemoveDirectFormatsInInlines(italicSpan.Inlines);
                 }
 
                 // Inlines inside a hyperlink are cleaned, but a hyperlink itself is kept.
@@ -851,10 +873,9 @@ namespace ZalvaRo.UI
                 if (value == DependencyProperty.UnsetValue)
                     value = null;
                 var newValue = e.AddedItems[0];
-                // Reference comparison on boxed values: the value is applied unless it is the very
-                // same object as the current selection value. An equal but separately boxed size
-                // still counts as different and is applied again.
-                if (newValue != value)
+                // Value comparison: the value is applied only when it differs from the current
+                // selection value.
+                if (!object.Equals(newValue, value))
                 {
                     ApplyPropertyValueToSelectedText(TextElement.FontFamilyProperty, newValue);
                 }
@@ -870,9 +891,9 @@ namespace ZalvaRo.UI
                 if (value == DependencyProperty.UnsetValue)
                     value = null;
                 var newValue = e.AddedItems[0];
-                // Same reference comparison as for the font family, so a boxed double equal to the
-                // current size is still applied.
-                if (newValue != value)
+                // Same value comparison as for the font family, so a size equal to the current
+                // size is not applied again.
+                if (!object.Equals(newValue, value))
                 {
                     ApplyPropertyValueToSelectedText(TextElement.FontSizeProperty, newValue);
                 }
