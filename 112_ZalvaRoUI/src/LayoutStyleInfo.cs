@@ -32,8 +32,8 @@ namespace ZalvaRo.UI
         }
 
         /// <summary>
-        /// The callback calls PlacePicker, which reads picker, so setting a non-default offset
-        /// before the template is applied throws.
+        /// The callback calls PlacePicker, which reads picker; an offset set before the template
+        /// is applied takes effect once the template is applied.
         /// </summary>
         public static readonly DependencyProperty PickerOffsetProperty =
             DependencyProperty.Register("PickerOffset", typeof(double), typeof(LayoutStyleInfo), new UIPropertyMetadata(0.0, (DependencyObject s, DependencyPropertyChangedEventArgs e) =>
@@ -186,7 +186,7 @@ namespace ZalvaRo.UI
             listBoxPalettes.SelectionChanged    += listBoxPalettes_SelectionChanged;
 
 
-            PlacePicker(0);                        
+            PlacePicker(PickerOffset);                        
         }
 
 
@@ -225,6 +225,10 @@ namespace ZalvaRo.UI
         {
             // Moves the picker 10 to the left of the offset, so offset 0 gives a left margin of
             // -10.
+            if (picker == null)
+            {
+                return;
+            }
             picker.Margin = new Thickness(offset - 10, 0, 0, 0);
         }
     }
