@@ -317,7 +317,7 @@ namespace ZalvaRo.UI
 			// The column count is rounded up, so tiles are never wider than TileWidth and they
 			// fill the whole width. For example, width 600 with TileWidth 256 gives 3 columns of
 			// 200, each 176 high.
-			int columnCount = (int)Math.Ceiling(availableSize.Width / this.TileWidth);
+			int columnCount = Math.Max(1, (int)Math.Ceiling(availableSize.Width / this.TileWidth));
 			double tileWidth = availableSize.Width / columnCount;
 			double tileHeight = tileWidth * 0.88;
 			// Child 0 is excluded from the count. For example, 7 tiles in 3 columns make 3 rows.
@@ -349,7 +349,7 @@ namespace ZalvaRo.UI
 
 		protected override Size ArrangeOverride(Size finalSize)
 		{
-			int columnCount = (int)Math.Ceiling(finalSize.Width / this.TileWidth);
+			int columnCount = Math.Max(1, (int)Math.Ceiling(finalSize.Width / this.TileWidth));
 			double tileWidth = finalSize.Width / columnCount;
 			double tileHeight = tileWidth * 0.88;
 
