@@ -53,8 +53,8 @@ namespace ZalvaRo.UI
                 default: break;
                 case ViewModes.Details:
                     ItemTemplate = (DataTemplate)FindResource("templateDetails"); ;
-                    // Null falls back to the ListBox default panel.
-                    ItemsPanel = null;
+                    // Clearing falls back to the ListBox default panel.
+                    ClearValue(ItemsPanelProperty);
                     ClearValue(ScrollViewer.HorizontalScrollBarVisibilityProperty);
                     break;
                 case ViewModes.UniformGrid:
