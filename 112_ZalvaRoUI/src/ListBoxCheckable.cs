@@ -54,9 +54,15 @@ namespace ZalvaRo.UI
         public ListBoxItemCheckable(ObservableCollection<object> selectedObjects)
         {
             this.selectedObjects = selectedObjects;
-            // Every container subscribes to the shared collection, so any change re-evaluates all
+            // Every loaded container subscribes to the shared collection, so any change re-evaluates all
             // of them.
-            this.selectedObjects.CollectionChanged += selectedObjects_CollectionChanged;
+            Loaded += (s, e) =>
+            {
+                this.selectedObjects.CollectionChanged -= selectedObjects_CollectionChanged;
+                this.selectedObjects.CollectionChanged += selectedObjects_CollectionChanged;
+                UpdateIsChecked();
+            };
+            Unloaded += (s, e) => this.selectedObjects.CollectionChanged -= selectedObjects_CollectionChanged;
             UpdateIsChecked();
         }
 
