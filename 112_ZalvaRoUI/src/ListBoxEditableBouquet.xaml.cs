@@ -511,15 +511,16 @@ namespace ZalvaRo.UI
 
             if (dataMulti != null)
             {
+                List<NGObjectNamed> allowed = dataMulti.MovedObjects.Where(obj => ((obj is NGPluginPage) && this.AllowAddPages) || ((obj is NGPicture) && this.AllowAddPictures)).ToList();
                 if (item != null)
                 {
                     // Dropping onto an item inserts the new entries after that item. Dropping onto
                     // empty space uses the default position from InsertItems.
-                    InsertItems(dataMulti.MovedObjects, ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(item) + 1);
+                    InsertItems(allowed, ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(item) + 1);
                 }
                 else
                 {
-                    InsertItems(dataMulti.MovedObjects);
+                    InsertItems(allowed);
                 }
                 CommandManager.InvalidateRequerySuggested();
             }
