@@ -276,7 +276,7 @@ namespace ZalvaRo.UI
 					// Manuelle Sortierung merken
 					NGTopic tmpTopic = oldParentFolder as NGTopic;
 
-					if (tmpTopic != null && Pages != null)
+					if (tmpTopic != null && Pages != null && Pages.ParentUID == tmpTopic.ObjectUID)
 					{
 						// The save is queued only when something differs, so switching folders
 						// without reordering causes no request. An NGRestInTrashException is
@@ -313,12 +313,12 @@ namespace ZalvaRo.UI
 
 		/// <summary>
 		/// Loads finish asynchronously; a result for a folder the user has already left is dropped
-		/// by comparing ParentUID with the current folder. ParentFolder must not be null when this
-		/// runs.
+		/// by comparing ParentUID with the current folder. A result arriving while ParentFolder is
+		/// null is dropped as well.
 		/// </summary>
 		void HandleLoadSuccess(NGItemList<NGPluginPage> pages)
 		{
-			if (pages.ParentUID == ParentFolder.ObjectUID)
+			if (ParentFolder != null && pages.ParentUID == ParentFolder.ObjectUID)
 			{
 				Pages = pages;
 			}
