@@ -88,6 +88,10 @@ namespace ZalvaRo.UI
         /// </summary>
         private void OnSessionChanged(NGSession newSession, NGSession oldSession)
         {
+            if (newSession == null)
+            {
+                return;
+            }
             buttonAddColumn.Visibility = NGUI.BoolToVisibilty(newSession.GetAppPermission("columns") > 0);
             buttonAddTabs.Visibility = NGUI.BoolToVisibilty(newSession.GetAppPermission("tabs") > 0);
             buttonAddAccordion.Visibility = NGUI.BoolToVisibilty(newSession.GetAppPermission("accordion") > 0);
@@ -247,9 +251,9 @@ namespace ZalvaRo.UI
                 // showing a paragraph of the previous stream.
                 RaiseEvent(new NGObjectEventArgs(EditParagraphEvent, null, this));
             }
-            else
+            else if (newParagraphStream != null)
             {
-                ParagraphStream.AllParagraphs = null;
+                newParagraphStream.AllParagraphs = null;
             }
         }
 
