@@ -35,7 +35,7 @@ namespace ZalvaRo.UI
         /// Registers a Dependency Property which will act as the Backing Store for the TextWhenEmpty property
         /// </summary>
         public static readonly DependencyProperty TextWhenEmptyProperty =
-            DependencyProperty.Register("TextWhenEmpty", typeof(string), typeof(ListBoxItemCheckable), new UIPropertyMetadata(""));
+            DependencyProperty.Register("TextWhenEmpty", typeof(string), typeof(ListBoxItemsCheckable), new UIPropertyMetadata(""));
 
         #endregion
         #region Constructors
