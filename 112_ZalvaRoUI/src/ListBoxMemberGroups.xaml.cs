@@ -196,8 +196,11 @@ namespace ZalvaRo.UI
 		/// </summary>
 		private void InnerListBox_RefreshClicked()
 		{
-			ReadMainGroupFromControls();
-			ReadGroupsFromControls();
+			if (LoadState == NGObject.LoadStates.Normal)
+			{
+				ReadMainGroupFromControls();
+				ReadGroupsFromControls();
+			}
 			LoadAll(true);
 		}
 
@@ -210,7 +213,10 @@ namespace ZalvaRo.UI
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
 			if (Session != null)
+			{
+				DetachEvents(Session);
 				AttachEvents(Session);
+			}
 		}
 
 		public bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
