@@ -579,10 +579,13 @@ namespace ZalvaRo.UI
             if (WindowEditPicture.EditPicture(result.Item, Session))
             {
                 var item = listBoxResult.SelectedItem as NGSearchObjectsItem;
-                item.Caption = result.Item.Caption;
-                item.Summary = HTMLSerializer.HTMLToPlainText(result.Item.Summary);
-                item.Name = result.Item.Name;
-                item.NameDisplay = string.Format("{0}: „{1}“", (string)Resources["name"], result.Item.Name);
+                if (item != null)
+                {
+                    item.Caption = result.Item.Caption;
+                    item.Summary = HTMLSerializer.HTMLToPlainText(result.Item.Summary);
+                    item.Name = result.Item.Name;
+                    item.NameDisplay = string.Format("{0}: „{1}“", (string)Resources["name"], result.Item.Name);
+                }
             }
         }
 
