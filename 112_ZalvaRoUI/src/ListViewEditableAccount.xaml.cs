@@ -36,9 +36,9 @@ namespace ZalvaRo.UI
 				new UIPropertyMetadata(null, (s, e) =>
 				{
 					ListViewEditableAccount me = (ListViewEditableAccount)s;
-					// Every new Session value queues a non-forced load, including one set to null,
-					// which would throw on Session.AccountController.
-					me.QueueLoadAccounts(false);
+					// Every new non-null Session value queues a non-forced load.
+					if (e.NewValue != null)
+						me.QueueLoadAccounts(false);
 				})
 			);
 
@@ -225,7 +225,7 @@ namespace ZalvaRo.UI
 			// index leaves the current order as it is.
 			string[] fieldNames = new string[] { "DisplayName", "LoginState", "CreationDate" };
 
-			if (index > fieldNames.Length - 1)
+			if (index > fieldNames.Length - 1 || this.dataView == null)
 				return;
 
 			// Clearing first keeps the sort to a single key rather than stacking the previous
