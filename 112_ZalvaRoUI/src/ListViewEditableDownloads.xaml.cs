@@ -171,6 +171,16 @@ DependencyProperty.Register("Files", typeof(NGItemList<NGDownload>), typeof(List
                 newFiles.PropertyChanged += OnLoadStateChanged;
                 ViewSource.Source = newFiles.Items;
             }
+            else
+            {
+                ViewSource.Source = null;
+                LoadState = NGObject.LoadStates.NotInitialized;
+                loadStateChrome.LoadExpection = null;
+                buttonImport.IsEnabled = false;
+                buttonDelete.IsEnabled = false;
+                buttonProperties.IsEnabled = false;
+                ContextMenuService.SetIsEnabled(innerListBox, false);
+            }
         }
         /// <summary>
         /// Any property change on the list refreshes both the state and the exception, not only a
