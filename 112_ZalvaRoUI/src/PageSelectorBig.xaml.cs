@@ -78,15 +78,14 @@ namespace ZalvaRo.UI
         [System.ComponentModel.Category("Common Properties")]
         public List<NGPluginPage> SelectedObjects
         {
-            // Unrealized containers come back null from ContainerFromItem, so with a virtualizing
-            // list this loop can fail on items that were never shown.
+            // Selection is read from SelectedItems, so items of a virtualizing list that were
+            // never shown are still covered.
             get 
             {
                 List<NGPluginPage> selectedObjects = new List<NGPluginPage>();
                 foreach (NGPluginPage item in listViewPages.innerListBox.Items)
                 {
-                    ListBoxItem lbItem = (ListBoxItem)listViewPages.innerListBox.ItemContainerGenerator.ContainerFromItem(item);
-                    if (lbItem.IsSelected)
+                    if (listViewPages.innerListBox.SelectedItems.Contains(item))
                         selectedObjects.Add(item);
                 }
                 return selectedObjects;
