@@ -237,6 +237,7 @@ namespace ZalvaRo.UI
                 return;
             }
             var item = listBoxGrants.ItemContainerGenerator.ContainerFromItem(grant) as ListBoxItem;
+            if (item == null) { Grants.Remove(grant); return; }
             var anim = new DoubleAnimation(item.ActualHeight, 0, new Duration(TimeSpan.FromMilliseconds(200)))
             {
                 EasingFunction = new QuadraticEase()
