@@ -15,7 +15,12 @@ namespace ZalvaRo.UI
         /// Identifies the session dependency property.
         /// </summary>
         public static readonly DependencyProperty SessionProperty =
-            DependencyProperty.Register("Session", typeof(NGSession), typeof(ParagraphStreamSelectorBig), new UIPropertyMetadata(null));
+            DependencyProperty.Register("Session", typeof(NGSession), typeof(ParagraphStreamSelectorBig), new UIPropertyMetadata(null, OnSessionChanged));
+
+        private static void OnSessionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((ParagraphStreamSelectorBig)d).Load();
+        }
 
         /// <summary>
         /// Identifies the IsEditable dependency property.
