@@ -150,14 +150,19 @@ namespace ZalvaRo.UI
 		{
 			if (Picture != null && Session != null)
 			{
+				NGPicture picture = Picture;
 				Source = null;
 				LoadState = NGObject.LoadStates.Loading;
 				Session.PictureController.QueueGetImage(
 					Picture.File, 1920, 1920,
 					(r) =>
 					{
+						if (Picture != picture)
+						{
+							return;
+						}
 						Source = r;
-						PictureEditSettings = Picture.EditSettings;
+						PictureEditSettings = picture.EditSettings;
 						LoadState = NGObject.LoadStates.Normal;
 					},
 					(x) =>
