@@ -267,6 +267,9 @@ namespace ZalvaRo.UI
 
         private void HandleLoadError(Exception ex)
         {
+            Picture = null;
+            textBoxCaptionGlobal.Text = "";
+            htmlEditorSummaryGlobal.HTML = "";
             // A picture that is not found or is in the trash counts as NoResult, not as a failure,
             // and no exception is passed to the viewer.
             if (ex is NGRestNotFoundException || ex is NGRestInTrashException)
