@@ -22,8 +22,8 @@ namespace ZalvaRo.UI
 
         void Update(NGPluginParagraph newPlguin, NGPluginParagraph oldPlugin)
         {
-            // Plugin must not be set to null: the new value is dereferenced without a check.
-            Content = newPlguin.CreatePreview();
+            // When Plugin is set to null the preview is cleared.
+            Content = newPlguin == null ? null : newPlguin.CreatePreview();
         }
 
     }
