@@ -140,7 +140,15 @@ namespace ZalvaRo.UI.Project
             string templateXmlFilename = System.IO.Path.Combine(path, FilenameTemplateInfo);
             if (File.Exists(templateXmlFilename))
             {
-                XDocument doc = XDocument.Load(templateXmlFilename);
+                XDocument doc;
+                try
+                {
+                    doc = XDocument.Load(templateXmlFilename);
+                }
+                catch (System.Xml.XmlException)
+                {
+                    return;
+                }
                 // Only files whose root is "template" with version exactly "1.0" are read;
                 // anything else is skipped without an error.
                 if (doc.Root.Name == NodeTemplate && doc.Root.SafeAttribute(NodeVersion, "") == FileVersion)
