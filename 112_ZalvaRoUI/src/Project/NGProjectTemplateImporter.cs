@@ -334,12 +334,12 @@ namespace ZalvaRo.UI.Project
 
             // Only direct children of the objects root are read; each becomes one object, in
             // document order.
-            foreach (XmlElement objectNode in projectXml.DocumentElement.ChildNodes)
+            foreach (XmlNode objectNode in projectXml.DocumentElement.ChildNodes)
             {
                 if (objectNode.NodeType == XmlNodeType.Element)
                 {
                     NGObject obj = new NGObject();
-                    NGRestLoadObject<NGObject>.LoadObjectNode(obj, objectNode);
+                    NGRestLoadObject<NGObject>.LoadObjectNode(obj, (XmlElement)objectNode);
                     projectObjects.Add(obj);
                 }
             }
@@ -353,9 +353,9 @@ namespace ZalvaRo.UI.Project
         /// </summary>
         private void LoadProjectXML()
         {
-            // The first package-level relationship is taken whatever its type; First throws on an
-            // empty package, so the null check below is never reached.
-            PackageRelationship projectRelationship = projectPackage.GetRelationships().Select(rel => rel).First();
+            // The first package-level relationship of the project type is taken; when none exists
+            // the check below reports it.
+            PackageRelationship projectRelationship = projectPackage.GetRelationships().Where(rel => rel.RelationshipType == RelationShipProject).FirstOrDefault();
             if (projectRelationship == null)
             {
                 throw new Exception("Project Relationship not found");
