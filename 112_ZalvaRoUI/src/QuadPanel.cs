@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 using System.Windows;
 
@@ -12,6 +13,14 @@ namespace ZalvaRo.UI
 			Size resultValue = new Size(availableSize.Width, availableSize.Width);
 			foreach (UIElement child in InternalChildren)
 				child.Measure(resultValue);
+			if (double.IsInfinity(resultValue.Width))
+			{
+				// Without a width limit the side follows the largest child.
+				double side = 0;
+				foreach (UIElement child in InternalChildren)
+					side = Math.Max(side, Math.Max(child.DesiredSize.Width, child.DesiredSize.Height));
+				resultValue = new Size(side, side);
+			}
 			return resultValue;
 		}
 
