@@ -42,6 +42,11 @@ namespace ZalvaRo.UI
         {
             // Paths are built even in design mode so the designer shows a static wave; only the
             // animations are skipped there.
+            if (paths[0] != null)
+            {
+                return;
+            }
+
             CreatePath();
             if (!System.ComponentModel.DesignerProperties.GetIsInDesignMode(this))
             {
