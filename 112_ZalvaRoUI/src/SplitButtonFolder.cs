@@ -337,6 +337,12 @@ namespace ZalvaRo.UI
         // Error handling
         private void HandleError(Exception error)
         {
+            stackPanelPopup.Children.Remove(waitSpinner);
+
+            TextBlock textBlockError = new TextBlock();
+            textBlockError.Text = error != null ? error.Message : string.Empty;
+            textBlockError.Padding = new Thickness(6, 3, 6, 3);
+            stackPanelPopup.Children.Add(textBlockError);
         }
     }
 }
