@@ -262,6 +262,7 @@ namespace ZalvaRo.UI
 
                     // Clear list
                     stackPanelPopup.Children.Clear();
+                    SelectedPage = null;
 
                     foreach (NGPluginPage item in pages.Items)
                     {
@@ -283,8 +284,8 @@ namespace ZalvaRo.UI
 
                             // Add to stack panel
                             stackPanelPopup.Children.Add(button);
-                            // Only the first match sets SelectedPage. SelectedPage is never
-                            // cleared here, so if nothing matches it keeps its earlier value.
+                            // Only the first match sets SelectedPage. SelectedPage is cleared
+                            // before the loop, so if nothing matches it stays null.
                             if (goodPageFound == false)
                             {
                                 if (PageUID == "")
