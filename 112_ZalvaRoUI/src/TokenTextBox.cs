@@ -193,7 +193,8 @@ namespace ZalvaRo.UI
         private static void AppendLink(System.Xml.Linq.XElement parentElement, Hyperlink link)
         {
             var element = new System.Xml.Linq.XElement("a");
-            element.Add(new System.Xml.Linq.XAttribute("href", link.NavigateUri));
+            if (link.NavigateUri != null)
+                element.Add(new System.Xml.Linq.XAttribute("href", link.NavigateUri));
 
             foreach (var inline in link.Inlines)
             {
@@ -203,7 +204,10 @@ namespace ZalvaRo.UI
                     AppendRun(element, run);
             }
 
-            parentElement.Add(element);
+            if (link.NavigateUri != null)
+                parentElement.Add(element);
+            else
+                parentElement.Add(element.Nodes());
         }
 
 
