@@ -72,7 +72,11 @@ namespace ZalvaRo.UI
 				Busy = true;
 				// The save runs asynchronously; the dialog closes only in OnSaveSuccess, and an
 				// error clears Busy so the user can retry.
-				session.SettingsSiteController.QueueSave(OnSaveSuccess, OnError);
+				session.SettingsSiteController.QueueSave(OnSaveSuccess, ex =>
+				{
+					landingPages.RemoveAt(landingPages.Count - 1);
+					OnError(ex);
+				});
 			}
 		}
 
@@ -146,6 +150,8 @@ namespace ZalvaRo.UI
 		{
 			Busy = false;
 			NGUI.HandleException(exception);
+			if (landingPages == null)
+				this.DialogResult = false;
 		}
 
 		private void OnLoadSuccess(NGSettingsSite result)
