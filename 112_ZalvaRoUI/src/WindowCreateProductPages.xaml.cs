@@ -257,7 +257,8 @@ namespace ZalvaRo.UI {
             IPluginPageFactory pageFactory = this.Session.PageController.LoadedPlugins["NGPluginPageDefault"];
             NGUserPreferences.Instance.HiddenParagraphStreams = this.paragraphStreamSelector.HiddenParagraphStreams;
             NGUserPreferences.Instance.ShowSocial = this.checkBoxSocial.IsChecked == true;
-            foreach(NGProduct product in products) {
+            jobs.Clear();
+            foreach(NGProduct product in products.Where(p => p.ProductPageUID == "")) {
                 NGPluginPage page = pageFactory.CreateNew();
                 page.Caption = product.Caption;
                 // The page name comes from the product caption. Duplicate names are resolved when
