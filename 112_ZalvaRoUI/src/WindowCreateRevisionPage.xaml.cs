@@ -52,15 +52,15 @@ namespace ZalvaRo.UI
 
     private void Accept()
     {
-      if (Validate())
+      if (Validate() && gridName.IsEnabled)
       {
         string revisionName = "";
         // The name is sent only when creating; when publishing the name box is hidden and an empty
         // name is passed.
         if (revisionUID != "") revisionName = textBoxName.Text;
 
-        // The name cannot be edited once the request is queued, but OK is not disabled, so
-        // pressing it again queues a second request.
+        // The name cannot be edited once the request is queued, and pressing OK again while
+        // it is pending queues nothing further.
         gridName.IsEnabled = false;
         progressBar.Value = 0;
         gridProgress.Visibility = Visibility.Visible;
