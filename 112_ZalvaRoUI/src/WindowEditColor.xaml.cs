@@ -185,8 +185,8 @@ namespace ZalvaRo.UI
       selectedColor = colorSelectorRGB.SelectedColor;
       if (savePalette)
       {
-        // Saving disables OK and Cancel, so the user cannot close the dialog while a palette save
-        // is still queued.
+        // Saving disables OK and Cancel and blocks closing, so the user cannot close the dialog
+        // while a palette save is still queued.
         LoadState = LoadStates.Saving;
         colorPalette.SaveToPalette();
         // The dialog closes only from OnSaveSuccess once the queued save finishes; if it fails,
@@ -207,7 +207,16 @@ namespace ZalvaRo.UI
 
     private void OnSaveSuccess(NGObjectChange oc)
     {
+      LoadState = LoadStates.Normal;
       DialogResult = true;
+    }
+
+
+    protected override void OnClosing(CancelEventArgs e)
+    {
+      if (loadState == LoadStates.Saving)
+        e.Cancel = true;
+      base.OnClosing(e);
     }
 
 
