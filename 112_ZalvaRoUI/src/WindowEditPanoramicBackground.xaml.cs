@@ -141,7 +141,7 @@ namespace ZalvaRo.UI
             if (radioButtonStyleSolid.IsChecked == true)
             {
                 // Value.Value assumes Validate has already rejected empty padding boxes; Copy
-                // calls ReadBackgroundFromControls without validating.
+                // validates before calling ReadBackgroundFromControls.
                 return NGPanoramicBackground.CreateSolidColor(colorSelectorColor.SelectedColor, strokeWidthSelectorTop.SelectedWidth, strokeWidthSelectorBottom.SelectedWidth, colorSelectorTop.SelectedColor, colorSelectorBottom.SelectedColor, textBoxPaddingTop.Value.Value, textBoxPaddingBottom.Value.Value);
             }
             if (radioButtonStyleGradient.IsChecked == true)
@@ -304,6 +304,10 @@ namespace ZalvaRo.UI
         {
             // The clipboard format is named after the NGPanoramicBackground type but holds its
             // ToString text; Paste reads it back with CreateFromString.
+            if (!Validate())
+            {
+                return;
+            }
             System.Windows.DataObject dataObject = new System.Windows.DataObject(typeof(NGPanoramicBackground), ReadBackgroundFromControls().ToString());
             System.Windows.Clipboard.Clear();
             System.Windows.Clipboard.SetDataObject(dataObject);
