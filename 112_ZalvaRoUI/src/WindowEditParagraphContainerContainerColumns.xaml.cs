@@ -115,6 +115,8 @@ namespace ZalvaRo.UI
             {
                 // The edited values are copied into the shared settings object before the save is
                 // queued. The save is only queued when the values differ from what was loaded.
+                NGSettingsColumns previousSettings = new NGSettingsColumns();
+                globalSettingsColumns.CloneTo(previousSettings);
                 settings.CloneTo(globalSettingsColumns);
                 // Saving disables the buttons, and Window_Closing refuses to close, so the
                 // callbacks never set DialogResult on a window that has already closed.
@@ -129,6 +131,7 @@ namespace ZalvaRo.UI
                },
                delegate (Exception x)
                {
+                   previousSettings.CloneTo(globalSettingsColumns);
                    LoadState = NGObject.LoadStates.Error;
                    loadStateChrome.LoadExpection = x;
                });
