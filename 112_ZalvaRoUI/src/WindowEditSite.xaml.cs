@@ -167,6 +167,9 @@ namespace ZalvaRo.UI
 
 		private void Accept()
 		{
+			//Nothing to save until the settings have been loaded
+			if (originalSettings == null) return;
+
 			//Validate all user inputs
 			if (Validate())
 			{
