@@ -158,6 +158,11 @@ namespace ZalvaRo.UI
 		{
 			bool dirty = false;
 
+			if (StandardPages == null)
+			{
+				return false;
+			}
+
 			foreach (var item in StandardPages)
 			{
 				if (Session.SettingsStandardPagesController.Settings[item.Key].ObjectUID != item.Value.ObjectUID)
