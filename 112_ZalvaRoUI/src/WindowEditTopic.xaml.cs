@@ -154,8 +154,8 @@ namespace ZalvaRo.UI
                 dateTimeVisibleTo.IsEnabled = false;
             }
 
-            dateTimeVisibleFrom.IsEnabled = checkBoxVisibleFrom.IsChecked == true;
-            dateTimeVisibleTo.IsEnabled = checkBoxVisibleTo.IsChecked == true;
+            dateTimeVisibleFrom.IsEnabled = checkBoxVisibleFrom.IsChecked == true && originalFolder.Permissions[NGObject.GrantAction.Modify];
+            dateTimeVisibleTo.IsEnabled = checkBoxVisibleTo.IsChecked == true && originalFolder.Permissions[NGObject.GrantAction.Modify];
 
             // Check hide
             checkBoxHide.IsChecked = originalFolder.Hide;
