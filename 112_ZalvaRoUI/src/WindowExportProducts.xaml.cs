@@ -753,12 +753,12 @@ namespace ZalvaRo.UI {
         }
 
         /// <summary>
-        /// A value is quoted when it contains the field separator or a double quote, and inner
-        /// quotes are doubled. With ";" as separator, a"b;c becomes "a""b;c".
+        /// A value is quoted when it contains the field separator, a double quote or a line break,
+        /// and inner quotes are doubled. With ";" as separator, a"b;c becomes "a""b;c".
         /// </summary>
         private void WriteField(string value)
         {
-            if(value.Contains(separators[Separator]) || value.Contains("\""))
+            if(value.Contains(separators[Separator]) || value.Contains("\"") || value.Contains("\r") || value.Contains("\n"))
             {
                 writer.Write("\"");
                 writer.Write(value.Replace("\"", "\"\""));
