@@ -183,9 +183,9 @@ namespace ZalvaRo.UI {
 		}
 
 		private void Window_Closing( object sender, System.ComponentModel.CancelEventArgs e ) {
-			// Closing is refused only while in Saving. The controller's callbacks still need the
-			// window to set DialogResult.
-			if( LoadState==NGObject.LoadStates.Saving ) {
+			// Closing is refused while in Saving or Cancelled. The controller's callbacks still need
+			// the window to set DialogResult.
+			if( LoadState==NGObject.LoadStates.Saving || LoadState==NGObject.LoadStates.Cancelled ) {
 				e.Cancel = true;
 			}
 		}
