@@ -1944,6 +1944,9 @@ namespace ZalvaRo.UI {
 						String destId = el.Attribute(FieldId).Value;
 						String sourceCaption = el.Value;
 						ProductImportDestField destField = GetDestFieldById(destId);
+						if (destField == null) {
+							destField = GetAdvancedDestFieldById(destId);
+						}
 						ProductImportSourceField sourceField = GetSourceFieldByCaption(sourceCaption);
 						if ((destField != null) && (sourceField != null)) {
 							destField.SourceField = sourceField;
@@ -1954,6 +1957,15 @@ namespace ZalvaRo.UI {
 					MessageBox.Show((String)Resources["errorOpen"], Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				}
 			}
+		}
+		
+		ProductImportDestField GetAdvancedDestFieldById(String id) {
+			foreach (ProductImportDestField d in DestFields) {
+				if ((d.Id == id) && (d.AdvancedPropertyDefinition != null)) {
+					return d;
+				}
+			}
+			return null;
 		}
 		
 		ProductImportSourceField GetSourceFieldByCaption(String caption) {
