@@ -180,6 +180,8 @@ namespace ZalvaRo.UI
 
 			editedUser.Login = textBoxLogin.Text;
 
+			password = null;
+
 			if (passwordBoxPassword.Password != "")
 			{
 				password = new NGUserCredetialsPassword();
