@@ -27,7 +27,7 @@ namespace ZalvaRo.UI
         {
             string? sValue = value as string;
             NGAdvancedPropertyDefinitionFloat? def = parameter as NGAdvancedPropertyDefinitionFloat;
-            double? dValue = NGUI.StringToDoubleUI(sValue, 2);
+            double? dValue = NGUI.StringToDoubleUI(sValue, def.Precision);
             if (!dValue.HasValue)
             {
                 dValue = def.DefaultValue;
