@@ -75,10 +75,11 @@ namespace ZalvaRo.UI {
 
 
         /// <summary>
-        /// No validation: ReadFromControls reads SelectedFolder directly, so OK with nothing
-        /// selected would dereference a null folder.
+        /// ReadFromControls reads SelectedFolder directly, so OK is rejected while nothing is
+        /// selected.
         /// </summary>
         bool Accept() {
+            if (treeViewFolder.SelectedFolder == null) { return false; }
             ReadFromControls();
             return true;
         }
