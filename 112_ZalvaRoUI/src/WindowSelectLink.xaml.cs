@@ -315,6 +315,16 @@ namespace ZalvaRo.UI
 				}
 			}
 
+			else if (tabItemTopic.IsSelected)
+			{
+				if (string.IsNullOrEmpty(topicSelectorBig.ObjectUID))
+				{
+					topicSelectorBig.Focus();
+					MessageBox.Show((string)FindResource("missingTopic"), Title, MessageBoxButton.OK, MessageBoxImage.Information);
+					return false;
+				}
+			}
+
 			else if (tabItemPicture.IsSelected)
 			{
 				if (pictureSelectorBig.PictureUID == "")
