@@ -339,7 +339,7 @@ namespace ZalvaRo.UI
 					Regex regex = new Regex(@"<meta.*?name=""(.+?)"".*?content=""(.+?)"".*?>");
 					foreach (Match m in regex.Matches(compiled))
 					{
-						newTags.Add(new MetaTag(m.Groups[1].Value, m.Groups[2].Value));
+						newTags.Add(new MetaTag(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value), System.Net.WebUtility.HtmlDecode(m.Groups[2].Value)));
 					}
 				}
 				catch (Exception)
