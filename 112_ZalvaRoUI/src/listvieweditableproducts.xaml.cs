@@ -205,7 +205,7 @@ namespace ZalvaRo.UI {
 
 		/// <summary>
 		/// Unhooks the old list first so a replaced list no longer drives this control's load
-		/// state. When the new list is null the view keeps its last source.
+		/// state. When the new list is null the view is cleared and its commands are turned off.
 		/// </summary>
 		private void OnFilesChanged(NGItemList<NGProduct> newFiles, NGItemList<NGProduct> oldFiles) {
 			if(oldFiles != null) {
@@ -216,6 +216,9 @@ namespace ZalvaRo.UI {
 				loadStateChrome.LoadExpection = newFiles.LoadException;
 				newFiles.PropertyChanged += OnLoadStateChanged;
 				ViewSource.Source = newFiles.Items;
+			} else {
+				ViewSource.Source = null;
+				LoadState = NGObject.LoadStates.NotInitialized;
 			}
 		}
 
@@ -376,11 +379,11 @@ namespace ZalvaRo.UI {
 		private void InnerListBox_Drop(object sender, DragEventArgs e) {
 			DragDataUnTrashableMulti dataDelete = e.Data.GetData(typeof(DragDataUnTrashableMulti)) as DragDataUnTrashableMulti;
 			DragDataMovableMulti dataMove = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
-			// A restore runs only when every dragged object is of the NGDownload class; one object
+			// A restore runs only when every dragged object is of the NGProduct class; one object
 			// of another class cancels the whole drop.
 			if(dataDelete != null) {
 				foreach(NGObjectNamed nairObj in dataDelete.DraggedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGDownload))) {
+					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 				}
@@ -388,7 +391,7 @@ namespace ZalvaRo.UI {
 			}
 			if(dataMove != null) {
 				foreach(NGObjectNamed nairObj in dataMove.MovedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGDownload))) {
+					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 				}
@@ -408,7 +411,7 @@ namespace ZalvaRo.UI {
 			DragDataMovableMulti dataMove = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
 			if(dataDelete != null) {
 				foreach(NGObjectNamed nairObj in dataDelete.DraggedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGDownload))) {
+					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 				}
@@ -421,7 +424,7 @@ namespace ZalvaRo.UI {
 					return;
 				}
 				foreach(NGObjectNamed nairObj in dataMove.MovedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGDownload))) {
+					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 					// An object that already lives in this folder refuses the whole drag.
