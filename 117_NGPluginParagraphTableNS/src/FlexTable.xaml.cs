@@ -348,6 +348,10 @@ namespace NGPluginParagraphTableNS
 				CreateColumnCells(j);
 			}
 			columnCount = newColumnCount;
+			currentColumn = Math.Min(currentColumn, columnCount - 1);
+			currentRow = Math.Min(currentRow, rowCount - 1);
+			advSelectionColumn = Math.Min(advSelectionColumn, columnCount - 1);
+			advSelectionRow = Math.Min(advSelectionRow, rowCount - 1);
 		}
 
 		public ColumnWidths GetColumnWidth(int index)
@@ -809,15 +813,15 @@ namespace NGPluginParagraphTableNS
 			int num6 = num4 - num3 + 1;
 			string[,] array = new string[num5, num6];
 			StringBuilder stringBuilder = new StringBuilder();
-			for (int i = 0; i < num5; i++)
+			for (int j = 0; j < num6; j++)
 			{
-				if (i != 0)
+				if (j != 0)
 				{
 					stringBuilder.Append(Environment.NewLine);
 				}
-				for (int j = 0; j < num6; j++)
+				for (int i = 0; i < num5; i++)
 				{
-					if (j != 0)
+					if (i != 0)
 					{
 						stringBuilder.Append("\t");
 					}
