@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -122,7 +123,8 @@ namespace NGPluginParagraphTableNS
 				DateTime dateResult;
 				// Strings with a comma are kept out of the date branch so that a value like "1,5"
 				// falls through to the number parsers.
-				if(DateTime.TryParse(value, out dateResult) && !value.Contains(","))
+				if(DateTime.TryParse(value, out dateResult) && !value.Contains(",")
+					&& !double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out doubleResult))
 				{
 					CellType = CellTypes.Date;
 					ValueDate = dateResult;
