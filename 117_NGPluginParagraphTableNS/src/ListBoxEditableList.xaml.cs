@@ -365,7 +365,7 @@ namespace NGPluginParagraphTableNS
 				var li = new ListItemHTML(html);
 				this.ListItems.Insert(insertIndex, li);
 				++insertIndex;
-				((ListBoxItem)this.innerListBox.ItemContainerGenerator.ContainerFromItem(li)).IsSelected = true;
+				this.innerListBox.SelectedItems.Add(li);
 			}
 		}
 
