@@ -384,8 +384,9 @@ namespace NGPluginParagraphTableNS
         private void ReadFromControlsDate()
         {
             Cell.CellType = CellTypes.Date;
-            // Throws if the user cleared the date, because SelectedDate is then null.
-            Cell.ValueDate = datePicker.SelectedDate.Value;
+            // If the user cleared the date, SelectedDate is null and the cell keeps its old date.
+            if (datePicker.SelectedDate.HasValue)
+                Cell.ValueDate = datePicker.SelectedDate.Value;
         }
         private void ReadFromControlsDouble()
         {
