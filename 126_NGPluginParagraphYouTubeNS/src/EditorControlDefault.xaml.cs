@@ -81,8 +81,8 @@ namespace NGPluginParagraphYouTubeNS
                 checkBoxRequestAllwaysFullWidth.IsChecked = ytParagraph.RequestAllwaysFullWidth;
                 checkBoxNoCookie.IsChecked = ytParagraph.NoCookie;
 
-                // A stored poster forces the lightbox checkbox on regardless of Popup, and no
-                // poster forces it off, so Popup is effectively derived from PictureUID on reload.
+                // A stored poster forces the lightbox checkbox on regardless of Popup; without a
+                // poster the stored Popup value decides.
                 if (ytParagraph.PictureUID != "")
                 {
                     checkBoxLightBox.IsChecked = true;
@@ -90,7 +90,7 @@ namespace NGPluginParagraphYouTubeNS
                 }
                 else
                 {
-                    checkBoxLightBox.IsChecked = false;
+                    checkBoxLightBox.IsChecked = ytParagraph.Popup;
                     picturePoster.PictureUID = "";
                 }
             }
