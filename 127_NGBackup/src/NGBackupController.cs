@@ -115,28 +115,28 @@ namespace NGBackup
 					TotalCount += totalShopDownload;
 
 
-					// Shop data is copied before content objects; a cancel stops only the current
-					// phase, so later phases still run with a fresh cancel flag.
-					CopyStock(totalShopStock);
-					CopyDownload(totalShopDownload);
+					// Shop data is copied before content objects; a cancel stops the current
+					// phase and every later phase.
+					if (!Cancelled) CopyStock(totalShopStock);
+					if (!Cancelled) CopyDownload(totalShopDownload);
 
-					CopyCustomers(totalShopCustomerChanges);
-					CopyCustomersDeleted(totalShopCustomerDeleted);
+					if (!Cancelled) CopyCustomers(totalShopCustomerChanges);
+					if (!Cancelled) CopyCustomersDeleted(totalShopCustomerDeleted);
 
-					CopyOrders(totalShopOrderChanges);
-					CopyOrdersDeleted(totalShopOrderDeleted);
+					if (!Cancelled) CopyOrders(totalShopOrderChanges);
+					if (!Cancelled) CopyOrdersDeleted(totalShopOrderDeleted);
 
-					CopyCoupons(totalShopCouponChanges);
-					CopyCouponsDeleted(totalShopCouponDeleted);
+					if (!Cancelled) CopyCoupons(totalShopCouponChanges);
+					if (!Cancelled) CopyCouponsDeleted(totalShopCouponDeleted);
 
-					CopyBill(totalBills);
+					if (!Cancelled) CopyBill(totalBills);
 				}
 
 				// ChangesCopied is never reset here, so across repeated runs on one controller it
 				// keeps growing past TotalCount.
-				InsertAndUpdateObjects(insertAndUpdateObjects);
+				if (!Cancelled) InsertAndUpdateObjects(insertAndUpdateObjects);
 
-				DeleteObjects(deleteObjects);
+				if (!Cancelled) DeleteObjects(deleteObjects);
 
 				Destination.CleanUp();
 
