@@ -63,9 +63,9 @@ namespace NGPluginParagraphCalendarViewNS
 
         public bool CanNext()
         {
-            // CanNext allows the step up to maxValue, which is not in the list, so Next on the
-            // last year can clear the selection.
-            return Year < MaxValue;
+            // CanNext stops at the last listed year, maxValue - 1, since maxValue is not in the
+            // list.
+            return Year < MaxValue - 1;
         }
 
         public void Prev()
