@@ -101,7 +101,7 @@ namespace LegacyImporter
                     Address1 = client.Street + " " + client.StreetNumber,
                     Zip = client.Zip,
                     City = client.City,
-                    Country = client.Country.Substring(0, 2).ToUpperInvariant(),
+                    Country = client.Country.Substring(0, Math.Min(2, client.Country.Length)).ToUpperInvariant(),
                     Rating = client.Reliability,
                     CreatedBy = "converter"
                 };
