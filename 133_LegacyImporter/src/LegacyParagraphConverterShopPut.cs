@@ -84,14 +84,13 @@ namespace LegacyImporter
                 }
             }
         
-            // The cast returns null if the parent is not a LegacyPage, and the ProductSpecials
-            // access below assumes it is one.
+            // The cast returns null if the parent is not a LegacyPage; options are then skipped.
             LegacyPage parentPage = this.ProjectImporter.Project.FindByUid(legacyParagraph.UidParent) as LegacyPage;
 
             paragraph.QuantityMode = NGPluginParagraphShopPut.QuantityModes.Number;
             // Options are converted only when the page has specials and the session holds the
             // productconfigurator permission; otherwise ProductConfig stays unset.
-            if (parentPage.ProductSpecials.Specials.Count > 0 && this.ProjectImporter.Session.GetAppPermission("productconfigurator") > 0)
+            if (parentPage != null && parentPage.ProductSpecials.Specials.Count > 0 && this.ProjectImporter.Session.GetAppPermission("productconfigurator") > 0)
             {
                 XElement configs = new XElement("configs");
 
