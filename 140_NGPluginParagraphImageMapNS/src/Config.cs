@@ -119,9 +119,11 @@ namespace NGPluginParagraphImageMapNS
         {
             // Clear before adding so that a second successful callback, for example after a
             // property change, does not duplicate entries.
+            string selected = SelectedFilename;
             PinStyles.Clear();
             foreach (PinStyle ps in styles)
                 PinStyles.Add(ps);
+            SelectedFilename = selected;
             ShowWaitSpinner = Visibility.Collapsed;
             UpdateSelectedFilename();
         }
