@@ -278,8 +278,9 @@ namespace NGPluginParagraphTileMatrixNS
 			settings.TileCaptionBold = checkBoxBoldCaption.IsChecked.Value;
 			settings.TileCaptionColor = colorSelectorCaption.SelectedColor;
 			// Reads the selected size back as a double and rounds it to int; with no selection the
-			// cast of null to double throws.
-			settings.TileCaptionSize = Convert.ToInt32((double)comboBoxSizeCaption.SelectedValue);
+			// size keeps its prior value.
+			if (comboBoxSizeCaption.SelectedValue is double captionSize)
+				settings.TileCaptionSize = Convert.ToInt32(captionSize);
 			settings.TileCaptionUppercase = checkBoxUppercaseCaption.IsChecked.Value;
 			// SelectedValue is the dictionary key, given by SelectedValuePath="Key" in the XAML.
 			settings.TileCaptionAlignment = (Alignments)comboBoxAlignmentCaption.SelectedValue;
