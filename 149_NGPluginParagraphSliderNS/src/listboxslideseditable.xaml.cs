@@ -233,7 +233,7 @@ namespace NGPluginParagraphSliderNS
                         index++;
 
                         // Select the item...
-                        ((ListBoxItem)listBoxSlides.ItemContainerGenerator.ContainerFromItem(item)).IsSelected = true;
+                        listBoxSlides.SelectedItems.Add(item);
                     }
                 }
             }
@@ -407,7 +407,7 @@ namespace NGPluginParagraphSliderNS
                 index++;
 
                 // Select the item...
-                ((ListBoxItem)listBoxSlides.ItemContainerGenerator.ContainerFromItem(edit)).IsSelected = true;
+                listBoxSlides.SelectedItems.Add(edit);
             }
 
         }
