@@ -150,7 +150,7 @@ namespace NGPluginParagraphOneOfThreeNS
     private void InnerListBox_Drop(object sender, DragEventArgs e)
     {
       DragDataSortManual<OneOfThreeListItem> dragData = e.Data.GetData(typeof(DragDataSortManual<OneOfThreeListItem>)) as DragDataSortManual<OneOfThreeListItem>;
-      if (dragData != null)
+      if ((dragData != null) && ((object)dragData.InvokingControl == sender))
       {
         ListBoxItem listBoxItem = NGUI.FindItemInListBox(this.innerListBox, e.OriginalSource as DependencyObject);
         if (listBoxItem != null)
