@@ -147,11 +147,12 @@ namespace NGPluginLayoutFlexRNS
         /// </summary>
         private void Update()
         {
-            // Only these two brushes are refreshed here. They reach the borders through the
+            // Only these three brushes are refreshed here. They reach the borders through the
             // bindings made in BindToBackgroundBrush, so setting Background is enough to repaint
-            // borderMain and borderFillTop.
+            // borderMain, borderFillTop and borderFillBottom.
             BackgroundBrush.Background = CommonProperties.PropertyItemBackground.Value;
             BackgroundBrushFillTop.Background = CommonProperties.PropertyItemFillTop.Value;
+            BackgroundBrushFillBottom.Background = contentContainerContent.PropertyItemFill.Value;
 
             // When the vertical navigation is collapsed, it gets a zero-pixel column and the
             // content takes all the star space. The column indexes are set again because the
