@@ -321,7 +321,7 @@ namespace NGPluginLayoutFlexRNS
             PropertyItemCommonShowContact = new PropertyItemBoolean("showcontact", (string)pluginResources["commonContact"], (string)pluginResources["navandfooter"], false, OnValueChanged);
             PropertyItemCommonPages = new PropertyItemFont("pages", (string)pluginResources["commonFontPages"], (string)pluginResources["navandfooter"], new NGFont("Open Sans,15,false,false,false,828282"), OnValueChanged, this);
             PropertyItemCommonFolders = new PropertyItemFont("folders", (string)pluginResources["commonFontFolders"], (string)pluginResources["navandfooter"], new NGFont("Open Sans,15,false,false,true,828282"), OnValueChanged, this);
-            PropertyItemCommonText = new PropertyItemFont("text", (string)pluginResources["commonFontText"], (string)pluginResources["navandfooter"], new NGFont("Open Sans,15,false,false,false,828282"), OnValueChanged, this);
+            PropertyItemCommonText = new PropertyItemFont("commontext", (string)pluginResources["commonFontText"], (string)pluginResources["navandfooter"], new NGFont("Open Sans,15,false,false,false,828282"), OnValueChanged, this);
             PropertyItemCommonPagesHover = new PropertyItemFontStyle("text", (string)pluginResources["commonFontPagesHover"], (string)pluginResources["navandfooter"], new NGFontStyle("false,false,false,000000"), OnValueChanged, this);
             PropertyItemCommonLink = new PropertyItemFontStyle("link", (string)pluginResources["commonFontLinks"], (string)pluginResources["navandfooter"], new NGFontStyle("true,false,false,828282"), OnValueChanged, this);
             this.PropertyItemCommonLinkHover = new PropertyItemFontStyle("hover", (string)pluginResources["commonFontHover"], (string)pluginResources["navandfooter"], new NGFontStyle("true,false,false,000000"), OnValueChanged, this);
@@ -343,7 +343,7 @@ namespace NGPluginLayoutFlexRNS
             PropertyItemContactTextHover = new PropertyItemFontStyle("text", (string)pluginResources["contactInfoHover"], (string)pluginResources["contactInfo"], new NGFontStyle("false,false,false,000000"), OnValueChanged, this);
             PropertyItemContactAlignment = new PropertyItemSelection("alignment", (string)this.pluginResources["alignment"], (string)pluginResources["contactInfo"], "right", new Dictionary<string, string> { { "left", (string)this.pluginResources["left"] }, { "center", (string)this.pluginResources["center"] }, { "right", (string)this.pluginResources["right"] } }, OnValueChanged);
             PropertyItemContactContact = new PropertyItemContact("contact", (string)this.pluginResources["editcontact"], (string)pluginResources["contactInfo"], NGContact.Default, OnValueChanged, this);
-            PropertyItemContactInternationalSites = new PropertyItemInternationalSites("contact", (string)this.pluginResources["editinternationalsites"], (string)pluginResources["contactInfo"], "", OnValueChanged, this);
+            PropertyItemContactInternationalSites = new PropertyItemInternationalSites("internationalsites", (string)this.pluginResources["editinternationalsites"], (string)pluginResources["contactInfo"], "", OnValueChanged, this);
             PropertyItemPanorama = new PropertyItemBoolean("panorama", (string)pluginResources["panorama"], (string)pluginResources["categoryBasic"], true, OnValueChanged);
             PropertyItemDropDownMenu = new PropertyItemDropDownMenu("dropdownmenu", (string)this.pluginResources["editdropdown"], (string)pluginResources["categoryCommon"], NGDropDownMenu.Default, OnValueChanged, this);
 
@@ -416,6 +416,7 @@ namespace NGPluginLayoutFlexRNS
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            propertyItems.Clear();
             if (ShowVisible)
             {
                 propertyItems.Add(PropertyItemVisible);
