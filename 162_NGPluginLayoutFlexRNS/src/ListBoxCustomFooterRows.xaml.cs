@@ -223,7 +223,7 @@ namespace NGPluginLayoutFlexRNS
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataSortManual<NGCustomFooterRow> dragData = e.Data.GetData(typeof(DragDataSortManual<NGCustomFooterRow>)) as DragDataSortManual<NGCustomFooterRow>;
-            if (dragData != null)
+            if (dragData != null && dragData.InvokingControl == innerListBox)
             {
                 ListBoxItem target = NGUI.FindItemInListBox(innerListBox, e.OriginalSource as DependencyObject);
                 if (target != null)
@@ -352,7 +352,16 @@ namespace NGPluginLayoutFlexRNS
             if (cut)
             {
                 foreach (NGCustomFooterRow item in list)
+                {
                     Items.Remove(item);
+                    if (this.SelectedElement != null && item.AllElements.Contains(this.SelectedElement))
+                    {
+                        var oldElement = this.SelectedElement;
+                        this.SelectedElement = null;
+                        this.RaiseEvent(new SelectedElementChangedRoutedEventArgs(
+                           SelectedElementChangedRoutedEvent, oldElement, null));
+                    }
+                }
             }
         }
 
