@@ -56,21 +56,25 @@ namespace NGPluginParagraphBlogHeadNS
 			{
 				case IntroPositions.MarginLeft:
 					Grid.SetRowSpan(borderPicture, 2);
+					Grid.SetColumn(borderPicture, 0);
 					Grid.SetColumn(borderText, 1);
 					Grid.SetColumnSpan(borderText, 2);
 					break;
 				case IntroPositions.MarginRight:
 					Grid.SetRowSpan(borderPicture, 2);
+					Grid.SetColumn(borderPicture, 2);
 					Grid.SetColumn(borderText, 0);
 					Grid.SetColumnSpan(borderText, 2);
 					break;
 				case IntroPositions.MarginLeftAndRight:
 					Grid.SetRowSpan(borderPicture, 2);
+					Grid.SetColumn(borderPicture, 0);
 					Grid.SetColumn(borderText, 1);
 					Grid.SetColumnSpan(borderText, 1);
 					break;
 				case IntroPositions.NoMargin:
 					Grid.SetRowSpan(borderPicture, 1);
+					Grid.SetColumn(borderPicture, 0);
 					Grid.SetColumn(borderText, 0);
 					Grid.SetColumnSpan(borderText, 3);
 					break;
