@@ -347,9 +347,7 @@ namespace NGPluginParagraphTilePictureNS {
 
             settings.TileCaptionBold = (bool)checkBoxBoldCaption.IsChecked;
             settings.TileCaptionColor = colorSelectorCaption.SelectedColor;
-            // This assumes a size is selected. A null SelectedValue would make the double cast
-            // throw.
-            settings.TileCaptionSize = Convert.ToInt32((double)comboBoxSizeCaption.SelectedValue);
+            settings.TileCaptionSize = comboBoxSizeCaption.SelectedValue is double captionSize ? Convert.ToInt32(captionSize) : this.settings.TileCaptionSize;
             settings.TileCaptionUppercase = (bool)checkBoxUppercaseCaption.IsChecked;
             // Alignment and layout are unboxed straight from SelectedValue, so a value that is not
             // in the item list leaves the selection null and the cast throws.
@@ -360,7 +358,7 @@ namespace NGPluginParagraphTilePictureNS {
 
             settings.TileSummaryBold = (bool)checkBoxBoldSummary.IsChecked;
             settings.TileSummaryColor = colorSelectorSummary.SelectedColor;
-            settings.TileSummarySize = Convert.ToInt32((double)comboBoxSizeSummary.SelectedValue);
+            settings.TileSummarySize = comboBoxSizeSummary.SelectedValue is double summarySize ? Convert.ToInt32(summarySize) : this.settings.TileSummarySize;
             settings.TileSummaryUppercase = (bool)checkBoxUppercaseSummary.IsChecked;
             settings.TileSummaryAlignment = (NGPluginParagraphTilePicture.Alignments)comboBoxAlignmentSummary.SelectedValue;
 
