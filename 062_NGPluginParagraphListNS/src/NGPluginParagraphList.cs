@@ -154,7 +154,7 @@ namespace NGPluginParagraphListNS
 			get { return html;}
 			// Clearing plainText makes PlainText rebuild from the new HTML on next access; the
 			// constructor sets the field directly and raises no event.
-			set { html = value; plainText = null; OnPropertyChanged("HTML");}
+			set { html = value; plainText = null; OnPropertyChanged("HTML"); OnPropertyChanged("PlainText");}
 		}
 
 		private string plainText;
