@@ -289,8 +289,7 @@ namespace ZalvaRo
 		const string NodePreviousBillId = "previousbillid";
 
 		/// <summary>
-		/// -1 means "not set" and keeps the element out of the request. Both fields persist, so an
-		/// instance that has served LoadBill and then LoadNextBill sends both ids.
+		/// -1 means "not set" and keeps the element out of the request.
 		/// </summary>
 		int billId = -1;
 		int previousBillId = -1;
@@ -317,6 +316,7 @@ namespace ZalvaRo
 
 		protected override void LoadResponse()
 		{
+			bill = null;
 			foreach (XmlElement element in ResponseDocument.DocumentElement.ChildNodes)
 			{
 				if (element.Name == NodeBill)
@@ -335,13 +335,13 @@ namespace ZalvaRo
 
 		public NGShopBillWithStream LoadNextBill(int previousBillId)
 		{
+			this.billId = -1;
 			this.previousBillId = previousBillId;
 			return LoadBillHelper();
 		}
 
 		/// <summary>
-		/// Returns null when no bill element has ever been parsed. bill is not cleared between
-		/// calls, so a reused instance can return an earlier bill.
+		/// Returns null when the response holds no bill element.
 		/// </summary>
 		NGShopBillWithStream LoadBillHelper()
 		{
@@ -582,8 +582,8 @@ namespace ZalvaRo
 	}
 
 	/// <summary>
-	/// Works like the coupon load: the last element wins, results and both UID fields are not
-	/// cleared, and an empty previousChangeUID is replaced by the start value.
+	/// Works like the coupon load: the last element wins, and an empty previousChangeUID is
+	/// replaced by the start value.
 	/// </summary>
 	public class NGRestShopLoadDownload : NGRestObjectBase
     {
@@ -614,6 +614,8 @@ namespace ZalvaRo
 
 		protected override void LoadResponse()
 		{
+			loadedDownload = null;
+
 			foreach (XmlElement element in ResponseDocument.DocumentElement.ChildNodes)
 			{
 				if (element.Name == "download")
@@ -635,6 +637,7 @@ namespace ZalvaRo
 
 		public NGShopDownload LoadNextDownload(string previousChangeUID)
 		{
+			this.objectUID = "";
 			this.previousChangeUID = previousChangeUID;
 
 			if (this.previousChangeUID == "")
