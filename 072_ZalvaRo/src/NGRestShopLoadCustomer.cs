@@ -39,6 +39,7 @@ namespace ZalvaRo
 
         protected override void LoadResponse()
         {
+            this.loadedCustomer = null;
             foreach (XmlElement xmlChild in this.ResponseDocument.DocumentElement.ChildNodes)
             {
                 if (xmlChild.Name == "customer")
@@ -50,8 +51,7 @@ namespace ZalvaRo
         }
 
         /// <summary>
-        /// Reuse across calls leaves the earlier previous change UID set, and it is sent too; a
-        /// response without a customer element returns the earlier customer.
+        /// Reuse across calls leaves the earlier previous change UID set, and it is sent too.
         /// </summary>
         public NGShopCustomer LoadCustomer(string objectUID)
         {
@@ -66,7 +66,7 @@ namespace ZalvaRo
         /// </summary>
         public NGShopCustomer LoadNextCustomer(string previousChangeUID)
         {
-
+            this.objectUID = "";
             this.previousChangeUID = previousChangeUID;
             if (this.previousChangeUID == "")
             {
