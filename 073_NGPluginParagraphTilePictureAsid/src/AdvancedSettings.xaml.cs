@@ -312,7 +312,7 @@ new UIPropertyMetadata(null));
 			settings.TileCaptionColor = colorSelectorCaption.SelectedColor;
 			// Convert.ToInt32 rounds to the nearest integer, so a size such as 10.5 is stored as
 			// 10 (banker's rounding) rather than truncated.
-			settings.TileCaptionSize = Convert.ToInt32((double)comboBoxSizeCaption.SelectedValue);
+			settings.TileCaptionSize = comboBoxSizeCaption.SelectedValue is double captionSize ? Convert.ToInt32(captionSize) : this.settings.TileCaptionSize;
 			settings.TileCaptionUppercase = (bool)checkBoxUppercaseCaption.IsChecked;
 			// The cast assumes an item is selected; a null SelectedValue throws here.
 			settings.TileCaptionAlignment = (NGPluginParagraphTilePictureAside.Alignments)comboBoxAlignmentCaption.SelectedValue;
@@ -329,7 +329,7 @@ new UIPropertyMetadata(null));
 
 			settings.TileSummaryBold = (bool)checkBoxBoldSummary.IsChecked;
 			settings.TileSummaryColor = colorSelectorSummary.SelectedColor;
-			settings.TileSummarySize = Convert.ToInt32((double)comboBoxSizeSummary.SelectedValue);
+			settings.TileSummarySize = comboBoxSizeSummary.SelectedValue is double summarySize ? Convert.ToInt32(summarySize) : this.settings.TileSummarySize;
 			settings.TileSummaryUppercase = (bool)checkBoxUppercaseSummary.IsChecked;
 			settings.TileSummaryAlignment = (NGPluginParagraphTilePictureAside.Alignments)comboBoxAlignmentSummary.SelectedValue;
 
