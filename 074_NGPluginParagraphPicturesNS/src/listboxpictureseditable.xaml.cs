@@ -411,7 +411,7 @@ namespace NGPluginParagraphPicturesNS
             {
                 ListItems.Insert(insertindex, temp);
                 insertindex++;
-                ((ListBoxItem)listBoxPictures.ItemContainerGenerator.ContainerFromItem(temp)).IsSelected = true;
+                listBoxPictures.SelectedItems.Add(temp);
             }
         }
 
