@@ -457,10 +457,11 @@ namespace NGPluginLayoutFlexNS {
         /// <summary>
         /// The property list is built only once the XAML-set flags (DefaultWidth, Show...) are
         /// known; in the constructor they still hold their registered defaults. The order of the
-        /// Add calls is the order the settings appear in the list. Running this handler a second
-        /// time would append every item again, because the list is never cleared.
+        /// Add calls is the order the settings appear in the list. A second Loaded rebuilds the
+        /// list from scratch.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e) {
+            propertyItems.Clear();
             // A DefaultWidth of 0 means the width is not editable, so the width item stays out of
             // the list and Update leaves Width on auto (NaN).
             if (DefaultWidth != 0) {
