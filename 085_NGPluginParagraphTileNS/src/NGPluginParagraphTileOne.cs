@@ -474,6 +474,7 @@ public class NGPluginParagraphTileOne : NGPluginParagraph
                     // Dropping a picture switches the layout to Picture even if another layout was
                     // chosen, because a Text layout would not show the dropped picture.
                     LayoutOne = Layouts.Picture;
+                    PreviewData = NG.EnumToString(LayoutOne);
                 }
             }
         }
