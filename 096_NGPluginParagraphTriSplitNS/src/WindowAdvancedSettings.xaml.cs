@@ -161,18 +161,18 @@ namespace NGPluginParagraphTriSplitNS
 			settings.CaptionColor = colorSelectorCaption.SelectedColor;
 			// Convert.ToInt32 rounds to the nearest even number at halves, so 14.5 is stored as 14
 			// and 15.5 as 16.
-			settings.CaptionSize = Convert.ToInt32((double)comboBoxSizeCaption.SelectedValue);
+			settings.CaptionSize = comboBoxSizeCaption.SelectedValue is double captionSize ? Convert.ToInt32(captionSize) : settings.CaptionSize;
 			settings.CaptionUppercase = (bool)checkBoxUppercaseCaption.IsChecked;
 
 			settings.SummaryBold = (bool)checkBoxBoldSummary.IsChecked;
 			settings.SummaryColor = colorSelectorSummary.SelectedColor;
-			settings.SummarySize = Convert.ToInt32((double)comboBoxSizeSummary.SelectedValue);
+			settings.SummarySize = comboBoxSizeSummary.SelectedValue is double summarySize ? Convert.ToInt32(summarySize) : settings.SummarySize;
 			settings.SummaryUppercase = (bool)checkBoxUppercaseSummary.IsChecked;
 
 			settings.LinkBold = (bool)checkBoxBoldLink.IsChecked;
 			settings.LinkColor = colorSelectorLink.SelectedColor;
 			settings.LinkBackground = colorSelectorLinkBackground.SelectedColor;
-			settings.LinkSize = Convert.ToInt32((double)comboBoxSizeLink.SelectedValue);
+			settings.LinkSize = comboBoxSizeLink.SelectedValue is double linkSize ? Convert.ToInt32(linkSize) : settings.LinkSize;
 			settings.LinkUppercase = (bool)checkBoxUppercaseLink.IsChecked;
 
 			settings.Panorama = (bool)checkBoxPanorama.IsChecked;
