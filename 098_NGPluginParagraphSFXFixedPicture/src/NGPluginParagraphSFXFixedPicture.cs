@@ -132,9 +132,9 @@ namespace NGPluginParagraphSFXFixedPictureNS
 
             // bouquet picture support:
             NGBouquet bouquet = new NGBouquet();
-            // The bouquet is built but is not attached to the returned data object.
             bouquet.Items.Add(new NGBouquetItem(this.PictureUID, "", "NGPicture"));
             bouquet.ItemSource = NGBouquet.ItemSources.Manual;
+            data.SetData("NGPictureBouquet", bouquet);
 
             // PictureUID may be an empty string, and it is passed on unchanged in that case.
             data.SetData("NGPicture", this.PictureUID);
