@@ -225,6 +225,7 @@ namespace ZalvaRo.UI
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
 			if (Session != null) {
+				DetachEvents(Session);
 				AttachEvents(Session);
 			}
 		}
