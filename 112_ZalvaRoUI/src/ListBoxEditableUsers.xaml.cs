@@ -306,7 +306,10 @@ namespace ZalvaRo.UI
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
 			if (Session != null)
+			{
+				DetachEvents(Session);
 				AttachEvents(Session);
+			}
 		}
 
 		/// <summary>
