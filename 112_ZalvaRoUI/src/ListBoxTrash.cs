@@ -339,6 +339,7 @@ namespace ZalvaRo.UI
 			// Connect.
 			if (Session != null)
 			{
+				DetachEvents(Session);
 				AttachEvents(Session);
 			}
 		}
