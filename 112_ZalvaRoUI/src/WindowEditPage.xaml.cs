@@ -211,10 +211,9 @@ namespace ZalvaRo.UI
                 pageSelectorOnHidden.SelectedUID = pageSelectorOnHidden.SelectedUID = originalPage.OnHidden;
             }
 
-            // This runs after the write-permission block and overrides it, so a ticked box
-            // re-enables its picker even without Write permission.
-            dateTimeVisibleFrom.IsEnabled = (bool)checkBoxVisibleFrom.IsChecked;
-            dateTimeVisibleTo.IsEnabled = (bool)checkBoxVisibleTo.IsChecked;
+            // A ticked box enables its picker only with Modify permission.
+            dateTimeVisibleFrom.IsEnabled = (bool)checkBoxVisibleFrom.IsChecked && originalPage.Permissions[NGObject.GrantAction.Modify];
+            dateTimeVisibleTo.IsEnabled = (bool)checkBoxVisibleTo.IsChecked && originalPage.Permissions[NGObject.GrantAction.Modify];
 
             checkBoxHide.IsChecked = originalPage.Hide;
             checkBoxHide.IsEnabled = originalPage.Permissions[NGObject.GrantAction.Modify];
