@@ -321,8 +321,8 @@ namespace ZalvaRo.UI {
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             // This blocks every way of closing, including the title bar, while pictures are being
-            // imported.
-            if(this.LoadState == NGObject.LoadStates.Saving) {
+            // imported or a cancel is pending.
+            if(this.LoadState == NGObject.LoadStates.Saving || this.LoadState == NGObject.LoadStates.Cancelled) {
                 e.Cancel = true;
             }
         }
