@@ -426,12 +426,12 @@ namespace ZalvaRo.UI {
     }
 
     /// <summary>
-    /// While Loading, the close is blocked so the queued operations can finish or cancel. Cancelled
-    /// is not blocked here.
+    /// While Loading or Cancelled, the close is blocked so the queued operations can finish or
+    /// cancel.
     /// </summary>
     private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
       // Cancel the close attempt if we're in progress.
-      if (LoadState == NGObject.LoadStates.Loading) {
+      if (LoadState == NGObject.LoadStates.Loading || LoadState == NGObject.LoadStates.Cancelled) {
         e.Cancel = true;
       }
     }
