@@ -347,7 +347,7 @@ namespace NGPluginUnderConstructionNS
                 // Each item is inserted after the previous one so the pasted order is kept.
                 insertIndex++;
 
-                ((ListBoxItem)listBoxLinks.ItemContainerGenerator.ContainerFromItem(item)).IsSelected = true;
+                listBoxLinks.SelectedItems.Add(item);
             }
 
             RaiseEvent(new RoutedEventArgs(ListChangedEvent, this));
