@@ -207,7 +207,7 @@ namespace NGPluginParagraphOneOfThreeNS
 		{
 			ZalvaRo.UI.DragDataSortManual<OneOfThreeCol> dragData = e.Data.GetData(typeof(ZalvaRo.UI.DragDataSortManual<OneOfThreeCol>)) as ZalvaRo.UI.DragDataSortManual<OneOfThreeCol>;
 
-			if (dragData != null)
+			if (dragData != null && dragData.InvokingControl == (ListBox)sender)
 			{
 				ListBoxItem itemUnderMouse = ZalvaRo.UI.NGUI.FindItemInListBox(this.innerListBox, e.OriginalSource as DependencyObject);
 				int dropIndex = (itemUnderMouse != null) ? this.innerListBox.ItemContainerGenerator.IndexFromContainer(itemUnderMouse) : -1;
