@@ -219,7 +219,7 @@ namespace NGPluginLayoutFlexRNS
         {
             DragDataSortManual<NGInternationalSite> dragData = e.Data.GetData(typeof(DragDataSortManual<NGInternationalSite>)) as DragDataSortManual<NGInternationalSite>;
 
-            if (dragData != null)
+            if (dragData != null && dragData.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem target = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 int targetIndex = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(target);
