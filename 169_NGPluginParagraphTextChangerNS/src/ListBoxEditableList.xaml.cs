@@ -453,7 +453,7 @@ namespace NGPluginParagraphTextChangerNS
                 index++;
 
                 // Select new
-                ((ListBoxItem)innerListBox.ItemContainerGenerator.ContainerFromItem(par)).IsSelected = true;
+                innerListBox.SelectedItems.Add(par);
             }
         }
 
