@@ -20,6 +20,7 @@ namespace NGPluginParagraphTextChangerNS
                 // Clearing the cache makes PlainText convert the new HTML on its next read.
                 plainText = null;
                 OnPropertyChanged("HTML");
+                OnPropertyChanged("PlainText");
             }
         }
 
