@@ -206,7 +206,7 @@ namespace NGPluginParagraphFactsNS
       // getting drag objects.
       DragDataListItemFact dragData = e.Data.GetData(typeof(DragDataListItemFact)) as DragDataListItemFact;
       // if not our object -> nothing to do.
-      if (dragData == null) return;
+      if (dragData == null || dragData.InvokingControl != sender) return;
       // get the current item the dragging object is over.
       ListBoxItem targetItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
       // if no item -> nothing to do.
