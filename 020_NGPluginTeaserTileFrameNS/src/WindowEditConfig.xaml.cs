@@ -442,19 +442,19 @@ namespace NGPluginTeaserTileFrameNS
             // The size is written with the double's ToString. Whole sizes such as 22 come out as
             // "22", which the int reader parses back; a fractional size would fail the parse and
             // revert to the default on the next load.
-            configuration[IDTileCaptionSize] = comboBoxSizeCaption.SelectedValue.ToString();
+            if (comboBoxSizeCaption.SelectedValue != null) configuration[IDTileCaptionSize] = comboBoxSizeCaption.SelectedValue.ToString();
             configuration[IDTileCaptionColor] = NGColor.ConvertRGBToWebColor(colorSelectorCaption.SelectedColor);
             configuration[IDTileCaptionBold] = NG.BoolToString(checkBoxBoldCaption.IsChecked.Value);
             configuration[IDTileCaptionUppercase] = NG.BoolToString(checkBoxUppercaseCaption.IsChecked.Value);
             configuration[IDTileCaptionAlignment] = NG.EnumToString((Alignments)comboBoxAlignmentCaption.SelectedValue);
 
-            configuration[IDTileSummarySize] = comboBoxSizeSummary.SelectedValue.ToString();
+            if (comboBoxSizeSummary.SelectedValue != null) configuration[IDTileSummarySize] = comboBoxSizeSummary.SelectedValue.ToString();
             configuration[IDTileSummaryColor] = NGColor.ConvertRGBToWebColor(colorSelectorSummary.SelectedColor);
             configuration[IDTileSummaryBold] = NG.BoolToString(checkBoxBoldSummary.IsChecked.Value);
             configuration[IDTileSummaryUppercase] = NG.BoolToString(checkBoxUppercaseSummary.IsChecked.Value);
             configuration[IDTileSummaryAlignment] = NG.EnumToString((Alignments)comboBoxAlignmentSummary.SelectedValue);
 
-            configuration[IDTileLinkSize] = comboBoxSizeLink.SelectedValue.ToString();
+            if (comboBoxSizeLink.SelectedValue != null) configuration[IDTileLinkSize] = comboBoxSizeLink.SelectedValue.ToString();
             configuration[IDTileLinkColor] = NGColor.ConvertRGBToWebColor(colorSelectorLink.SelectedColor);
             configuration[IDTileLinkBackground] = NGColor.ConvertRGBToWebColor(colorSelectorLinkBackground.SelectedColor);
             configuration[IDTileLinkBold] = NG.BoolToString(checkBoxBoldLink.IsChecked.Value);
@@ -534,21 +534,21 @@ namespace NGPluginTeaserTileFrameNS
             // the test in WriteToControls(Settings).
             settings.TileBackgroundColorFade = radioButtonFade.IsChecked.Value ? colorSelectorBackgroundFade.SelectedColor : Colors.Transparent;
 
-            // The reverse cast, unbox to double and then truncate to int, throws if no size is
-            // selected, because SelectedValue is then null.
-            settings.TileCaptionSize = (int)((double)comboBoxSizeCaption.SelectedValue);
+            // The reverse cast, unbox to double and then truncate to int. With no size selected
+            // (a stored size not in the list), the settings value is kept.
+            settings.TileCaptionSize = comboBoxSizeCaption.SelectedValue is double captionSize ? (int)captionSize : settings.TileCaptionSize;
             settings.TileCaptionColor = colorSelectorCaption.SelectedColor;
             settings.TileCaptionBold = checkBoxBoldCaption.IsChecked.Value;
             settings.TileCaptionUppercase = checkBoxUppercaseCaption.IsChecked.Value;
             settings.TileCaptionAlignment = (Alignments)comboBoxAlignmentCaption.SelectedValue;
 
-            settings.TileSummarySize = (int)((double)comboBoxSizeSummary.SelectedValue);
+            settings.TileSummarySize = comboBoxSizeSummary.SelectedValue is double summarySize ? (int)summarySize : settings.TileSummarySize;
             settings.TileSummaryColor = colorSelectorSummary.SelectedColor;
             settings.TileSummaryBold = checkBoxBoldSummary.IsChecked.Value;
             settings.TileSummaryUppercase = checkBoxUppercaseSummary.IsChecked.Value;
             settings.TileSummaryAlignment = (Alignments)comboBoxAlignmentSummary.SelectedValue;
 
-            settings.TileLinkSize = (int)((double)comboBoxSizeLink.SelectedValue);
+            settings.TileLinkSize = comboBoxSizeLink.SelectedValue is double linkSize ? (int)linkSize : settings.TileLinkSize;
             settings.TileLinkColor = colorSelectorLink.SelectedColor;
             settings.TileLinkBackground = colorSelectorLinkBackground.SelectedColor;
             settings.TileLinkBold = checkBoxBoldLink.IsChecked.Value;
