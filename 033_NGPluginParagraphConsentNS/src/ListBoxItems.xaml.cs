@@ -363,7 +363,7 @@ namespace NGPluginParagraphConsentNS
         {
             DragDataSortManual<Item> data = e.Data.GetData(typeof(DragDataSortManual<Item>)) as DragDataSortManual<Item>;
 
-            if (data != null)
+            if ((data != null) && (data.InvokingControl == (sender as ListBox)))
             {
                 // item container?
                 ListBoxItem container = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
