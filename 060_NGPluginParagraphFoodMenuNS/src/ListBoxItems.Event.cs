@@ -169,7 +169,7 @@ namespace NGPluginParagraphFoodMenuNS
     private void InnerListBox_Drop( object sender, DragEventArgs e )
     {
       DragDataSortManual<Item> dragData = e.Data.GetData( typeof( DragDataSortManual<Item> ) ) as DragDataSortManual<Item>;
-      if( dragData != null )
+      if( dragData != null && dragData.InvokingControl == (ListBox)sender )
       {
         ListBoxItem targetItem = NGUI.GetParent<ListBoxItem>( e.OriginalSource as DependencyObject );
         if( targetItem != null )
