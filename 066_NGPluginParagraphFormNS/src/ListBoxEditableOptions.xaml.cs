@@ -341,7 +341,7 @@ namespace NGPluginParagraphFormNS
     private void listBox_Drop(object sender, DragEventArgs e)
     {
       DragDataFormOption dragData = e.Data.GetData(typeof(DragDataFormOption)) as DragDataFormOption;
-      if(dragData != null)
+      if(dragData != null && dragData.InvokingControl == (ListBox)sender)
       {
         ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
         if(item != null)
