@@ -229,7 +229,7 @@ namespace NGPluginParagraphTimelineNS
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataListItemHTML control = (e.Data.GetData(typeof(DragDataListItemHTML))) as DragDataListItemHTML;
-            if (control != null)
+            if (control != null && control.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem item = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 if (item != null)
