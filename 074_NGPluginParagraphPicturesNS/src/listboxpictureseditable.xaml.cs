@@ -195,7 +195,7 @@ namespace NGPluginParagraphPicturesNS
             DragDataListItemPicture dragDataListItemPicture = e.Data.GetData(typeof(DragDataListItemPicture)) as DragDataListItemPicture;
             DragDataMovableMulti dragDataMovableMulti = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
 
-            if (dragDataListItemPicture != null)
+            if (dragDataListItemPicture != null && dragDataListItemPicture.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem itemUnder = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (itemUnder != null)
@@ -243,7 +243,7 @@ namespace NGPluginParagraphPicturesNS
                         // order.
                         ListItems.Insert(insertindex, itempic);
                         insertindex++;
-                        ((ListBoxItem)listBoxPictures.ItemContainerGenerator.ContainerFromItem(itempic)).IsSelected = true;
+                        listBoxPictures.SelectedItems.Add(itempic);
                     }
                 }
             }
