@@ -279,7 +279,7 @@ namespace NGPluginParagraphAudioChartsNS
             // Smth is dragged from Session Archive
             DragDataMovableMulti dragDataFiles = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
 
-            if (dragData != null)
+            if (dragData != null && dragData.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem target = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
 
