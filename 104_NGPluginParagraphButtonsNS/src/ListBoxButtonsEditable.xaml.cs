@@ -207,7 +207,7 @@ namespace NGPluginParagraphButtonsNS {
         private void listBoxButtons_Drop( object sender, DragEventArgs e ) {
             DragDataListItemButton ddli = e.Data.GetData( typeof(DragDataListItemButton) ) as DragDataListItemButton;
 
-            if ( ddli != null ) {
+            if ( ddli != null && ddli.InvokingControl == (ListBox)sender ) {
                 ListBoxItem lbi = ZalvaRo.UI.NGUI.GetParent<ListBoxItem>( e.OriginalSource as DependencyObject );
 
                 if ( lbi != null ) {
