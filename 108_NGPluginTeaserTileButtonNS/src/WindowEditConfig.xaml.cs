@@ -459,12 +459,12 @@ namespace NGPluginTeaserTileButtonNS
             configuration[IDTileShadow] = ((int)sliderShadow.Value).ToString();
             // The stored text is the double's ToString. GetConfigValue later reads it back with
             // int.TryParse, so only whole sizes round-trip.
-            configuration[IDTileSummarySize] = comboBoxSizeSummary.SelectedValue.ToString();
+            if (comboBoxSizeSummary.SelectedValue != null) configuration[IDTileSummarySize] = comboBoxSizeSummary.SelectedValue.ToString();
             configuration[IDTileSummaryColor] = NGColor.ConvertRGBToWebColor(colorSelectorSummary.SelectedColor);
             configuration[IDTileSummaryBold] = NG.BoolToString(checkBoxBoldSummary.IsChecked.Value);
             configuration[IDTileSummaryUppercase] = NG.BoolToString(checkBoxUppercaseSummary.IsChecked.Value);
             configuration[IDTileSummaryAlignment] = NG.EnumToString((Alignments)comboBoxAlignmentSummary.SelectedValue);
-            configuration[IDTileLinkSize] = comboBoxSizeLink.SelectedValue.ToString();
+            if (comboBoxSizeLink.SelectedValue != null) configuration[IDTileLinkSize] = comboBoxSizeLink.SelectedValue.ToString();
             configuration[IDTileLinkColor] = NGColor.ConvertRGBToWebColor(colorSelectorLink.SelectedColor);
             configuration[IDTileLinkBackground] = NGColor.ConvertRGBToWebColor(colorSelectorLinkBackground.SelectedColor);
             configuration[IDTileLinkBold] = NG.BoolToString(checkBoxBoldLink.IsChecked.Value);
@@ -491,12 +491,12 @@ namespace NGPluginTeaserTileButtonNS
             settings.TileMargin = (textBoxMargin.Value.HasValue ? textBoxMargin.Value.Value : 30);
             settings.TileShadow = (int)sliderShadow.Value;
             // The double to int cast truncates, so a size of 16.0 becomes 16.
-            settings.TileSummarySize = (int)(double)comboBoxSizeSummary.SelectedValue;
+            settings.TileSummarySize = comboBoxSizeSummary.SelectedValue is double summarySize ? (int)summarySize : settings.TileSummarySize;
             settings.TileSummaryColor = colorSelectorSummary.SelectedColor;
             settings.TileSummaryBold = checkBoxBoldSummary.IsChecked.Value;
             settings.TileSummaryUppercase = checkBoxUppercaseSummary.IsChecked.Value;
             settings.TileSummaryAlignment = (Alignments)comboBoxAlignmentSummary.SelectedValue;
-            settings.TileLinkSize = (int)(double)comboBoxSizeLink.SelectedValue;
+            settings.TileLinkSize = comboBoxSizeLink.SelectedValue is double linkSize ? (int)linkSize : settings.TileLinkSize;
             settings.TileLinkColor = colorSelectorLink.SelectedColor;
             settings.TileLinkBackground = colorSelectorLinkBackground.SelectedColor;
             settings.TileLinkBold = checkBoxBoldLink.IsChecked.Value;
