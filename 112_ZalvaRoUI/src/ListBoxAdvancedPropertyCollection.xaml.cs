@@ -228,7 +228,7 @@ namespace ZalvaRo.UI
         void InnerListBox_Drop(System.Object sender, System.Windows.DragEventArgs e)
         {
             var manual_sort_data = e.Data.GetData(typeof(DragDataSortManual<NGAdvancedPropertyDefinition>)) as DragDataSortManual<NGAdvancedPropertyDefinition>;
-            if (manual_sort_data != null)
+            if ((manual_sort_data != null) && (manual_sort_data.InvokingControl == (ListBox)sender))
             {
                 var item = NGUI.GetParent<System.Windows.Controls.ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (item != null)
