@@ -183,7 +183,7 @@ namespace ZalvaRo.UI
         {
             DragDataSortManual<NGAdvancedPropertyDefinitionCategory> dragData = e.Data.GetData(typeof(DragDataSortManual<NGAdvancedPropertyDefinitionCategory>)) as DragDataSortManual<NGAdvancedPropertyDefinitionCategory>;
 
-            if (dragData != null)
+            if ((dragData != null) && (dragData.InvokingControl == (ListBox)sender))
             {
                 ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 // A null item gives -1 here, but that value is only used after the null check.
