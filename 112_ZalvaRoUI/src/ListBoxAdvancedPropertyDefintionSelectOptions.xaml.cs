@@ -180,7 +180,7 @@ namespace ZalvaRo.UI
         {
             //Prüfen, dass an die richtige ListBox übergeben wurde
             var draggedData = e.Data.GetData(typeof(DragDataSortManual<ListBoxAdvancedPropertyDefintionSelectOption>)) as DragDataSortManual<ListBoxAdvancedPropertyDefintionSelectOption>;
-            if (draggedData != null)
+            if (draggedData != null && draggedData.InvokingControl == sender as ListBox)
             {
                 var parentListBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 // IndexFromContainer returns -1 when no item is under the pointer; the null check
