@@ -329,7 +329,7 @@ namespace ZalvaRo.UI
 		private void InnerListBox_Drop(object sender, DragEventArgs e)
 		{
 			DragDataSortManual<NGAdvancedPropertyDefinition> dataSort = e.Data.GetData(typeof(DragDataSortManual<NGAdvancedPropertyDefinition>)) as DragDataSortManual<NGAdvancedPropertyDefinition>;
-			if (dataSort != null)
+			if (dataSort != null && dataSort.InvokingControl == sender as ListBox)
 			{
 				var lbi = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
 				if (lbi != null)
