@@ -251,7 +251,7 @@ namespace ZalvaRo.UI
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataSortManual<NGAttachment> data = e.Data.GetData(typeof(DragDataSortManual<NGAttachment>)) as DragDataSortManual<NGAttachment>;
-            if (data != null)
+            if ((data != null) && (data.InvokingControl == (ListBox)sender))
             {
                 ListBoxItem listBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (listBoxItem != null)
