@@ -288,8 +288,7 @@ namespace ZalvaRo.UI {
             DragDataMovableMulti dataMovableMulti = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
             DragDataMovable dataMovable = e.Data.GetData(typeof(DragDataMovable)) as DragDataMovable;
 
-            // dataSort is not checked against this control here, unlike in DragOver.
-            if (dataSort != null) {
+            if (dataSort != null && dataSort.InvokingControl == sender as ListBox) {
                 ListBoxItem targetItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (targetItem != null) {
                     int targetIndex = (sender as ListBox).ItemContainerGenerator.IndexFromContainer(targetItem);
@@ -299,12 +298,13 @@ namespace ZalvaRo.UI {
             }
 
             if (dataMovableMulti != null) {
+                List<NGObjectNamed> allowed = dataMovableMulti.MovedObjects.Where(obj => obj is NGProduct || obj is NGFolder).ToList();
                 if (this.dropItem != null) {
                     // Dropped objects go directly after the highlighted item. With no highlight,
                     // InsertItems falls back to the selection or the end of the list.
-                    InsertItems(dataMovableMulti.MovedObjects, (sender as ListBox).ItemContainerGenerator.IndexFromContainer(this.dropItem) + 1);
+                    InsertItems(allowed, (sender as ListBox).ItemContainerGenerator.IndexFromContainer(this.dropItem) + 1);
                 } else {
-                    InsertItems(dataMovableMulti.MovedObjects);
+                    InsertItems(allowed);
                 }
 
                 CommandManager.InvalidateRequerySuggested();
