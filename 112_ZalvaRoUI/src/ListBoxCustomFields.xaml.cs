@@ -198,7 +198,7 @@ namespace ZalvaRo.UI
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataSortManual<NGCustomField> data = e.Data.GetData(typeof(DragDataSortManual<NGCustomField>)) as DragDataSortManual<NGCustomField>;
-            if (data != null)
+            if ((data != null) && (data.InvokingControl == (ListBox)sender))
             {
                 ListBoxItem listBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (listBoxItem != null)
