@@ -495,7 +495,7 @@ namespace ZalvaRo.UI
 
             ListBoxItem item = NGUI.GetParent<System.Windows.Controls.ListBoxItem>(e.OriginalSource as DependencyObject);
 
-            if (dataListBox != null)
+            if (dataListBox != null && dataListBox.InvokingControl == (ListBox)sender)
             {
                 if (item != null)
                 {
