@@ -592,7 +592,7 @@ namespace ZalvaRo.UI
 			}
 
 			// auf sich selber sortieren
-			if (dataSortManual != null)
+			if (dataSortManual != null && dataSortManual.InvokingControl == ((ListBox)sender))
 			{
 				ListBoxItem targetItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
 
