@@ -204,7 +204,7 @@ namespace ZalvaRo.UI {
 		/// </summary>
 		private void InnerListBox_Drop(object sender, DragEventArgs e) {
 			DragDataVatRates dragData = e.Data.GetData(typeof(DragDataVatRates)) as DragDataVatRates;
-			if (dragData != null) {
+			if (dragData != null && dragData.InvokingControl == (ListBox) sender) {
 				ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
 				if(item != null) {
 					int dragOverIndex = ((ListBox) sender).ItemContainerGenerator.IndexFromContainer(item);
