@@ -177,7 +177,7 @@ namespace ZalvaRo.UI
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataSortManual<NGShopMailTemplate> data = e.Data.GetData(typeof(DragDataSortManual<NGShopMailTemplate>)) as DragDataSortManual<NGShopMailTemplate>;
-            if (data != null)
+            if (data != null && data.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 int index = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(item);
