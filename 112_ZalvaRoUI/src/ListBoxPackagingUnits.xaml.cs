@@ -198,7 +198,7 @@ namespace ZalvaRo.UI
         {
             DragDataSortManual<string> dragData = e.Data.GetData(typeof(DragDataSortManual<string>)) as DragDataSortManual<string>;
 
-            if (dragData != null)
+            if ((dragData != null) && (dragData.InvokingControl == (ListBox)sender))
             {
                 ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 // IndexFromContainer returns -1 when item is null, but that result is only used
