@@ -305,7 +305,7 @@ namespace ZalvaRo.UI
         {
             var dataSort = e.Data.GetData(typeof(DragDataSortManual<NGBouquetItem>)) as DragDataSortManual<NGBouquetItem>;
             var dataNew = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
-            if (dataSort != null)
+            if (dataSort != null && dataSort.InvokingControl == (ListBox)sender)
             {
                 var item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 // IndexFromContainer returns -1 when item is null; the index is only used after
@@ -318,15 +318,16 @@ namespace ZalvaRo.UI
             }
             if (dataNew != null)
             {
+                List<NGObjectNamed> allowed = dataNew.MovedObjects.FindAll(obj => obj is NGPluginPage || obj is NGProduct);
                 if (dropItem != null)
                 {
                     // Linked objects go right after the row under the cursor; with no row they
                     // follow the selection or go to the end.
-                    InsertItems(dataNew.MovedObjects, ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(dropItem) + 1);
+                    InsertItems(allowed, ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(dropItem) + 1);
                 }
                 else
                 {
-                    InsertItems(dataNew.MovedObjects);
+                    InsertItems(allowed);
                 }
                 // The list changed outside a command, so command states such as MoveUp are
                 // re-queried.
