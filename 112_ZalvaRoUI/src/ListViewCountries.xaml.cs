@@ -245,7 +245,7 @@ namespace ZalvaRo.UI {
 		/// </summary>
 		private void InnerListBox_Drop(object sender, DragEventArgs e) {
 			DragDataSortManual<NGCountry> dragData = e.Data.GetData(typeof(DragDataSortManual<NGCountry>)) as DragDataSortManual<NGCountry>;
-			if (dragData != null) {
+			if (dragData != null && dragData.InvokingControl == (ListView) sender) {
 				ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
 				if (item != null) {
 					int dragOverIndex = ((ListBox) sender).ItemContainerGenerator.IndexFromContainer(item);
