@@ -232,7 +232,7 @@ namespace ZalvaRo.UI
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataSortManual<NGPaymentMethod> o = e.Data.GetData(typeof(DragDataSortManual<NGPaymentMethod>)) as DragDataSortManual<NGPaymentMethod>;
-            if (o != null)
+            if (o != null && o.InvokingControl == (sender as ListView))
             {
                 ListBoxItem l = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (l != null)
