@@ -197,11 +197,9 @@ namespace ZalvaRo.UI
 
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
-            // Unlike DragOver, this does not check InvokingControl; it depends on the effect set
-            // in DragOver to block foreign drops.
             var dragData = e.Data.GetData(typeof(DragDataSortManual<NGShippingMethod>)) as DragDataSortManual<NGShippingMethod>;
 
-            if (dragData != null)
+            if (dragData != null && dragData.InvokingControl == (ListView)sender)
             {
                 var overItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
 
