@@ -182,7 +182,7 @@ namespace ZalvaRo.UI
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataSortManual<NGFolder> dragdatamanual = e.Data.GetData(typeof(DragDataSortManual<NGFolder>)) as DragDataSortManual<NGFolder>;
-            if (dragdatamanual != null)
+            if (dragdatamanual != null && dragdatamanual.InvokingControl == ((ListView)sender))
             {
                 ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 // IndexFromContainer runs before the null check; with no item under the drop point
