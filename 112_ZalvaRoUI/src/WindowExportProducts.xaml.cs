@@ -1341,7 +1341,7 @@ namespace ZalvaRo.UI {
             DragDataSortManual<ProductExportDestField>? dragData = e.Data.GetData(typeof(DragDataSortManual<ProductExportDestField>)) as DragDataSortManual<ProductExportDestField>;
             List<ProductExportSourceField>? newFields = e.Data.GetData(typeof(List<ProductExportSourceField>)) as List<ProductExportSourceField>;
 
-            if (dragData != null && item != null)
+            if (dragData != null && dragData.InvokingControl == (ListViewDraggable)sender && item != null)
             {
                 int index = listViewDest.ItemContainerGenerator.IndexFromContainer(item);
                 NGUI.ApplyManualSort(DestFields, dragData.DraggedItems, index, index > dragData.DragIndex);
