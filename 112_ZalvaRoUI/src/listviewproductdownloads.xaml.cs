@@ -212,7 +212,7 @@ namespace ZalvaRo.UI
         {
             var dragData = e.Data.GetData(typeof(DragDataSortManual<NGProductDownload>)) as DragDataSortManual<NGProductDownload>;
 
-            if (dragData != null)
+            if (dragData != null && dragData.InvokingControl == (ListView)sender)
             {
                 var item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (item != null)
