@@ -313,7 +313,7 @@ namespace NGPluginParagraphTextSliderNS
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataListItemHTML data = e.Data.GetData(typeof(DragDataListItemHTML)) as DragDataListItemHTML;
-            if (data != null)
+            if (data != null && data.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem listBoxItem = (e.OriginalSource as DependencyObject).GetParent<ListBoxItem>();
                 if (listBoxItem != null)
