@@ -277,7 +277,7 @@ namespace NGPluginParagraphTableNS
 		private void InnerListBox_Drop (object sender, DragEventArgs e)
 		{
 			var d = e.Data.GetData(typeof(DragDataListItemHTML)) as DragDataListItemHTML;
-			if (d != null) {
+			if (d != null && d.InvokingControl == (ListBox)sender) {
 				var item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);	// The target element.
 				if (item != null) {
 					var dropIndex = (sender as ListBox).ItemContainerGenerator.IndexFromContainer(item);
