@@ -185,7 +185,7 @@ namespace NGPluginUnderConstructionNS
         private void listBoxLinks_Drop(object sender, DragEventArgs e)
         {
             DragDataListItemLink data = e.Data.GetData(typeof(DragDataListItemLink)) as DragDataListItemLink;
-            if (data != null)
+            if (data != null && (object)data.InvokingControl == sender)
             {
                 ListBoxItem closestListBoxItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (closestListBoxItem != null)
