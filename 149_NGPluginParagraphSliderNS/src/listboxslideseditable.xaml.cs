@@ -184,7 +184,7 @@ namespace NGPluginParagraphSliderNS
             DragDataMovableMulti resultPictures = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
 
             // Internal Drag and Drop (move within ListBox)
-            if (resultItemSlides != null)
+            if (resultItemSlides != null && resultItemSlides.InvokingControl == sender as ListBox)
             {
                 // On what row was the drop action performed?
                 ListBoxItem destinationItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
