@@ -306,7 +306,7 @@ namespace NGPluginParagraphTextChangerNS
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataListItemHTML data = e.Data.GetData(typeof(DragDataListItemHTML)) as DragDataListItemHTML;
-            if (data != null)
+            if (data != null && data.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem nodeItem = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (nodeItem != null)
