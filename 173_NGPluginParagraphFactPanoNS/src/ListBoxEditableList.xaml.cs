@@ -204,7 +204,7 @@ namespace NGPluginParagraphFactPanoNS
         private void InnerListBox_Drop(object sender, DragEventArgs e)
         {
             DragDataListItemFactPano data = e.Data.GetData(typeof(DragDataListItemFactPano)) as DragDataListItemFactPano;
-            if (data != null)
+            if (data != null && data.InvokingControl == (ListBox)sender)
             {
                 ListBoxItem item = NGUI.GetParent<ListBoxItem>(e.OriginalSource as DependencyObject);
                 if (item != null)
