@@ -131,20 +131,20 @@ namespace NGUpload
 		private void HandleError(Exception ex)
 		{
 			// wait for UI thread to process
-			this.Dispatcher.Invoke((Action)(() =>
+			this.Dispatcher.Invoke(() =>
 				{
 					Busy = false;
 
 					NGUI.HandleException(ex);
 
 					DialogResult = false;
-				}));
+				});
 		}
 
 		private void HandleSuccess()
 		{
 			// wait for UI thread to process
-			this.Dispatcher.Invoke((Action)(() =>
+			this.Dispatcher.Invoke(() =>
 				{
 					Busy = false;
 
@@ -152,7 +152,7 @@ namespace NGUpload
 					folders.Add(folderName);
 
 					DialogResult = true;
-				}));
+				});
 		}
 
 		private void WriteToControls()

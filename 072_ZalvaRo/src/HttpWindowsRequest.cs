@@ -49,7 +49,7 @@ namespace ZalvaRo
 		/// The maximum number of file bytes sent per request. Larger streams need repeated calls,
 		/// each continuing from the stream's current Position.
 		/// </summary>
-		public int fileMaxSegmentSizefileDataLength = 256000;
+		public int fileMaxSegmentSize = 256000;
 		public Stream fileStream;
 		public RequestMethod Method = RequestMethod.MethodPost;
 
@@ -209,7 +209,7 @@ namespace ZalvaRo
 					byte[] postFooterBytes = System.Text.Encoding.ASCII.GetBytes(postFooter);
 
 					// caculate content length
-					int fileDataLength = Math.Min(this.fileMaxSegmentSizefileDataLength, (int)this.fileStream.Length - (int)this.fileStream.Position);
+					int fileDataLength = Math.Min(this.fileMaxSegmentSize, (int)this.fileStream.Length - (int)this.fileStream.Position);
 					int totalBytesWritten = 0;
 					request.ContentLength = postHeaderBytes.Length + postFooterBytes.Length + fileDataLength;
 

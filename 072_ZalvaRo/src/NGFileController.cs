@@ -158,7 +158,7 @@ namespace ZalvaRo
                     if (problem != null)
                     {
                         NGDuplicateItemProblem dip = new NGDuplicateItemProblem();
-                        dip.CollidingObject = (NGObjectNamed)newFile;
+                        dip.CollidingObject = newFile;
                         object duplicateProblem = dip;
                         problem(ref duplicateProblem, ref cancel);
                         if (!cancel)

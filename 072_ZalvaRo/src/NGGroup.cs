@@ -14,14 +14,11 @@ namespace ZalvaRo
             }
         public new const string ObjectClassGroup = "NGGroup";
 
-        /// <summary>
-        /// The local is named user, but it holds an NGGroup.
-        /// </summary>
         public override NGObjectMapped Clone()
             {
-            NGGroup user = new NGGroup();
-            CloneTo(user);
-            return user;
+            NGGroup group = new NGGroup();
+            CloneTo(group);
+            return group;
             }
         }
     }

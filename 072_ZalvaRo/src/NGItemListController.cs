@@ -58,7 +58,7 @@ namespace ZalvaRo
             {
                 if (IsUIDCached(parentRevision))
                 {
-                    return itemLists[parentRevision] as NGItemList<T>;
+                    return itemLists[parentRevision];
                 }
                 else
                 {

@@ -146,10 +146,10 @@ namespace ZalvaRo
         foreach (NGParagraphStream item in itemList.Items)
           if (item.ObjectUID == objectUID)
           {
-            NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult test = session.PageController.LoadCachedAncestorAndItem(item.ParentUID);
-            if (test != null)
+            NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult pageResult = session.PageController.LoadCachedAncestorAndItem(item.ParentUID);
+            if (pageResult != null)
             {
-              return new NGItemListController<NGParagraphStream>.LoadAncestorsAndItemResult(test.Ancestors, item) { Ancestors = { new NGObject(item.ObjectUID, item.ParentUID, item.RevisionUID, item.ObjectClass) } };
+              return new NGItemListController<NGParagraphStream>.LoadAncestorsAndItemResult(pageResult.Ancestors, item) { Ancestors = { new NGObject(item.ObjectUID, item.ParentUID, item.RevisionUID, item.ObjectClass) } };
             }
           }
       

@@ -43,9 +43,9 @@ namespace ZalvaRo
         {
             using (FileStream fileStream = new FileStream(path, FileMode.Create))
             {
-                PngBitmapEncoder jpgEncoder1 = new PngBitmapEncoder();
-                jpgEncoder1.Frames.Add(BitmapFrame.Create(img));
-                jpgEncoder1.Save(fileStream);
+                PngBitmapEncoder pngEncoder = new PngBitmapEncoder();
+                pngEncoder.Frames.Add(BitmapFrame.Create(img));
+                pngEncoder.Save(fileStream);
             }
         }
 
@@ -72,12 +72,12 @@ namespace ZalvaRo
                 destW = (int)(destH / nPercentH);
             }
             Bitmap b = new Bitmap(destW, destH);
-            Graphics g = Graphics.FromImage((Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
             g.DrawImage(imgToResize, 0, 0, destW, destH);
             g.Dispose();
-            return (Bitmap)b;
+            return b;
         }
 
         private static ImageCodecInfo getEncoderInfo(string mimeType)

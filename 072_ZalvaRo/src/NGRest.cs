@@ -103,7 +103,7 @@ namespace ZalvaRo
 
 			this.Request.fileNameRemote = this.RequestRemoteFileName;
 			this.Request.fileStream = this.RequestStream;
-			this.Request.fileMaxSegmentSizefileDataLength = RequestFileMaxSegmentSize;
+			this.Request.fileMaxSegmentSize = RequestFileMaxSegmentSize;
 			this.Request.fileFieldName = RequestFileFieldName;
 			this.Request.fileMimeType = RequestFileMimeType;
 			Request.BytesWritten += new HttpPostRequest.BytesWrittenDelegate(OnBytesWritten);
@@ -148,7 +148,7 @@ namespace ZalvaRo
 
 		public static XmlElement AddElement(XmlElement parentElement, string name, string value)
 		{
-			XmlElement newElement = NGRest.AddElement(parentElement as XmlNode, name);
+			XmlElement newElement = NGRest.AddElement(parentElement, name);
 
 			// An empty value creates an element with no text node.
 			if (value != "")

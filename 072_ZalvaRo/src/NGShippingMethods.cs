@@ -339,15 +339,15 @@ namespace ZalvaRo
       FreeShipping = element.Element(NodeFreeShipping) != null ? NG.StringToFloat(element.Element(NodeFreeShipping).Value) : 0;
       Price = element.Element(NodePrice) != null ? NG.StringToFloat(element.Element(NodePrice).Value) : 0;
       VatRate = element.Element(NodeVatRate) != null ? NG.StringToFloat(element.Element(NodeVatRate).Value) : 0;
-      ShippingFeeMode = element.Element(NodeShippingFeeMode) != null ? (ShippingFeeModes)NG.StringToEnum<ShippingFeeModes>(element.Element(NodeShippingFeeMode).Value, ShippingFeeModes.PerOrder) : ShippingFeeModes.PerOrder;
+      ShippingFeeMode = element.Element(NodeShippingFeeMode) != null ? NG.StringToEnum<ShippingFeeModes>(element.Element(NodeShippingFeeMode).Value, ShippingFeeModes.PerOrder) : ShippingFeeModes.PerOrder;
       ProhibitedCountries = element.Element(NodeProbibitedCountries) != null ? element.Element(NodeProbibitedCountries).Value : "";
       Discount = element.Element(NodeDiscount) != null ? NG.StringToFloat(element.Element(NodeDiscount).Value) : 0;
-      DiscountType = element.Element(NodeDiscountType) != null ? (AmountTypes)NG.StringToEnum<AmountTypes>(element.Element(NodeDiscountType).Value, AmountTypes.Percent) : AmountTypes.Percent;
+      DiscountType = element.Element(NodeDiscountType) != null ? NG.StringToEnum<AmountTypes>(element.Element(NodeDiscountType).Value, AmountTypes.Percent) : AmountTypes.Percent;
       Active = element.Element(NodeActive) != null ? NG.StringToBool(element.Element(NodeActive).Value) : true;
-      VirtualPositions = element.Element(NodeVirtualPositions) != null ? (PositionRules)NG.StringToEnum<PositionRules>(element.Element(NodeVirtualPositions).Value, PositionRules.May) : PositionRules.May;
-      PhysicalPositions = element.Element(NodePhysicalPositions) != null ? (PositionRules)NG.StringToEnum<PositionRules>(element.Element(NodePhysicalPositions).Value, PositionRules.May) : PositionRules.May;
-      ServicePositions = element.Element(NodeServicePositions) != null ? (PositionRules)NG.StringToEnum<PositionRules>(element.Element(NodeServicePositions).Value, PositionRules.May) : PositionRules.May;
-      Packstation = element.Element(NodePackstation) != null ? (PositionRules)NG.StringToEnum<PositionRules>(element.Element(NodePackstation).Value, PositionRules.No) : PositionRules.No;
+      VirtualPositions = element.Element(NodeVirtualPositions) != null ? NG.StringToEnum<PositionRules>(element.Element(NodeVirtualPositions).Value, PositionRules.May) : PositionRules.May;
+      PhysicalPositions = element.Element(NodePhysicalPositions) != null ? NG.StringToEnum<PositionRules>(element.Element(NodePhysicalPositions).Value, PositionRules.May) : PositionRules.May;
+      ServicePositions = element.Element(NodeServicePositions) != null ? NG.StringToEnum<PositionRules>(element.Element(NodeServicePositions).Value, PositionRules.May) : PositionRules.May;
+      Packstation = element.Element(NodePackstation) != null ? NG.StringToEnum<PositionRules>(element.Element(NodePackstation).Value, PositionRules.No) : PositionRules.No;
       TrackingUrl = element.Element(NodeTrackingUrl) != null ? element.Element(NodeTrackingUrl).Value : "";
       AllowedZips = element.Element(NodeAllowedZips) != null ? element.Element(NodeAllowedZips).Value : "";
       // The shippingfees child is optional; when absent the list is emptied rather than left as

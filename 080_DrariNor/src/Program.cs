@@ -26,9 +26,9 @@ namespace DrariNor
 				string destination = "";
 				string sourcePassword = "";
 				string destPassword = "";
-				bool isInit = false;
+				bool isIncremental = false;
 				bool doCreate = true;
-				bool doDelete = true;
+				bool backupShopData = true;
 
 				bool hasBeenInteractive = false;
 
@@ -80,13 +80,13 @@ namespace DrariNor
 
 					if( arg == "-i" )
 					{
-						isInit = true;
+						isIncremental = true;
 						continue;
 					}
 
 					if( arg == "-xs" )
 					{
-						doDelete = false;
+						backupShopData = false;
 						continue;
 					}
 				}
@@ -161,7 +161,7 @@ namespace DrariNor
 						// With -i, creating is turned off. doCreate changes only when the
 						// destination is accepted, but without an accepted destination nothing
 						// runs anyway.
-						doCreate = !isInit;
+						doCreate = !isIncremental;
 					}
 					else if( System.IO.Directory.Exists( destination ))
 					{
@@ -170,7 +170,7 @@ namespace DrariNor
 						connectorFile.Path = destination;
 
 						controller.Destination = connectorFile.GetDestination();
-						doCreate = !isInit;
+						doCreate = !isIncremental;
 					}
 					else
 					{
@@ -190,7 +190,7 @@ namespace DrariNor
 
 						controller.Progress += new NGBackup.NGBackupController.ProgressDelegate( controller_Progress );
 
-						controller.Run( doCreate, doDelete );
+						controller.Run( doCreate, backupShopData );
 
 						Console.WriteLine();
 					}

@@ -49,7 +49,6 @@ namespace NGBackup.ConnectorServer
                 Session = this.session
             };
             call1.ClearCache();
-            var x = new NGRestInstall();
             // Runs after ClearCache because the cache call needs the session still valid.
             NGRestInstall.Install(this.backupConnector.SystemPassword, NGRestInstall.InstallLevels.RootOnly, false, false, this.backupConnector.ServerURL);
         }

@@ -308,8 +308,7 @@ namespace NGBackup.ConnectorServer
             {
                 Session = this.session
             };
-            var objectToStore = call.GetObject(objectUID, revisionUID);
-            return objectToStore;
+            return call.GetObject(objectUID, revisionUID);
         }
     }
 }
