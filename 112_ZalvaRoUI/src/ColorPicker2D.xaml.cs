@@ -161,7 +161,7 @@ namespace ZalvaRo.UI
             typeof(double),
             typeof(ColorPicker2D),
             new UIPropertyMetadata(
-                (double)0.5,
+                0.5,
                 new PropertyChangedCallback(
                     (DependencyObject s, DependencyPropertyChangedEventArgs e) =>
                     {
@@ -200,7 +200,7 @@ namespace ZalvaRo.UI
          typeof(double),
          typeof(ColorPicker2D),
          new UIPropertyMetadata(
-             (double)0.5,
+             0.5,
              new PropertyChangedCallback(
                  (DependencyObject s, DependencyPropertyChangedEventArgs e) =>
                  {

@@ -54,7 +54,7 @@ namespace ZalvaRo.UI
 		public NGObject.GrantAccess Access
 		{
 			get { return (NGObject.GrantAccess)GetValue(AccessProperty); }
-			set { SetValue(AccessProperty, (object)value); }
+			set { SetValue(AccessProperty, value); }
 		}
 
 		private void OnAccessChanged(NGObject.GrantAccess value)

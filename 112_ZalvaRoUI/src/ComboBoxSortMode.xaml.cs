@@ -60,7 +60,7 @@ namespace ZalvaRo.UI
 		public NGBouquet.SortModes SortMode
 		{
 			get { return (NGBouquet.SortModes)GetValue(SortModeProperty); }
-			set { SetValue(SortModeProperty, (object)value); }
+			set { SetValue(SortModeProperty, value); }
 		}
 
 		private void OnSortModeChanged()

@@ -204,18 +204,18 @@ namespace ZalvaRo.UI
             // The file opens directly only when both the local cache and the server report it as
             // available. The path is the project cache folder joined with the file's Windows path
             // and filename.
-            if ((SelectedDownload as NGFile).File.StateLocalCache == NGFileData.States.Complete 
-                && (SelectedDownload as NGFile).File.StateServer == NGFileData.States.Complete)
+            if (SelectedDownload.File.StateLocalCache == NGFileData.States.Complete 
+                && SelectedDownload.File.StateServer == NGFileData.States.Complete)
             {
-                NGUI.OpenFile(NG.CombinePathsWindows(Session.ProjectCacheFolder, (SelectedDownload as NGFile).File.PathWindows, (SelectedDownload as NGFile).File.Filename));
+                NGUI.OpenFile(NG.CombinePathsWindows(Session.ProjectCacheFolder, SelectedDownload.File.PathWindows, SelectedDownload.File.Filename));
                 return;
             }
                
             // The file exists on the server but not locally, so the user is offered a download.
             // Queuing the download does not open the file afterwards; the user has to press View
             // again.
-            if ((SelectedDownload as NGFile).File.StateLocalCache == NGFileData.States.Missing 
-                && (SelectedDownload as NGFile).File.StateServer == NGFileData.States.Complete)
+            if (SelectedDownload.File.StateLocalCache == NGFileData.States.Missing 
+                && SelectedDownload.File.StateServer == NGFileData.States.Complete)
             {
                 if (System.Windows.MessageBox.Show(
                     (string)FindResource("NotInLocalCache"), (string)FindResource("ViewFile"), System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Question

@@ -24,12 +24,12 @@ namespace ZalvaRo.UI
         public static readonly DependencyProperty ShowDragSourceProperty = DependencyProperty.Register("ShowDragSource", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata(true, (s, e) => { ((EditorManualBouquet)s).UpdateDragSource(); }));
         public static readonly DependencyProperty ColCountProperty = DependencyProperty.Register("ColCount", typeof(int), typeof(EditorManualBouquet), new UIPropertyMetadata(3));
 
-        public static readonly DependencyProperty AllowAddTopicsProperty = DependencyProperty.Register("AllowAddTopics", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata((bool)true));
-        public static readonly DependencyProperty AllowAddPagesProperty = DependencyProperty.Register("AllowAddPages", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata((bool)true));
+        public static readonly DependencyProperty AllowAddTopicsProperty = DependencyProperty.Register("AllowAddTopics", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata(true));
+        public static readonly DependencyProperty AllowAddPagesProperty = DependencyProperty.Register("AllowAddPages", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata(true));
         /// <summary>
         /// Pictures are off by default, while topics and pages may be added.
         /// </summary>
-        public static readonly DependencyProperty AllowAddPicturesProperty = DependencyProperty.Register("AllowAddPictures", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata((bool)false));
+        public static readonly DependencyProperty AllowAddPicturesProperty = DependencyProperty.Register("AllowAddPictures", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata(false));
 
         public static readonly DependencyProperty CropRatioProperty = DependencyProperty.Register("CropRatio", typeof(NGPicture.CropSetting.CropRatios), typeof(EditorManualBouquet), new UIPropertyMetadata(NGPicture.CropSetting.CropRatios.Ratio2by1));
         public static readonly DependencyProperty CropShowAllRatiosProperty = DependencyProperty.Register("CropShowAllRatios", typeof(bool), typeof(EditorManualBouquet), new UIPropertyMetadata(true));

@@ -820,7 +820,7 @@ public class HTMLSerializer
 			// Zero means the property was missing or unparseable, so no local value is set.
 			if (fontSize != 0)
 			{
-				textElement.SetValue(TextElement.FontSizeProperty, (double)fontSize);
+				textElement.SetValue(TextElement.FontSizeProperty, fontSize);
 			}
 
 			// Padding uses the same whole-number "px" parse as font size, so "20px" gives a margin

@@ -168,12 +168,12 @@ namespace ZalvaRo.UI
                         int itemIndex = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer(item);
                         // The marker goes below the target when moving down and above it when
                         // moving up, relative to the index where the drag started.
-                        NGUI.DrawDropMarker((ListBox)innerListBox, item, (itemIndex > dragData.DragIndex));
+                        NGUI.DrawDropMarker(innerListBox, item, (itemIndex > dragData.DragIndex));
                         e.Effects = DragDropEffects.Move;
                     }
                     else
                     {
-                        NGUI.DrawDropMarker((ListBox)innerListBox, null, false);
+                        NGUI.DrawDropMarker(innerListBox, null, false);
                     }
                 }
             }
@@ -209,7 +209,7 @@ namespace ZalvaRo.UI
                 // DoDragDrop blocks until the drag finishes, so the marker and the dragging flag
                 // are reset on both drop and cancel.
                 DragDrop.DoDragDrop(this, dataObject, DragDropEffects.Move);
-                NGUI.DrawDropMarker((ListBox)innerListBox, null, false);
+                NGUI.DrawDropMarker(innerListBox, null, false);
                 innerListBox.Dragging = false;
             }
         }

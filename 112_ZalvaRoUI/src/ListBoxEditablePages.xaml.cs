@@ -170,7 +170,7 @@ namespace ZalvaRo.UI
 			if (oldPages != null)
 			{
 				// Filter entfernen
-				ICollectionView viewOld = CollectionViewSource.GetDefaultView(((NGItemList<NGPluginPage>)oldPages).Items);
+				ICollectionView viewOld = CollectionViewSource.GetDefaultView(oldPages.Items);
 				if (viewOld != null)
 					viewOld.Filter -= FilterItems;
 
@@ -182,7 +182,7 @@ namespace ZalvaRo.UI
 
 			}
 
-			if ((NGItemList<NGPluginPage>)newPages != null)
+			if (newPages != null)
 			{
 
 				// Ladestatus abonnieren
@@ -298,7 +298,7 @@ namespace ZalvaRo.UI
 				// von Anfang an laden
 				if (newParentFolder != null)
 				{
-					Session.PageController.QueueLoadChildren(((NGObject)newParentFolder).ObjectUID, HandleLoadSuccess, NGUI.HandleException, false, true);
+					Session.PageController.QueueLoadChildren(newParentFolder.ObjectUID, HandleLoadSuccess, NGUI.HandleException, false, true);
 				}
 				// nur leeren
 				else
@@ -740,12 +740,12 @@ namespace ZalvaRo.UI
 			// The items are copied first because removing from menuRevisions.Items while
 			// enumerating it would throw. Only entries tagged "static" survive; the separator and
 			// revision entries from the previous opening are rebuilt.
-			var stalaObjects = new Control[menuRevisions.Items.Count];
+			var existingItems = new Control[menuRevisions.Items.Count];
 
-			menuRevisions.Items.CopyTo(stalaObjects, 0);
+			menuRevisions.Items.CopyTo(existingItems, 0);
 
 			// alle aus Such-Liste rauswerfen
-			foreach (Control tmpItem in stalaObjects)
+			foreach (Control tmpItem in existingItems)
 			{
 				if (tmpItem.Tag == null || tmpItem.Tag.ToString() != "static")
 					menuRevisions.Items.Remove(tmpItem);

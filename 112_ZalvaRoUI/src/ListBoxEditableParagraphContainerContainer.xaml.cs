@@ -197,10 +197,10 @@ namespace ZalvaRo.UI
                 {
                     foreach (NGPluginParagraph p in pc.Items)
                     {
-                        deleteList.Add((NGObjectNamed)p);
+                        deleteList.Add(p);
                         // Each removed paragraph is announced to other editors before the trash
                         // dialog runs, even if that dialog is later cancelled.
-                        NGObjectEventArgs eventArgs = new NGObjectEventArgs(ListBoxEditableParagraphs.NotificateDeleteParagraphEvent, (NGObject)p, this);
+                        NGObjectEventArgs eventArgs = new NGObjectEventArgs(ListBoxEditableParagraphs.NotificateDeleteParagraphEvent, p, this);
                         RaiseEvent(eventArgs);
                     }
                 }
@@ -235,7 +235,7 @@ namespace ZalvaRo.UI
         {
             NGParagraphContainer pc = innerListBox.SelectedItem as NGParagraphContainer;
             if (pc != null)
-                WindowEditParagraphContainer.Show((NGParagraphContainer)pc, false, this);
+                WindowEditParagraphContainer.Show(pc, false, this);
         }
 
         private bool CanEdit()

@@ -462,7 +462,7 @@ namespace ZalvaRo.UI
             List<NGObjectNamed> PicturesToDelete = new List<NGObjectNamed>();
             foreach (NGPicture Picture in this.innerListBox.SelectedItems)
             {
-                PicturesToDelete.Add((NGObjectNamed)Picture);
+                PicturesToDelete.Add(Picture);
             }
 
             if (PicturesToDelete.Count == 0)

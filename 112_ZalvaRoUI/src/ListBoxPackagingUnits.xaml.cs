@@ -183,12 +183,12 @@ namespace ZalvaRo.UI
                         // The marker goes below the target when dragging downwards and above it
                         // when dragging upwards, e.g. dragging from index 1 over index 3 marks
                         // below item 3.
-                        NGUI.DrawDropMarker((ListBox)innerListBox, item, (itemIndex > dragData.DragIndex));
+                        NGUI.DrawDropMarker(innerListBox, item, (itemIndex > dragData.DragIndex));
                         e.Effects = DragDropEffects.Move;
                     }
                     else
                     {
-                        NGUI.DrawDropMarker((ListBox)innerListBox, null, false);
+                        NGUI.DrawDropMarker(innerListBox, null, false);
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace ZalvaRo.UI
                 // DoDragDrop blocks until the drop completes or is cancelled; only then are the
                 // marker cleared and the drag state reset.
                 DragDrop.DoDragDrop(this, dataObject, DragDropEffects.Move);
-                NGUI.DrawDropMarker((ListBox)innerListBox, null, false);
+                NGUI.DrawDropMarker(innerListBox, null, false);
                 innerListBox.Dragging = false;
             }
         }

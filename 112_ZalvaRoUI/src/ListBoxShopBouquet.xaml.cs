@@ -244,7 +244,7 @@ namespace ZalvaRo.UI
                 {
                     dropItem.Tag = null;
                 }
-                dropItem = (ListBoxItem)value;
+                dropItem = value;
                 if (dropItem != null)
                 {
                     dropItem.Tag = "DropEffect";

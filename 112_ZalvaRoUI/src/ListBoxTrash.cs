@@ -360,14 +360,14 @@ namespace ZalvaRo.UI
 			if (dataTrashable != null)
 			{
 				// Trash the object.
-				(dataTrashable.InvokingControl as ITrashable).Trash(dataTrashable.DraggedObject);
+				dataTrashable.InvokingControl.Trash(dataTrashable.DraggedObject);
 			}
 
 			// Was there trashable drag data?
 			if (dataTrashableMulti != null)
 			{
 				// Trash the objects.
-				(dataTrashableMulti.InvokingControl as ITrashableMulti).TrashMulti(dataTrashableMulti.DraggedObjects);
+				dataTrashableMulti.InvokingControl.TrashMulti(dataTrashableMulti.DraggedObjects);
 			}
 		}
 

@@ -60,8 +60,8 @@ namespace ZalvaRo.UI
         /// </summary>
         public event RoutedEventHandler GotoPage
         {
-            add { AddHandler(GotoPageEvent, (Delegate)value); }
-            remove { RemoveHandler(GotoPageEvent, (Delegate)value); }
+            add { AddHandler(GotoPageEvent, value); }
+            remove { RemoveHandler(GotoPageEvent, value); }
         }
 
         /// <summary>

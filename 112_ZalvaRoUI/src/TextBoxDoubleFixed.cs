@@ -26,7 +26,7 @@ namespace ZalvaRo.UI
         }
 
 
-        public static readonly DependencyProperty PrecisionProperty = DependencyProperty.Register("Precision", typeof(int), typeof(TextBoxDoubleFixed), new UIPropertyMetadata((int)2));
+        public static readonly DependencyProperty PrecisionProperty = DependencyProperty.Register("Precision", typeof(int), typeof(TextBoxDoubleFixed), new UIPropertyMetadata(2));
 
         public int Precision
         {

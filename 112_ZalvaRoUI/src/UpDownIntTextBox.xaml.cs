@@ -60,21 +60,21 @@ namespace ZalvaRo.UI
 		public UpDownStyles UpDownStyle
 		{
 			get { return (UpDownStyles)GetValue(UpDownStyleProperty); }
-			set { SetValue(UpDownStyleProperty, (object)value); }
+			set { SetValue(UpDownStyleProperty, value); }
 		}
 
 		[System.ComponentModel.Category("Common Properties")]
 		public int MaxValue
 		{
 			get { return (int)GetValue(MaxValueProperty); }
-			set { SetValue(MaxValueProperty, (object)value); }
+			set { SetValue(MaxValueProperty, value); }
 		}
 
 		[System.ComponentModel.Category("Common Properties")]
 		public int MinValue
 		{
 			get { return (int)GetValue(MinValueProperty); }
-			set { SetValue(MinValueProperty, (object)value); }
+			set { SetValue(MinValueProperty, value); }
 		}
 
 		/// <summary>

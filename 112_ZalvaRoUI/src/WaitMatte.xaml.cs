@@ -28,7 +28,7 @@ namespace ZalvaRo.UI
 		public string Caption
 		{
 			get { return (string)GetValue(CaptionProperty); }
-			set { SetValue(CaptionProperty, (object)value); }
+			set { SetValue(CaptionProperty, value); }
 		}
 
 		#endregion

@@ -168,7 +168,7 @@ namespace ZalvaRo.UI {
             // The save is queued and completes through one of the two callbacks, which either
             // close the dialog or re-enable the buttons.
             this.LoadState = NGObject.LoadStates.Saving;
-            ((NGItemListController<NGPluginParagraph>)this.Session.ParagraphController).QueueSave(newParagraph, true, false, false, OnSaveParagraphSuccess, OnSaveError);
+            this.Session.ParagraphController.QueueSave(newParagraph, true, false, false, OnSaveParagraphSuccess, OnSaveError);
         }
 
         private void OnSaveParagraphSuccess(NGObjectChange oc) {

@@ -186,7 +186,7 @@ namespace ZalvaRo.UI
 
       // A default page plugin under the key "NGPluginPageDefault" must be loaded, or this lookup
       // fails.
-      createdPage = (NGPluginPage)Session.PageController.LoadedPlugins["NGPluginPageDefault"].CreateNew();
+      createdPage = Session.PageController.LoadedPlugins["NGPluginPageDefault"].CreateNew();
       // An empty caption falls back to the topic name, matching the "Same as name" hint.
       createdPage.Caption = this.textBoxCaption.Text == "" ? textBoxName.Text : textBoxCaption.Text;
       createdPage.Name = "index.html";

@@ -180,7 +180,7 @@ namespace ZalvaRo.UI
 
 		private void CommandBindingHelp_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-			NGUI.ShowHelpForWindow((Window)this, false);
+			NGUI.ShowHelpForWindow(this, false);
 		}
 	}
 }

@@ -191,7 +191,7 @@ namespace ZalvaRo.UI
 
             // Server code 20001 is handled as a duplicate folder name. The user is taken back to
             // the name field on the Common tab instead of seeing the generic error handler.
-            if (ex is NGRestException && ((NGRestException)ex).Code == 20001)
+            if (ex is NGRestException && ((NGRestException)ex).Code == NG.RestExceptionValueExists)
             {
                 tabItemCommon.IsSelected = true;
 

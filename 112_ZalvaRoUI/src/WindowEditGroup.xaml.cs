@@ -101,7 +101,7 @@ namespace ZalvaRo.UI {
 			LoadState = NGObject.LoadStates.Error;
 			// Code 20001 is handled as a name clash reported by the server, which can happen even
 			// after Validate passed if the local group list is stale.
-			if (ex is NGRestException && (ex as NGRestException).Code == 20001) {
+			if (ex is NGRestException && (ex as NGRestException).Code == NG.RestExceptionValueExists) {
 				MessageBox.Show(string.Format((string)FindResource("ErrorDuplicateName"), editedGroup.Name), Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				textBoxName.Focus();
 				textBoxName.SelectAll();

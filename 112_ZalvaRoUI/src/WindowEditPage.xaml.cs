@@ -346,7 +346,7 @@ namespace ZalvaRo.UI
             // Error code 20001 from the server is handled as a duplicate page name. The General
             // tab is brought forward and the name is selected so the user can retype it. Any other
             // error goes to the shared exception handler.
-            if (ex is NGRestException && ((NGRestException)ex).Code == 20001)
+            if (ex is NGRestException && ((NGRestException)ex).Code == NG.RestExceptionValueExists)
             {
                 tabItemCommon.IsSelected = true;
                 MessageBox.Show(string.Format((string)FindResource("ErrorDuplicateName"), editedPage.Name), Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);

@@ -176,7 +176,7 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 	void ReadSettingsFromControls(NGSettingsAccordion settings) {
 		settings.StyleUID = listBoxStyle.SelectedStyle.UID!;
 		settings.Animate = checkBoxAnimate.IsChecked == true;
-		settings.WidthLine = (int)comboBoxLineWidth.SelectedValue;
+		settings.WidthLine = comboBoxLineWidth.SelectedValue;
 		settings.ColorLine = colorSelectorLine.SelectedColor;
 		settings.ColorIcon = colorSelectorIcon.SelectedColor;
 		// An empty margin field is stored as 0.

@@ -112,7 +112,7 @@ namespace ZalvaRo.UI
             this.LoadState = NGObject.LoadStates.Error;
             // The local duplicate check sees only realms already in RealmController.Items, so the
             // server can still refuse the name. Its code 20001 gets the same message as Validate.
-            if ((ex is NGRestException) && (((NGRestException)ex).Code == 20001))
+            if ((ex is NGRestException) && (((NGRestException)ex).Code == NG.RestExceptionValueExists))
             {
                 string msg = String.Format((string)this.FindResource("ErrorDuplicateName"), this.editedRealm.Name);
                 MessageBox.Show(msg, this.Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);

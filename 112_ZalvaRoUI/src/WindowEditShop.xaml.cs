@@ -452,27 +452,27 @@ namespace ZalvaRo.UI
             editedSettings.Currency = this.textBoxCurrency.Text;
             editedSettings.CurrencyCode = this.textBoxCurrencyCode.Text;
             editedSettings.WeightUnit = this.textBoxWeightUnit.Text;
-            ((NGSettingsShop)editedSettings).StartOrderId = (int)this.textBoxStartOrderId.Value;
-            ((NGSettingsShop)editedSettings).WriteMarkup = (bool)checkBoxWriteMarkup.IsChecked;
-            ((NGSettingsShop)editedSettings).Coupons = (bool)checkBoxCoupons.IsChecked;
-            ((NGSettingsShop)editedSettings).ShowMemo = (bool)checkBoxShowMemo.IsChecked;
-            ((NGSettingsShop)editedSettings).TrackViews = (bool)checkBoxTrackViews.IsChecked;
-            ((NGSettingsShop)editedSettings).ShowTotalWeight = (bool)checkBoxShowTotalWeight.IsChecked;
-            ((NGSettingsShop)editedSettings).HidePrices = (bool)checkBoxHidePrices.IsChecked;
-            ((NGSettingsShop)editedSettings).PlaceholderPrice = this.textBoxHidePlaceholderPrice.Text;
+            editedSettings.StartOrderId = (int)this.textBoxStartOrderId.Value;
+            editedSettings.WriteMarkup = (bool)checkBoxWriteMarkup.IsChecked;
+            editedSettings.Coupons = (bool)checkBoxCoupons.IsChecked;
+            editedSettings.ShowMemo = (bool)checkBoxShowMemo.IsChecked;
+            editedSettings.TrackViews = (bool)checkBoxTrackViews.IsChecked;
+            editedSettings.ShowTotalWeight = (bool)checkBoxShowTotalWeight.IsChecked;
+            editedSettings.HidePrices = (bool)checkBoxHidePrices.IsChecked;
+            editedSettings.PlaceholderPrice = this.textBoxHidePlaceholderPrice.Text;
 
             // Vat Rates.
-            ((NGSettingsShop)editedSettings).VatRates.Clear();
+            editedSettings.VatRates.Clear();
             foreach (double item in this.listBoxVatRates.Items)
             {
-                ((NGSettingsShop)editedSettings).VatRates.Add(item);
+                editedSettings.VatRates.Add(item);
             }
 
             // Packaging Units.
-            ((NGSettingsShop)editedSettings).PackagingUnits.Clear();
+            editedSettings.PackagingUnits.Clear();
             foreach (string item in this.listBoxPackagingUnits.Items)
             {
-                ((NGSettingsShop)editedSettings).PackagingUnits.Add(item);
+                editedSettings.PackagingUnits.Add(item);
             }
 
             // Countries.
@@ -485,7 +485,7 @@ namespace ZalvaRo.UI
             for (int i = 0; i < listBoxOrderStates.OrderStates.Length; i++)
             {
                 // Copy the caption.
-                ((NGSettingsShop)editedSettings).OrderStates[i].Caption =
+                editedSettings.OrderStates[i].Caption =
                     listBoxOrderStates.OrderStates[i].Caption;
             }
 
@@ -494,7 +494,7 @@ namespace ZalvaRo.UI
             {
                 // No shop.
                 editedSiteSettings.IsShop = false;
-                ((NGSettingsShop)editedSettings).ShopMode = NGSettingsShop.ShopModes.B2C;
+                editedSettings.ShopMode = NGSettingsShop.ShopModes.B2C;
             }
             // Choosing No shop stores ShopMode B2C together with IsShop false. When loading,
             // IsShop false wins over ShopMode. The radio buttons share one group, so only one of
@@ -502,32 +502,32 @@ namespace ZalvaRo.UI
             if ((bool)radioButtonB2C.IsChecked)
             {
                 editedSiteSettings.IsShop = true;
-                ((NGSettingsShop)editedSettings).ShopMode = NGSettingsShop.ShopModes.B2C;
+                editedSettings.ShopMode = NGSettingsShop.ShopModes.B2C;
             }
             if ((bool)radioButtonB2B.IsChecked)
             {
                 editedSiteSettings.IsShop = true;
-                ((NGSettingsShop)editedSettings).ShopMode = NGSettingsShop.ShopModes.B2B;
+                editedSettings.ShopMode = NGSettingsShop.ShopModes.B2B;
             }
             if ((bool)radioButtonNoVat.IsChecked)
             {
                 editedSiteSettings.IsShop = true;
-                ((NGSettingsShop)editedSettings).ShopMode = NGSettingsShop.ShopModes.NoVat;
+                editedSettings.ShopMode = NGSettingsShop.ShopModes.NoVat;
             }
 
             // The digit mode radios share a group. If none is checked, the cloned value stays
             // unchanged.
             if ((bool)radioButtonCurrencyDigitsDash.IsChecked)
             {
-                ((NGSettingsShop)editedSettings).DigitMode = NGSettingsShop.DigitModes.Dash;
+                editedSettings.DigitMode = NGSettingsShop.DigitModes.Dash;
             }
             if ((bool)radioButtonCurrencyDigitsNormal.IsChecked)
             {
-                ((NGSettingsShop)editedSettings).DigitMode = NGSettingsShop.DigitModes.Normal;
+                editedSettings.DigitMode = NGSettingsShop.DigitModes.Normal;
             }
             if ((bool)radioButtonCurrencyDigitsOmit.IsChecked)
             {
-                ((NGSettingsShop)editedSettings).DigitMode = NGSettingsShop.DigitModes.Omit;
+                editedSettings.DigitMode = NGSettingsShop.DigitModes.Omit;
             }
 
             // Both separators are cut to their first character, and the combobox is updated so the
@@ -540,43 +540,43 @@ namespace ZalvaRo.UI
             {
                 comboBoxThousandsSeparator.Text = comboBoxThousandsSeparator.Text.Substring(0, 1);
             }
-            ((NGSettingsShop)editedSettings).DecimalPoint = comboBoxDecimalPoint.Text;
-            ((NGSettingsShop)editedSettings).ThousandsSeparator = comboBoxThousandsSeparator.Text;
+            editedSettings.DecimalPoint = comboBoxDecimalPoint.Text;
+            editedSettings.ThousandsSeparator = comboBoxThousandsSeparator.Text;
 
-            this.listViewShippingMethods.Items.CloneTo(((NGSettingsShop)editedSettings).ShippingsMethods);
-            this.listViewPaymentMethods.Items.CloneTo(((NGSettingsShop)editedSettings).PaymentMethods);
-            ((NGSettingsShop)editedSettings).ColorGreen = colorGreen.SelectedColor;
-            ((NGSettingsShop)editedSettings).ColorYellow = colorYellow.SelectedColor;
-            ((NGSettingsShop)editedSettings).ColorRed = colorRed.SelectedColor;
+            this.listViewShippingMethods.Items.CloneTo(editedSettings.ShippingsMethods);
+            this.listViewPaymentMethods.Items.CloneTo(editedSettings.PaymentMethods);
+            editedSettings.ColorGreen = colorGreen.SelectedColor;
+            editedSettings.ColorYellow = colorYellow.SelectedColor;
+            editedSettings.ColorRed = colorRed.SelectedColor;
             // Choosing Crop stores Transparent, which is the marker WriteToControls uses to
             // recognise cropping.
             if (radioButtonProductThumbnailCrop.IsChecked == true)
             {
-                ((NGSettingsShop)editedSettings).BackgroundColorProductThumbnail = Colors.Transparent;
+                editedSettings.BackgroundColorProductThumbnail = Colors.Transparent;
             }
             else
             {
-                ((NGSettingsShop)editedSettings).BackgroundColorProductThumbnail = colorSelectorBackgroundColorProductThumbnail.SelectedColor;
+                editedSettings.BackgroundColorProductThumbnail = colorSelectorBackgroundColorProductThumbnail.SelectedColor;
             }
 
-            ((NGSettingsShop)editedSettings).CustomerProfile.Company = (bool)checkBoxCompany.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.Consent = (bool)checkBoxConsent.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.Cancellation = (bool)checkBoxCancellation.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.RepeatEmail = (bool)checkBoxRepeatEmail.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.ShippingAddress = (bool)checkBoxShippingAddress.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.AllowSignup = (bool)checkBoxAllowSignup.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.SignupAsActive = (bool)checkBoxSignupAsActive.IsChecked;
-            ((NGSettingsShop)editedSettings).CustomerProfile.Salutations = Salutations;
-            this.listBoxCustomerFields.Items.CloneTo(((NGSettingsShop)editedSettings).CustomerProfile.CustomerFields);
+            editedSettings.CustomerProfile.Company = (bool)checkBoxCompany.IsChecked;
+            editedSettings.CustomerProfile.Consent = (bool)checkBoxConsent.IsChecked;
+            editedSettings.CustomerProfile.Cancellation = (bool)checkBoxCancellation.IsChecked;
+            editedSettings.CustomerProfile.RepeatEmail = (bool)checkBoxRepeatEmail.IsChecked;
+            editedSettings.CustomerProfile.ShippingAddress = (bool)checkBoxShippingAddress.IsChecked;
+            editedSettings.CustomerProfile.AllowSignup = (bool)checkBoxAllowSignup.IsChecked;
+            editedSettings.CustomerProfile.SignupAsActive = (bool)checkBoxSignupAsActive.IsChecked;
+            editedSettings.CustomerProfile.Salutations = Salutations;
+            this.listBoxCustomerFields.Items.CloneTo(editedSettings.CustomerProfile.CustomerFields);
 
-            listBoxOrderFields.Items.CloneTo(((NGSettingsShop)editedSettings).OrderCustomFields);
+            listBoxOrderFields.Items.CloneTo(editedSettings.OrderCustomFields);
 
             this.listBoxAdvancedProperties.Items.CloneTo(editedSettings.AdvancedProperties);
 
             // The cast assumes the account mode combobox has a selection. WriteToControls selected
             // the stored mode.
             editedSettings.AccountMode = (NGSettingsShop.AccountModes)comboBoxAccountMode.SelectedValue;
-            ((NGSettingsShop)editedSettings).PreferNewCustomers = (bool)radioButtonPreferNewCustomers.IsChecked;
+            editedSettings.PreferNewCustomers = (bool)radioButtonPreferNewCustomers.IsChecked;
 
         }
         

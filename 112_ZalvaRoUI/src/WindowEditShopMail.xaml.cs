@@ -198,12 +198,12 @@ namespace ZalvaRo.UI
         {
             // The comparison works on mapped properties, so a fresh clone with identical values
             // counts as unchanged.
-            return !(originalSettings as NGObjectMapped).ComparePropertiesTo(editedSettings);
+            return !originalSettings.ComparePropertiesTo(editedSettings);
         }
 
         private bool IsDirtyMailTemplates()
         {
-            return !(originalMailTemplatesSettings as NGObjectMapped).ComparePropertiesTo(editedMailTemplatesSettings);
+            return !originalMailTemplatesSettings.ComparePropertiesTo(editedMailTemplatesSettings);
         }
         private void OnSaveError(Exception ex)
         {
@@ -437,7 +437,7 @@ namespace ZalvaRo.UI
         {
             // The working copy starts as a clone of the loaded settings. Properties this dialog
             // does not edit then keep their values in what is saved.
-            editedSettings = (NGSettingsShopMail)(this.originalSettings as NGObjectMapped).Clone();
+            editedSettings = (NGSettingsShopMail)this.originalSettings.Clone();
             editedSettings.OrderSenderMail = textBoxOrderSenderMail.Text;
             editedSettings.OrderSenderName = textBoxOrderSenderName.Text;
             editedSettings.OrderCopy = textBoxOrderCopy.Text;
@@ -494,7 +494,7 @@ namespace ZalvaRo.UI
 
             // Templates follow the same pattern: clone first, then replace the list with the list
             // box content in its current order.
-            editedMailTemplatesSettings = (NGSettingsShopMailTemplates)(this.originalMailTemplatesSettings as NGObjectMapped).Clone();
+            editedMailTemplatesSettings = (NGSettingsShopMailTemplates)this.originalMailTemplatesSettings.Clone();
             editedMailTemplatesSettings.MailTemplates.Clear();
             foreach (NGShopMailTemplate a in listBoxMailTemplates.Items)
             {

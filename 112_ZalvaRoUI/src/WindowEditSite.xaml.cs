@@ -435,7 +435,7 @@ namespace ZalvaRo.UI
 			this.LoadState = NGObject.LoadStates.Loading;
 
 			//Get sitedata from server
-			originalFolder = (NGFolder)((NGFolder)Session.FolderController.GetFolder("w0000000000000000000000000000000")).Clone();
+			originalFolder = (NGFolder)Session.FolderController.GetFolder("w0000000000000000000000000000000").Clone();
 			// Load failures share the save error handler, which sets Error and unlocks the
 			// buttons.
 			Session.SettingsSiteController.QueueLoad(OnLoadSuccess, OnSaveError);

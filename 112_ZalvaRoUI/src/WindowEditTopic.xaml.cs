@@ -245,7 +245,7 @@ namespace ZalvaRo.UI
             this.LoadState = NGObject.LoadStates.Error;
             // Code 20001 is handled as a duplicate name: the user is sent back to the name field
             // with the ErrorDuplicateName message instead of the generic handler.
-            if (ex is NGRestException && ((NGRestException)ex).Code == 20001)
+            if (ex is NGRestException && ((NGRestException)ex).Code == NG.RestExceptionValueExists)
             {
                 tabItemCommon.IsSelected = true;
                 MessageBox.Show(string.Format((string)this.FindResource("ErrorDuplicateName"), editedFolder.Name), Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -282,10 +282,9 @@ namespace ZalvaRo.UI
             editedFolder.TemplateUID = pageSelectorTemplate.SelectedUID;
             editedFolder.TemplateOverwrite = templateInheritance.Value;
 
-            // DateTime.MinValue stands for "no bound", matching how WriteToControls reads it. The
-            // cast expects the picker to hold a value whenever the box is checked.
-            editedFolder.VisibleFrom = (checkBoxVisibleFrom.IsChecked == true) ? (DateTime)dateTimeVisibleFrom.Value : DateTime.MinValue;
-            editedFolder.VisibleTo = (checkBoxVisibleTo.IsChecked == true) ? (DateTime)dateTimeVisibleTo.Value : DateTime.MinValue;
+            // DateTime.MinValue stands for "no bound", matching how WriteToControls reads it.
+            editedFolder.VisibleFrom = (checkBoxVisibleFrom.IsChecked == true) ? dateTimeVisibleFrom.Value : DateTime.MinValue;
+            editedFolder.VisibleTo = (checkBoxVisibleTo.IsChecked == true) ? dateTimeVisibleTo.Value : DateTime.MinValue;
 
             editedFolder.Hide = checkBoxHide.IsChecked == true;
             editedFolder.HideEyecatcher = checkBoxHideEyecatcher.IsChecked == true;

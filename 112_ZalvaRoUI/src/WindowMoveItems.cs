@@ -39,7 +39,7 @@ namespace ZalvaRo.UI
             window.rootUID = rootUID;
             window.itemsToMove = itemsToMove;
             window.newParentFolder = newParentFolder;
-            return (bool)window.ShowDialog().GetValueOrDefault();
+            return window.ShowDialog().GetValueOrDefault();
         }
 
         public static bool MoveItems(NGSession session, string rootUID, List<NGObjectNamed> itemsToMove, NGFolder newParentFolder, bool copyMode, Window owner)
@@ -50,7 +50,7 @@ namespace ZalvaRo.UI
             window.rootUID = rootUID;
             window.itemsToMove = itemsToMove;
             window.newParentFolder = newParentFolder;
-            return (bool)window.ShowDialog().GetValueOrDefault();
+            return window.ShowDialog().GetValueOrDefault();
         }
 
         public static bool MoveItems(NGSession session, string rootUID, List<NGObjectNamed> itemsToMove, NGFolder newParentFolder, bool copyMode, Control owner)

@@ -34,7 +34,7 @@ namespace ZalvaRo.UI
             }
 			WindowResolveCollision window = new WindowResolveCollision(resolveInfo);
 			window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-			return (bool)window.ShowDialog().GetValueOrDefault();
+			return window.ShowDialog().GetValueOrDefault();
 		}
 
         public static bool Show(WindowResolveCollision.ResolveInfo resolveInfo, Window owner)
@@ -46,7 +46,7 @@ namespace ZalvaRo.UI
             WindowResolveCollision window = new WindowResolveCollision(resolveInfo);
 			window.Owner = owner;
 			window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-			return (bool)window.ShowDialog().GetValueOrDefault();
+			return window.ShowDialog().GetValueOrDefault();
 		}
 		
 		public static bool Show(WindowResolveCollision.ResolveInfo resolveInfo, Control owner)

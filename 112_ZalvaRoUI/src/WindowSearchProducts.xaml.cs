@@ -1841,7 +1841,7 @@ if (SelectedItem != null)
 {
 // The value is compared by string with each menu item's CommandParameter. Exactly the item equal
 // to the row's value is checked, and none is checked when there is no row.
-selectedValue = SelectedItem[criteriaName] as string;
+selectedValue = SelectedItem[criteriaName];
 }
 foreach (MenuItem menuItem in parentMenuItem.Items)
 {

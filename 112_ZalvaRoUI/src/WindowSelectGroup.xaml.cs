@@ -50,12 +50,12 @@ namespace ZalvaRo.UI
         /// </summary>
         public static NGGroup SelectGroup(NGGroup group, NGSession session, Func<NGGroup, string> validateSelection)
         {
-            WindowSelectGroup wobk = new WindowSelectGroup(session);
-            wobk.ValidateSelection += validateSelection;
-            wobk.group = group;
+            WindowSelectGroup window = new WindowSelectGroup(session);
+            window.ValidateSelection += validateSelection;
+            window.group = group;
 
-            if (wobk.ShowDialog() == true)
-                return wobk.group;
+            if (window.ShowDialog() == true)
+                return window.group;
             return null;
         }
         #endregion

@@ -50,12 +50,12 @@ namespace ZalvaRo.UI
         /// </summary>
         public static NGUser SelectUser(NGUser user, NGSession session, Func<NGUser, string> validateSelection)
         {
-            WindowSelectUser wobk = new WindowSelectUser(session);
-            wobk.ValidateSelection += validateSelection;
-            wobk.user = user;
+            WindowSelectUser window = new WindowSelectUser(session);
+            window.ValidateSelection += validateSelection;
+            window.user = user;
 
-            if (wobk.ShowDialog() == true)
-                return wobk.user;
+            if (window.ShowDialog() == true)
+                return window.user;
             return null;
         }
         #endregion

@@ -423,11 +423,11 @@ namespace ZalvaRo.UI
                     {
                         textBlockConfirm.Text = string.Format((string)FindResource("Locked"), "");
                     } else if (e.LockedObject.ObjectClass == "NGPluginParagraph")
-                        textBlockConfirm.Text = string.Format((string)FindResource("LockedParagraph"), NGUI.Unnamed(((NGObjectNamed)(NGObject)e.LockedObject).DisplayName));
+                        textBlockConfirm.Text = string.Format((string)FindResource("LockedParagraph"), NGUI.Unnamed(((NGObjectNamed)e.LockedObject).DisplayName));
                     else if (e.LockedObject.ObjectClass == "NGPluginPage")
-                        textBlockConfirm.Text = string.Format((string)FindResource("LockedPage"), NGUI.Unnamed(((NGObjectNamed)(NGObject)e.LockedObject).DisplayName));
+                        textBlockConfirm.Text = string.Format((string)FindResource("LockedPage"), NGUI.Unnamed(((NGObjectNamed)e.LockedObject).DisplayName));
                     else
-                        textBlockConfirm.Text = string.Format((string)FindResource("Locked"), NGUI.Unnamed(((NGObjectNamed)(NGObject)e.LockedObject).DisplayName));
+                        textBlockConfirm.Text = string.Format((string)FindResource("Locked"), NGUI.Unnamed(((NGObjectNamed)e.LockedObject).DisplayName));
                     System.Media.SystemSounds.Hand.Play();
                     LoadState = NGObject.LoadStates.AccessDenied;
                 }

@@ -382,16 +382,16 @@ namespace ZalvaRo.UI {
 			// A restore runs only when every dragged object is of the NGProduct class; one object
 			// of another class cancels the whole drop.
 			if(dataDelete != null) {
-				foreach(NGObjectNamed nairObj in dataDelete.DraggedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
+				foreach(NGObjectNamed draggedObject in dataDelete.DraggedObjects) {
+					if(draggedObject.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 				}
 				dataDelete.InvokingControl.UnTrashMulti(dataDelete.DraggedObjects, ParentFolder);
 			}
 			if(dataMove != null) {
-				foreach(NGObjectNamed nairObj in dataMove.MovedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
+				foreach(NGObjectNamed draggedObject in dataMove.MovedObjects) {
+					if(draggedObject.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 				}
@@ -410,8 +410,8 @@ namespace ZalvaRo.UI {
 			DragDataUnTrashableMulti dataDelete = e.Data.GetData(typeof(DragDataUnTrashableMulti)) as DragDataUnTrashableMulti;
 			DragDataMovableMulti dataMove = e.Data.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
 			if(dataDelete != null) {
-				foreach(NGObjectNamed nairObj in dataDelete.DraggedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
+				foreach(NGObjectNamed draggedObject in dataDelete.DraggedObjects) {
+					if(draggedObject.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 				}
@@ -423,12 +423,12 @@ namespace ZalvaRo.UI {
 				if(dataMove.InvokingControl == this) {
 					return;
 				}
-				foreach(NGObjectNamed nairObj in dataMove.MovedObjects) {
-					if(nairObj.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
+				foreach(NGObjectNamed draggedObject in dataMove.MovedObjects) {
+					if(draggedObject.ObjectClass != NGObjectMapped.GetObjectClass(typeof(NGProduct))) {
 						return;
 					}
 					// An object that already lives in this folder refuses the whole drag.
-					if(nairObj.ParentUID == ParentFolder.ObjectUID) {
+					if(draggedObject.ParentUID == ParentFolder.ObjectUID) {
 						return;
 					}
 				}
