@@ -856,7 +856,7 @@ namespace LegacyImporter
 							{
 								nRebates++;
 								// Rebates after the fifth in a set are ignored.
-								if (nRebates < 5)
+								if (nRebates < MAX_REBATES)
 								{
 									Variation[nColumn, nRow].RebateFrom[nRebates] = Tag.GetAttributeValueInt(ATTRIBUTE_FROM, 0);
 									if (Tag.GetAttributeValue(ATTRIBUTE_MODE, "") == VALUE_ABSOLUTE)

@@ -407,13 +407,13 @@ namespace ProjectCentralNS
 				{
 					// The returned count is only reported on import (overwrite false). 1 shows the
 					// singular collision message, 2 or more show the count, and 0 shows nothing.
-					var dunkelziffer = NGProjectController.Instance.LoadProjectsAndPreviews(dlg.FileName, overwrite);
+					var collisions = NGProjectController.Instance.LoadProjectsAndPreviews(dlg.FileName, overwrite);
 					if (!overwrite)
 					{
-						if (dunkelziffer == 1)
+						if (collisions == 1)
 							MessageBox.Show((string)FindResource("importCollision"), (string)FindResource("openProjects"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
-						if (dunkelziffer > 1)
-							MessageBox.Show(string.Format((string)FindResource("importCollisions"), dunkelziffer), (string)FindResource("openProjects"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
+						if (collisions > 1)
+							MessageBox.Show(string.Format((string)FindResource("importCollisions"), collisions), (string)FindResource("openProjects"), MessageBoxButton.OK, MessageBoxImage.Exclamation);
 					}
 				}
 				catch (Exception)
@@ -443,9 +443,9 @@ namespace ProjectCentralNS
 			// raised.
 			if (WindowAskForSystem.Show(project))
 			{
-				var destinationProject = WindowCloneProject.Show(project);
-				if (destinationProject != null)
-					RaiseEvent(new CloneProjectEventArgs(CloneProjectRoutedEvent, project, destinationProject.DestinationProject, destinationProject.IncludeShopData));
+				var cloneResult = WindowCloneProject.Show(project);
+				if (cloneResult != null)
+					RaiseEvent(new CloneProjectEventArgs(CloneProjectRoutedEvent, project, cloneResult.DestinationProject, cloneResult.IncludeShopData));
 			}
 		}
 

@@ -135,7 +135,7 @@ namespace ProjectCentralNS
       {
         try
         {
-          Dictionary<string, string> captionAndIds = new Dictionary<string, string>();
+          Dictionary<string, string> captionsById = new Dictionary<string, string>();
 
           // Search all packages in packages folder (and subfolders)
 
@@ -149,9 +149,8 @@ namespace ProjectCentralNS
             if (drabeTecReader.PackageInfo.Optional != "")
             {
               // Dictionary.Add throws on a repeated package id, which aborts the whole scan and
-              // lands in the catch below. The key is the id and the value the caption, despite the
-              // variable name.
-              captionAndIds.Add(drabeTecReader.PackageInfo.Id, drabeTecReader.PackageInfo.Caption);
+              // lands in the catch below. The key is the id and the value the caption.
+              captionsById.Add(drabeTecReader.PackageInfo.Id, drabeTecReader.PackageInfo.Caption);
             }
 
             drabeTecReader.Close();
@@ -159,10 +158,10 @@ namespace ProjectCentralNS
 
           Dispatcher.BeginInvoke(new Action(() =>
           {
-            foreach (KeyValuePair<string, string> captionAndId in captionAndIds)
+            foreach (KeyValuePair<string, string> idAndCaption in captionsById)
             {
               // A package starts ticked unless its id appears in the skip list passed in.
-              packagesToInstall.Add(new PackageToInstall() { Caption = captionAndId.Value, Id = captionAndId.Key, Install = Array.IndexOf(packagesToSkip, captionAndId.Key) == -1 });
+              packagesToInstall.Add(new PackageToInstall() { Caption = idAndCaption.Value, Id = idAndCaption.Key, Install = Array.IndexOf(packagesToSkip, idAndCaption.Key) == -1 });
             }
 
             packagesToInstall.Sort(

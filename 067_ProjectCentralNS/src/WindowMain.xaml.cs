@@ -239,8 +239,7 @@ namespace ProjectCentralNS
             if (!path.EndsWith("/"))
                 path += "/";
             
-            Uri u = new Uri(path);
-            return u.AbsolutePath;
+            return new Uri(path).AbsolutePath;
         }
 
         /// <summary>
@@ -248,8 +247,7 @@ namespace ProjectCentralNS
         /// </summary>
         private string ExtractHost(string path)
         {
-            Uri u = new Uri(path);
-            return u.Host;
+            return new Uri(path).Host;
         }
 
         public WindowMain()
@@ -1055,13 +1053,13 @@ namespace ProjectCentralNS
             }));
         }
 
-        private void HandleCloneSuccess(CloneSettings backupSettings)
+        private void HandleCloneSuccess(CloneSettings cloneSettings)
         {
             Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate ()
             {
                 TaskbarItemInfo.ProgressState = TaskbarItemProgressState.None;
                 OperationIsRunning = false;
-                ShowSuccess((string)FindResource("success"), string.Format((string)Resources["cloneSuccess"], backupSettings.SourceProject.DisplayCaption, backupSettings.DestinationProject.DisplayCaption), false);
+                ShowSuccess((string)FindResource("success"), string.Format((string)Resources["cloneSuccess"], cloneSettings.SourceProject.DisplayCaption, cloneSettings.DestinationProject.DisplayCaption), false);
             }));
         }
 

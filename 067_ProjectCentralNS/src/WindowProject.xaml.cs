@@ -928,7 +928,7 @@ namespace ProjectCentralNS
 					Login = textBoxFTPLogin.Text,
 					Password = passwordBoxFTPPassword.Password,
 					BaseUrl = textBoxFTPBaseURL.Text,
-					ConnectionMode = comboBoxFTPConnectionType.SelectedIndex == 1 ? UploadDestinationFTP.ConnectionModes.SSLImplicit : comboBoxFTPConnectionType.SelectedIndex == 2 ? UploadDestinationFTP.ConnectionModes.SSLExplicit : UploadDestinationFTP.ConnectionModes.Standard,
+					ConnectionMode = comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SSLImplicit ? UploadDestinationFTP.ConnectionModes.SSLImplicit : comboBoxFTPConnectionType.SelectedIndex == (int)NGProject.ConnectionModes.SSLExplicit ? UploadDestinationFTP.ConnectionModes.SSLExplicit : UploadDestinationFTP.ConnectionModes.Standard,
 					Passive = radioButtonFTPPassive.IsChecked == true
 				};
 			}
@@ -1379,12 +1379,12 @@ namespace ProjectCentralNS
 		{
 			// A null state leaves the expanders as they are. It is set only by expanderChanged to
 			// show a mixed state.
-			if (((bool?)checkBoxAllAdvanced.IsChecked) != null)
+			if (checkBoxAllAdvanced.IsChecked != null)
 			{
 				bool open = (bool)checkBoxAllAdvanced.IsChecked;
-				foreach (Expander expanderToNeuter in allExpanders)
+				foreach (Expander expander in allExpanders)
 				{
-					expanderToNeuter.IsExpanded = open;
+					expander.IsExpanded = open;
 				}
 			}
 		}
@@ -1401,9 +1401,9 @@ namespace ProjectCentralNS
 		private void expanderChanged(object sender, RoutedEventArgs e)
 		{
 			int numExpanded = 0;
-			foreach (Expander e2 in allExpanders)
+			foreach (Expander expander in allExpanders)
 			{
-				if (e2.IsExpanded)
+				if (expander.IsExpanded)
 				{
 					numExpanded++;
 				}

@@ -1343,9 +1343,7 @@ namespace TalnoLin
 
         private void CommandBindingConfigLayout_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            string id = e.Parameter as string;
-
-            ConfigLayout(id);
+            ConfigLayout(e.Parameter as string);
         }
 
         /// <summary>
@@ -1531,15 +1529,15 @@ namespace TalnoLin
 
         private void ShowGenericConfig(string uid)
         {
-            IPluginGenericSettings func = Session.GenericSettingsController[uid];
+            IPluginGenericSettings genericSettings = Session.GenericSettingsController[uid];
 
-            if (func == null)
+            if (genericSettings == null)
             {
                 MessageBox.Show(String.Format((string)FindResource("pluginNotFound"), uid), (string)Resources["titleMessageBox"], MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             else
             {
-                if (func.ShowConfig(this))
+                if (genericSettings.ShowConfig(this))
                 {
                     if (ViewModeMain == ViewModesMain.Preview)
                     {

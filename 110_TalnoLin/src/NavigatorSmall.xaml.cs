@@ -156,8 +156,7 @@ namespace TalnoLin
                 new UIPropertyMetadata(null,
                     (s, e) =>
                     {
-                        NavigatorSmall masterPreviewControl = (NavigatorSmall)s;
-                        masterPreviewControl.UpdateSSlIcon();
+                        ((NavigatorSmall)s).UpdateSSlIcon();
                     })
             );
 
@@ -180,8 +179,7 @@ namespace TalnoLin
                 new UIPropertyMetadata(true,
                     (s, e) =>
                     {
-                        NavigatorSmall masterPreviewControl = (NavigatorSmall)s;
-                        masterPreviewControl.UpdateShowFolders();
+                        ((NavigatorSmall)s).UpdateShowFolders();
                     })
             );
 
@@ -219,8 +217,7 @@ namespace TalnoLin
                 new UIPropertyMetadata(MainWindow.ViewModesMain.Preview,
                 (s, e) =>
                 {
-                    NavigatorSmall masterPreviewControl = (NavigatorSmall)s;
-                    masterPreviewControl.UpdateViewMode();
+                    ((NavigatorSmall)s).UpdateViewMode();
                 })
 
             );

@@ -161,7 +161,7 @@ namespace TalnoLin
         {
             // DisplayZoom is a percentage; for example 125 gives a ZoomFactor of 1.25, and the
             // float division keeps values like 33 from truncating to 0.
-            previewBrowser.ZoomFactor = (double)((float)DisplayZoom / 100);
+            previewBrowser.ZoomFactor = (float)DisplayZoom / 100;
         }
 
         /// <summary>

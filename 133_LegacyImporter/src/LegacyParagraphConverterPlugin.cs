@@ -650,7 +650,7 @@ namespace LegacyImporter {
       results.Add(para);
 
       //some temporary instance variables
-      string paraBulletCaption = "";
+      string paraCaption = "";
       string paraAbstract = "";
 
       // find the paragraph params
@@ -661,7 +661,7 @@ namespace LegacyImporter {
           if (paramName == "caption") {
             // The caption is escaped inside a strong element, so markup in the legacy caption
             // shows up as text.
-            paraBulletCaption = new XElement("p", new XElement("strong", paramValue)).ToString(SaveOptions.DisableFormatting);
+            paraCaption = new XElement("p", new XElement("strong", paramValue)).ToString(SaveOptions.DisableFormatting);
           }
           if (paramName == "abstract") {
             paraAbstract = new XElement("p", paramValue).ToString(SaveOptions.DisableFormatting);
@@ -670,7 +670,7 @@ namespace LegacyImporter {
       }
 
       // A missing caption or abstract adds nothing, since each part starts as an empty string.
-      para.Text = paraBulletCaption + paraAbstract;
+      para.Text = paraCaption + paraAbstract;
       para.BorderStyleVerbose = "FX";
       para.FXStyle = "sticky";
       // The preview length is fixed at 2 here, instead of being computed from the text length as

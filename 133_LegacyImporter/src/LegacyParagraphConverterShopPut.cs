@@ -94,9 +94,7 @@ namespace LegacyImporter
             {
                 XElement configs = new XElement("configs");
 
-                var specials = parentPage.ProductSpecials.Specials;
-
-                foreach (LegacyProductSpecial special in specials)
+                foreach (LegacyProductSpecial special in parentPage.ProductSpecials.Specials)
                 {
                     switch (special.SpecialType)
                     {

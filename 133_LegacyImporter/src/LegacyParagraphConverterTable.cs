@@ -67,27 +67,27 @@ namespace LegacyImporter
                             // serialisation, and text cells as "txt:" plus the XML text.
                             if (b.GetAdvancedProperty("picture") != "")
                             {
-                                NGPictureCell n = new NGPictureCell(ProjectImporter.Matches.LegacyUidToUid(b.GetAdvancedProperty("picture")), NGPicture.PictureClickBehaviours.Enlarge, "", "", NGPictureCell.ScaleModes.Center);
+                                NGPictureCell pictureCell = new NGPictureCell(ProjectImporter.Matches.LegacyUidToUid(b.GetAdvancedProperty("picture")), NGPicture.PictureClickBehaviours.Enlarge, "", "", NGPictureCell.ScaleModes.Center);
                                 if (b.GetAdvancedProperty("zoommode") == "nozoom")
-                                    n.ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
+                                    pictureCell.ClickBehaviour = NGPicture.PictureClickBehaviours.DoNothing;
                                 if (b.GetAdvancedProperty("zoommode") == "link")
                                 {
                                     if (b.GetAdvancedProperty("zoomurl") != "")
                                     {
-                                        n.Link = b.GetAdvancedProperty("zoomurl");
-                                        n.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
+                                        pictureCell.Link = b.GetAdvancedProperty("zoomurl");
+                                        pictureCell.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                     }
                                     // A zoomuid link is applied after zoomurl, so it wins when
                                     // both are set.
                                     if (b.GetAdvancedProperty("zoomuid") != "")
                                     {
-                                        n.Link = ProjectImporter.GetLinkForUid(b.GetAdvancedProperty("zoomuid"));
-                                        n.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
+                                        pictureCell.Link = ProjectImporter.GetLinkForUid(b.GetAdvancedProperty("zoomuid"));
+                                        pictureCell.ClickBehaviour = NGPicture.PictureClickBehaviours.Link;
                                     }
                                 }
                                 // Cells are keyed "x:y"; for example the second cell of the first
                                 // row is "1:0".
-                                paragraph.Cells[cx.ToString() + ":" + cy.ToString()] = "pic:" + n.ToString();
+                                paragraph.Cells[cx.ToString() + ":" + cy.ToString()] = "pic:" + pictureCell.ToString();
                             }
                             else
                             {

@@ -145,7 +145,7 @@ namespace LegacyImporter
 			try 
 			{
 				NGFileImportData fileImportData = new NGFileImportData(Path.Combine(ProjectImporter.Project.Folder, legacyPicture.Filename));				
-				NGPicture picture = pictureController.CreateNewFile(fileImportData, pictureCategoryFolder.CurrentFolder.ObjectUID) as NGPicture;
+				NGPicture picture = pictureController.CreateNewFile(fileImportData, pictureCategoryFolder.CurrentFolder.ObjectUID);
 				picture.Caption = legacyPicture.Caption;				
 				picture.Summary = CCMLTag.PlainTextToHtml(CCMLTag.RemoveEntities(legacyPicture.Text));
 				

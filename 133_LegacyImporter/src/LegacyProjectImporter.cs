@@ -711,9 +711,9 @@ namespace LegacyImporter
         /// </summary>
         public string GetVariationPropertyId(string caption)
         {
-            foreach (NGAdvancedPropertyDefinition tapd in this.VariationCategory.Items)
-                if (tapd.Caption == caption)
-                    return tapd.Id;
+            foreach (NGAdvancedPropertyDefinition definition in this.VariationCategory.Items)
+                if (definition.Caption == caption)
+                    return definition.Id;
 
             var property = new NGAdvancedPropertyDefinitionString()
             {
