@@ -57,7 +57,7 @@ namespace NGPluginParagraphPuzzleNS
       if (draggedObject != null)
       {
         DragDataMovableMulti dragData = draggedObject.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
-        string classNamePartnerGeneric = NGObjectMapped.GetObjectClass(typeof(NGPicture));
+        string pictureClassName = NGObjectMapped.GetObjectClass(typeof(NGPicture));
         int numberOfSuccesses = 0;
         // A multi-object drag is accepted only when exactly one moved object is a picture; zero or
         // two pictures refuse the drop.
@@ -65,7 +65,7 @@ namespace NGPluginParagraphPuzzleNS
         {
           foreach (NGObjectNamed item in dragData.MovedObjects)
           {
-            if (item.ObjectClass == classNamePartnerGeneric)
+            if (item.ObjectClass == pictureClassName)
             {
               numberOfSuccesses += 1;
             }

@@ -132,8 +132,8 @@ namespace NGPluginParagraphPuzzleNS
       DragDataMovableMulti dragData = draggedObject.GetData(typeof(DragDataMovableMulti)) as DragDataMovableMulti;
       if (dragData != null && dragData.MovedObjects.Count == 1)
       {
-        string classNamePartnerGeneric = NGObjectMapped.GetObjectClass(typeof(NGPicture));
-        if (dragData.MovedObjects[0].ObjectClass == classNamePartnerGeneric)
+        string pictureClassName = NGObjectMapped.GetObjectClass(typeof(NGPicture));
+        if (dragData.MovedObjects[0].ObjectClass == pictureClassName)
         {
           this.PicturePuzzle = dragData.MovedObjects[0].ObjectUID;
         }

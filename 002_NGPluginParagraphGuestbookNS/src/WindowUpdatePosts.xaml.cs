@@ -31,7 +31,7 @@ namespace NGPluginParagraphGuestbookNS
         // Dependency properties
         public static readonly DependencyProperty SessionProperty =
           DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowUpdatePosts),
-              new UIPropertyMetadata((PropertyChangedCallback)null));
+              new UIPropertyMetadata(null));
 
         [System.ComponentModel.Category("Common Properties")]
         public NGSession Session

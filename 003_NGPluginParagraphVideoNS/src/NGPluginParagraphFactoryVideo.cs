@@ -61,8 +61,7 @@ namespace NGPluginParagraphVideoNS
 
         public override NGPluginParagraphEditorControl CreateEditorControl()
         {
-            EditorControlDefault control = new EditorControlDefault(Session);
-            return control;
+            return new EditorControlDefault(Session);
         }
 
         /// <summary>

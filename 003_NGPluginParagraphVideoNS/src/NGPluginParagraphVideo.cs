@@ -98,8 +98,7 @@ namespace NGPluginParagraphVideoNS
 
         public override FrameworkElement CreatePreview()
         {
-            Preview preview = new Preview();
-            return preview;
+            return new Preview();
         }        
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace NGPluginTeaserPictureIntroNS
 {
     public partial class WindowEditConfig
     {
-        public static readonly DependencyProperty SessionProperty = DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowEditConfig), new UIPropertyMetadata((PropertyChangedCallback)null));
+        public static readonly DependencyProperty SessionProperty = DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowEditConfig), new UIPropertyMetadata(null));
         public NGSession Session { get { return (NGSession)GetValue(SessionProperty); } set { SetValue(SessionProperty, value); } }
 
         private Dictionary<string, string> configuration;

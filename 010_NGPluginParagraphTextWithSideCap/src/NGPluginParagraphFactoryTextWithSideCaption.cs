@@ -69,8 +69,7 @@ namespace NGPluginParagraphTextWithSideCaptionNS
 				// plugin assembly "X.dll" looks for "X.chm" in the same folder.
 				string pluginDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 				string pluginName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
-				string helpFile = System.IO.Path.Combine(pluginDir, pluginName + ".chm");
-				return helpFile;
+				return System.IO.Path.Combine(pluginDir, pluginName + ".chm");
 			}
 		}
 		public override string InitialVersion

@@ -26,7 +26,7 @@ namespace NGPluginParagraphSplitSliderNS
                 this.SetValue(WindowConfig.SessionProperty, value);
             }
         }
-        public static readonly DependencyProperty SessionProperty = DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowConfig), new UIPropertyMetadata((PropertyChangedCallback)null));
+        public static readonly DependencyProperty SessionProperty = DependencyProperty.Register("Session", typeof(NGSession), typeof(WindowConfig), new UIPropertyMetadata(null));
         [Category("Common Properties")]
         public NGStyleController StyleController
         {
@@ -39,7 +39,7 @@ namespace NGPluginParagraphSplitSliderNS
                 this.SetValue(WindowConfig.StyleControllerProperty, value);
             }
         }
-        public static readonly DependencyProperty StyleControllerProperty = DependencyProperty.Register("StyleController", typeof(NGStyleController), typeof(WindowConfig), new UIPropertyMetadata((PropertyChangedCallback)null));
+        public static readonly DependencyProperty StyleControllerProperty = DependencyProperty.Register("StyleController", typeof(NGStyleController), typeof(WindowConfig), new UIPropertyMetadata(null));
         public NGStyleController MoreStyleController
         {
             get
@@ -51,7 +51,7 @@ namespace NGPluginParagraphSplitSliderNS
                 this.SetValue(WindowConfig.MoreStyleControllerProperty, value);
             }
         }
-        public static readonly DependencyProperty MoreStyleControllerProperty = DependencyProperty.Register("MoreStyleController", typeof(NGStyleController), typeof(WindowConfig), new UIPropertyMetadata((PropertyChangedCallback)null));
+        public static readonly DependencyProperty MoreStyleControllerProperty = DependencyProperty.Register("MoreStyleController", typeof(NGStyleController), typeof(WindowConfig), new UIPropertyMetadata(null));
 
         /// <summary>
         /// The settings.

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using down = System.IO;
+using IO = System.IO;
 using ZalvaRo;
 using ZalvaRo.UI;
 using System.Windows.Input;
@@ -105,20 +105,20 @@ namespace NGPluginParagraphPHPNS
             {
                 // The chosen folder is remembered under "html" so both open and save dialogs start
                 // there next time.
-                NGUserPaths.Instance["html"] = down.Path.GetDirectoryName(dialog.FileName);
+                NGUserPaths.Instance["html"] = IO.Path.GetDirectoryName(dialog.FileName);
 
                 try
                 {
                     // Read failures are reported in a warning box and leave the existing code
                     // untouched.
-                    using (down.TextReader textReader = new down.StreamReader(dialog.FileName))
+                    using (IO.TextReader textReader = new IO.StreamReader(dialog.FileName))
                     {
                         textBoxPHP.Text = textReader.ReadToEnd();
                     }
                 }
                 catch (Exception)
                 {
-                    System.Windows.MessageBox.Show(string.Format((string)FindResource("errorOpenPHP"), down.Path.GetFileNameWithoutExtension(dialog.FileName)), (string)FindResource("openPHP"), MessageBoxButton.OK, MessageBoxImage.Warning);
+                    System.Windows.MessageBox.Show(string.Format((string)FindResource("errorOpenPHP"), IO.Path.GetFileNameWithoutExtension(dialog.FileName)), (string)FindResource("openPHP"), MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
         }
@@ -140,13 +140,13 @@ namespace NGPluginParagraphPHPNS
 
             if (dialog.ShowDialog(NGUI.GetParentWindow(this)) == true)
             {
-                NGUserPaths.Instance["html"] = down.Path.GetDirectoryName(dialog.FileName);
+                NGUserPaths.Instance["html"] = IO.Path.GetDirectoryName(dialog.FileName);
 
                 try
                 {
                     // Writes the editor text as is, without the trimming applied on
                     // ReadFromControls.
-                    using (down.TextWriter textWriter = new down.StreamWriter(dialog.FileName))
+                    using (IO.TextWriter textWriter = new IO.StreamWriter(dialog.FileName))
                     {
                         textWriter.Write(textBoxPHP.Text);
                     }

@@ -68,10 +68,10 @@ namespace NGPluginParagraphPHPNS
         {
             get
             {
-                string baseName = System.IO.Path.GetDirectoryName(
+                string directory = System.IO.Path.GetDirectoryName(
                                     Assembly.GetExecutingAssembly().Location);
-                string baseFilenameName = Assembly.GetExecutingAssembly().GetName().Name;
-                return System.IO.Path.Combine(baseName, baseFilenameName + ".chm");
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
+                return System.IO.Path.Combine(directory, assemblyName + ".chm");
             }
         }
 

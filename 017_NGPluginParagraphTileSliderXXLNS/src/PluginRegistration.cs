@@ -33,8 +33,7 @@ namespace NGPluginParagraphTileSliderXXLNS
 		/// </summary>
 		public override NGPluginParagraphEditorControl CreateEditorControl()
 		{
-			EditorControlDefault control = new EditorControlDefault(Session, this);
-			return control;
+			return new EditorControlDefault(Session, this);
 		}	
 
 		public override string HelpFile

@@ -77,9 +77,9 @@ namespace NGPluginParagraphFactsNS
         {
             get
             {
-                string dll = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string directory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 string plugin = Assembly.GetExecutingAssembly().GetName().Name;
-                return Path.Combine(dll, plugin + ".chm");
+                return Path.Combine(directory, plugin + ".chm");
                
             }
         }

@@ -31,7 +31,7 @@ namespace NGPluginPageDefaultNS
         public override NGObjectMapped Clone()
         {
             NGPluginPageDefault obj = new NGPluginPageDefault();
-            CloneTo((NGObjectMapped)obj);
+            CloneTo(obj);
 
             return obj;
         }

@@ -53,7 +53,7 @@ namespace NGPluginParagraphSocialEmbedNS
 
     public override NGPluginParagraphEditorControl CreateEditorControl ()
     {
-      return (NGPluginParagraphEditorControl) new EditorControlDefault (this.Session);
+      return new EditorControlDefault (this.Session);
     }
 
     public override string HelpFile {
@@ -78,7 +78,7 @@ namespace NGPluginParagraphSocialEmbedNS
         // One cookie per network, keyed by the same ids as NetworkIds; each needs "<id>Caption"
         // and "<id>Summary" resource entries or the cast yields null.
         foreach (string networkId in NGPluginParagraphSocialEmbed.NetworkIds)
-          dictionary [networkId] = new NGCookie ((string) PluginResources.Instance [(object) (networkId + "Caption")], new XElement ((XName) "p", (object) (string) PluginResources.Instance [(object) (networkId + "Summary")]).ToString (SaveOptions.DisableFormatting));
+          dictionary [networkId] = new NGCookie ((string) PluginResources.Instance [networkId + "Caption"], new XElement ("p", (string) PluginResources.Instance [networkId + "Summary"]).ToString (SaveOptions.DisableFormatting));
         return dictionary;
       }
     }

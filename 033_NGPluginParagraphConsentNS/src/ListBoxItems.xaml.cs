@@ -140,9 +140,9 @@ namespace NGPluginParagraphConsentNS
             // here.
             itemsTempCookies.Sort((a, b) => { return a.Caption.CompareTo(b.Caption); });
 
-            foreach (Item foo in itemsTempCookies)
+            foreach (Item item in itemsTempCookies)
             {
-                Cookies.Add(foo);
+                Cookies.Add(item);
             }
          
 
@@ -203,18 +203,18 @@ namespace NGPluginParagraphConsentNS
         // removes selected items from list
         void DeleteItems()
         {
-            List<Item> deleteFoo = new List<Item>();
+            List<Item> itemsToDelete = new List<Item>();
 
             // Copies the selection first, because removing from Items while enumerating
             // SelectedItems would change that collection during the loop.
-            foreach (Item foo in this.innerListBox.SelectedItems)
+            foreach (Item item in this.innerListBox.SelectedItems)
             {
-                deleteFoo.Add(foo);
+                itemsToDelete.Add(item);
             }
 
-            foreach (Item foo in deleteFoo)
+            foreach (Item item in itemsToDelete)
             {
-                Items.Remove(foo);
+                Items.Remove(item);
             }
 
         }

@@ -448,7 +448,7 @@ namespace NGPluginEyecatcherPictureTextNS {
 			}
 			else if (Keyboard.Modifiers == ModifierKeys.Shift) {
 				//Toggle item
-				if (e.Item != null && ((object)listBoxItems.SelectedItem) != e.Item) {
+				if (e.Item != null && listBoxItems.SelectedItem != e.Item) {
 					if (listBoxItems.SelectedItems.Contains(e.Item))
 						listBoxItems.SelectedItems.Remove(e.Item);
 					else

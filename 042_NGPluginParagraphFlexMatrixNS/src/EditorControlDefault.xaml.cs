@@ -89,7 +89,7 @@ namespace NGPluginParagraphFlexMatrixNS
 		{
 			// The dialog result is ignored: Cancel leaves layoutSettings untouched, since the
 			// dialog changes the object only after validation on OK.
-			WindowConfig.Show(Session, layoutSettings, (Control)this);
+			WindowConfig.Show(Session, layoutSettings, this);
 			// Applied again because the dialog may have switched EmphasizeFirst.
 			editorBouqet.CropRatio = layoutSettings.EmphasizeFirst ? NGPicture.CropSetting.CropRatios.Ratio1by1 : NGPicture.CropSetting.CropRatios.RatioUnknown;
 		}

@@ -73,8 +73,8 @@ namespace NGPluginParagraphPanoramaNS
 				// The help file is expected beside the plugin assembly, named after it with a .chm
 				// extension.
 				var executingDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-				var assemblyAsName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
-				return System.IO.Path.Combine(executingDirectory, assemblyAsName + ".chm");
+				var assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
+				return System.IO.Path.Combine(executingDirectory, assemblyName + ".chm");
 			}
 		}
 

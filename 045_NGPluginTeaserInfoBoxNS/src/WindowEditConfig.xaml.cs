@@ -283,21 +283,21 @@ namespace NGPluginTeaserInfoBoxNS
             // Color of bullet
             if (configuration.ContainsKey(IDBulletColor))
             {
-                colorSelectorStyle.SelectedColor = NGColor.ConvertWebColorToRGB(configuration[IDBulletColor], System.Windows.Media.Color.FromRgb((byte)255, (byte)255, (byte)255));
+                colorSelectorStyle.SelectedColor = NGColor.ConvertWebColorToRGB(configuration[IDBulletColor], System.Windows.Media.Color.FromRgb(255, 255, 255));
             }
             else
             {
-                colorSelectorStyle.SelectedColor = System.Windows.Media.Color.FromRgb((byte)255, (byte)255, (byte)255);
+                colorSelectorStyle.SelectedColor = System.Windows.Media.Color.FromRgb(255, 255, 255);
             }
 
             // Color of more
             if (configuration.ContainsKey(IDMoreColor))
             {
-                colorSelectorMore.SelectedColor = NGColor.ConvertWebColorToRGB(configuration[IDMoreColor], System.Windows.Media.Color.FromRgb((byte)255, (byte)255, (byte)255));
+                colorSelectorMore.SelectedColor = NGColor.ConvertWebColorToRGB(configuration[IDMoreColor], System.Windows.Media.Color.FromRgb(255, 255, 255));
             }
             else
             {
-                colorSelectorMore.SelectedColor = System.Windows.Media.Color.FromRgb((byte)255, (byte)255, (byte)255);
+                colorSelectorMore.SelectedColor = System.Windows.Media.Color.FromRgb(255, 255, 255);
             }
         }
 
@@ -319,8 +319,8 @@ namespace NGPluginTeaserInfoBoxNS
             listBoxBullet.SelectedUID = ValueDefault;
             listBoxMore.SelectedUID = ValueDefault;
             strokeSelectorWidth.SelectedWidth = 1;
-            colorSelectorMore.SelectedColor = System.Windows.Media.Color.FromRgb((byte)255, (byte)255, (byte)255);
-            colorSelectorStyle.SelectedColor = System.Windows.Media.Color.FromRgb((byte)255, (byte)255, (byte)255);
+            colorSelectorMore.SelectedColor = System.Windows.Media.Color.FromRgb(255, 255, 255);
+            colorSelectorStyle.SelectedColor = System.Windows.Media.Color.FromRgb(255, 255, 255);
         }
 
         /// <summary>

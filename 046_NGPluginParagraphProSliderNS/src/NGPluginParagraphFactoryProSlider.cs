@@ -81,8 +81,8 @@ namespace NGPluginParagraphProSliderNS
 				// Looks for the help file beside this assembly, named after it, e.g.
 				// NGPluginParagraphProSlider.chm.
 				string exedir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-				string domain = Assembly.GetExecutingAssembly().GetName().Name;
-				return Path.Combine(exedir, domain + ".chm");
+				string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
+				return Path.Combine(exedir, assemblyName + ".chm");
 			}
 		}
 

@@ -287,8 +287,7 @@ namespace NGPluginParagraphPictureNS
 
         public override FrameworkElement CreatePreview()
         {
-            var preview = new Preview();
-            return preview;
+            return new Preview();
         }
 
         /// <summary>

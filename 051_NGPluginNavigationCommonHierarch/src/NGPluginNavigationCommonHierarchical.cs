@@ -84,8 +84,7 @@ namespace NGPluginNavigationCommonHierarchicalNS
         #region IPluginNavigationUI
         public FrameworkElement CreateEditControl(PropertyItemNavigation propertyItem)
         {
-            EditControl editControl = new EditControl(propertyItem);
-            return editControl;
+            return new EditControl(propertyItem);
         }
 
         /// <summary>

@@ -157,12 +157,12 @@ namespace NGPluginParagraphVideoTeaserNS
 		public override IDataObject GetRelatedData()
 		{
 			DataObject dob = new DataObject();
-			Dictionary<string, string> dre = new Dictionary<string, string>();
-			dre["mp4"] = MP4;
-			dre["ogg"] = Ogg;
-			dre["webm"] = WebM;
+			Dictionary<string, string> ngVideo = new Dictionary<string, string>();
+			ngVideo["mp4"] = MP4;
+			ngVideo["ogg"] = Ogg;
+			ngVideo["webm"] = WebM;
 
-			dob.SetData("NGVideo", dre);
+			dob.SetData("NGVideo", ngVideo);
 
 			return dob;
 		}

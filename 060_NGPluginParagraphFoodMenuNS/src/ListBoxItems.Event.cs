@@ -176,7 +176,7 @@ namespace NGPluginParagraphFoodMenuNS
         {
           int targetIndex = ((ListBox)sender).ItemContainerGenerator.IndexFromContainer( targetItem );
           // The cast assumes Items derives from ObservableCollection<Item>; otherwise this throws.
-          NGUI.ApplyManualSort<Item>( (ObservableCollection<Item>)Items, dragData.DraggedItems, targetIndex, targetIndex > dragData.DragIndex );
+          NGUI.ApplyManualSort<Item>( Items, dragData.DraggedItems, targetIndex, targetIndex > dragData.DragIndex );
         }
       }
     }
