@@ -103,12 +103,12 @@ namespace NGPluginParagraphTwinsNS
                     }
 
                     // 3, 6, 8, oder 12 gezogene ngPictures , Leiste wird bereit zum Ablegen
-                    if (count == (int)NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout2by3) ||
-                        count == (int)NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout3by2) ||
-                        count == (int)NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout4by3) ||
-                        count == (int)NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout3by4) ||
-                        count == (int)NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout4by4) ||
-                        count == (int)NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout6by4))
+                    if (count == NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout2by3) ||
+                        count == NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout3by2) ||
+                        count == NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout4by3) ||
+                        count == NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout3by4) ||
+                        count == NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout4by4) ||
+                        count == NGPluginParagraphTwins.RequiredPicturesForLayout(NGPluginParagraphTwins.TileLayouts.TileLayout6by4))
                     {
                         // A lower priority than a bouquet drag (100).
                         return 50;

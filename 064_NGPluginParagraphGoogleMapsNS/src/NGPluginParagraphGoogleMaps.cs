@@ -30,7 +30,7 @@ namespace NGPluginParagraphGoogleMapsNS
 			//3 = 1
 			//4 = 1.33
 			//5 = 3
-			public double[] ratioarr = new double[]{(double)0.333333 , (double)0.5625, (double)0.75, (double)1, (double)1.333333, 3};
+			public double[] ratioarr = new double[]{0.333333 , 0.5625, 0.75, 1, 1.333333, 3};
 			
 			#region constructor
 			

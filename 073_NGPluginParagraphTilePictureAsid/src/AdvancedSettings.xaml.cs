@@ -63,16 +63,16 @@ namespace NGPluginParagraphTilePictureAsideNS
 					new XElement("TileCaptionSize", NG.IntToString(TileCaptionSize)),
 					new XElement("TileCaptionBold", NG.BoolToString(TileCaptionBold)),
 					new XElement("TileCaptionUppercase", NG.BoolToString(TileCaptionUppercase)),
-					new XElement("TileCaptionAlignment", NG.EnumToString((NGPluginParagraphTilePictureAside.Alignments)TileCaptionAlignment)),
+					new XElement("TileCaptionAlignment", NG.EnumToString(TileCaptionAlignment)),
 					new XElement("TileSummaryColor", NGColor.ConvertRGBToWebColor(TileSummaryColor)),
 					new XElement("TileSummarySize", NG.IntToString(TileSummarySize)),
 					new XElement("TileSummaryBold", NG.BoolToString(TileSummaryBold)),
 					new XElement("TileSummaryUppercase", NG.BoolToString(TileSummaryUppercase)),
-					new XElement("TileSummaryAlignment", NG.EnumToString((NGPluginParagraphTilePictureAside.Alignments)TileSummaryAlignment)),
+					new XElement("TileSummaryAlignment", NG.EnumToString(TileSummaryAlignment)),
 					new XElement("TileShadow", NG.IntToString(TileShadow)),
-					new XElement("TileRatio", NG.EnumToString((CropRatios)TileRatioDesktop)),
-					new XElement("TileRatioMobile", NG.EnumToString((CropRatios)TileRatioMobile)),
-					new XElement("TileLayout", NG.EnumToString((NGPluginParagraphTilePictureAside.Layouts)TileLayout))
+					new XElement("TileRatio", NG.EnumToString(TileRatioDesktop)),
+					new XElement("TileRatioMobile", NG.EnumToString(TileRatioMobile)),
+					new XElement("TileLayout", NG.EnumToString(TileLayout))
 				);
 
 				return ret.ToString();

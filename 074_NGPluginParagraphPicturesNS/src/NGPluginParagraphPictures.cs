@@ -224,7 +224,7 @@ namespace NGPluginParagraphPicturesNS
                         Link = element.Element("link").SafeValue(""),
                         PictureUid = element.Element("pictureuid").SafeValue(""),
                         PictureColor = NGColor.ConvertWebColorToRGB(element.Element("picturecolor").SafeValue(""), System.Windows.Media.Colors.White),
-                        PicturePosition = (PicturePositions)NG.StringToEnum<PicturePositions>(element.Element("pictureposition").SafeValue(""), PicturePositions.BottomRight)
+                        PicturePosition = NG.StringToEnum<PicturePositions>(element.Element("pictureposition").SafeValue(""), PicturePositions.BottomRight)
                     });
                 }
             }

@@ -161,7 +161,7 @@ namespace NGPluginLayoutFlexNS
 		    
             // The content gets what remains of the page after both side containers and the main
             // container's margins. For example 960 - 220 - 200 - 20 leaves 520.
-            elementContent.UpdateTotalWidth(pageWidth - containerLeftWidth - containerRightWidth - (int)elementContainerMain.TotalMargins);
+            elementContent.UpdateTotalWidth(pageWidth - containerLeftWidth - containerRightWidth - elementContainerMain.TotalMargins);
 
             // Background Stage
 			BackgroundBrush.Background = CommonProperties.PropertyItemBackground.Value;

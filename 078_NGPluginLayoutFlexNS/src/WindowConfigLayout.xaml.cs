@@ -91,7 +91,7 @@ namespace NGPluginLayoutFlexNS
             WindowConfigLayout window = new WindowConfigLayout(settingsController, session);
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // ShowDialog returns a nullable bool; closing without a result counts as false.
-            return ((bool)(window.ShowDialog() == true));
+            return (window.ShowDialog() == true);
         }
 
         public static bool Show(NGSettingsController<NGPluginLayoutFlexSettings> settingsController, NGSession session, Window owner)
@@ -99,7 +99,7 @@ namespace NGPluginLayoutFlexNS
             WindowConfigLayout window = new WindowConfigLayout(settingsController, session);
             window.Owner = owner;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            return ((bool)(window.ShowDialog() == true));
+            return (window.ShowDialog() == true);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace NGPluginLayoutFlexNS
         public static bool Show(NGSettingsController<NGPluginLayoutFlexSettings> settingsController, NGSession session, Control owner)
         {
             Window window = NGUI.GetParentWindow(owner);
-            return ((bool)WindowConfigLayout.Show(settingsController, session, (Window)window));
+            return WindowConfigLayout.Show(settingsController, session, window);
         }
 
         #endregion

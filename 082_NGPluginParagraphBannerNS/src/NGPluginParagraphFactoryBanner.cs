@@ -147,20 +147,20 @@ namespace NGPluginParagraphBannerNS
         {
             get
             {
-                string path1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                string path2 = Assembly.GetExecutingAssembly().GetName().Name;
+                string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
                 // The help file sits next to the plugin assembly and shares its name, for example
                 // NGPluginParagraphBanner.chm.
-                return Path.Combine(path1, path2 + ".chm");
+                return Path.Combine(folder, assemblyName + ".chm");
             }
         }
         public override string HelpFile
         {
             get
             {
-                string path1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                string path2 = Assembly.GetExecutingAssembly().GetName().Name;
-                return Path.Combine(path1, path2 + ".chm");
+                string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
+                return Path.Combine(folder, assemblyName + ".chm");
             }
         }
         public override string InitialVersion

@@ -91,8 +91,7 @@ namespace NGPluginParagraphTilePeekSliderNS
                 // plugin assembly "X.dll" gives "X.chm" in the same folder.
                 string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 string dllName = Assembly.GetExecutingAssembly().GetName().Name;
-                string dllFilePath = Path.Combine(path, dllName + ".chm");
-                return dllFilePath;
+                return Path.Combine(path, dllName + ".chm");
             }
         }
 
@@ -123,7 +122,7 @@ namespace NGPluginParagraphTilePeekSliderNS
                     // dragged objects are ignored but do not cause a refusal.
                     foreach (NGObjectNamed obj in movedObjectsData.MovedObjects)
                     {
-                        if (((NGObject)obj).ObjectClass == ngPictureName)
+                        if (obj.ObjectClass == ngPictureName)
                         {
                             numPictures++;
                         }

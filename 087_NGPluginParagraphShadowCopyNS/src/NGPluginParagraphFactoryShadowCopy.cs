@@ -47,9 +47,9 @@ namespace NGPluginParagraphShadowCopyNS
             {
                 // The help file is looked up beside the plug-in assembly, named after it with a
                 // .chm extension.
-                string exePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                string exeName = Assembly.GetExecutingAssembly().GetName().Name;
-                return Path.Combine(exePath, exeName + ".chm");
+                string assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
+                return Path.Combine(assemblyFolder, assemblyName + ".chm");
             }
         }
         public override string Name

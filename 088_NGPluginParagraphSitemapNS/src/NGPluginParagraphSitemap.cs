@@ -67,7 +67,7 @@ namespace NGPluginParagraphSitemapNS
                 DragDataMovable dataMovable = draggedObject.GetData(typeof(DragDataMovable)) as DragDataMovable;
                 if (dataMovable != null && dataMovable.MovedObject is NGTopic)
 		        {
-                    MapParentUid = ((NGObject)dataMovable.MovedObject).ObjectUID;
+                    MapParentUid = dataMovable.MovedObject.ObjectUID;
                 }
             }
         }

@@ -145,7 +145,7 @@ namespace NGPluginParagraphKaleidoscopeNS
       };
 
       // ShowDialog returns a nullable bool; closing without OK gives false.
-      return (bool)(window.ShowDialog() == true);
+      return window.ShowDialog() == true;
     }
 
     public static bool Show(NGSession session, LayoutSettings layoutsettings, Window owner)
@@ -156,7 +156,7 @@ namespace NGPluginParagraphKaleidoscopeNS
         WindowStartupLocation = WindowStartupLocation.CenterOwner
       };
 
-      return (bool)(window.ShowDialog() == true);
+      return window.ShowDialog() == true;
     }
 
     /// <summary>

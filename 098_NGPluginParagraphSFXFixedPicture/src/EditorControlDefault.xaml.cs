@@ -30,9 +30,9 @@ namespace NGPluginParagraphSFXFixedPictureNS
 			paragraphSFXPicture.Height=(int)sliderHeight.Value;
             // IsChecked.Value assumes each checkbox holds true or false, because a null
             // (indeterminate) state would throw.
-            paragraphSFXPicture.DropShadow=(bool)checkBoxDropShadow.IsChecked.Value;
-            paragraphSFXPicture.TextShadow=(bool)checkBoxTextShadow.IsChecked.Value;
-            paragraphSFXPicture.FadeEffect=(bool)checkBoxFadeEffect.IsChecked.Value;
+            paragraphSFXPicture.DropShadow=checkBoxDropShadow.IsChecked.Value;
+            paragraphSFXPicture.TextShadow=checkBoxTextShadow.IsChecked.Value;
+            paragraphSFXPicture.FadeEffect=checkBoxFadeEffect.IsChecked.Value;
             paragraphSFXPicture.PictureCaption = textBoxCaption.HTML;
             paragraphSFXPicture.CaptionColor = colorSelectorCaption.SelectedColor;
             // Only one radio button is expected to be checked, and the last checked one in this

@@ -99,10 +99,10 @@ namespace NGPluginParagraphTextSliderNS
             {
                 // The help file is looked up next to the plugin assembly and named after it, so
                 // renaming the assembly also changes the expected .chm name.
-                string pate = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 string name = Assembly.GetExecutingAssembly().GetName().Name;
 
-                return Path.Combine(pate, name + ".chm");
+                return Path.Combine(folder, name + ".chm");
             }
         }
         /// <summary>

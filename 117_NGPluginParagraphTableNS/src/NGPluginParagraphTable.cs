@@ -40,7 +40,7 @@ namespace NGPluginParagraphTableNS
 				return NG.EnumToString(AltMode);
 			}
 			set {
-				AltMode = (AltModes)NG.StringToEnum(value, AltModes.None);
+				AltMode = NG.StringToEnum(value, AltModes.None);
 			}
 		}
 

@@ -98,8 +98,8 @@ namespace NGPluginParagraphSlideShowNS
             {
                 // The help file sits next to the plugin assembly and shares its name, e.g. a
                 // plugin at C:\Plugins\Foo.dll resolves to C:\Plugins\Foo.chm.
-                String asmd = Assembly.GetExecutingAssembly().Location;
-                String dir = System.IO.Path.GetDirectoryName(asmd);
+                String assemblyLocation = Assembly.GetExecutingAssembly().Location;
+                String dir = System.IO.Path.GetDirectoryName(assemblyLocation);
                 String fileName = Assembly.GetExecutingAssembly().GetName().Name;
                 return System.IO.Path.Combine(dir, fileName + ".chm");
             }

@@ -36,7 +36,7 @@ namespace NGPluginParagraphSlideShowNS
     /// The default is None, so the callback does not run at construction and the None button starts
     /// unchecked until a different value is set.
     /// </summary>
-    public static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register("NavigationStyle", typeof(NavigationStyles), typeof(NavigationStyleSelector), new UIPropertyMetadata((NavigationStyles)NavigationStyles.None, new PropertyChangedCallback((s, e) =>
+    public static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register("NavigationStyle", typeof(NavigationStyles), typeof(NavigationStyleSelector), new UIPropertyMetadata(NavigationStyles.None, new PropertyChangedCallback((s, e) =>
     {
       NavigationStyleSelector control = (NavigationStyleSelector)s;
       control.UpdateNavigationStyle((NavigationStyles)e.NewValue);

@@ -32,9 +32,9 @@ namespace NGPluginParagraphSFXParaSplitNS
 			{
 				// The help file is expected beside the plugin assembly, named after it, e.g. a
 				// plugin loaded from "Plugins\X.dll" looks for "Plugins\X.chm".
-				string fp_s = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+				string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 				string name = Assembly.GetExecutingAssembly().GetName().Name;
-				return Path.Combine(fp_s, name + ".chm");
+				return Path.Combine(folder, name + ".chm");
 			}
 		}
 

@@ -119,7 +119,7 @@ namespace NGPluginParagraphUltraSliderNS
                 {
                     foreach (NGObjectNamed movedObject in data.MovedObjects)
                     {
-                        if (((NGObject)movedObject).ObjectClass == objectClass)
+                        if (movedObject.ObjectClass == objectClass)
                             ++pictureCount;
                     }
                     // A multi-object drag is accepted only with 3 to 7 pictures, e.g. 2 or 8

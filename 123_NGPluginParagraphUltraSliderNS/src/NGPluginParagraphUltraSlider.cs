@@ -23,7 +23,7 @@ namespace NGPluginParagraphUltraSliderNS
         {
             get
             {
-                return NG.EnumToString((Enum)this.ItemsSource);
+                return NG.EnumToString(this.ItemsSource);
             }
             set
             {
@@ -40,7 +40,7 @@ namespace NGPluginParagraphUltraSliderNS
         {
             get
             {
-                return NG.EnumToString((Enum)this.SortMode);
+                return NG.EnumToString(this.SortMode);
             }
             set
             {
@@ -103,16 +103,16 @@ namespace NGPluginParagraphUltraSliderNS
 
         public override NGObjectMapped Clone()
         {
-            NGPluginParagraphUltraSlider paragraphCarousel = new NGPluginParagraphUltraSlider();
+            NGPluginParagraphUltraSlider paragraphUltraSlider = new NGPluginParagraphUltraSlider();
             // CloneTo copies the mapped properties, so a property without the mapping attribute
             // would be lost in the copy.
-            this.CloneTo((NGObjectMapped)paragraphCarousel);
-            return (NGObjectMapped)paragraphCarousel;
+            this.CloneTo(paragraphUltraSlider);
+            return paragraphUltraSlider;
         }
 
         public override FrameworkElement CreatePreview()
         {
-            return (FrameworkElement)new Preview();
+            return new Preview();
         }
 
         /// <summary>
@@ -127,8 +127,8 @@ namespace NGPluginParagraphUltraSliderNS
             ngBouquet.ItemSource = this.ItemsSource;
             ngBouquet.SortMode = this.SortMode;
             ngBouquet.ParentUID = this.ItemsParentUID;
-            dataObject.SetData("NGPictureBouquet", (object)ngBouquet);
-            return (IDataObject)dataObject;
+            dataObject.SetData("NGPictureBouquet", ngBouquet);
+            return dataObject;
         }
 
         /// <summary>

@@ -12,36 +12,36 @@ namespace NGPluginParagraphSFXStackNS {
     #region control handling
     public override void ReadFromControls(ZalvaRo.NGPluginParagraph paragraph) {
       base.ReadFromControls(paragraph);
-      // Assumes the editor is only given stack paragraphs; any other type leaves pri null and the
+      // Assumes the editor is only given stack paragraphs; any other type leaves stackParagraph null and the
       // next assignments throw.
-      NGPluginParagraphSFXStack pri = paragraph as NGPluginParagraphSFXStack;
-      ZalvaRo.NGBouquet mmo = editorBouqet.Bouquet;
-      pri.ItemsSource = mmo.ItemSource;
-      pri.SortMode = mmo.SortMode;
-      pri.ItemsParentUID = mmo.ParentUID;
-      pri.Items = mmo.ItemsXML;
+      NGPluginParagraphSFXStack stackParagraph = paragraph as NGPluginParagraphSFXStack;
+      ZalvaRo.NGBouquet bouquet = editorBouqet.Bouquet;
+      stackParagraph.ItemsSource = bouquet.ItemSource;
+      stackParagraph.SortMode = bouquet.SortMode;
+      stackParagraph.ItemsParentUID = bouquet.ParentUID;
+      stackParagraph.Items = bouquet.ItemsXML;
 
-      pri.Crop = comboBoxCropRatio.SelectedRatio;
+      stackParagraph.Crop = comboBoxCropRatio.SelectedRatio;
       // IsChecked is nullable; the check box has no three-state setting, so Value is set after
       // WriteToControls.
-      pri.Round = checkBoxRound.IsChecked.Value;
+      stackParagraph.Round = checkBoxRound.IsChecked.Value;
     }
 
     public override void WriteToControls(ZalvaRo.NGPluginParagraph paragraph) {
       base.WriteToControls(paragraph);
-      NGPluginParagraphSFXStack pri = paragraph as NGPluginParagraphSFXStack;
-      ZalvaRo.NGBouquet mmo = new ZalvaRo.NGBouquet() {
-        ItemSource = pri.ItemsSource,
-        SortMode = pri.SortMode,
-        ParentUID = pri.ItemsParentUID,
-        ItemsXML = pri.Items
+      NGPluginParagraphSFXStack stackParagraph = paragraph as NGPluginParagraphSFXStack;
+      ZalvaRo.NGBouquet bouquet = new ZalvaRo.NGBouquet() {
+        ItemSource = stackParagraph.ItemsSource,
+        SortMode = stackParagraph.SortMode,
+        ParentUID = stackParagraph.ItemsParentUID,
+        ItemsXML = stackParagraph.Items
       };
       // A fresh bouquet is built each time so editor edits do not change the paragraph until
       // ReadFromControls copies them back.
-      editorBouqet.Bouquet = mmo;
+      editorBouqet.Bouquet = bouquet;
 
-      comboBoxCropRatio.SelectedRatio = pri.Crop;
-      checkBoxRound.IsChecked = pri.Round;
+      comboBoxCropRatio.SelectedRatio = stackParagraph.Crop;
+      checkBoxRound.IsChecked = stackParagraph.Round;
     }
 
     #endregion

@@ -52,20 +52,20 @@ namespace NGPluginParagraphSFXPopTextNS
             base.WriteToControls(paragraph);
             // The as-cast gives null for any other paragraph type, so only this plugin's
             // paragraphs may be passed in.
-            NGPluginParagraphSFXPopText t1 = paragraph as NGPluginParagraphSFXPopText;
+            NGPluginParagraphSFXPopText popTextParagraph = paragraph as NGPluginParagraphSFXPopText;
 
             // copy the paragraphs values into the editor controls
-            editorText.HTML = t1.Text;
+            editorText.HTML = popTextParagraph.Text;
             // WPF sliders coerce Value into their Minimum..Maximum range, so a stored value
             // outside the XAML limits is shown clamped. For example, FontSizePercent 50 appears as
             // 100.
-            sliderOffset.Value = t1.Offset;
-            sliderBlur.Value = t1.Blur;
-            sliderFontSize.Value = t1.FontSizePercent;
-            colorStart.SelectedColor = t1.StartColor;
-            colorEnd.SelectedColor = t1.EndColor;
+            sliderOffset.Value = popTextParagraph.Offset;
+            sliderBlur.Value = popTextParagraph.Blur;
+            sliderFontSize.Value = popTextParagraph.FontSizePercent;
+            colorStart.SelectedColor = popTextParagraph.StartColor;
+            colorEnd.SelectedColor = popTextParagraph.EndColor;
             // Duration is shown in milliseconds, within the slider range of 100–5000.
-            sliderDuration.Value = t1.Duration;
+            sliderDuration.Value = popTextParagraph.Duration;
         }
     }
 }

@@ -110,14 +110,14 @@ namespace NGPluginParagraphSFXPopTextNS
         /// <returns></returns>
         public override NGObjectMapped Clone()
         {
-            NGPluginParagraphSFXPopText t1;
+            NGPluginParagraphSFXPopText clone;
 
             // Starting from a fresh instance gives the constructor defaults before CloneTo copies
             // the values over them.
-            t1 = new NGPluginParagraphSFXPopText();
-            CloneTo(t1);
+            clone = new NGPluginParagraphSFXPopText();
+            CloneTo(clone);
 
-            return t1;
+            return clone;
         }
 
         // Preview in a NGBoard

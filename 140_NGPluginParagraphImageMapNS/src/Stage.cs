@@ -245,7 +245,7 @@ namespace NGPluginParagraphImageMapNS
             itemsPresenter.SizeChanged += itemsPresenter_SizeChanged;
 
             // Get the adorner layer that will display the band
-            AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer((Visual)this);
+            AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(this);
             // Outside a window there may be no adorner layer. In that case no band is drawn, but
             // selection still works.
             if (adornerLayer != null)

@@ -83,10 +83,10 @@ namespace NGPluginParagraphCarouselNS {
 
         public override string HelpFile {
             get {
-                var startupPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 var assemblyname = Assembly.GetExecutingAssembly().GetName().Name;
 
-                return Path.Combine(startupPath, assemblyname + ".chm");
+                return Path.Combine(assemblyFolder, assemblyname + ".chm");
             }
         }
 
@@ -96,10 +96,10 @@ namespace NGPluginParagraphCarouselNS {
         /// </summary>
         public static string HelpFileHelper {
             get {
-                var startupPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 var assemblyname = Assembly.GetExecutingAssembly().GetName().Name;
 
-                return Path.Combine(startupPath, assemblyname + ".chm");
+                return Path.Combine(assemblyFolder, assemblyname + ".chm");
             }
         }
 

@@ -55,11 +55,11 @@ namespace NGPluginParagraphSliderNS
         public override void WriteToControls(NGPluginParagraph paragraph)
         {
             base.WriteToControls(paragraph);
-            NGPluginParagraphSlider your = paragraph as NGPluginParagraphSlider;
+            NGPluginParagraphSlider sliderParagraph = paragraph as NGPluginParagraphSlider;
             // The existing collection is cleared and refilled rather than replaced, so bindings to
             // ListItems keep pointing at the same instance.
             listBoxEditableList.ListItems.Clear();
-            foreach (ListItemSlide item in NGPluginParagraphSlider.StringToItems(your.Items))
+            foreach (ListItemSlide item in NGPluginParagraphSlider.StringToItems(sliderParagraph.Items))
             {
                 listBoxEditableList.ListItems.Add(item);
             }
@@ -67,23 +67,23 @@ namespace NGPluginParagraphSliderNS
             // paragraph are never carried into the next; any property added to SliderSettings must
             // be copied here and in ReadFromControls.
             listBoxEditableList.Settings = new SliderSettings();
-            listBoxEditableList.Settings.Crop = your.Crop;
-            listBoxEditableList.Settings.Delay = your.Delay;
-            listBoxEditableList.Settings.CaptionFont = your.CaptionFont;
-            listBoxEditableList.Settings.CaptionBackground = your.CaptionBackground;
-            listBoxEditableList.Settings.CaptionShadow = your.CaptionShadow;
-            listBoxEditableList.Settings.SubCaptionFont = your.SubCaptionFont;
-            listBoxEditableList.Settings.SubCaptionBackground = your.SubCaptionBackground;
-            listBoxEditableList.Settings.SubCaptionShadow = your.SubCaptionShadow;
-            listBoxEditableList.Settings.Margin = your.Margin;
-            listBoxEditableList.Settings.BulletStyle = your.BulletStyle;
-            listBoxEditableList.Settings.BulletColorA = your.BulletColorA;
-            listBoxEditableList.Settings.BulletColorB = your.BulletColorB;
-            listBoxEditableList.Settings.PrevNextStyle = your.PrevNextStyle;
-            listBoxEditableList.Settings.PrevNextColorA = your.PrevNextColorA;
-            listBoxEditableList.Settings.PrevNextColorB = your.PrevNextColorB;
-            listBoxEditableList.Settings.Letterbox = your.Letterbox;
-            listBoxEditableList.Settings.Controls = your.Controls;
+            listBoxEditableList.Settings.Crop = sliderParagraph.Crop;
+            listBoxEditableList.Settings.Delay = sliderParagraph.Delay;
+            listBoxEditableList.Settings.CaptionFont = sliderParagraph.CaptionFont;
+            listBoxEditableList.Settings.CaptionBackground = sliderParagraph.CaptionBackground;
+            listBoxEditableList.Settings.CaptionShadow = sliderParagraph.CaptionShadow;
+            listBoxEditableList.Settings.SubCaptionFont = sliderParagraph.SubCaptionFont;
+            listBoxEditableList.Settings.SubCaptionBackground = sliderParagraph.SubCaptionBackground;
+            listBoxEditableList.Settings.SubCaptionShadow = sliderParagraph.SubCaptionShadow;
+            listBoxEditableList.Settings.Margin = sliderParagraph.Margin;
+            listBoxEditableList.Settings.BulletStyle = sliderParagraph.BulletStyle;
+            listBoxEditableList.Settings.BulletColorA = sliderParagraph.BulletColorA;
+            listBoxEditableList.Settings.BulletColorB = sliderParagraph.BulletColorB;
+            listBoxEditableList.Settings.PrevNextStyle = sliderParagraph.PrevNextStyle;
+            listBoxEditableList.Settings.PrevNextColorA = sliderParagraph.PrevNextColorA;
+            listBoxEditableList.Settings.PrevNextColorB = sliderParagraph.PrevNextColorB;
+            listBoxEditableList.Settings.Letterbox = sliderParagraph.Letterbox;
+            listBoxEditableList.Settings.Controls = sliderParagraph.Controls;
 
         }
     }

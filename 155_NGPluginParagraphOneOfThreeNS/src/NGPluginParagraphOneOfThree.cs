@@ -245,9 +245,9 @@ namespace NGPluginParagraphOneOfThreeNS
         /// </summary>
         public override NGObjectMapped Clone()
         {
-            NGPluginParagraphOneOfThree e = new();
-            ((NGObjectMapped)this).CloneTo((NGObjectMapped)e);
-            return (NGObjectMapped)e;
+            NGPluginParagraphOneOfThree clone = new();
+            this.CloneTo(clone);
+            return clone;
         }
 
         public override FrameworkElement CreatePreview() => new Preview();

@@ -20,7 +20,7 @@ namespace NGPluginParagraphOneOfThreeNS
             UIPropertyMetadata(100));
 
         public static readonly DependencyProperty BorderRadiusProperty = DependencyProperty.Register("BorderRadius", typeof(int), typeof(OneOfThreeItemPicture),
-            new UIPropertyMetadata((int)0));
+            new UIPropertyMetadata(0));
 
         public static readonly DependencyProperty LinkProperty = DependencyProperty.Register("Link", typeof(string),
             typeof(OneOfThreeItemPicture), new

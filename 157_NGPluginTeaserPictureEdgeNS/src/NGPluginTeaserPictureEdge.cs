@@ -77,9 +77,9 @@ namespace NGPluginTeaserPictureEdgeNS
         {
             get
             {
-                string exeFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                string exeName = Assembly.GetExecutingAssembly().GetName().Name;
-                string chmPath = Path.Combine(exeFolder, exeName + ".chm");
+                string assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
+                string chmPath = Path.Combine(assemblyFolder, assemblyName + ".chm");
                 return chmPath;
             }
         }

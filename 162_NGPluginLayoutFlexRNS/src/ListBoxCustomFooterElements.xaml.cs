@@ -266,11 +266,11 @@ public partial class ListBoxCustomFooterElements : UserControl
             {
                 // Items are moved, not copied: each one leaves the source list's collection before
                 // it enters this one.
-                ObservableCollection<NGCustomFooterElement>? tcl = ddsm.InvokingControl.ItemsSource as ObservableCollection<NGCustomFooterElement>;
+                ObservableCollection<NGCustomFooterElement>? sourceItems = ddsm.InvokingControl.ItemsSource as ObservableCollection<NGCustomFooterElement>;
                 innerListBox.SelectedItems.Clear();
                 foreach (NGCustomFooterElement obj in ddsm.DraggedItems)
                 {
-                    tcl.Remove(obj);
+                    sourceItems.Remove(obj);
                     // Incrementing target keeps the dragged order. For example, three items
                     // dropped on index 2 land at 3, 4 and 5.
                     Items.Insert(target + 1, obj);
@@ -335,10 +335,10 @@ public partial class ListBoxCustomFooterElements : UserControl
         DataObject? dataObj = Clipboard.GetDataObject() as DataObject;
         if (dataObj != null && dataObj.GetDataPresent(DataFormatCustomFooterRow))
         {
-            string? soh = dataObj.GetData(DataFormatCustomFooterRow) as string;
-            if (soh != null)
+            string? data = dataObj.GetData(DataFormatCustomFooterRow) as string;
+            if (data != null)
             {
-                InsertItems(new NGCustomFooterElements(soh));
+                InsertItems(new NGCustomFooterElements(data));
             }
         }
     }
@@ -384,17 +384,17 @@ public partial class ListBoxCustomFooterElements : UserControl
     private void CopyToClipboard(Boolean cut)
     {
         List<NGCustomFooterElement> custom_footer_elements = NGUI.GetSelectedItems<NGCustomFooterElement>(innerListBox);
-        NGCustomFooterElements nace = new NGCustomFooterElements();
+        NGCustomFooterElements items = new NGCustomFooterElements();
         foreach (NGCustomFooterElement custom_footer_element in custom_footer_elements)
         {
-            nace.Add(custom_footer_element);
+            items.Add(custom_footer_element);
         }
         // Clear first so no earlier formats remain next to the new data.
         Clipboard.Clear();
         DataObject dataObj = new DataObject();
         // Elements travel as the text from NGCustomFooterElements.ToString(), stored under the
         // private format name. Paste rebuilds new instances from that text.
-        dataObj.SetData(DataFormatCustomFooterRow, nace.ToString());
+        dataObj.SetData(DataFormatCustomFooterRow, items.ToString());
         Clipboard.SetDataObject(dataObj);
         // The clipboard is filled before removal, so the cut items are already captured. Unlike
         // Delete, no ElementDeleted event is raised here.

@@ -130,7 +130,7 @@ namespace NGPluginLayoutFlexRNS
 
         private void ListBoxRows_SelectedElementChanged(object sender, SelectedElementChangedRoutedEventArgs e)
         {
-            this.PrepareEditControl((NGCustomFooterElement)e.NewElement);
+            this.PrepareEditControl(e.NewElement);
         }
 
         private void PrepareEditControl(NGCustomFooterElement element)

@@ -45,10 +45,10 @@ namespace NGPluginParagraphChatNS
         {
             get
             {
-                string locationExecutingProtocolAdapter = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                string nameProtocolAdapter = Assembly.GetExecutingAssembly().GetName().Name;
+                string assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                string assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
 
-                return Path.Combine(locationExecutingProtocolAdapter, $"{nameProtocolAdapter}.chm");
+                return Path.Combine(assemblyFolder, $"{assemblyName}.chm");
             }
         }
 

@@ -91,7 +91,7 @@ namespace NGPluginTeaserAnimatedBoxNS
             };
 
             bool? result = window.ShowDialog();
-            return ((bool)(result == true));
+            return (result == true);
         }
 
         public static bool Show(Dictionary<string, string> configuration, NGSession session, Window owner)
@@ -103,7 +103,7 @@ namespace NGPluginTeaserAnimatedBoxNS
             };
 
             bool? result = window.ShowDialog();
-            return ((bool)(result == true));
+            return (result == true);
         }
 
         /// <summary>
