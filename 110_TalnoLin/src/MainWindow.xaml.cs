@@ -679,9 +679,9 @@ namespace TalnoLin
         }
 
         /// <summary>
-        /// The paragraph stream is resolved first and the pageUID is computed, but the page lookup
-        /// still uses the original uid. Edit mode is entered before the page is loaded so the
-        /// editor is visible when the paragraph is added.
+        /// The paragraph stream is resolved first and the page lookup uses the computed pageUID.
+        /// Edit mode is entered before the page is loaded so the editor is visible when the
+        /// paragraph is added.
         /// </summary>
         private void AddParagraph(string uid, string paragraphType)
         {
@@ -691,7 +691,7 @@ namespace TalnoLin
 
                 SetViewModeMainEdit();
 
-                Session.PageController.QueueLoadAncestorsAndItem(uid, delegate(NGPluginPageController.LoadAncestorsAndItemResult rp)
+                Session.PageController.QueueLoadAncestorsAndItem(pageUID, delegate(NGPluginPageController.LoadAncestorsAndItemResult rp)
                 {
                     CurrentTopic = Session.FolderController.GetFolder(rp.GetLastFolderOrTopicUID());
                     CurrentPage = rp.Item;
