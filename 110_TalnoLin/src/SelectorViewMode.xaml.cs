@@ -97,12 +97,12 @@ namespace TalnoLin
         }
 
         /// <summary>
-        /// Only requests the change through the event; ViewMode is left to whoever handles it. From
-        /// Organize this leads to Edit, even though the face shows Preview.
+        /// Only requests the change through the event; ViewMode is left to whoever handles it. It
+        /// requests the mode the face shows: Edit from Preview, otherwise Preview.
         /// </summary>
         private void splitButton_Click(object sender, RoutedEventArgs e)
         {
-            RaiseEvent(new ViewModeEventArgs(ViewModeChangedRoutedEvent, (ViewMode == MainWindow.ViewModesMain.Edit ? MainWindow.ViewModesMain.Preview : MainWindow.ViewModesMain.Edit)));
+            RaiseEvent(new ViewModeEventArgs(ViewModeChangedRoutedEvent, (ViewMode == MainWindow.ViewModesMain.Preview ? MainWindow.ViewModesMain.Edit : MainWindow.ViewModesMain.Preview)));
         }
 
         private void buttonPreview_Click(object sender, RoutedEventArgs e)
