@@ -527,9 +527,8 @@ namespace ZalvaRo.UI
 				return false;
 			}
 
-			// A sale price of amount type Absolute is rejected as soon as either sale date box is
-			// ticked.
-			if ((textBoxSalePrice.Value.AmountType == NGAmount.AmountTypes.Absolute) && ((checkBoxSaleEnd.IsChecked == true) || (checkBoxSaleStart.IsChecked == true)))
+			// A sale date box ticked without a sale price (amount type Keep) is rejected.
+			if ((textBoxSalePrice.Value.AmountType == NGAmount.AmountTypes.Keep) && ((checkBoxSaleEnd.IsChecked == true) || (checkBoxSaleStart.IsChecked == true)))
 			{
 				tabControl.SelectedItem = tabItemCommon;
 				MessageBox.Show((String)Resources["missingSalePrice"], Title, MessageBoxButton.OK, MessageBoxImage.Exclamation);
