@@ -18,6 +18,8 @@ namespace ZalvaRo.UI
 		/// </summary>
 		string gotoPageUID = "";
 
+		bool dirty = false;
+
 		public Dictionary<string, NGStandardPage> StandardPages
 		{
 			get { return (Dictionary<string, NGStandardPage>)GetValue(StandardPagesProperty); }
@@ -151,13 +153,11 @@ namespace ZalvaRo.UI
 
 		/// <summary>
 		/// Compares each cloned entry against the shared settings by key and copies only differing
-		/// page UIDs back; returns whether anything was copied. Assumes every key in the clone
-		/// still exists in the settings.
+		/// page UIDs back; returns whether anything was copied, now or in an earlier call whose save
+		/// failed. Assumes every key in the clone still exists in the settings.
 		/// </summary>
 		private bool ReadFromControls()
 		{
-			bool dirty = false;
-
 			if (StandardPages == null)
 			{
 				return false;

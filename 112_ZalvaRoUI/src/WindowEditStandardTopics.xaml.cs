@@ -19,6 +19,8 @@ namespace ZalvaRo.UI
         public static readonly DependencyProperty StandardTopicsProperty = DependencyProperty.Register("StandardTopics", typeof(Dictionary<string, NGStandardTopic>), typeof(WindowEditStandardTopics), new UIPropertyMetadata(null));
 
         private string gotoTopicUID = "";
+
+        private bool isDirty = false;
         
         public WindowEditStandardTopics(NGSession session)
         {
@@ -142,12 +144,15 @@ namespace ZalvaRo.UI
 
         /// <summary>
         /// Only differing ObjectUIDs are copied into the controller's Settings, which QueueSave
-        /// then sends, and the result reports whether any differed. Each key here must exist in
-        /// Settings.
+        /// then sends, and the result reports whether any differed, now or in an earlier call whose
+        /// save failed. Each key here must exist in Settings.
         /// </summary>
         private bool ReadFromControls()
         {
-            bool isDirty = false;
+            if (StandardTopics == null)
+            {
+                return false;
+            }
             foreach (KeyValuePair<string, NGStandardTopic> kvp in StandardTopics)
             {
                 if (Session.SettingsStandardTopicsController.Settings[kvp.Key].ObjectUID != kvp.Value.ObjectUID)
