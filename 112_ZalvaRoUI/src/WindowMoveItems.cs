@@ -460,9 +460,9 @@ namespace ZalvaRo.UI
 		
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// Closing is blocked while a run is active, so the window cannot close before the
-			// callbacks set DialogResult; once cancelling has started, closing is allowed.
-			if(this.LoadState == NGObject.LoadStates.Moving)
+			// Closing is blocked while a run is active or cancelling, so the window cannot close
+			// before the callbacks set DialogResult.
+			if(this.LoadState == NGObject.LoadStates.Moving || this.LoadState == NGObject.LoadStates.Cancelled)
 			{
 				e.Cancel = true;
 			}
