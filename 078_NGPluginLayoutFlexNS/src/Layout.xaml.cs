@@ -237,10 +237,12 @@ namespace NGPluginLayoutFlexNS
         /// <summary>
         /// Builds the property containers once the control is loaded, because Session and the named
         /// elements are needed first. The order items are added to Items sets both the order of the
-        /// context menu and the order handleValueChanged walks.
+        /// context menu and the order handleValueChanged walks. A later Loaded (the control
+        /// unloaded and shown again) keeps what the first one built.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (CommonProperties != null) return;
             // CommonProperties is created here, so Update, LoadFromSettings and SaveToSettings
             // must not run before Loaded.
             CommonProperties = new CommonProperties(Session);

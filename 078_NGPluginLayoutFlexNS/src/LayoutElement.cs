@@ -468,9 +468,12 @@ namespace NGPluginLayoutFlexNS {
                 PropertyItems.Add(PropertyItemWidth);
                 // The width item was created in the constructor with DefaultWidth at its
                 // registered default of 0, so both its value and its default are corrected here.
-                // For example, DefaultWidth 960 sets both to 960.
-                PropertyItemWidth.Value = DefaultWidth;
-                PropertyItemWidth.DefaultValue = DefaultWidth;
+                // For example, DefaultWidth 960 sets both to 960. Only the first Loaded does this,
+                // so a later Loaded keeps the width the user has set.
+                if (PropertyItemWidth.DefaultValue != DefaultWidth) {
+                    PropertyItemWidth.Value = DefaultWidth;
+                    PropertyItemWidth.DefaultValue = DefaultWidth;
+                }
             }
             if (ShowVisible) propertyItems.Add(PropertyItemVisible);
             if (ShowEyecatcher) propertyItems.Add(PropertyItemEyecatcher);
