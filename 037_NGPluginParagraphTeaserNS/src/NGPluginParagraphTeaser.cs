@@ -20,7 +20,7 @@ public class NGPluginParagraphTeaser : NGPluginParagraph {
 	/// </summary>
 	public NGPluginParagraphTeaser() {
 	    PluginName = "NGPluginParagraphTeaser";
-	    ItemsSource = NGBouquet.ItemSources.ChildPages;
+	    ItemsSource = NGBouquet.ItemSources.Manual;
 	    SortMode = NGBouquet.SortModes.Natural;
 	    ItemsParentUID = "";
 	    Items = "";
@@ -34,13 +34,14 @@ public class NGPluginParagraphTeaser : NGPluginParagraph {
 
 	public NGBouquet.ItemSources ItemsSource;
 	/// <summary>
-	/// Stored as text; an unreadable value falls back to Direct instead of failing the load.
+	/// Stored as text; an unreadable value falls back to Manual (hand-picked items) instead of failing
+	/// the load.
 	/// </summary>
 	[NGObjectMappedProperty("itemssource", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTeaser)]
-	public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.ChildPages); } }
+	public string ItemsSourceVerbose { get { return NG.EnumToString(ItemsSource); } set { ItemsSource = NG.StringToEnum(value, NGBouquet.ItemSources.Manual); } }
 	public NGBouquet.SortModes SortMode;
 	/// <summary>
-	/// An unknown stored sort mode falls back to positionRel.
+	/// An unknown stored sort mode falls back to Natural.
 	/// </summary>
 	[NGObjectMappedProperty("sortmode", ZalvaRo.NGProperty.PropertyTypes.TypeString, Domain = DomainParagraphTeaser)]
 	public string SortModeVerbose { get { return NG.EnumToString(SortMode); } set { SortMode = NG.StringToEnum(value, NGBouquet.SortModes.Natural); } }
@@ -81,8 +82,8 @@ public class NGPluginParagraphTeaser : NGPluginParagraph {
 			DragDataMovable dataMovable = draggedObject.GetData(typeof(DragDataMovable)) as DragDataMovable;
 			if (dataMovable != null) {
 				if (dataMovable.MovedObject is NGTopic) {
-						// ItemsSource is set to ChildPages here as well, before the dropped section's
-						// UID is stored.
+						// ItemsSource is set to ChildPages, so that the dropped section's pages are
+						// shown.
 						ItemsSource = NGBouquet.ItemSources.ChildPages;
 				ItemsParentUID = ((NGTopic)dataMovable.MovedObject).ObjectUID;
 				}
