@@ -201,14 +201,15 @@ namespace ZalvaRo.UI {
                 // name.
                 FolderCaption = "";
                 LoadState = NGObject.LoadStates.Loading;
-                // Both callbacks read SelectedUID when they run, not when the load is queued. If
-                // the selection changes in between, the caption may be taken from the newer UID
-                // while an earlier load completes.
-                Session.FolderController.QueueLoadAncestors(SelectedUID, (obj) => {
-                    FolderCaption = Session.FolderController.GetFolder(SelectedUID).DisplayName;
+                // The UID is captured when the load is queued. A load whose UID is no longer the
+                // selection when it completes is ignored, so it cannot overwrite a newer one.
+                var uid = SelectedUID;
+                Session.FolderController.QueueLoadAncestors(uid, (obj) => {
+                    if (uid != SelectedUID) return;
+                    FolderCaption = Session.FolderController.GetFolder(uid).DisplayName;
                     LoadState = NGObject.LoadStates.Normal;
                 },
-                (loadException) => { HandleError(loadException); });
+                (loadException) => { if (uid == SelectedUID) HandleError(loadException); });
             }
             else {
                 LoadState = NGObject.LoadStates.NotInitialized;

@@ -185,10 +185,13 @@ namespace ZalvaRo.UI
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
             // Only the folder's ancestors are queued; the folder itself is then read from the
-            // controller by its UID.
-            Session.FolderController.QueueLoadAncestors(SelectedLink.ObjectUID, (result) =>
+            // controller by the UID captured here. A load whose link is no longer selected when it
+            // completes is ignored.
+            string folderUID = SelectedLink.ObjectUID;
+            Session.FolderController.QueueLoadAncestors(folderUID, (result) =>
             {
-              LinkCaption = Session.FolderController.GetFolder(SelectedLink.ObjectUID).DisplayName;
+              if (SelectedLink == null || SelectedLink.ObjectUID != folderUID) return;
+              LinkCaption = Session.FolderController.GetFolder(folderUID).DisplayName;
               LoadState = NGObject.LoadStates.Normal;
             }, HandleError);
             break;

@@ -233,18 +233,20 @@ namespace ZalvaRo.UI
                 PageCaption = "";
                 LoadState = NGObject.LoadStates.Loading;
 
-                // The callbacks may run after SelectedUID has changed again. Nothing here checks
-                // for this, so a slow earlier load can overwrite the caption and state of a newer
-                // one.
-                Session.PageController.QueueLoadAncestorsAndItem(SelectedUID,
+                // The callbacks may run after SelectedUID has changed again. A load whose UID is no
+                // longer the selection is ignored, so it cannot overwrite the caption and state of
+                // a newer one.
+                string uid = SelectedUID;
+                Session.PageController.QueueLoadAncestorsAndItem(uid,
                     delegate(NGItemListController<NGPluginPage>.LoadAncestorsAndItemResult r)
                     {
+                        if (uid != SelectedUID) return;
                         PageCaption = r.Item.DisplayName;
                         LoadState = NGObject.LoadStates.Normal;
                     },
                     delegate(Exception ex)
                     {
-                        HandleError(ex);
+                        if (uid == SelectedUID) HandleError(ex);
                     });
             }
             else
