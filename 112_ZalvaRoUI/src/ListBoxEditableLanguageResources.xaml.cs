@@ -84,6 +84,12 @@ namespace ZalvaRo.UI
 
         ICollectionView defaultView;
 
+        /// <summary>
+        /// Dictionaries whose last save failed. Their changes were already committed, so they no
+        /// longer count as dirty and Save sends them again from here.
+        /// </summary>
+        List<NGLanguageResourceDictionary> unsavedDictionaries = new List<NGLanguageResourceDictionary>();
+
         public ListBoxEditableLanguageResources()
         {
             InitializeComponent();
@@ -482,12 +488,14 @@ namespace ZalvaRo.UI
         public void Save(NGQueuedTask.SuccessDelegate<List<NGLanguageResourceDictionary>> success, NGQueuedTask.ErrorDelegate error)
         {
             // The dirty dictionaries are collected, and their changes committed into the
-            // resources, before the save is queued. If the save then fails, the resources still
-            // hold the new values and the entries no longer count as changed.
+            // resources, before the save is queued. If the save then fails, the entries no longer
+            // count as changed, so the failed dictionaries are kept and sent again on the next try.
             var savedLanguageResources = GetDirtyDictionaries();
+            savedLanguageResources.AddRange(unsavedDictionaries.Except(savedLanguageResources));
             LoadState = NGObject.LoadStates.Saving;
             Session.LanguageRessourceController.QueueSave(savedLanguageResources, (List<NGLanguageResourceDictionary> r) =>
             {
+                unsavedDictionaries.Clear();
                 LoadState = NGObject.LoadStates.Normal;
                 if (success != null)
                 {
@@ -496,6 +504,7 @@ namespace ZalvaRo.UI
             }, (Exception x) => {
                 // After a failed save the state goes back to LOADED rather than ERROR, so the list
                 // stays usable for another try.
+                unsavedDictionaries = savedLanguageResources;
                 LoadState = NGObject.LoadStates.Normal;
                 if (error != null)
                 {
