@@ -886,15 +886,16 @@ namespace ZalvaRo.UI
 
         /// <summary>
         /// Holding Control while dropping copies instead of moving. The modifier is read when the
-        /// save finishes, not when the drop happened.
+        /// drop happens, not when the save finishes.
         /// </summary>
         public void MoveMulti(List<object> itemsToMove, NGParagraphStream newParent, NGParagraphStream originalParent)
         {
+            bool copy = Keyboard.Modifiers == ModifierKeys.Control;
             // Everything is saved before moving, for the same version-conflict reason given in
             // CommandBindingMove_Executed.
             Session.QueueSaveAll(() =>
             {
-                WindowMoveParagraphs.MoveParagraphs(Session, itemsToMove, newParent, originalParent, Keyboard.Modifiers == ModifierKeys.Control, this);
+                WindowMoveParagraphs.MoveParagraphs(Session, itemsToMove, newParent, originalParent, copy, this);
             }, NGUI.HandleException);
         }
 
