@@ -98,7 +98,9 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 			// disabled until that load finishes, so they are present here.
 			if (!settingsAccordion.ComparePropertiesTo(globalSettingsAccordion!)) {
 				// The shared instance is changed before the save result is known. A failed save
-				// leaves it changed in memory.
+				// gives it its previous values back, so OK saves again.
+				NGSettingsAccordion previousSettings = new NGSettingsAccordion();
+				globalSettingsAccordion!.CloneTo(previousSettings);
 				settingsAccordion.CloneTo(globalSettingsAccordion!);
 				LoadState = NGObject.LoadStates.Saving;
 				// The dialog closes only from the success callback. On failure it stays open and
@@ -109,6 +111,7 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 						DialogResult = true;
 					},
 					(x) => {
+						previousSettings.CloneTo(globalSettingsAccordion!);
 						LoadState = NGObject.LoadStates.Error;
 						loadStateChrome.LoadExpection = x;
 					});

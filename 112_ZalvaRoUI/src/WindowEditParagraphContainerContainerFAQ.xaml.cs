@@ -117,6 +117,8 @@ namespace ZalvaRo.UI
                 // once; otherwise the dialog stays open until the save callback sets DialogResult.
                 if (!settingsFAQ.ComparePropertiesTo(this.globalSettingsFAQ))
                 {
+                    NGSettingsFAQ previousSettings = new NGSettingsFAQ();
+                    this.globalSettingsFAQ.CloneTo(previousSettings);
                     settingsFAQ.CloneTo(this.globalSettingsFAQ);
                     // Saving disables the buttons and makes Window_Closing cancel any close
                     // attempt, so the dialog cannot close while the queued save is pending.
@@ -128,8 +130,9 @@ namespace ZalvaRo.UI
                     },
                     (Exception x) =>
                     {
-                        // On a failed save the dialog stays open with the error shown, but
-                        // globalSettingsFAQ already holds the new values from the clone above.
+                        // On a failed save the dialog stays open with the error shown, and
+                        // globalSettingsFAQ gets its previous values back, so OK saves again.
+                        previousSettings.CloneTo(this.globalSettingsFAQ);
                         this.LoadState = NGObject.LoadStates.Error;
                         this.loadStateChrome.LoadExpection = x;
                     });

@@ -94,6 +94,8 @@ public partial class WindowEditParagraphContainerContainerTab : Window
         // open, so OK with no styling change skips the save and closes at once.
         if (settings.ComparePropertiesTo(globalSettingsTabs) == false)
         {
+            NGSettingsTabs previousSettings = new NGSettingsTabs();
+            globalSettingsTabs.CloneTo(previousSettings);
             settings.CloneTo(globalSettingsTabs);
             // Saving disables the buttons and blocks closing until the queued save reports back;
             // the dialog closes only from the success callback.
@@ -106,8 +108,10 @@ public partial class WindowEditParagraphContainerContainerTab : Window
                 },
                 delegate (Exception x)
                 {
-                    // On failure the dialog stays open with the error shown in the chrome, and the
-                    // buttons are enabled again so the user can retry or cancel.
+                    // On failure the dialog stays open with the error shown in the chrome, the
+                    // shared settings get their previous values back, and the buttons are enabled
+                    // again so the user can retry or cancel.
+                    previousSettings.CloneTo(globalSettingsTabs);
                     LoadState = NGObject.LoadStates.Error;
                     loadStateChrome.LoadExpection = x;
                 });
