@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text;
 using LegacyImporter;
 using Xunit;
 using ZalvaRo;
@@ -66,6 +67,14 @@ namespace Tests
             Assert.Equal("a b", CCMLTag.RemoveEntities("a&#160;b"));
             // An ampersand that opens no entity is kept with the text after it.
             Assert.Equal("a&b", CCMLTag.RemoveEntities("a&b"));
+        }
+
+        [Fact]
+        public void BuilderStartsWithIsFalseForALongerTest()
+        {
+            Assert.False(new StringBuilder().StartsWith("<pg."));
+            Assert.False(new StringBuilder("<pg").StartsWith("<pg."));
+            Assert.True(new StringBuilder("<pg.param>").StartsWith("<pg."));
         }
 
         [Fact]

@@ -21,10 +21,12 @@ namespace LegacyImporter
         }
 
         /// <summary>
-        /// Throws if test is longer than the builder, and compares ordinally.
+        /// Returns false if test is longer than the builder, and compares ordinally.
         /// </summary>
         public static bool StartsWith(this StringBuilder sb, string test)
         {
+            if (sb.Length < test.Length)
+                return false;
             return sb.ToString(0, test.Length).Equals(test);
         }
     }
