@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 using ZalvaRo;
 
@@ -38,6 +43,38 @@ namespace Tests
         {
             Assert.Equal("groesse-maesse_x.txt", NG.SafeFilename("Größe Mäße?x.txt", true));
             Assert.Equal("a_b", NG.SafeFilename("a.b", false));
+        }
+
+        [Fact]
+        public async Task SegmentedUploadSendsTheQueryOnceWithEverySegment()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            Task serving = Task.Run(() =>
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    HttpListenerContext context = server.GetContext();
+                    context.Request.InputStream.CopyTo(Stream.Null);
+                    byte[] answer = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.Query);
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                }
+            });
+
+            var request = new HttpPostRequest() { Url = "http://127.0.0.1:" + port + "/rest/", fileStream = new MemoryStream(new byte[10]), fileMaxSegmentSize = 4, fileNameRemote = "f.bin", fileFieldName = "putfile", fileMimeType = HttpPostRequest.MimeTypeApplicationOctetStream };
+            request.GetParameters.Add(new HttpRequestParameter("start_debug", "1"));
+            var queries = new List<string>();
+            while (request.fileStream.Position < request.fileStream.Length)
+                queries.Add(request.ExecutePost());
+            await serving;
+
+            Assert.Equal(new[] { "?start_debug=1", "?start_debug=1", "?start_debug=1" }, queries);
         }
     }
 }

@@ -163,12 +163,12 @@ namespace ZalvaRo
 		private HttpWebRequest CreateRequest()
 		{
 			string getRequestString = RequestString(GetParameters);
-			// Url is changed in place. Calling this twice on one instance would append the query a
-			// second time.
+			// Url itself is left unchanged, so repeated calls on one instance send the query once.
+			string url = Url;
 			if (getRequestString != string.Empty)
-				Url = Url + "?" + getRequestString;
+				url = Url + "?" + getRequestString;
 
-			HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(Url);
+			HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(url);
 			request.UserAgent = "RALTAVIK Pro Web";
 			
 			request.Accept = "*/*";
