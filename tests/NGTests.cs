@@ -46,6 +46,14 @@ namespace Tests
         }
 
         [Fact]
+        public void CouponItemOfAProductShowsItsId()
+        {
+            var product = new NGProduct() { Caption = "Shirt", Id = "A12" };
+
+            Assert.Equal("Shirt (A12)", new NGShopCouponItem(product).Caption);
+        }
+
+        [Fact]
         public async Task SegmentedUploadSendsTheQueryOnceWithEverySegment()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

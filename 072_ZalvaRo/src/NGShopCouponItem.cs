@@ -195,8 +195,8 @@ namespace ZalvaRo
 		public NGShopCouponItem(NGObjectNamed item)
 			: this()
 		{
-			Item = item;
 			Caption = item.Caption;
+			Item = item;
 			loadstate = NGObject.LoadStates.Normal;
 		}
 
