@@ -130,21 +130,21 @@ namespace ZalvaRo
         return sortManual;
       }
 
-      // Assigning the same string again is a no-op. A different string raises the change before
-      // items are rebuilt from it, and the rebuild discards the current item list.
+      // Assigning the same string again is a no-op. A different string rebuilds the items from it,
+      // discarding the current item list, and then raises the change.
       set
       {
         string oldValue = this.sortManual;
         this.sortManual = value;
         if (this.sortManual != oldValue)
         {
-          // Raised before the items are rebuilt, so listeners that read Items at this point still
-          // see the old layout.
-          OnPropertyChanged("SortManual");
-
           // sync items from sort manual
           if (allParagraphs != null)
             ApplySortManualToItems();
+
+          // Raised after the items are rebuilt, so a listener reading SortManual or Items sees the
+          // new layout and the getter cannot serialize the old items over the new string.
+          OnPropertyChanged("SortManual");
         }
       }
     }
