@@ -56,33 +56,77 @@ namespace Tests
         [Fact]
         public async Task SegmentedUploadSendsTheQueryOnceWithEverySegment()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            using var server = new HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
+            using var server = Listen(out string url);
+            var bodies = new List<string>();
             Task serving = Task.Run(() =>
             {
                 for (int i = 0; i < 3; i++)
                 {
                     HttpListenerContext context = server.GetContext();
-                    context.Request.InputStream.CopyTo(Stream.Null);
+                    var body = new MemoryStream();
+                    context.Request.InputStream.CopyTo(body);
+                    bodies.Add(System.Text.Encoding.UTF8.GetString(body.ToArray()));
                     byte[] answer = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.Query);
                     context.Response.OutputStream.Write(answer, 0, answer.Length);
                     context.Response.Close();
                 }
             });
 
-            var request = new HttpPostRequest() { Url = "http://127.0.0.1:" + port + "/rest/", fileStream = new MemoryStream(new byte[10]), fileMaxSegmentSize = 4, fileNameRemote = "f.bin", fileFieldName = "putfile", fileMimeType = HttpPostRequest.MimeTypeApplicationOctetStream };
+            var request = new HttpPostRequest() { Url = url + "rest/", fileStream = new MemoryStream(new byte[10]), fileMaxSegmentSize = 4, fileNameRemote = "f.bin", fileFieldName = "putfile", fileMimeType = HttpPostRequest.MimeTypeApplicationOctetStream };
             request.GetParameters.Add(new HttpRequestParameter("start_debug", "1"));
+            request.PostParameters.Add(new HttpRequestParameter("caption", "Größe"));
             var queries = new List<string>();
             while (request.fileStream.Position < request.fileStream.Length)
                 queries.Add(request.ExecutePost());
             await serving;
 
             Assert.Equal(new[] { "?start_debug=1", "?start_debug=1", "?start_debug=1" }, queries);
+            Assert.Contains("\r\n\r\nGröße\r\n", bodies[0]);
+        }
+
+        [Fact]
+        public async Task DownloadReplacesAFileOfTheSameName()
+        {
+            using var server = Listen(out string url);
+            Task serving = Task.Run(() =>
+            {
+                HttpListenerContext context = server.GetContext();
+                context.Response.OutputStream.Write(new byte[] { 1, 2, 3 }, 0, 3);
+                context.Response.Close();
+            });
+            string file = Path.GetTempFileName();
+
+            new HttpPostRequest() { Url = url, Method = HttpPostRequest.RequestMethod.MethodGet }.ExecutePost(file);
+            await serving;
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void LogoutShowsItsListenersTheSessionShuttingDown()
+        {
+            string url;
+            using (Listen(out url)) { }
+            NGSession session = NGSessionController.CreateStaticSession(url);
+            var seen = new List<bool>();
+            session.PropertyChanged += (sender, e) => { if (e.PropertyName == "ShuttingDown") seen.Add(session.ShuttingDown); };
+
+            Assert.ThrowsAny<Exception>(() => NGSessionController.Logout(session));
+
+            Assert.Equal(new[] { true }, seen);
+        }
+
+        private static HttpListener Listen(out string url)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            return server;
         }
     }
 }

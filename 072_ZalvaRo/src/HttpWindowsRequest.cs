@@ -119,7 +119,7 @@ namespace ZalvaRo
 			else
 			{
 				if (File.Exists(filename + ".part"))
-					File.Move(filename + ".part", filename);
+					File.Move(filename + ".part", filename, true);
 			}
 		}
 
@@ -202,7 +202,7 @@ namespace ZalvaRo
 
 					// build parameter headers
 					string postHeader = this.RequestStringMultiPartHeader();
-					byte[] postHeaderBytes = System.Text.Encoding.ASCII.GetBytes(postHeader);
+					byte[] postHeaderBytes = System.Text.Encoding.UTF8.GetBytes(postHeader);
 
 					// build fileBytes footer
 					string postFooter = this.RequestStringMultiPartFooter();

@@ -607,10 +607,9 @@ namespace ZalvaRo
 
         internal void PrepareShutDown()
         {
-            // Listeners are notified before the flag changes, so a handler that reads ShuttingDown
-            // during this event still gets false.
-            OnPropertyChanged("ShuttingDown");
+            // The flag is set before listeners are notified, so a handler reads true.
             shuttingDown = true;
+            OnPropertyChanged("ShuttingDown");
             // Stopping the queues comes after the flag is set. Code that checks ShuttingDown
             // therefore sees true while the queues are being shut down.
             StopQueues();
