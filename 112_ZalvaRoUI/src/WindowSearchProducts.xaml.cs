@@ -598,13 +598,13 @@ return;
 }
 List<WindowSearchProductsCriteria> searchCriterias = new List<WindowSearchProductsCriteria>();
 List<WindowSearchProductsCriteria> displayCriterias = new List<WindowSearchProductsCriteria>();
-ActiveCriterias = new System.Collections.Generic.List<WindowSearchProductsCriteria>();
 // The grid is emptied and its columns are rebuilt from the profile. Pending edits are queued
 // before result is replaced, so switching profiles does not discard them.
 dataGrid.ItemsSource = null;
 dataGrid.Columns.Clear();
 LoadState = NGObject.LoadStates.NotInitialized;
 EnqueueProductPatches();
+ActiveCriterias = new System.Collections.Generic.List<WindowSearchProductsCriteria>();
 result = new List<NGShopSearchProductsResult>();
 UpdateItemCountLabel();
 dataColumns = new System.Collections.Generic.Dictionary<System.Windows.Controls.DataGridColumn, WindowSearchProductsCriteria>();
@@ -1246,7 +1246,6 @@ RunQueue();
 }
 private void HandlePatchError(Exception exception)
 {
-LoadState = NGObject.LoadStates.Error;
 // The shop rejected a value as a duplicate and offered an alternative for each colliding property.
 // The alternatives are written into the same patch and the patch is resent, so RunQueue is not
 // called here. If no colliding property is in the patch, the error falls through to the general
@@ -1281,6 +1280,7 @@ return;
 }
 // Any other error ends the save and closes the dialog as not accepted. Patches still queued are
 // not sent.
+LoadState = NGObject.LoadStates.Error;
 NGUI.HandleException(exception);
 DialogResult = false;
 }
