@@ -68,9 +68,10 @@ namespace ZalvaRo.UI
                         break;
                     case NGObject.LoadStates.AccessDenied:
                         // A lock or denial is final for this dialog: OK is disabled and only
-                        // Cancel remains. Cancel is not re-enabled here, so if CancelOperation
-                        // disabled it earlier it stays disabled.
+                        // Cancel remains, re-enabled here in case the uid resolve or
+                        // CancelOperation disabled it earlier.
                         buttonOK.IsEnabled = false;
+                        buttonCancel.IsEnabled = true;
                         progressBarProgress.Visibility = Visibility.Collapsed;
                         textBlockProgress.Visibility = Visibility.Collapsed;
                         Cursor = null;
@@ -240,6 +241,7 @@ namespace ZalvaRo.UI
                     // loaded by the call but not added to the list.
                     objectsToDelete = new List<NGObjectNamed>();
                     objectsToDelete.Add(r.Paragraph);
+                    loadedObjects = objectsToDelete;
                     LoadState = NGObject.LoadStates.Normal;
                     SetOperationStateCaption("Confirm");
                     // The resolved uid always gives exactly one object, so the loading count is 1.
@@ -283,8 +285,8 @@ namespace ZalvaRo.UI
                 case DeleteModes.Delete:
                 case DeleteModes.EmptyTash:
                     LoadState = NGObject.LoadStates.Saving;
-                    // loadedObjects is set in OnLoadSuccess, which every Delete or EmptyTash path
-                    // reaches before StartDelete can run.
+                    // loadedObjects is set in OnLoadSuccess, or on the uid path when the uid
+                    // resolves, before StartDelete can run.
                     progressBarProgress.Maximum = loadedObjects.Count;
                     session.TrashController.QueueDeleteMultiple(loadedObjects,
                         OnDeleteSuccess,
@@ -649,7 +651,7 @@ namespace ZalvaRo.UI
         {
             // When nothing is running the dialog closes at once; otherwise cancel waits for the
             // operation to stop.
-            if (loadState == NGObject.LoadStates.Normal)
+            if (loadState == NGObject.LoadStates.Normal || loadState == NGObject.LoadStates.AccessDenied)
             {
                 DialogResult = false;
             }
