@@ -282,13 +282,14 @@ namespace ZalvaRo.UI {
                 // Both callbacks end in the Loaded state, so a failed load still shows the
                 // swatches, but they keep whatever colours they had before.
                 Session.SettingsPaletteController.QueueLoad(delegate(NGSettingsPalette p) {
-                    // Setting Palette runs PaletteChanged while LoadState is still Loading.
-                    // UpdateSelected does nothing in that state, so the selection is only marked
-                    // after the next selection or palette change.
+                    // Setting Palette runs PaletteChanged while LoadState is still Loading, where
+                    // UpdateSelected does nothing, so the selection is marked again once Loaded.
                     Palette = p;
                     LoadState = NGObject.LoadStates.Normal;
+                    UpdateSelected();
                 }, delegate (Exception x) {
                     LoadState = NGObject.LoadStates.Normal;
+                    UpdateSelected();
                 });
             }
         }

@@ -138,12 +138,19 @@ namespace ZalvaRo.UI
                 return;
             }
 
+            // The previous item is cleared so it is not viewed or edited while the new UID loads
+            // or after its load fails.
+            SelectedDownload = null;
             LoadState = NGObject.LoadStates.Loading;
 
+            // A load whose UID is no longer ObjectUID when it completes is ignored, so it cannot
+            // overwrite a newer selection.
+            string uid = ObjectUID;
             Session.DownloadController.QueueLoadAncestorsAndItem(
-                ObjectUID,
+                uid,
                 (r) =>
                 {
+                    if (uid != ObjectUID) return;
                     // The state is switched to Loaded before the item is assigned, so the filename
                     // grid is already visible when its binding updates.
                     LoadState = NGObject.LoadStates.Normal;
@@ -151,6 +158,7 @@ namespace ZalvaRo.UI
                 },
                 (x) =>
                 {
+                    if (uid != ObjectUID) return;
                     // An item moved to the trash is shown the same way as a missing one. Every
                     // other failure counts as a connection error.
                     if (x is NGRestInTrashException ||

@@ -94,20 +94,24 @@ namespace ZalvaRo.UI
             {
                 LoadState = NGObject.LoadStates.Loading;
                 SortedTopics = new ObservableCollection<NGFolder>();
+                // The parent and its list are captured here. A load whose list has since been
+                // replaced by a newer load is ignored, so its children are not added twice.
+                NGTopic parent = ParentTopic;
+                ObservableCollection<NGFolder> topics = SortedTopics;
                 Session.FolderController.QueueLoadChildren(
-                    ParentTopic,
+                    parent,
                     (fldSuccess) =>
                     {
-                        // Reads ParentTopic at callback time, so if ParentTopic changed while
-                        // loading, the children of the newer parent are added here.
-                        foreach (NGFolder child in ParentTopic.Children)
+                        if (topics != SortedTopics) return;
+                        foreach (NGFolder child in parent.Children)
                         {
-                            SortedTopics.Add(child);
+                            topics.Add(child);
                         }
                         LoadState = NGObject.LoadStates.Normal;
                     },
                     (ex) =>
                     {
+                        if (topics != SortedTopics) return;
                         LoadState = NGObject.LoadStates.Error;
                         loadStateChrome.LoadExpection = ex;
                     },

@@ -150,14 +150,18 @@ namespace ZalvaRo.UI
 
                 LoadState = NGObject.LoadStates.Loading;
 
-                // The result arrives asynchronously. If a newer request completes first, an older
-                // one finishing later can overwrite Source.
-                Session.PictureController.QueueGetImage(Picture, new NGQueuedTask.SuccessDelegate<BitmapImage>((BitmapImage r) =>
+                // The result arrives asynchronously. A result whose picture is no longer the
+                // current one is ignored, so an older request finishing later cannot overwrite
+                // Source.
+                NGFileData picture = Picture;
+                Session.PictureController.QueueGetImage(picture, new NGQueuedTask.SuccessDelegate<BitmapImage>((BitmapImage r) =>
                     {
+                        if (Picture != picture) return;
                         LoadState = NGObject.LoadStates.Normal;
                         this.cropTool.Source = r;
                     }), new NGQueuedTask.ErrorDelegate((Exception x) =>
                     {
+                        if (Picture != picture) return;
                         LoadState = NGObject.LoadStates.Error;
                         // Set after LoadState so the chrome shows the exception that belongs to
                         // this error.

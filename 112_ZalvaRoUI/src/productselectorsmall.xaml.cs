@@ -175,13 +175,17 @@ namespace ZalvaRo.UI
 				SelectedProduct = null;
 				LoadState = NGObject.LoadStates.Loading;
 
-				Session.ProductController.QueueLoadAncestorsAndItem(SelectedUID,
+				// A load whose UID is no longer the selection when it completes is ignored, so it
+				// cannot bring back an old product.
+				string uid = SelectedUID;
+				Session.ProductController.QueueLoadAncestorsAndItem(uid,
 					(r) =>
 					{
+						if (uid != SelectedUID) return;
 						SelectedProduct = r.Item;
 						LoadState = NGObject.LoadStates.Normal;
 					},
-					HandleError);
+					(x) => { if (uid == SelectedUID) HandleError(x); });
 			}
 			else
 				LoadState = NGObject.LoadStates.NotInitialized;
