@@ -340,8 +340,9 @@ namespace ZalvaRo.UI
         /// <summary>Called when an error occurs during save or create operation.</summary>
         void OnSaveError(Exception ex)
         {
-            // Failed keeps OK disabled and Cancel enabled.
-            LoadState = NGObject.LoadStates.Error;
+            // Normal enables OK again, so the corrected page can be saved; the failure is shown
+            // below.
+            LoadState = NGObject.LoadStates.Normal;
 
             // Error code 20001 from the server is handled as a duplicate page name. The General
             // tab is brought forward and the name is selected so the user can retype it. Any other

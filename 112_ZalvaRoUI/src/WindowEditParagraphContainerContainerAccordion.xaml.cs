@@ -94,8 +94,8 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 			settingsAccordion.CloneTo(containerContainerAccordion.Settings!);
 			DialogResult = true;
 		} else {
-			// The shared settings are set by the load in WriteToControls. The buttons stay
-			// disabled until that load finishes, so they are present here.
+			// The shared settings are set by the load in WriteToControls. OK stays disabled
+			// unless that load succeeds, so they are present here.
 			if (!settingsAccordion.ComparePropertiesTo(globalSettingsAccordion!)) {
 				// The shared instance is changed before the save result is known. A failed save
 				// gives it its previous values back, so OK saves again.
@@ -164,6 +164,9 @@ public partial class WindowEditParagraphContainerContainerAccordion : System.Win
 			(x) => {
 				LoadState = NGObject.LoadStates.Error;
 				loadStateChrome.LoadExpection = x;
+				// The controls were never filled and there are no shared settings, so only
+				// Cancel may close the dialog.
+				buttonOK.IsEnabled = false;
 			});
 	}
 

@@ -202,6 +202,9 @@ namespace ZalvaRo.UI
             {
                 this.LoadState = NGObject.LoadStates.Error;
                 this.loadStateChrome.LoadExpection = x;
+                // The controls were never filled and there are no shared settings, so only
+                // Cancel may close the dialog.
+                this.buttonOK.IsEnabled = false;
             });
         }
 

@@ -177,6 +177,9 @@ public partial class WindowEditParagraphContainerContainerTab : Window
             {
                 LoadState = NGObject.LoadStates.Error;
                 loadStateChrome.LoadExpection = x;
+                // The controls were never filled and there are no shared settings, so only
+                // Cancel may close the dialog.
+                buttonOK.IsEnabled = false;
             });
     }
 

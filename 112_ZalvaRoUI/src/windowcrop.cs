@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using ZalvaRo;
@@ -33,6 +34,7 @@ namespace ZalvaRo.UI
 		}
 
 		private NGObject.LoadStates loadState;
+		private Dictionary<NGPicture.CropSetting.CropRatios, NGPicture.CropSetting> previousCropSettings;
 		private NGObject.LoadStates LoadState
 		{
 			set
@@ -102,6 +104,7 @@ namespace ZalvaRo.UI
             // Show returns false.
             if (IsDirty())
             {
+                previousCropSettings = new Dictionary<NGPicture.CropSetting.CropRatios, NGPicture.CropSetting>(Picture.CropSettings);
                 ReadFromControls();
                 LoadState = NGObject.LoadStates.Saving;
 				Session.PictureController.QueueSave(Picture, true, false, false, OnSaveSuccess, OnSaveError);
@@ -114,8 +117,8 @@ namespace ZalvaRo.UI
 
         private void ReadFromControls()
         {
-            // Writes straight into the live Picture's crop settings before the save is queued, so
-            // a failed save leaves those edits on the object.
+            // Writes straight into the live Picture's crop settings before the save is queued; a
+            // failed save gives the Picture its previous crops back, so OK saves again.
             pictureCropTool.WriteToDictionary(Picture.CropSettings);
 		}
 
@@ -130,6 +133,11 @@ namespace ZalvaRo.UI
 
 		private void OnSaveError(System.Exception ex)
 		{
+			Picture.CropSettings.Clear();
+			foreach (KeyValuePair<NGPicture.CropSetting.CropRatios, NGPicture.CropSetting> previous in previousCropSettings)
+			{
+				Picture.CropSettings.Add(previous.Key, previous.Value);
+			}
 			LoadState = NGObject.LoadStates.Error;
 			NGUI.HandleException(ex, this);
 		}
@@ -148,6 +156,15 @@ namespace ZalvaRo.UI
         {
             pictureCropTool.ReadFromDictionary(Picture.CropSettings);
         }
+
+		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+		{
+			// The title bar can close the window while a save is queued, and the save callback
+			// still sets DialogResult on it.
+			if (loadState == NGObject.LoadStates.Saving)
+				e.Cancel = true;
+			base.OnClosing(e);
+		}
 
 		private void CommandBindingHelp_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
 		{

@@ -206,9 +206,14 @@ namespace ZalvaRo.UI {
         }
       }
       else {
-        // With nothing to move, this goes straight to the success path, which still rearranges the
-        // top-level items and saves both streams.
-        HandleMoveSuccess(null);
+        // With nothing to move, this goes straight to the success path of the mode. A move still
+        // rearranges the top-level items; both save the streams.
+        if (copyMode) {
+          HandleCopySuccess(null);
+        }
+        else {
+          HandleMoveSuccess(null);
+        }
       }
     }
 
