@@ -19,7 +19,7 @@ namespace NGPluginNavigationCommonHierarchicalNS
         /// </summary>
         public PropertyItemNavigation PropertyItem { get; private set; }
 
-        private NGValueCommonHierarchical currentValue;
+        private NGValueCommonHierarchical currentValue = new NGValueCommonHierarchical(NGPluginNavigationCommonHierarchical.ID);
 
         /// <summary>
         /// Parameterless constructor leaves PropertyItem null, so Update and every handler would

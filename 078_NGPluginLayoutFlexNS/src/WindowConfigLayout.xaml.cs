@@ -126,10 +126,16 @@ namespace NGPluginLayoutFlexNS
                 // The overlay goes up before writing to the shared settings object so the buttons
                 // are disabled for the whole save.
                 this.LoadState = NGObject.LoadStates.Saving;
+                NGPluginLayoutFlexSettings previousSettings = new NGPluginLayoutFlexSettings();
+                this.SettingsController.Settings.ClonePropertiesTo(previousSettings);
                 this.layout.SaveToSettings(this.SettingsController.Settings);
                 this.SettingsController.QueueSave(
                     new NGQueuedTask.SuccessDelegate<NGObjectChange>(this.HandleSaveSuccess),
-                    new NGQueuedTask.ErrorDelegate(this.HandleException));
+                    delegate (Exception x)
+                    {
+                        previousSettings.ClonePropertiesTo(this.SettingsController.Settings);
+                        this.HandleException(x);
+                    });
             }
             else
             {
@@ -146,10 +152,16 @@ namespace NGPluginLayoutFlexNS
             {
 
                 this.LoadState = NGObject.LoadStates.Saving;
+                NGPluginLayoutFlexSettings previousSettings = new NGPluginLayoutFlexSettings();
+                this.SettingsController.Settings.ClonePropertiesTo(previousSettings);
                 this.layout.SaveToSettings(this.SettingsController.Settings);
                 this.SettingsController.QueueSave(
                     new NGQueuedTask.SuccessDelegate<NGObjectChange>(this.HandleApplySuccess),
-                    new NGQueuedTask.ErrorDelegate(this.HandleException));
+                    delegate (Exception x)
+                    {
+                        previousSettings.ClonePropertiesTo(this.SettingsController.Settings);
+                        this.HandleException(x);
+                    });
             }
         }
 
@@ -370,6 +382,14 @@ namespace NGPluginLayoutFlexNS
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
+            // A pending save still sets DialogResult when it finishes, so the window cannot close
+            // before then.
+            if (this.LoadState == NGObject.LoadStates.Saving)
+            {
+                e.Cancel = true;
+                return;
+            }
+
             // A set DialogResult means OK or Accept already decided; the prompt is only for
             // closing by other means.
             if (!this.DialogResult.HasValue)

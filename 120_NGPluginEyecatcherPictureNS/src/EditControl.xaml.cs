@@ -10,7 +10,7 @@ namespace NGPluginEyecatcherPictureNS
 {
 	public partial class EditControl : UserControl
 	{
-        NGValuePicture currentValue;
+        NGValuePicture currentValue = new NGValuePicture(NGPluginEyecatcherPicture.ID);
 
         public PropertyItemEyecatcher PropertyItem { get; private set; }
 

@@ -139,10 +139,15 @@ namespace NGPluginUnderConstructionNS
           LoadState = NGObject.LoadStates.Saving;
           // The new values are copied into the controller's own settings object before the save is
           // queued, so the save writes what the user entered.
+          var previousSettings = (NGPluginUnderConstructionSettings)settingsController.Settings.Clone();
           newSettings.ClonePropertiesTo(settingsController.Settings);
-          // The save runs later. The dialog closes only in HandleSaveSuccess. On failure
-          // HandleError leaves the window open so the user can try again.
-          settingsController.QueueSave(HandleSaveSuccess, HandleError);
+          // The save runs later. The dialog closes only in HandleSaveSuccess. On failure the
+          // previous values are put back, so OK finds the change again, and HandleError leaves the
+          // window open so the user can try again.
+          settingsController.QueueSave(HandleSaveSuccess, ex => {
+            previousSettings.ClonePropertiesTo(settingsController.Settings);
+            HandleError(ex);
+          });
         }
       }
     }

@@ -32,13 +32,13 @@ namespace NGPluginLayoutFlexRNS
         }
 
         /// <summary>
-        /// InitializeComponent runs before Items is assigned. The binding reads Items through a
+        /// Items is assigned before InitializeComponent, because the binding reads Items through a
         /// plain CLR property without change notification.
         /// </summary>
         public ListBoxInternationalSites()
         {
-            this.InitializeComponent();
             this.Items = new NGInternationalSites();
+            this.InitializeComponent();
         }
 
         private void CommandBindingAdd_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -106,8 +106,14 @@ namespace NGPluginLayoutFlexRNS
             if (IsDirty() == true)
             {
                 LoadState = ZalvaRo.NGObject.LoadStates.Saving;
+                NGPluginLayoutFlexRSettings previousSettings = new NGPluginLayoutFlexRSettings();
+                SettingsController.Settings.ClonePropertiesTo(previousSettings);
                 layout.SaveToSettings(SettingsController.Settings);
-                SettingsController.QueueSave(HandleSaveSuccess, HandleException);
+                SettingsController.QueueSave(HandleSaveSuccess, ex =>
+                {
+                    previousSettings.ClonePropertiesTo(SettingsController.Settings);
+                    HandleException(ex);
+                });
             }
             else
             {
@@ -123,8 +129,14 @@ namespace NGPluginLayoutFlexRNS
             if (IsDirty() == true)
             {
                 LoadState = ZalvaRo.NGObject.LoadStates.Saving;
+                NGPluginLayoutFlexRSettings previousSettings = new NGPluginLayoutFlexRSettings();
+                SettingsController.Settings.ClonePropertiesTo(previousSettings);
                 layout.SaveToSettings(SettingsController.Settings);
-                SettingsController.QueueSave(HandleApplySuccess, HandleException);
+                SettingsController.QueueSave(HandleApplySuccess, ex =>
+                {
+                    previousSettings.ClonePropertiesTo(SettingsController.Settings);
+                    HandleException(ex);
+                });
             }
         }
 
@@ -391,6 +403,14 @@ namespace NGPluginLayoutFlexRNS
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // A pending save still sets DialogResult when it finishes, so the window cannot close
+            // before then.
+            if (LoadState == ZalvaRo.NGObject.LoadStates.Saving)
+            {
+                e.Cancel = true;
+                return;
+            }
+
             // if not yet accepted and dirty, ask to save
 
             if (this.DialogResult.HasValue == false && IsDirty() == true)
