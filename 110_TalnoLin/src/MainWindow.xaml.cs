@@ -139,11 +139,13 @@ namespace TalnoLin
         }
 
         /// <summary>
-        /// This handler never shows the exception. A failed save on exit still goes on to logout
-        /// and shutdown, so the user is not left stuck in a window that cannot close.
+        /// The exception is shown first, so the user learns the edits were not saved. A failed save
+        /// on exit still goes on to logout and shutdown, so the user is not left stuck in a window
+        /// that cannot close.
         /// </summary>
         void HandleExceptionOnShutdown(Exception ex)
         {
+            HandleException(ex);
             PerformShutdown();
         }
 
@@ -723,8 +725,7 @@ namespace TalnoLin
                     // Only pages with an empty RevisionUID are considered. The first one is the
                     // fallback, and the topic's index page wins if it is found later. If the index
                     // page comes first, a later page does not replace it. A plain folder that is
-                    // not an NGTopic has a null topic, which throws once a second candidate page
-                    // appears.
+                    // not an NGTopic has no index page, so its first candidate is kept.
                     foreach (NGPluginPage page in r.Items)
                     {
                         if (page.RevisionUID == string.Empty)
@@ -733,7 +734,7 @@ namespace TalnoLin
                             {
                                 pageToNavigateTo = page;
                             }
-                            else if (page.ObjectUID == topic.IndexUID)
+                            else if (topic != null && page.ObjectUID == topic.IndexUID)
                             {
                                 pageToNavigateTo = page;
                             }
@@ -990,13 +991,13 @@ namespace TalnoLin
 
         /// <summary>
         /// When the page currently shown is moved to the trash, matching both object and revision,
-        /// the view jumps to a fixed page instead of showing a deleted one. CurrentPage must not be
-        /// null when this event fires.
+        /// the view jumps to a fixed page instead of showing a deleted one. With no current page
+        /// there is nothing to leave.
         /// </summary>
         private void TrashController_ObjectRemoved(NGObjectNamed objectChanged)
         {
             NGPluginPage page = objectChanged as NGPluginPage;
-            if (page != null && page.ObjectUID == CurrentPage.ObjectUID && page.RevisionUID == CurrentPage.RevisionUID)
+            if (page != null && CurrentPage != null && page.ObjectUID == CurrentPage.ObjectUID && page.RevisionUID == CurrentPage.RevisionUID)
             {
                 NavigateToPage("w0000000000000000000000000000014", null, NGUI.HandleException);
             }

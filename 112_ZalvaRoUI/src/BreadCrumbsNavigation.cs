@@ -116,10 +116,10 @@ namespace ZalvaRo.UI
             
             Session.FolderController.QueueLoadAncestors(folderUID, r => {
 
-                // The cast result is used without a null check, so the last ancestor must resolve
-                // to an NGTopic.
+                // A plain folder that is not an NGTopic has no index page, so its first page is
+                // selected ("").
                 var topic = Session.FolderController.GetFolder(r[r.Count - 1].ObjectUID) as NGTopic;
-                NavigateToPage(folderUID, topic.IndexUID);
+                NavigateToPage(folderUID, topic != null ? topic.IndexUID : "");
 
             }, null);
         }
