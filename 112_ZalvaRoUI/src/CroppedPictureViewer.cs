@@ -81,8 +81,9 @@ namespace ZalvaRo.UI
         private void LoadPicture(NGPicture newPicture)
         {
             // The load is queued. The result arrives later through HandleImageLoaded, which sets
-            // BitmapImage and so triggers UpdateBitmap.
-            Session.PictureController.QueueGetImage(newPicture.FileWeb, HandleImageLoaded, HandleError);
+            // BitmapImage and so triggers UpdateBitmap. A result for a picture that is no longer
+            // Picture is ignored.
+            Session.PictureController.QueueGetImage(newPicture.FileWeb, (r) => { if (Picture == newPicture) HandleImageLoaded(r); }, HandleError);
         }
 
         [System.ComponentModel.Category("Common Properties")]
@@ -111,7 +112,8 @@ namespace ZalvaRo.UI
 
         /// <summary>
         /// Nothing happens while Session or PictureUID is null. An empty UID clears both Picture
-        /// and BitmapImage. Any other UID queues a load whose result sets Picture.
+        /// and BitmapImage. Any other UID queues a load whose result sets Picture, unless PictureUID
+        /// has changed by then.
         /// </summary>
         private void HandlePictureUIDChanged()
         {
@@ -119,7 +121,8 @@ namespace ZalvaRo.UI
 			{
 				if (PictureUID != string.Empty)
 				{
-					Session.PictureController.QueueLoadAncestorsAndItem(PictureUID, HandlePictureLoaded, HandleError);
+					string uid = PictureUID;
+					Session.PictureController.QueueLoadAncestorsAndItem(uid, (r) => { if (uid == PictureUID) HandlePictureLoaded(r); }, HandleError);
 				}
 				else
 				{

@@ -137,8 +137,9 @@ namespace ZalvaRo.UI
 
     /// <summary>
     /// E-mail, phone and web address links are shown straight from the link. Stored objects are
-    /// looked up through the session's controllers, and the callback fills in the caption. A link
-    /// type not listed here, including Undefined, falls back to the "No link selected" view.
+    /// looked up through the session's controllers, and the callback fills in the caption; a
+    /// callback whose UID is no longer the selected link's is ignored. A link type not listed
+    /// here, including Undefined, falls back to the "No link selected" view.
     /// </summary>
     void Load()
     {
@@ -164,21 +165,25 @@ namespace ZalvaRo.UI
             // loads.
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
-            Session.PageController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
+            string pageUID = SelectedLink.ObjectUID;
+            Session.PageController.QueueLoadAncestorsAndItem(pageUID, (result) =>
             {
+              if (SelectedLink == null || SelectedLink.ObjectUID != pageUID) return;
               LinkCaption = result.Item.DisplayName;
               LoadState = NGObject.LoadStates.Normal;
-            }, HandleError);
+            }, (x) => { if (SelectedLink != null && SelectedLink.ObjectUID == pageUID) HandleError(x); });
             break;
           case NGLink.LinkTypes.Paragraph:
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
-            Session.ParagraphController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
+            string paragraphUID = SelectedLink.ObjectUID;
+            Session.ParagraphController.QueueLoadAncestorsAndItem(paragraphUID, (result) =>
             {
+              if (SelectedLink == null || SelectedLink.ObjectUID != paragraphUID) return;
               // Paragraphs can have an empty name; the "unnamed" resource text is shown instead.
               LinkCaption = (result.Item.DisplayName == "") ? (string)this.Resources["unnamed"] : result.Item.DisplayName;
               LoadState = NGObject.LoadStates.Normal;
-            }, HandleError);
+            }, (x) => { if (SelectedLink != null && SelectedLink.ObjectUID == paragraphUID) HandleError(x); });
             break;
           case NGLink.LinkTypes.Topic:
           case NGLink.LinkTypes.TopicPopup:
@@ -193,34 +198,40 @@ namespace ZalvaRo.UI
               if (SelectedLink == null || SelectedLink.ObjectUID != folderUID) return;
               LinkCaption = Session.FolderController.GetFolder(folderUID).DisplayName;
               LoadState = NGObject.LoadStates.Normal;
-            }, HandleError);
+            }, (x) => { if (SelectedLink != null && SelectedLink.ObjectUID == folderUID) HandleError(x); });
             break;
           case NGLink.LinkTypes.Download:
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
-            Session.DownloadController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
+            string downloadUID = SelectedLink.ObjectUID;
+            Session.DownloadController.QueueLoadAncestorsAndItem(downloadUID, (result) =>
             {
+              if (SelectedLink == null || SelectedLink.ObjectUID != downloadUID) return;
               LinkCaption = result.Item.DisplayName;
               LoadState = NGObject.LoadStates.Normal;
-            }, HandleError);
+            }, (x) => { if (SelectedLink != null && SelectedLink.ObjectUID == downloadUID) HandleError(x); });
             break;
           case NGLink.LinkTypes.Picture:
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
-            Session.PictureController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
+            string pictureUID = SelectedLink.ObjectUID;
+            Session.PictureController.QueueLoadAncestorsAndItem(pictureUID, (result) =>
             {
+              if (SelectedLink == null || SelectedLink.ObjectUID != pictureUID) return;
               LoadState = NGObject.LoadStates.Normal;
               LinkCaption= result.Item.DisplayName;
-            }, HandleError);
+            }, (x) => { if (SelectedLink != null && SelectedLink.ObjectUID == pictureUID) HandleError(x); });
             break;
           case NGLink.LinkTypes.Product:
             LinkCaption = "";
             LoadState = NGObject.LoadStates.Loading;
-            Session.ProductController.QueueLoadAncestorsAndItem(SelectedLink.ObjectUID, (result) =>
+            string productUID = SelectedLink.ObjectUID;
+            Session.ProductController.QueueLoadAncestorsAndItem(productUID, (result) =>
             {
+              if (SelectedLink == null || SelectedLink.ObjectUID != productUID) return;
               LoadState = NGObject.LoadStates.Normal;
               LinkCaption = result.Item.DisplayName;
-            }, HandleError);
+            }, (x) => { if (SelectedLink != null && SelectedLink.ObjectUID == productUID) HandleError(x); });
             break;
           default:
             // A recognized link with an unsupported type is treated the same as no link.

@@ -155,8 +155,12 @@ namespace ZalvaRo.UI
 				ParagraphCaption = "";
 				ParagraphType = "";
 				LoadState = NGObject.LoadStates.Loading;
-				Session.ParagraphController.QueueLoadAncestorsAndItem(SelectedUID, delegate (ZalvaRo.NGItemListController<ZalvaRo.NGPluginParagraph>.LoadAncestorsAndItemResult r)
+				// A load whose UID is no longer the selection when it completes is ignored, so it
+				// cannot overwrite a newer one.
+				string uid = SelectedUID;
+				Session.ParagraphController.QueueLoadAncestorsAndItem(uid, delegate (ZalvaRo.NGItemListController<ZalvaRo.NGPluginParagraph>.LoadAncestorsAndItemResult r)
 				{
+					if (uid != SelectedUID) return;
 					ParagraphCaption = r.Item.DisplayName;
 					ParagraphType = r.Item.PluginCaption;
 					imageType.Source = r.Item.Factory.Image;
@@ -167,7 +171,7 @@ namespace ZalvaRo.UI
 						ParagraphCaption = (String)Resources["unnamed"];
 					}
 					LoadState = NGObject.LoadStates.Normal;
-				}, HandleError);
+				}, (x) => { if (uid == SelectedUID) HandleError(x); });
 			}
 			else
 			{

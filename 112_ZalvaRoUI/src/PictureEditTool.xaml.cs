@@ -167,6 +167,10 @@ namespace ZalvaRo.UI
 					},
 					(x) =>
 					{
+						if (Picture != picture)
+						{
+							return;
+						}
 						LoadState = NGObject.LoadStates.Error;
 					});
 			}

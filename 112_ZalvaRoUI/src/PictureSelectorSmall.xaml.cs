@@ -242,7 +242,10 @@ namespace ZalvaRo.UI
                     // The state is set to Loading before the load is queued, so the buttons are
                     // already disabled when HandleLoadSuccess or HandleLoadError runs.
                     LoadState = NGObject.LoadStates.Loading;
-                    Session.PictureController.QueueLoadAncestorsAndItem(PictureUID, HandleLoadSuccess, HandleLoadError);
+                    // A load whose UID is no longer PictureUID when it completes is ignored, so it
+                    // cannot bring back an old picture.
+                    string uid = PictureUID;
+                    Session.PictureController.QueueLoadAncestorsAndItem(uid, (r) => { if (uid == PictureUID) HandleLoadSuccess(r); }, (x) => { if (uid == PictureUID) HandleLoadError(x); });
                 }
                 else
                 {

@@ -91,8 +91,9 @@ namespace ZalvaRo.UI
                 {
                     LoadState = NGObject.LoadStates.Loading;
                     // The result arrives through HandleLoadSuccess or HandleLoadError, which set
-                    // the final load state.
-                    Session.PictureController.QueueLoadAncestorsAndItem(PictureUID, new NGQueuedTask.SuccessDelegate<NGItemListController<NGPicture>.LoadAncestorsAndItemResult>(HandleLoadSuccess), new NGQueuedTask.ErrorDelegate(HandleLoadError));
+                    // the final load state. A result whose UID is no longer PictureUID is ignored.
+                    string uid = PictureUID;
+                    Session.PictureController.QueueLoadAncestorsAndItem(uid, new NGQueuedTask.SuccessDelegate<NGItemListController<NGPicture>.LoadAncestorsAndItemResult>((r) => { if (uid == PictureUID) HandleLoadSuccess(r); }), new NGQueuedTask.ErrorDelegate((x) => { if (uid == PictureUID) HandleLoadError(x); }));
                 }
                 else
                 {
@@ -194,15 +195,20 @@ namespace ZalvaRo.UI
             {
                 imagePicture.Source = null;
                 LoadState = NGObject.LoadStates.Loading;
-                Session.PictureController.QueueGetImage(Picture, 
+                // A result whose file is no longer Picture is ignored, so an older request
+                // finishing later cannot overwrite the current image or state.
+                NGFileData picture = Picture;
+                Session.PictureController.QueueGetImage(picture, 
                     (r) =>
                         {
+                            if (Picture != picture) return;
                             LoadState = NGObject.LoadStates.Normal;
                             // Setting BitmapImage triggers UpdateBitmap, which applies any crop.
                             BitmapImage = r;
                         },
                     (x) =>
                         {
+                            if (Picture != picture) return;
                             LoadState = NGObject.LoadStates.Error;
                             loadStateChrome.LoadExpection = x;
                         });
