@@ -6,7 +6,7 @@ namespace NGPluginNavigationHorizontalHierarchicalNS
 {
     public partial class EditControl : UserControl
     {
-        NGValueHorizontalHierarchical currentValue;
+        NGValueHorizontalHierarchical currentValue = new NGValueHorizontalHierarchical(NGPluginNavigationHorizontalHierarchical.ID);
 
         public PropertyItemNavigation PropertyItem { get; private set; }
         public EditControl()

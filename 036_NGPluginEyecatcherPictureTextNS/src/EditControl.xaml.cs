@@ -15,7 +15,7 @@ namespace NGPluginEyecatcherPictureTextNS
         /// This is a copy of the stored value. Handlers change it and then write it back through
         /// PropertyItem.Value.
         /// </summary>
-        private NGValuePictureText currentValue;
+        private NGValuePictureText currentValue = new NGValuePictureText(NGPluginEyecatcherPictureText.ID);
 
         public EditControl()
         {

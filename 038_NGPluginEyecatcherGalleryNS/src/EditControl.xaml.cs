@@ -10,7 +10,7 @@ namespace NGPluginEyecatcherGalleryNS {
         /// Local copy of the parsed value; each handler edits one field and writes the whole string
         /// back.
         /// </summary>
-        NGValueGallery currentValue;
+        NGValueGallery currentValue = new NGValueGallery(NGPluginEyecatcherGallery.ID);
 
         public PropertyItemEyecatcher PropertyItem { get; private set; }
 

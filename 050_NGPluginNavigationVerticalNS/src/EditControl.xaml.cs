@@ -14,7 +14,7 @@ namespace NGPluginNavigationVerticalNS
         /// Working copy of the parsed value; each handler changes one field and writes the whole
         /// line back.
         /// </summary>
-        NGValueVertical currentValue;
+        NGValueVertical currentValue = new NGValueVertical(NGPluginNavigationVertical.ID);
         
         public EditControl()
         {

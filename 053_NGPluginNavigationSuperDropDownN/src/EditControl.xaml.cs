@@ -12,7 +12,7 @@ namespace NGPluginNavigationSuperDropDownNS
         /// Working copy of the stored setting, parsed in Update and reserialised after each edit.
         /// Handlers change it and then write its ToString() back to PropertyItem.Value.
         /// </summary>
-        NGValueSuperDropDown currentValue;
+        NGValueSuperDropDown currentValue = new NGValueSuperDropDown(NGPluginNavigationSuperDropDown.ID);
 
         public PropertyItemNavigation PropertyItem { get; private set; }
 

@@ -15,7 +15,7 @@ namespace NGPluginNavigationThreeInOneNS
         /// <summary>
         /// Contains the value.
         /// </summary>
-        private NGValueThreeInOne currentValue;
+        private NGValueThreeInOne currentValue = new NGValueThreeInOne(NGPluginNavigationThreeInOne.ID);
 
         /// <summary>
         /// Constructor.

@@ -17,7 +17,7 @@ namespace NGPluginNavigationVerticalHierarchicalNS
 		/// Local copy of the parsed value; handlers compare against it so that setting controls in
 		/// Update does not write the value back again.
 		/// </summary>
-		private NGValueVerticalHierarchical currentValue;
+		private NGValueVerticalHierarchical currentValue = new NGValueVerticalHierarchical(NGPluginNavigationVerticalHierarchical.ID);
 
 		public EditControl()
 		{

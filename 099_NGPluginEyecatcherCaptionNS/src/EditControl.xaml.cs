@@ -11,7 +11,7 @@ namespace NGPluginEyecatcherCaptionNS
     /// <summary>
     /// Struct copy of the parsed value; handlers mutate it and write it back as a whole string.
     /// </summary>
-    private NGValueCaption currentValue;
+    private NGValueCaption currentValue = new NGValueCaption(NGPluginEyecatcherCaption.ID);
     public PropertyItemEyecatcher PropertyItem { get; private set; }
 
     public EditControl()

@@ -17,7 +17,7 @@ namespace NGPluginNavigationCommonNS {
         /// Working copy that every handler edits and writes back in full; it is a struct, so field
         /// changes only alter this copy until ToString is assigned.
         /// </summary>
-        private NGValueCommon currentValue;
+        private NGValueCommon currentValue = new NGValueCommon(NGPluginNavigationCommon.ID);
         public EditControl() {
             InitializeComponent();
         }

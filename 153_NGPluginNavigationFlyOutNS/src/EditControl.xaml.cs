@@ -61,7 +61,7 @@ namespace NGPluginNavigationFlyOutNS
             }
         }
 
-        NGValueFlyOut currentValue;
+        NGValueFlyOut currentValue = new NGValueFlyOut(NGPluginNavigationFlyOut.ID);
 
         private void PropertyItem_ValueChanged(PropertyItem changedItem)
         {

@@ -14,7 +14,7 @@ namespace NGPluginNavigationHorizontalNS
     {
         public PropertyItemNavigation PropertyItem { get; private set; }
 
-        NGValueHorizontal currentValue;
+        NGValueHorizontal currentValue = new NGValueHorizontal(NGPluginNavigationHorizontal.ID);
 
         public EditControl()
         {

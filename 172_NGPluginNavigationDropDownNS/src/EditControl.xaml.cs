@@ -21,7 +21,7 @@ namespace NGPluginNavigationDropDownNS
         /// Parsed form of PropertyItem.Value. Handlers change one field and serialize the whole
         /// object with ToString, so fields this panel never shows are carried along unchanged.
         /// </summary>
-        private NGValueDropDown currentValue;
+        private NGValueDropDown currentValue = new NGValueDropDown(NGPluginNavigationDropDown.ID);
 
         /// <summary>
         /// The parameterless constructor only builds the controls and the level list. PropertyItem
