@@ -107,7 +107,7 @@ namespace Tests
         public void LogoutShowsItsListenersTheSessionShuttingDown()
         {
             string url;
-            using (Listen(out url)) { }
+            using (Listen(out url)) { } // a free port that nothing listens on now
             NGSession session = NGSessionController.CreateStaticSession(url);
             var seen = new List<bool>();
             session.PropertyChanged += (sender, e) => { if (e.PropertyName == "ShuttingDown") seen.Add(session.ShuttingDown); };

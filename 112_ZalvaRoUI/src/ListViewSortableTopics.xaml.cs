@@ -105,7 +105,7 @@ namespace ZalvaRo.UI
                         if (topics != SortedTopics) return;
                         foreach (NGFolder child in parent.Children)
                         {
-                            topics.Add(child);
+                            SortedTopics.Add(child);
                         }
                         LoadState = NGObject.LoadStates.Normal;
                     },
