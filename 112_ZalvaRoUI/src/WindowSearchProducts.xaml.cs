@@ -533,7 +533,7 @@ NodeNames.Name
 AllProfiles.Add(CreateStockProfileWithAllFields(Profiles.AllFields, false));
 AllProfiles.Add(CreateStockProfileWithAllFields(Profiles.AllFieldsWithAdvancedProperties, true));
 // The standard profile's caption is the fallback when no profile has been remembered.
-if (lastProfile == "")
+if (string.IsNullOrEmpty(lastProfile))
 {
 lastProfile = (string)Resources[Profiles.Standard];
 }
@@ -1983,10 +1983,10 @@ e.CanExecute = dataGrid.CurrentCell.Column != null;
 private void CommandBindingCopyMulti_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
 {
 e.Handled = true;
-// Multi-copy needs at least one shown column with Copy ticked.
+// Multi-copy needs a current or selected row and at least one shown column with Copy ticked.
 foreach (WindowSearchProductsCriteria criteria in DisplayCriterias)
 {
-if (criteria.Copy)
+if (criteria.Copy && SelectedItem != null)
 {
 e.CanExecute = true;
 }
